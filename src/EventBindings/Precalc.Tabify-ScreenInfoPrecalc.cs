@@ -1,0 +1,17 @@
+using System;
+
+namespace EventBindings {
+	internal static class ScreenResolutions {
+		/// <summary>
+		/// Entries run from smallest to largest, each pairing a display label with its width and
+		/// height in pixels. The label repeats the numbers, so change both together. There are 16
+		/// entries, at positions 0 to 15.
+		/// </summary>
+		internal static readonly global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>> Resolutions = global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("640x400", 640, 400), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("VGA 640x480", 640, 480), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("SVGA 800x600", 800, 600), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("XGA 1024x768", 1024, 768), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("HD 1280x720", 1280, 720), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("WXGA 1280x800", 1280, 800), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("SXGA 1280x1024", 1280, 1024), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("1366x768", 1366, 768), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("WXGA+ 1440x900", 1440, 900), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("HD+ 1600x900", 1600, 900), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("WSXGA+ 1680x1050", 1680, 1050), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("Full HD 1920x1080", 1920, 1080), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("WUXGA 1920x1200", 1920, 1200), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("WQHD 2560x1440", 2560, 1440), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("WQXGA 2560x1600", 2560, 1600), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Cons(new global::System.Tuple<string, int, int>("4K UHD 3840x2160", 3840, 2160), global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<string, int, int>>.Empty))))))))))))))));
+		/// <summary>
+		/// This is a position in Resolutions, so valid values are 0 to 15. It starts at 0, which
+		/// selects the first entry, 640x400.
+		/// </summary>
+		internal static int CurrentResolutionIndex;
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Qualerel {
+  [Serializable]
+  public class DpiAwareDialog : Form {
+    internal double previousScale;
+    internal double scale;
+    internal bool applying;
+
+    public void InitializeDpi(double target) {
+      // The controls are laid out at `scale`; move them to `target`.
+      SettingsDpi.applyScale(this, scale, target);
+      scale = target;
+    }
+
+    public void ApplyDpi(double target, Rectangle suggested) {
+      // Ignores non-positive or unchanged targets, and calls made while a rescale is already
+      // running, so the controls are never scaled twice.
+      if (target > 0 && target != scale && !applying) {
+        applying = true;
+        SuspendLayout();
+        try {
+          // Rescale the controls before the new bounds are applied.
+          SettingsDpi.applyScale(this, scale, target);
+          scale = target;
+          Bounds = suggested;
+        } finally {
+          ResumeLayout(true);
+          // Cleared in finally so a failed rescale does not block every later change.
+          applying = false;
+        }
+        Invalidate(true);
+      }
+    }
+
+    // Make this dialog's scale the current one, then reassert it once the
+    // dialog has been shown.
+    protected override void OnShown(EventArgs e) {
+      base.OnShown(e);
+      SettingsDpi.setCurrent(scale);
+      SettingsDpi.reassertAfterShow(this);
+    }
+
+    protected override void OnFormClosed(FormClosedEventArgs e) {
+      // Restore the scale that was current before this dialog.
+      SettingsDpi.setCurrent(previousScale);
+      base.OnFormClosed(e);
+    }
+  }
+}

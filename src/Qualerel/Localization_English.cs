@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+
+namespace Qualerel
+{
+  public static class Localization_English
+  {
+    public static IDictionary<string,string> strings
+    {
+      // Each read passes straight through to UiStrings.Translations; nothing is cached here.
+      get { return EventBindings.UiStrings.Translations; }
+    }
+  }
+}

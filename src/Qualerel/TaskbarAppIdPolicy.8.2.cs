@@ -1,0 +1,608 @@
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Qualerel
+{
+    public static partial class TaskbarAppIdPolicy
+    {
+        [Serializable]
+        internal sealed class LineParser : FSharpFunc<string, FSharpOption<Written>>
+        {
+            internal static readonly LineParser Instance = new LineParser();
+
+            public override FSharpOption<Written> Invoke(string line)
+            {
+                // Fields are split on single spaces only; a run of two spaces yields an empty
+                // element, which changes the count and sends the line down a different branch.
+                string[] elements = line.Trim().Split(new char[] { ' ' });
+                FSharpOption<bool> present;
+                string[] fields;
+                // A nine-field line carries a trailing pin marker. "P" means pinned, "-" means not
+                // pinned, and any other marker leaves present null so the whole line is dropped
+                // even when the first eight fields parse.
+                if (elements.Length == 9)
+                {
+                    string marker = elements[8];
+                    if (string.Equals(marker, "P"))
+                    {
+                        present = FSharpOption<bool>.Some(true);
+                    }
+                    else if (string.Equals(marker, "-"))
+                    {
+                        present = FSharpOption<bool>.Some(false);
+                    }
+                    else
+                    {
+                        present = null;
+                    }
+
+                    // Only the first eight elements are copied, so the eight-field grouped layout
+                    // below is reused for pinned lines.
+                    fields = new string[8];
+                    for (int index = 0; index < 8; index++)
+                    {
+                        fields[index] = elements[index];
+                    }
+                }
+                else
+                {
+                    // Lines of any other length carry no marker and are read as not pinned.
+                    present = FSharpOption<bool>.Some(false);
+                    fields = elements;
+                }
+
+                FSharpOption<Written> parsed;
+                // The field count selects the layout. 8 is grouped with previous group and cookie,
+                // 6 adds a group id, 5 has no group, and 3 is the oldest form. Any other count
+                // yields no result.
+                switch (fields.Length)
+                {
+                    case 8:
+                        // Only this branch catches exceptions. GroupNameApplier calls int.Parse on
+                        // the cookie and throws on a non-numeric value, which is turned into a
+                        // dropped line here rather than escaping.
+                        try
+                        {
+                            // The phase in field 3 is parsed first. If it fails, Bind
+                            // short-circuits and no binder or applier runs, so the cookie is never
+                            // parsed.
+                            parsed = OptionModule.Map<Written, Written>(
+                                new GroupNameApplier(fields[6], fields[7]),
+                                OptionModule.Bind<Phase, Written>(
+                                    new GroupedPhaseBinder(fields[4], fields[2], fields[1], fields[5], fields[0]),
+                                    ParsePhase(fields[3])));
+                        }
+                        catch (Exception)
+                        {
+                            parsed = null;
+                        }
+                        break;
+                    case 6:
+                        // Field order passed to the binder differs from position order. Field 4 is
+                        // the secret, 2 the source name, 1 the category, 5 the id, and 0 the
+                        // description.
+                        parsed = OptionModule.Bind<Phase, Written>(
+                            new PhaseBinder(fields[4], fields[2], fields[1], fields[5], fields[0]),
+                            ParsePhase(fields[3]));
+                        break;
+                    case 5:
+                        parsed = OptionModule.Bind<Phase, Written>(
+                            new UngroupedPhaseBinder(fields[4], fields[2], fields[1], fields[0]),
+                            ParsePhase(fields[3]));
+                        break;
+                    case 3:
+                        // Three-field lines have no phase field. They are read as already applied,
+                        // with a fixed placeholder original id and no group.
+                        parsed = TryParseWritten(fields[0], fields[1], fields[2], Phase.Applied, FSharpOption<string>.Some("unknown-original"), null);
+                        break;
+                    default:
+                        parsed = null;
+                        break;
+                }
+
+                // The result is rebuilt only to replace the pinned flag with the marker read
+                // above. Every other field is copied unchanged.
+                if (present != null && parsed != null)
+                {
+                    Written written = parsed.Value;
+                    return FSharpOption<Written>.Some(new Written(
+                        written.windowHandle,
+                        written.processId,
+                        written.startedTicks,
+                        written.currentPhase,
+                        written.secretValue,
+                        written.idValue,
+                        written.previousValue,
+                        written.cookieValue,
+                        present.Value));
+                }
+
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// This binder builds the record for grouped lines. It is identical to PhaseBinder, and
+        /// GroupNameApplier later fills in previous and cookie.
+        /// </summary>
+        [Serializable]
+        internal sealed class GroupedPhaseBinder : FSharpFunc<Phase, FSharpOption<Written>>
+        {
+            public string secret;
+            public string SourceName;
+            public string Category;
+            public string id;
+            public string Description;
+
+            [DebuggerNonUserCode]
+            internal GroupedPhaseBinder(string secret, string sourceName, string category, string id, string description)
+            {
+                this.secret = secret;
+                SourceName = sourceName;
+                Category = category;
+                this.id = id;
+                Description = description;
+            }
+
+            public override FSharpOption<Written> Invoke(Phase phase)
+            {
+                FSharpOption<string> secretOption = ParseOptionalId(secret);
+                // "-" stands for no group. Any other value is prefixed to form the group id, for
+                // example "3" becomes "WindowTabs.Group.3".
+                FSharpOption<string> group = string.Equals(id, "-")
+                    ? null
+                    : FSharpOption<string>.Some("WindowTabs.Group." + id);
+                return TryParseWritten(Description, Category, SourceName, phase, secretOption, group);
+            }
+        }
+
+        [Serializable]
+        internal sealed class GroupNameApplier : FSharpFunc<Written, Written>
+        {
+            public string previous;
+            public string cookie;
+
+            [DebuggerNonUserCode]
+            internal GroupNameApplier(string previous, string cookie)
+            {
+                this.previous = previous;
+                this.cookie = cookie;
+            }
+
+            /// <summary>
+            /// This copies the record with previous and cookie taken from fields 6 and 7. "-" in
+            /// either means absent.
+            /// </summary>
+            public override Written Invoke(Written written)
+            {
+                FSharpOption<string> previousOption = string.Equals(previous, "-")
+                    ? null
+                    : FSharpOption<string>.Some("WindowTabs.Group." + previous);
+                // int.Parse throws on text that is not an integer, and on values outside the Int32
+                // range. LineParser catches this and drops the line.
+                FSharpOption<int> cookieOption = string.Equals(cookie, "-")
+                    ? null
+                    : FSharpOption<int>.Some(int.Parse(cookie));
+                return new Written(
+                    written.windowHandle,
+                    written.processId,
+                    written.startedTicks,
+                    written.currentPhase,
+                    written.secretValue,
+                    written.idValue,
+                    previousOption,
+                    cookieOption,
+                    written.pinned);
+            }
+        }
+
+        [Serializable]
+        internal sealed class PhaseBinder : FSharpFunc<Phase, FSharpOption<Written>>
+        {
+            public string secret;
+            public string SourceName;
+            public string Category;
+            public string id;
+            public string Description;
+
+            [DebuggerNonUserCode]
+            internal PhaseBinder(string secret, string sourceName, string category, string id, string description)
+            {
+                this.secret = secret;
+                SourceName = sourceName;
+                Category = category;
+                this.id = id;
+                Description = description;
+            }
+
+            public override FSharpOption<Written> Invoke(Phase phase)
+            {
+                FSharpOption<string> secretOption = ParseOptionalId(secret);
+                FSharpOption<string> group = string.Equals(id, "-")
+                    ? null
+                    : FSharpOption<string>.Some("WindowTabs.Group." + id);
+                return TryParseWritten(Description, Category, SourceName, phase, secretOption, group);
+            }
+        }
+
+        /// <summary>
+        /// This binder is used for five-field lines, which have no group id, so the group is always
+        /// absent.
+        /// </summary>
+        [Serializable]
+        internal sealed class UngroupedPhaseBinder : FSharpFunc<Phase, FSharpOption<Written>>
+        {
+            public string secret;
+            public string SourceName;
+            public string Category;
+            public string Description;
+
+            [DebuggerNonUserCode]
+            internal UngroupedPhaseBinder(string secret, string sourceName, string category, string description)
+            {
+                this.secret = secret;
+                SourceName = sourceName;
+                Category = category;
+                Description = description;
+            }
+
+            public override FSharpOption<Written> Invoke(Phase phase)
+            {
+                return TryParseWritten(Description, Category, SourceName, phase, ParseOptionalId(secret), null);
+            }
+        }
+
+        /// <summary>
+        /// This union records whether a window's original identity still holds. The cases are
+        /// value-equal by tag, and each is a single shared instance.
+        /// </summary>
+        [Serializable]
+        [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
+        [CompilationMapping(SourceConstructFlags.SumType)]
+        [DebuggerDisplay("{__DebugDisplay(),nq}")]
+        public sealed class Identity : IEquatable<Identity>, IStructuralEquatable, IComparable<Identity>, IComparable, IStructuralComparable
+        {
+            /// <summary>
+            /// Tag values define the sort order Same &lt; Gone &lt; Undecided. Renumbering them
+            /// changes CompareTo results and hash codes.
+            /// </summary>
+            public static class Tags
+            {
+                public const int Same = 0;
+                public const int Gone = 1;
+                public const int Undecided = 2;
+            }
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal readonly int _tag;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal static readonly Identity _unique_Same = new Identity(0);
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal static readonly Identity _unique_Gone = new Identity(1);
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal static readonly Identity _unique_Undecided = new Identity(2);
+
+            [DebuggerNonUserCode]
+            internal Identity(int _tag)
+            {
+                this._tag = _tag;
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public static Identity Same
+            {
+                [DebuggerNonUserCode]
+                [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
+                get
+                {
+                    return _unique_Same;
+                }
+            }
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            [DebuggerNonUserCode]
+            public bool IsSame
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    return Tag == 0;
+                }
+            }
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            [DebuggerNonUserCode]
+            public static Identity Gone
+            {
+                [DebuggerNonUserCode]
+                [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
+                get
+                {
+                    return _unique_Gone;
+                }
+            }
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            [DebuggerNonUserCode]
+            public bool IsGone
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    return Tag == 1;
+                }
+            }
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            [DebuggerNonUserCode]
+            public static Identity Undecided
+            {
+                [DebuggerNonUserCode]
+                [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
+                get
+                {
+                    return _unique_Undecided;
+                }
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public bool IsUndecided
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    return Tag == 2;
+                }
+            }
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            [DebuggerNonUserCode]
+            public int Tag
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    return _tag;
+                }
+            }
+
+            [SpecialName]
+            [DebuggerNonUserCode]
+            internal object __DebugDisplay()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Identity, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+            }
+
+            public override string ToString()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Identity, string>, Unit, string, string, Identity>("%+A")).Invoke(this);
+            }
+
+            /// <summary>
+            /// Null sorts before any instance, and two nulls compare equal.
+            /// </summary>
+            public int CompareTo(Identity obj)
+            {
+                Identity a = this;
+                Identity identity = obj;
+                if (a == null)
+                {
+                    return (identity != null) ? (-1) : 0;
+                }
+
+                if (identity != null)
+                {
+                    int tag = a._tag;
+                    int tag2 = identity._tag;
+                    if (tag == tag2)
+                    {
+                        return 0;
+                    }
+
+                    // The tags are small non-negative values, so subtracting them cannot overflow.
+                    // Only the sign is meaningful, for example Undecided vs Same gives 2.
+                    return tag - tag2;
+                }
+
+                return 1;
+            }
+
+            public int CompareTo(object obj)
+            {
+                return CompareTo((Identity)obj);
+            }
+
+            /// <summary>
+            /// The comparer is ignored because the cases carry no data. A non-Identity argument
+            /// throws InvalidCastException from the cast.
+            /// </summary>
+            public int CompareTo(object obj, IComparer comp)
+            {
+                Identity identity = (Identity)obj;
+                Identity identity2 = this;
+                if (identity2 == null)
+                {
+                    return (((Identity)obj) != null) ? (-1) : 0;
+                }
+
+                if (((Identity)obj) != null)
+                {
+                    int tag = identity2._tag;
+                    int tag2 = identity._tag;
+                    if (tag == tag2)
+                    {
+                        return 0;
+                    }
+
+                    return tag - tag2;
+                }
+
+                return 1;
+            }
+
+            /// <summary>
+            /// The hash is the tag itself, which matches Equals, because equality compares tags
+            /// only.
+            /// </summary>
+            public int GetHashCode(IEqualityComparer comp)
+            {
+                Identity identity = this;
+                if (identity == null)
+                {
+                    return 0;
+                }
+
+                return identity._tag;
+            }
+
+            public sealed override int GetHashCode()
+            {
+                return GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+
+            public bool Equals(Identity obj, IEqualityComparer comp)
+            {
+                Identity identity = this;
+                if (identity == null)
+                {
+                    return obj == null;
+                }
+
+                if (obj != null)
+                {
+                    int tag = identity._tag;
+                    int tag2 = obj._tag;
+                    return tag == tag2;
+                }
+
+                return false;
+            }
+
+            /// <summary>
+            /// Any object that is not an Identity, including null, is unequal.
+            /// </summary>
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                Identity identity = this;
+                if (obj is Identity identity2)
+                {
+                    return identity.Equals(identity2, comp);
+                }
+
+                return false;
+            }
+
+            public bool Equals(Identity obj)
+            {
+                Identity identity = this;
+                if (identity == null)
+                {
+                    return obj == null;
+                }
+
+                if (obj != null)
+                {
+                    int tag = identity._tag;
+                    int tag2 = obj._tag;
+                    return tag == tag2;
+                }
+
+                return false;
+            }
+
+            public sealed override bool Equals(object obj)
+            {
+                if (obj is Identity obj2)
+                {
+                    return Equals(obj2);
+                }
+
+                return false;
+            }
+        }
+
+        [Serializable]
+        internal sealed partial class TextToHandles : FSharpFunc<string, FSharpOption<IntPtr>>
+        {
+            [DebuggerNonUserCode]
+            internal TextToHandles()
+            {
+            }
+
+            internal static readonly TextToHandles Instance = new TextToHandles();
+        }
+
+        [Serializable]
+        [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
+        [CompilationMapping(SourceConstructFlags.SumType)]
+        [DebuggerDisplay("{__DebugDisplay(),nq}")]
+        public abstract partial class CountReading : IEquatable<CountReading>, IStructuralEquatable, IComparable<CountReading>, IComparable, IStructuralComparable
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal static readonly CountReading _unique_TemporaryFailure = new _TemporaryFailure();
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal static readonly CountReading _unique_Configuration = new _Configuration();
+
+            [DebuggerNonUserCode]
+            internal CountReading()
+            {
+            }
+
+            /// <summary>
+            /// Each call allocates a new Counted instance. Only the data-less cases are shared.
+            /// </summary>
+            [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
+            [DebuggerNonUserCode]
+            public static CountReading NewCounted(FSharpMap<string, int> item)
+            {
+                return new Counted(item);
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public bool IsCounted
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    // Cases are told apart by runtime subtype, not by a tag field.
+                    return this is Counted;
+                }
+            }
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            [DebuggerNonUserCode]
+            public static CountReading Configuration
+            {
+                [DebuggerNonUserCode]
+                [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
+                get
+                {
+                    return _unique_Configuration;
+                }
+            }
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            [DebuggerNonUserCode]
+            public bool IsConfiguration
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    return this is _Configuration;
+                }
+            }
+        }
+    }
+}
