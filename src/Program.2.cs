@@ -270,10 +270,10 @@ public static partial class Program
     [Serializable]
     internal sealed class CategoryKeyLookup : FSharpFunc<string, FSharpList<string>>
     {
-        public Newtonsoft.Json.Linq.JsonObject settingsJson;
+        public Newtonsoft.Json.Linq.JObject settingsJson;
 
         [DebuggerNonUserCode]
-        internal CategoryKeyLookup(Newtonsoft.Json.Linq.JsonObject settingsJson) => this.settingsJson = settingsJson;
+        internal CategoryKeyLookup(Newtonsoft.Json.Linq.JObject settingsJson) => this.settingsJson = settingsJson;
 
         /// <summary>
         /// A missing or unreadable key falls back to an empty list, so callers never receive null

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Core.CompilerServices;
 namespace EventBindings
 {
-    static partial class DragHandlerClosures
+    internal static partial class DragHandlerClosures
     {
         [Serializable]
         internal sealed partial class GroupInfoTimerHolder : FSharpFunc<EventHandler, Unit>

@@ -159,13 +159,13 @@ public static class FramelessWindowSettings {
 /// <summary>
 /// Reads one edge inset from a JSON token; a missing or null token means zero.
 /// </summary>
-internal static int side(global::Newtonsoft.Json.Linq.JsonToken value) {
+internal static int side(global::Newtonsoft.Json.Linq.JToken value) {
 if ((object)value == null) {
 return 0;
 }
-if (value.Type == global::Newtonsoft.Json.Linq.JsonTokenType.Integer || value.Type == global::Newtonsoft.Json.Linq.JsonTokenType.Float) {
+if (value.Type == global::Newtonsoft.Json.Linq.JTokenType.Integer || value.Type == global::Newtonsoft.Json.Linq.JTokenType.Float) {
 try {
-double number = global::Newtonsoft.Json.Linq.JsonExtensions.Value<double>(value);
+double number = global::Newtonsoft.Json.Linq.Extensions.Value<double>(value);
 // NaN and negative values both become zero; anything above 200 is clamped to 200, so 350.7 gives
 // 200 and 12.9 truncates to 12.
 if (double.IsNaN(number) || number < 0d) return 0;
@@ -180,37 +180,37 @@ return 0;
 /// <summary>
 /// Turns one settings value into insets, or None when the value does not enable the name.
 /// </summary>
-public static global::Microsoft.FSharp.Core.FSharpOption<global::Qualerel.FramelessWindow.Insets> parseEntry(global::Newtonsoft.Json.Linq.JsonToken value) {
+public static global::Microsoft.FSharp.Core.FSharpOption<global::Qualerel.FramelessWindow.Insets> parseEntry(global::Newtonsoft.Json.Linq.JToken value) {
 if ((object)value == null) {
 return null;
 }
-global::Newtonsoft.Json.Linq.JsonObject obj = value as global::Newtonsoft.Json.Linq.JsonObject;
+global::Newtonsoft.Json.Linq.JObject obj = value as global::Newtonsoft.Json.Linq.JObject;
 if ((object)obj != null) {
-global::Newtonsoft.Json.Linq.JsonToken item = obj["enabled"];
+global::Newtonsoft.Json.Linq.JToken item = obj["enabled"];
 // Only an explicit boolean false disables an object entry; a missing "enabled", or one that is not
 // a boolean such as the string "false", keeps the entry with its insets.
-if (((object)item != null) && item.Type == global::Newtonsoft.Json.Linq.JsonTokenType.Boolean && !global::Newtonsoft.Json.Linq.JsonExtensions.Value<bool>(item)) {
+if (((object)item != null) && item.Type == global::Newtonsoft.Json.Linq.JTokenType.Boolean && !global::Newtonsoft.Json.Linq.Extensions.Value<bool>(item)) {
 return null; } else {
 return global::Microsoft.FSharp.Core.FSharpOption<global::Qualerel.FramelessWindow.Insets>.Some(new FramelessWindow.Insets(global::Qualerel.FramelessWindowSettings.side(obj["left"]), global::Qualerel.FramelessWindowSettings.side(obj["top"]), global::Qualerel.FramelessWindowSettings.side(obj["right"]), global::Qualerel.FramelessWindowSettings.side(obj["bottom"]))); }
 }
 // A bare true enables the name with zero insets; false, numbers, strings and arrays yield no
 // entry.
-if (value.Type == global::Newtonsoft.Json.Linq.JsonTokenType.Boolean && global::Newtonsoft.Json.Linq.JsonExtensions.Value<bool>(value))
+if (value.Type == global::Newtonsoft.Json.Linq.JTokenType.Boolean && global::Newtonsoft.Json.Linq.Extensions.Value<bool>(value))
 return global::Microsoft.FSharp.Core.FSharpOption<global::Qualerel.FramelessWindow.Insets>.Some(global::Qualerel.FramelessWindow.zeroInsets);
 return null;
 }
-public static global::System.Collections.Generic.Dictionary<string, global::Qualerel.FramelessWindow.Insets> parse(global::Microsoft.FSharp.Core.FSharpOption<global::Newtonsoft.Json.Linq.JsonObject> parsed) {
+public static global::System.Collections.Generic.Dictionary<string, global::Qualerel.FramelessWindow.Insets> parse(global::Microsoft.FSharp.Core.FSharpOption<global::Newtonsoft.Json.Linq.JObject> parsed) {
 // Names are matched without regard to case, so "App" and "app" share one entry.
 global::System.Collections.Generic.Dictionary<string, FramelessWindow.Insets> dictionary = new System.Collections.Generic.Dictionary<string, FramelessWindow.Insets>(System.StringComparer.OrdinalIgnoreCase);
 // When nothing was parsed the dictionary stays empty, which is how a missing file means no
 // borderless applications.
-global::Microsoft.FSharp.Core.OptionModule.Iterate<global::Newtonsoft.Json.Linq.JsonObject>(new global::Qualerel.FramelessWindowSettings.EntryCollector(dictionary), parsed);
+global::Microsoft.FSharp.Core.OptionModule.Iterate<global::Newtonsoft.Json.Linq.JObject>(new global::Qualerel.FramelessWindowSettings.EntryCollector(dictionary), parsed);
 return dictionary;
 }
 /// <summary>
 /// Set of enabled names, built from the parsed entries with the same case-insensitive comparison.
 /// </summary>
-public static global::System.Collections.Generic.HashSet<string> enabledNames(global::Microsoft.FSharp.Core.FSharpOption<global::Newtonsoft.Json.Linq.JsonObject> parsed) {
+public static global::System.Collections.Generic.HashSet<string> enabledNames(global::Microsoft.FSharp.Core.FSharpOption<global::Newtonsoft.Json.Linq.JObject> parsed) {
 return new System.Collections.Generic.HashSet<string>(global::Qualerel.FramelessWindowSettings.parse(parsed).Keys, System.StringComparer.OrdinalIgnoreCase);
 }
 /// <summary>
@@ -243,7 +243,7 @@ flag = global::Qualerel.FramelessWindowSettings.snapshot.Value.TryGetValue(name,
 return (!flag) ? FramelessWindow.zeroInsets : insets;
 }
 [global::System.Serializable]
-internal sealed class EntryCollector : global::Microsoft.FSharp.Core.FSharpFunc<global::Newtonsoft.Json.Linq.JsonObject, global::Microsoft.FSharp.Core.Unit> {
+internal sealed class EntryCollector : global::Microsoft.FSharp.Core.FSharpFunc<global::Newtonsoft.Json.Linq.JObject, global::Microsoft.FSharp.Core.Unit> {
 public global::System.Collections.Generic.Dictionary<string, global::Qualerel.FramelessWindow.Insets> entries;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
 internal EntryCollector(global::System.Collections.Generic.Dictionary<string, FramelessWindow.Insets> entries) {

@@ -35,6 +35,13 @@ namespace EventBindings
       public WinEventHub Hub;
       public int SubscriptionId;
 
+      [DebuggerNonUserCode]
+      internal HubSubscriptionToken(WinEventHub hub, int subscriptionId)
+      {
+        this.Hub = hub;
+        this.SubscriptionId = subscriptionId;
+      }
+
       void IDisposable.Dispose()
       {
         // Rebuild only when the id was actually removed, so disposing the token twice rebuilds

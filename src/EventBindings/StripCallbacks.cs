@@ -42,9 +42,9 @@ namespace EventBindings
               // reading, plus the last completed (front, members) pair. A repeat of a finished
               // ordering can therefore come back as Ignore.
               Qualerel.TaskbarOrderPolicy.Decision decision = Qualerel.TaskbarOrderPolicy.decide<IntPtr>((@this).taskbarOrderSettleMs, (@this).taskbarOrderChangedAt, (@this).stripClock.ElapsedMilliseconds, front, members, (@this).taskbarOrderCompleted);
-              if (!(decision is Qualerel.TaskbarOrderPolicy.Decision._Ignore))
+              if (!(decision is Qualerel.TaskbarOrderPolicy.Decision.IgnoreCase))
               {
-                if (!(decision is Qualerel.TaskbarOrderPolicy.Decision._Execute))
+                if (!(decision is Qualerel.TaskbarOrderPolicy.Decision.ExecuteCase))
                 {
                   Qualerel.TaskbarOrderPolicy.Decision.Wait wait = (Qualerel.TaskbarOrderPolicy.Decision.Wait)decision;
                   (@this).scheduleTaskbarOrder(wait.item);

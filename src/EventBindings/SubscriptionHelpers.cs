@@ -14,6 +14,13 @@ namespace EventBindings
       public QueuedSubscription Owner;
       public FSharpFunc<FSharpFunc<Unit, bool>, IDisposable> subscribe;
 
+      [DebuggerNonUserCode]
+      internal ActivationHandler(QueuedSubscription owner, FSharpFunc<FSharpFunc<Unit, bool>, IDisposable> subscribe)
+      {
+        this.Owner = owner;
+        this.subscribe = subscribe;
+      }
+
       public override Unit Invoke(Unit unit)
       {
         if (Owner.active())
@@ -33,6 +40,12 @@ namespace EventBindings
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public QueuedSubscription Owner;
 
+      [DebuggerNonUserCode]
+      internal ActiveCheck(QueuedSubscription owner)
+      {
+        this.Owner = owner;
+      }
+
       /// <summary>
       /// Re-reads Owner.active() on every call, so the answer tracks later changes.
       /// </summary>
@@ -46,6 +59,12 @@ namespace EventBindings
     internal sealed class Unsubscriber : FSharpFunc<Unit, Unit>
     {
       public QueuedSubscription Owner;
+
+      [DebuggerNonUserCode]
+      internal Unsubscriber(QueuedSubscription owner)
+      {
+        this.Owner = owner;
+      }
 
       public override Unit Invoke(Unit unit)
       {

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using Microsoft.FSharp.Core;
 using Qualerel;
-namespace EventBindings{static partial class DragHandlerClosures{internal sealed partial class TabAlignmentMapper:FSharpFunc<IntPtr,Tuple<IntPtr,TabEdges.Edge,TabEdges.Align>>{public override
+namespace EventBindings{internal static partial class DragHandlerClosures{internal sealed partial class TabAlignmentMapper:FSharpFunc<IntPtr,Tuple<IntPtr,TabEdges.Edge,TabEdges.Align>>{public override
 Tuple<IntPtr,TabEdges.Edge,TabEdges.Align>Invoke(IntPtr h){return Tuple.Create(h,edgeOf.Invoke(h),DragHandlerClosures.qat(this.@this.pbp.getTabAlign(h)));}}[Serializable]internal sealed class EdgeLookup:FSharpFunc<IntPtr,TabEdges.Edge>{public TabStripDecorator@this;public override
 TabEdges.Edge Invoke(IntPtr h){return DragHandlerClosures.qau(this.@this,h);}}[Serializable]internal sealed class AlignAllTabs:OptimizedClosures.FSharpFunc<Microsoft.FSharp.Collections.FSharpList<IntPtr>,TabAlign,Microsoft.FSharp.Core.Unit>{public TabStripDecorator@this;public FSharpFunc<Microsoft.FSharp.Collections.FSharpList<IntPtr>,FSharpFunc<TabAlign,Microsoft.FSharp.Core.Unit>>setAlignAll;public override
 Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Collections.FSharpList<IntPtr>hwnds,TabAlign alignment){FSharpFunc<Microsoft.FSharp.Collections.FSharpList<IntPtr>,TabAlign>.InvokeFast<Microsoft.FSharp.Core.Unit>(setAlignAll,hwnds,alignment);Microsoft.FSharp.Collections.ListModule.Iterate(new DragHandlerClosures.ApplyWindowAlignment(this.@this),hwnds);return null;}}[Serializable]internal sealed class ApplyWindowAlignment:FSharpFunc<IntPtr,Microsoft.FSharp.Core.Unit>{public TabStripDecorator@this;public override

@@ -7,7 +7,7 @@ using Microsoft.FSharp.Core;
 using Qualerel;
 
 namespace EventBindings {
-    static partial class TabStripHelpers {
+    internal static partial class TabStripHelpers {
 
         internal sealed partial class TabIconLoader : Microsoft.FSharp.Core.FSharpFunc<Tuple<System.IntPtr,TabInfo>,Tuple<System.IntPtr,Tuple<System.Object,System.Object,Tuple<Microsoft.FSharp.Core.FSharpOption<Img>,Microsoft.FSharp.Core.FSharpOption<Img>>>>> {
 			public override Tuple<System.IntPtr,Tuple<System.Object,System.Object,Tuple<Microsoft.FSharp.Core.FSharpOption<Img>,Microsoft.FSharp.Core.FSharpOption<Img>>>> Invoke(Tuple<System.IntPtr,TabInfo> tupledArg) {

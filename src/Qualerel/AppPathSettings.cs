@@ -7,7 +7,7 @@ using Microsoft.FSharp.Collections;
 namespace Qualerel
 {
     [CompilationMapping(SourceConstructFlags.Module)]
-    public static class AppPathSettings
+    public static partial class AppPathSettings
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         [Literal]
@@ -18,13 +18,13 @@ namespace Qualerel
             FSharpList<string> result;
             try
             {
-                FSharpOption<Newtonsoft.Json.Linq.JsonObject> _arg1 = UserOverrides.loadObject("Settings", fileName);
+                FSharpOption<Newtonsoft.Json.Linq.JObject> _arg1 = UserOverrides.loadObject("Settings", fileName);
                 
                 // An F# None option is null, so this check handles an absent settings object.
                 if (_arg1 != null)
                 {
-                    FSharpOption<Newtonsoft.Json.Linq.JsonObject> _arg2 = _arg1;
-                    Newtonsoft.Json.Linq.JsonObject obj = _arg2.Value;
+                    FSharpOption<Newtonsoft.Json.Linq.JObject> _arg2 = _arg1;
+                    Newtonsoft.Json.Linq.JObject obj = _arg2.Value;
                     // Only the property values are kept, in file order. The property names are
                     // ignored.
                     result = SeqModule.ToList((from _arg3 in obj.Properties()

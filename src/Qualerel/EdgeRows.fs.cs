@@ -20,7 +20,6 @@ using System.Numerics;
 
 namespace Qualerel
 {
-    [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class EdgeRows
     {
         [CompilationMapping(SourceConstructFlags.Value)]

@@ -452,7 +452,7 @@ namespace Qualerel
     internal static FSharpList<Tuple<int,int,FSharpList<Tuple<int,int>>>> BuildBands
       (FSharpList<Tuple<int,int>>[] rows, int step)
     {
-      return SeqModule.ToList(new BandSequence(rows, step, null, 0, null));
+      return SeqModule.ToList(new BandSequence(rows, step));
     }
     /// <summary>
     /// Doubles the band height until the rectangle count fits maxRects, or one band covers every

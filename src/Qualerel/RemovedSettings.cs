@@ -13,7 +13,7 @@ namespace Qualerel {
     }
 
     /// Removes the old settings that have been deprecated so they are no longer serialized back to disk.
-    public static Newtonsoft.Json.Linq.JsonObject remove(Newtonsoft.Json.Linq.JsonObject settings) {
+    public static Newtonsoft.Json.Linq.JObject remove(Newtonsoft.Json.Linq.JObject settings) {
       // The stored names keep their exact casing, so Remove below finds them.
       List<string> removedKeys = settings.Properties()
         .Select(property => property.Name)
@@ -22,7 +22,7 @@ namespace Qualerel {
       // With no matches the same instance is returned; otherwise a changed copy, leaving the
       // caller's object untouched.
       if (removedKeys.Count == 0) return settings;
-      var newSettings = (Newtonsoft.Json.Linq.JsonObject)settings.DeepClone();
+      var newSettings = (Newtonsoft.Json.Linq.JObject)settings.DeepClone();
       foreach (string key in removedKeys) newSettings.Remove(key);
       return newSettings;
     }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 namespace Qualerel
 {
-    [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class ScaledChoiceGlyph
     {
         /// <summary>

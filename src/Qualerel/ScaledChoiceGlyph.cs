@@ -9,6 +9,7 @@ using Microsoft.FSharp.Core;
 
 namespace Qualerel
 {
+    /// <summary>Custom-drawn check box and radio glyphs with hover and pressed states.</summary>
     [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class ScaledChoiceGlyph
     {

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
-using TabGlassHost;
+using static Qualerel.TabGlassHost;
 
 namespace Qualerel
 {

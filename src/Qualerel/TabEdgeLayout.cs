@@ -634,7 +634,7 @@ public static partial class TabEdgeLayout {
         } else {
             Rows tmpX;
             int tmpX1, tmpX2;
-            var tmpCountList = Microsoft.FSharp.Collections.SeqModule.ToList<int>(new RowOffsetSequence(rows, count, null, 0, 0));
+            var tmpCountList = Microsoft.FSharp.Collections.SeqModule.ToList<int>(new RowOffsetSequence(rows, count));
             // Scroll is clamped before counting rows, so out-of-range input counts as the nearest
             // valid scroll.
             var b = clampScroll(rows, count, view, scroll);

@@ -671,13 +671,13 @@ namespace Qualerel
         }
 
         [Serializable]
-        internal sealed partial class MovingFilter<T> : FSharpFunc<T, bool>
+        internal sealed partial class MovingFilter<a> : FSharpFunc<a, bool>
         {
             /// <summary>
             /// The list of tabs being moved that this filter is built around. Like RestoreFilter's
             /// fields, it is public and can be replaced after construction.
             /// </summary>
-            public FSharpList<T> moving;
+            public FSharpList<a> moving;
         }
     }
 }

@@ -793,7 +793,6 @@ namespace Qualerel
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             internal static readonly Direction _unique_AlwaysInside = new Direction(1);
 
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             [DynamicDependency(DynamicallyAccessedMemberTypes.PublicFields | DynamicallyAccessedMemberTypes.NonPublicFields | DynamicallyAccessedMemberTypes.PublicNestedTypes | DynamicallyAccessedMemberTypes.NonPublicNestedTypes | DynamicallyAccessedMemberTypes.PublicProperties | DynamicallyAccessedMemberTypes.NonPublicProperties, typeof(Direction))]
             [DebuggerNonUserCode]
             internal Direction(int _tag)

@@ -113,7 +113,7 @@ namespace Qualerel
     }
   }
 
-  public static class SettingsDpi
+  public static partial class SettingsDpi
   {
     internal sealed class LeftMarginSequence : IEnumerable<int>
     {
@@ -164,7 +164,7 @@ namespace Qualerel
     }
   }
 
-  public static class AppPathSettings
+  public static partial class AppPathSettings
   {
     internal sealed class PropertyNameSequence : IEnumerable<string>
     {

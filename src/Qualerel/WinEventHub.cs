@@ -54,6 +54,30 @@ namespace Qualerel
         internal Dictionary<int, HubSubscription[]> byProcess;
         internal HubSubscription[] globals;
 
+        /// <summary>
+        /// Files each subscription under its most specific filter: the window when it names one,
+        /// else its thread, else its process; the rest are global.
+        /// </summary>
+        internal HubBucket(HubSubscription[] entries)
+        {
+            byWindow = new Dictionary<IntPtr, HubSubscription[]>();
+            byThread = new Dictionary<int, HubSubscription[]>();
+            byProcess = new Dictionary<int, HubSubscription[]>();
+            var rest = new List<HubSubscription>();
+            foreach (var entry in entries)
+            {
+                if (entry.Hwnd != null)
+                    AddSubscription(byWindow, entry.Hwnd.Value, entry);
+                else if (entry.Tid != 0)
+                    AddSubscription(byThread, entry.Tid, entry);
+                else if (entry.Pid != 0)
+                    AddSubscription(byProcess, entry.Pid, entry);
+                else
+                    rest.Add(entry);
+            }
+            globals = rest.ToArray();
+        }
+
         internal void Dispatch(HubEvent evt, FSharpFunc<HubEvent, int> resolvePid)
         {
             var e = this;
@@ -144,6 +168,26 @@ namespace Qualerel
         internal bool enabled;
         internal int nextId;
 
+        public WinEventHub(FSharpFunc<HubEvent, int> resolvePid, FSharpFunc<int, FSharpFunc<FSharpFunc<HubEvent, Unit>, FSharpFunc<Unit, bool>>> register)
+        {
+            this.resolvePid = resolvePid;
+            this.register = register;
+            subscriptions = new Dictionary<int, HubSubscription>();
+            hooks = new Dictionary<int, FSharpFunc<Unit, bool>>();
+            table = new Dictionary<int, HubBucket>();
+            enabled = true;
+        }
+
+        /// <summary>Hands the event to the subscriptions of its event number, if any.</summary>
+        public void Dispatch(HubEvent evt)
+        {
+            HubBucket bucket;
+            if (table.TryGetValue(evt.EventType, out bucket))
+            {
+                bucket.Dispatch(evt, resolvePid);
+            }
+        }
+
         public IDisposable Subscribe(HubSubscription entry)
         {
             var this1 = this;
@@ -231,6 +275,15 @@ namespace Qualerel
         internal FSharpFunc<FSharpFunc<Unit, Unit>, Unit> post;
         internal int disposed;
         internal FSharpOption<IDisposable> subscription;
+
+        /// <summary>
+        /// The subscription itself is made by the posted work, on the thread that post runs it on.
+        /// </summary>
+        public QueuedSubscription(FSharpFunc<FSharpFunc<Unit, Unit>, Unit> post, FSharpFunc<FSharpFunc<Unit, bool>, IDisposable> subscribe)
+        {
+            this.post = post;
+            post.Invoke(new SubscriptionHelpers.ActivationHandler(this, subscribe));
+        }
 
         void IDisposable.Dispose()
         {

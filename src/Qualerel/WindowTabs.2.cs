@@ -22,6 +22,37 @@ public static partial class WinEventHooks
 
     [DllImport("kernel32.dll")]
     internal static extern bool CloseHandle(IntPtr handle);
+
+    [DllImport("user32.dll")]
+    private static extern bool UnhookWinEvent(IntPtr hook);
+
+    /// <summary>
+    /// The hook callback: runs on the pump thread, which registered the hook, and passes the event
+    /// on as it came.
+    /// </summary>
+    internal static void handleWinEvent(FSharpFunc<HubEvent, Unit> dispatch, IntPtr hook, int eventType, IntPtr hwnd, IntPtr objectId, IntPtr childId, int threadId, int time)
+    {
+        dispatch.Invoke(new HubEvent(hook, eventType, hwnd, objectId, childId, threadId, time));
+    }
+
+    /// <summary>
+    /// The process of the thread that raised the event; 0 when the thread cannot be opened.
+    /// </summary>
+    internal static int sourcePid(HubEvent evt)
+    {
+        // 0x0800: THREAD_QUERY_LIMITED_INFORMATION, all GetProcessIdOfThread needs.
+        IntPtr handle = OpenThread(0x0800u, false, (uint)evt.ThreadId);
+        if (handle == IntPtr.Zero)
+            return 0;
+        try
+        {
+            return (int)GetProcessIdOfThread(handle);
+        }
+        finally
+        {
+            CloseHandle(handle);
+        }
+    }
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static WinEventDeliveryGate gate => EventBindings.WinEventHooksStartup.gate;
 
@@ -98,6 +129,18 @@ public static partial class WinEventHooks
         {
             this.root = root;
             this.hook = hook;
+        }
+
+        /// <summary>
+        /// Unhooks, and only once that succeeded frees the delegate the hook calls. A hook that was
+        /// never made has nothing to release.
+        /// </summary>
+        public override bool Invoke(Unit unitVar0)
+        {
+            if (this.hook != IntPtr.Zero && !WinEventHooks.UnhookWinEvent(this.hook))
+                return false;
+            this.root.Free();
+            return true;
         }
     }
 
@@ -301,6 +344,9 @@ public static partial class WinEventHooks
     internal sealed partial class SubscriptionDisposable : IDisposable
     {
         public IDisposable subscription;
+
+        [DebuggerNonUserCode]
+        internal SubscriptionDisposable(IDisposable subscription) => this.subscription = subscription;
 
         void IDisposable.Dispose()
         {
