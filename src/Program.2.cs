@@ -16,6 +16,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class WindowReadFactory : FSharpFunc<IntPtr, System.Tuple<Qualerel.VirtualDesktopGroups.WindowRead, System.Tuple<int, System.Guid>, FSharpOption<bool>, FSharpOption<int>>>
     {
+        internal WindowReadFactory(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -161,6 +162,7 @@ public static partial class Program
     [Serializable]
     internal sealed class ReadDesktopsHandler : FSharpFunc<Qualerel.VirtualDesktopReader.Request, Qualerel.VirtualDesktopReader.Reading>
     {
+        internal ReadDesktopsHandler(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -170,6 +172,7 @@ public static partial class Program
     [Serializable]
     internal sealed class StartDesktopReading : FSharpFunc<Unit, Unit>
     {
+        internal StartDesktopReading(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -186,6 +189,7 @@ public static partial class Program
     [Serializable]
     internal sealed class ApplyDesktopReadingWork : FSharpFunc<Unit, Unit>
     {
+        internal ApplyDesktopReadingWork(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -239,6 +243,7 @@ public static partial class Program
     [Serializable]
     internal sealed class DesktopReaderStopHandler : FSharpFunc<EventArgs, Unit>
     {
+        internal DesktopReaderStopHandler(Program.AppState @this, int desktopReaderOwnerThread) { this.@this = @this; this.desktopReaderOwnerThread = desktopReaderOwnerThread; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
         public int desktopReaderOwnerThread;
@@ -342,6 +347,7 @@ public static partial class Program
     [Serializable]
     internal sealed class ShellEventDispatcher : FSharpFunc<System.Tuple<IntPtr, Qualerel.ShellEvent>, Unit>
     {
+        internal ShellEventDispatcher(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -398,6 +404,7 @@ public static partial class Program
     [Serializable]
     internal sealed class RetryHotKeysHandler : FSharpFunc<EventArgs, Unit>
     {
+        internal RetryHotKeysHandler(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -431,6 +438,7 @@ public static partial class Program
     [Serializable]
     internal sealed class CatchUpDeferredPassHandler : FSharpFunc<EventArgs, Unit>
     {
+        internal CatchUpDeferredPassHandler(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -446,6 +454,7 @@ public static partial class Program
     [Serializable]
     internal sealed class ForegroundChangedHandler : FSharpFunc<IntPtr, Unit>
     {
+        internal ForegroundChangedHandler(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -462,6 +471,7 @@ public static partial class Program
     [Serializable]
     internal sealed class SyncHotKeysHandler : FSharpFunc<object, Unit>
     {
+        internal SyncHotKeysHandler(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -478,6 +488,7 @@ public static partial class Program
     [Serializable]
     internal sealed class SyncHotKeysOnChangeHandler : FSharpFunc<object, Unit>
     {
+        internal SyncHotKeysOnChangeHandler(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -511,6 +522,7 @@ public static partial class Program
     [Serializable]
     internal sealed class UpdateAppWindowsScheduler : FSharpFunc<Qualerel.IGroup, Unit>
     {
+        internal UpdateAppWindowsScheduler(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -526,6 +538,7 @@ public static partial class Program
     [Serializable]
     internal sealed class UpdateAppWindowsWork : FSharpFunc<Unit, Unit>
     {
+        internal UpdateAppWindowsWork(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -540,6 +553,7 @@ public static partial class Program
     [Serializable]
     internal sealed class GroupChangedRefresh : FSharpFunc<Qualerel.IGroup, Unit>
     {
+        internal GroupChangedRefresh(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 
@@ -555,6 +569,7 @@ public static partial class Program
     [Serializable]
     internal sealed class UpdateAppWindowsRefreshWork : FSharpFunc<Unit, Unit>
     {
+        internal UpdateAppWindowsRefreshWork(Program.AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Program.AppState @this;
 

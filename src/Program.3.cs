@@ -32,6 +32,7 @@ public static partial class Program {
     /// </summary>
     [Serializable]
     internal sealed class TabGroupSaveHandler : FSharpFunc<EventArgs, Unit> {
+        internal TabGroupSaveHandler(AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public AppState @this;
 
@@ -113,6 +114,7 @@ public static partial class Program {
 
     [Serializable]
     internal sealed class StopTimersOnSessionEnd : FSharpFunc<Microsoft.Win32.SessionEndingEventArgs, Unit> {
+        internal StopTimersOnSessionEnd(AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public AppState @this;
 
@@ -151,6 +153,7 @@ public static partial class Program {
 
     [Serializable]
     internal sealed class WindowTitleSyncHandler : FSharpFunc<EventArgs, Unit> {
+        internal WindowTitleSyncHandler(AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public AppState @this;
 
@@ -179,6 +182,7 @@ public static partial class Program {
 
     [Serializable]
     internal sealed class WindowHandleLister : FSharpFunc<Unit, FSharpList<IntPtr>> {
+        internal WindowHandleLister(AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public AppState @this;
 
@@ -218,6 +222,7 @@ public static partial class Program {
 
     [Serializable]
     internal sealed class DesktopPassHandler : FSharpFunc<EventArgs, Unit> {
+        internal DesktopPassHandler(AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public AppState @this;
 
@@ -231,6 +236,7 @@ public static partial class Program {
 
     [Serializable]
     internal sealed class DesktopChangeHandlerFactory : OptimizedClosures.FSharpFunc<IntPtr, int, IntPtr, IntPtr, IntPtr, FSharpFunc<int, FSharpFunc<int, Unit>>> {
+        internal DesktopChangeHandlerFactory(AppState @this) { this.@this = @this; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public AppState @this;
 
@@ -244,6 +250,7 @@ public static partial class Program {
 
     [Serializable]
     internal sealed class DesktopChangeHandler : OptimizedClosures.FSharpFunc<int, int, Unit> {
+        internal DesktopChangeHandler(AppState @this, DesktopChangeHandlerFactory factory, IntPtr hook, int evt, IntPtr hwnd, IntPtr objectId, IntPtr childId) { this.@this = @this; this.factory = factory; this.hook = hook; this.evt = evt; this.hwnd = hwnd; this.objectId = objectId; this.childId = childId; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public AppState @this;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -307,6 +314,10 @@ public static partial class Program {
         internal HwndMatchPredicate(IntPtr hwnd) {
             this.hwnd = hwnd;
         }
+
+        public override bool Invoke(IntPtr h) {
+            return h == hwnd;
+        }
     }
 
     [Serializable]
@@ -352,6 +363,10 @@ public static partial class Program {
         internal GroupHwndPredicate(IntPtr groupHwnd) {
             this.groupHwnd = groupHwnd;
         }
+
+        public override bool Invoke(IGroup g) {
+            return g.hwnd == groupHwnd;
+        }
     }
 
     [Serializable]
@@ -361,6 +376,10 @@ public static partial class Program {
         [DebuggerNonUserCode]
         internal InvokerHwndPredicate(IntPtr invokerHwnd) {
             this.invokerHwnd = invokerHwnd;
+        }
+
+        public override bool Invoke(IntPtr h) {
+            return h == invokerHwnd;
         }
     }
 
@@ -468,6 +487,7 @@ public static partial class Program {
 
     [Serializable]
     internal sealed class CachedCategoryLookup : FSharpFunc<string, int> {
+        internal CachedCategoryLookup(AppState @this, Dictionary<string, int> cache) { this.@this = @this; this.cache = cache; }
         public AppState @this;
         public Dictionary<string, int> cache;
 
@@ -519,6 +539,7 @@ public static partial class Program {
 
     [Serializable]
     internal sealed class WindowProcessPathLookup : FSharpFunc<IntPtr, string> {
+        internal WindowProcessPathLookup(AppState @this) { this.@this = @this; }
         public AppState @this;
 
         public override string Invoke(IntPtr hwnd) {
@@ -611,5 +632,9 @@ public static partial class Program {
     [Serializable]
     internal sealed partial class HwndHolder : FSharpFunc<Map2<IntPtr, PendingRegroup>, Map2<IntPtr, PendingRegroup>> {
         public IntPtr hwnd;
+
+        public override Map2<IntPtr, PendingRegroup> Invoke(Map2<IntPtr, PendingRegroup> m) {
+            return new Map2<IntPtr, PendingRegroup>(m.map.Remove(hwnd));
+        }
     }
 }

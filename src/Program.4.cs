@@ -15,6 +15,7 @@ public static partial class Program
     {
       this.shared = shared;
     }
+    public FSharpSet<IntPtr> shared;
 
     /// <summary>
     /// Placement decision for one window, given its saved places.
@@ -139,6 +140,7 @@ public static partial class Program
   [Serializable]
   internal sealed class WindowReadBuilder : FSharpFunc<IntPtr, Tuple<IntPtr, VirtualDesktopGroups.WindowRead>>
   {
+    internal WindowReadBuilder(AppState @this, VirtualDesktopGroups.Live.Snapshot state, FSharpOption<Guid> current, bool unsupported) { this.@this = @this; this.state = state; this.current = current; this.unsupported = unsupported; }
     public AppState @this;
     public VirtualDesktopGroups.Live.Snapshot state;
     public FSharpOption<Guid> current;
@@ -209,6 +211,7 @@ public static partial class Program
   [Serializable]
   internal sealed class MultiGroupTabPublisher : FSharpFunc<IntPtr, Unit>
   {
+    internal MultiGroupTabPublisher(AppState @this, FSharpList<IGroup> groups, IGroup target) { this.@this = @this; this.groups = groups; this.target = target; }
     public AppState @this;
     public FSharpList<IGroup> groups;
     public IGroup target;
@@ -257,11 +260,14 @@ public static partial class Program
     {
       this.Handle = h;
     }
+
+    public override bool Invoke(IntPtr h) => h == this.Handle;
   }
 
   [Serializable]
   internal sealed class DesktopPassResumer : FSharpFunc<Unit, Unit>
   {
+    internal DesktopPassResumer(AppState @this) { this.@this = @this; }
     public AppState @this;
 
     /// <summary>
@@ -378,6 +384,7 @@ public static partial class Program
   [Serializable]
   internal sealed class MoveWindowAction : FSharpFunc<IntPtr, Unit>
   {
+    internal MoveWindowAction(AppState @this, IGroup source) { this.@this = @this; this.source = source; }
     public AppState @this;
     public IGroup source;
 
@@ -394,6 +401,7 @@ public static partial class Program
   [Serializable]
   internal sealed class GroupMoveAction : FSharpFunc<Unit, Unit>
   {
+    internal GroupMoveAction(AppState @this, Guid desktop, FSharpOption<Guid> home, FSharpList<IntPtr> members, GroupInfo info, string position, bool margin, bool locked, IProgram program, int suspension) { this.@this = @this; this.desktop = desktop; this.home = home; this.members = members; this.info = info; this.position = position; this.margin = margin; this.locked = locked; this.program = program; this.suspension = suspension; }
     public AppState @this;
     public Guid desktop;
     public FSharpOption<Guid> home;
@@ -672,6 +680,8 @@ public static partial class Program
     {
       this.Handle = h;
     }
+
+    public override bool Invoke(IntPtr h) => h == this.Handle;
   }
 
   [Serializable]

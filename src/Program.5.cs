@@ -94,6 +94,8 @@ public static partial class Program
     public IntPtr Hwnd;
     [DebuggerNonUserCode]
     internal MatchesWindow(IntPtr h) => this.Hwnd = h;
+
+    public override bool Invoke(IntPtr h) => h == this.Hwnd;
   }
   [Serializable]
   internal sealed class IndexedGroup :
@@ -268,6 +270,7 @@ public static partial class Program
   internal sealed class IsTabbableUngrouped :
     FSharpFunc<IntPtr, bool>
   {
+    internal IsTabbableUngrouped(AppState @this) { this.@this = @this; }
     public AppState @this;
     public override bool Invoke(IntPtr h)
     {
@@ -294,6 +297,7 @@ public static partial class Program
   internal sealed class MoveVisitor :
     FSharpFunc<VirtualDesktopGroups.Visit, Unit>
   {
+    internal MoveVisitor(AppState @this, FSharpMap<int, IGroup> keyed, Guid targetGuid) { this.@this = @this; this.keyed = keyed; this.TargetGuid = targetGuid; }
     public AppState @this;
     public FSharpMap<int, IGroup> keyed;
     public Guid TargetGuid;
@@ -481,6 +485,7 @@ public static partial class Program
   internal sealed class IsInGroupCheck :
     FSharpFunc<IntPtr, bool>
   {
+    internal IsInGroupCheck(AppState @this) { this.@this = @this; }
     public AppState @this;
     /// <summary>
     /// Membership is decided entirely by AppState.isInGroup.
@@ -623,5 +628,7 @@ public static partial class Program
     internal OptionIdentity()
     {
     }
+
+    public override FSharpOption<string> Invoke(FSharpOption<string> x) => x;
   }
 }

@@ -24,6 +24,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class RestoreTargetsFunc : OptimizedClosures.FSharpFunc<IntPtr, FSharpList<Tuple<int, FSharpOption<Guid>>>, Tuple<FSharpList<int>, DateTime>>
     {
+        internal RestoreTargetsFunc(AppState @this, FSharpOption<Guid> registryCurrent, VirtualDesktopGroups.Desktops desktops) { this.@this = @this; this.registryCurrent = registryCurrent; this.desktops = desktops; }
         public AppState @this;
         public FSharpOption<Guid> registryCurrent;
         public VirtualDesktopGroups.Desktops desktops;
@@ -76,6 +77,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class TabRestoreMatcher : FSharpFunc<SavedSession.PlannedTab, bool>
     {
+        internal TabRestoreMatcher(AppState @this, FSharpMap<IntPtr, Tuple<FSharpList<int>, DateTime>> restoreTargets, int groupIndex) { this.@this = @this; this.restoreTargets = restoreTargets; this.GroupIndex = groupIndex; }
         public AppState @this;
         public FSharpMap<IntPtr, Tuple<FSharpList<int>, DateTime>> restoreTargets;
         public int GroupIndex;
@@ -128,6 +130,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class WindowNameSetter : FSharpFunc<string, Unit>
     {
+        internal WindowNameSetter(AppState @this, IntPtr hwnd) { this.@this = @this; this.hwnd = hwnd; }
         public AppState @this;
         public IntPtr hwnd;
         public override Unit Invoke(string name) {
@@ -159,6 +162,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class WindowFillColorSetter : FSharpFunc<Color, Unit>
     {
+        internal WindowFillColorSetter(AppState @this, IntPtr hwnd) { this.@this = @this; this.hwnd = hwnd; }
         public AppState @this;
         public IntPtr hwnd;
         public override Unit Invoke(Color c) {
@@ -184,6 +188,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class WindowUnderlineColorSetter : FSharpFunc<Color, Unit>
     {
+        internal WindowUnderlineColorSetter(AppState @this, IntPtr hwnd) { this.@this = @this; this.hwnd = hwnd; }
         public AppState @this;
         public IntPtr hwnd;
         public override Unit Invoke(Color c) {
@@ -207,6 +212,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class WindowBorderColorSetter : FSharpFunc<Color, Unit>
     {
+        internal WindowBorderColorSetter(AppState @this, IntPtr hwnd) { this.@this = @this; this.hwnd = hwnd; }
         public AppState @this;
         public IntPtr hwnd;
         public override Unit Invoke(Color c) {
@@ -219,6 +225,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class WindowAlignmentSetter : FSharpFunc<SavedTabState.SavedAlign, Unit>
     {
+        internal WindowAlignmentSetter(AppState @this, IntPtr hwnd) { this.@this = @this; this.hwnd = hwnd; }
         public AppState @this;
         public IntPtr hwnd;
         /// <summary>
@@ -319,6 +326,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class SeedGroupDesktopSetter : FSharpFunc<Guid, Unit>
     {
+        internal SeedGroupDesktopSetter(AppState @this, SavedSession.PlannedGroup group) { this.@this = @this; this.Group = group; }
         public AppState @this;
         public SavedSession.PlannedGroup Group;
         public override Unit Invoke(Guid desktopId) {
@@ -369,6 +377,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class PlannedTabApplier : FSharpFunc<SavedSession.PlannedTab, Unit>
     {
+        internal PlannedTabApplier(AppState @this, int groupIndex, SavedSession.PlannedGroup group) { this.@this = @this; this.GroupIndex = groupIndex; this.Group = group; }
         public AppState @this;
         public int GroupIndex;
         public SavedSession.PlannedGroup Group;
@@ -445,6 +454,11 @@ public static partial class Program
         internal ClosedTabMatcher(SavedTabState.SavedTab tab) {
             this.Tab = tab;
         }
+        /// <summary>An entry for the same tab: the same title of the same program.</summary>
+        public override bool Invoke(ClosedTabInfo info) {
+            return string.Equals(info.nej, OptionModule.DefaultValue("", this.Tab.pub))
+                && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(info.nek, this.Tab.pud);
+        }
     }
     [System.Serializable]
     internal sealed class SavedFillColorParser : FSharpFunc<string, FSharpOption<Color>>
@@ -494,6 +508,7 @@ public static partial class Program
     [System.Serializable]
     internal sealed class ClosedTabCacheTruncator : FSharpFunc<FSharpList<ClosedTabInfo>, FSharpList<ClosedTabInfo>>
     {
+        internal ClosedTabCacheTruncator(AppState @this, ClosedTabInfo info) { this.@this = @this; this.info = info; }
         public AppState @this;
         public ClosedTabInfo info;
         public override FSharpList<ClosedTabInfo> Invoke(FSharpList<ClosedTabInfo> l) {

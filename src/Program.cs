@@ -338,7 +338,7 @@ public static partial class Program {
                     FSharpOption<bool> option5 = fSharpOption5;
                     bool flag2 = option5.Value;
                     VirtualDesktopReader.FirstTabWaiters waitingWindows = state.firstTabWaiters;
-                    FSharpSet<IntPtr> waiting = waitingWindows.waiting;
+                    FSharpMap<IntPtr, long> waiting = waitingWindows.waiting;
                     // Once a decision exists, the window stops waiting, so desktopPass no longer
                     // reports it as expired.
                     waitingWindows.waiting = waiting.Remove(hwnd);

@@ -293,7 +293,7 @@ namespace EventBindings
             }
         }
         [Serializable,System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto,CharSet=System.Runtime.InteropServices.CharSet.Auto),CompilationMapping(SourceConstructFlags.Closure),System.Runtime.CompilerServices.SpecialName]
-        sealed partial class PinMenuItemSequence:GeneratedSequenceBase<Qualerel.ContextMenuItem>
+        internal sealed partial class PinMenuItemSequence:GeneratedSequenceBase<Qualerel.ContextMenuItem>
         {
             public PinMenuItemSequence(bool showEdgeActions,Qualerel.ContextMenuItem pinItem,Qualerel.ContextMenuItem unpinItem,Qualerel.ContextMenuItem pinEdgeItem,Qualerel.ContextMenuItem unpinEdgeItem,Qualerel.ContextMenuItem pinAllItem,Qualerel.ContextMenuItem unpinAllItem,int pc,Qualerel.ContextMenuItem current)
             {
@@ -435,7 +435,7 @@ namespace EventBindings
             }
         }
         [Serializable,System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto,CharSet=System.Runtime.InteropServices.CharSet.Auto),CompilationMapping(SourceConstructFlags.Closure),System.Runtime.CompilerServices.SpecialName]
-        sealed partial class TabContextMenuSequence:GeneratedSequenceBase<FSharpOption<Qualerel.ContextMenuItem>>
+        internal sealed partial class TabContextMenuSequence:GeneratedSequenceBase<FSharpOption<Qualerel.ContextMenuItem>>
         {
             /// <summary>
             /// Yields the top-level tab menu as options. The order is: move-group menu, separator,
@@ -467,7 +467,7 @@ namespace EventBindings
                             string attachTitle = Qualerel.Localization.getString("DetachAndDockingTabToGroup");
                             // The popup gets the flag value 1 only when the z-order list has at
                             // most one entry; otherwise it gets no flags.
-                            Qualerel.List2<int> attachFlags = this.Owner.groupProperties.zorder.value.list.Length <= 1
+                            Qualerel.List2<int> attachFlags = this.Owner.groupProperties.zorder.value.listValue.Length <= 1
                                 ? new Qualerel.List2<int>(FSharpOption<IEnumerable<int>>.Some(FSharpList<int>.Cons(1, FSharpList<int>.Empty)))
                                 : new Qualerel.List2<int>(null);
                             attachMenu = FSharpOption<Qualerel.ContextMenuItem>.Some(Qualerel.ContextMenuItem.NewCmiPopUp(new Qualerel.CmiPopUp(attachTitle, null, new Qualerel.List2<Qualerel.ContextMenuItem>(FSharpOption<IEnumerable<Qualerel.ContextMenuItem>>.Some(attachTabsToGroupMenu)), attachFlags)));

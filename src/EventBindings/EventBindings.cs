@@ -249,6 +249,16 @@ public global::System.Collections.Generic.Dictionary<string, global::Qualerel.Fr
 internal EntryCollector(global::System.Collections.Generic.Dictionary<string, FramelessWindow.Insets> entries) {
 this.entries = entries;
 }
+/// <summary>
+/// Each property is one program name; the names whose value enables them are kept with their insets.
+/// </summary>
+public override global::Microsoft.FSharp.Core.Unit Invoke(global::Newtonsoft.Json.Linq.JObject obj) {
+foreach (global::Newtonsoft.Json.Linq.JProperty property in obj.Properties()) {
+global::Microsoft.FSharp.Core.FSharpOption<FramelessWindow.Insets> insets = global::Qualerel.FramelessWindowSettings.parseEntry(property.Value);
+if (insets != null) entries[property.Name] = insets.Value;
+}
+return null;
+}
 }
 [global::System.Serializable]
 internal sealed class SettingsLoader : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::System.Collections.Generic.Dictionary<string, global::Qualerel.FramelessWindow.Insets>> {

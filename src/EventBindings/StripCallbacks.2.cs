@@ -94,6 +94,12 @@ namespace EventBindings
     {
       public Qualerel.WindowGroup @this;
 
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal WindowMembershipFilter(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
+
       /// <summary>
       /// The presence value is ignored. Only membership of the handle in this group's windows
       /// decides.
@@ -151,6 +157,12 @@ namespace EventBindings
     {
       public Qualerel.WindowGroup @this;
 
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal TaskbarOrderRequester(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
+
       public override Microsoft.FSharp.Core.Unit Invoke(global::System.IntPtr hwnd)
       {
         // Always passes true for every handle it is given.
@@ -184,6 +196,13 @@ namespace EventBindings
       public Qualerel.WindowGroup @this;
 
       public string reason;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal RepairZorderAction(Qualerel.WindowGroup @this, string reason)
+      {
+        this.@this = @this;
+        this.reason = reason;
+      }
 
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
@@ -322,6 +341,11 @@ namespace EventBindings
       {
         this.hwnd = hwnd;
       }
+
+      public override bool Invoke(global::System.IntPtr h)
+      {
+        return h == this.hwnd;
+      }
     }
 
     [global::System.Serializable]
@@ -350,6 +374,11 @@ namespace EventBindings
       {
         this.active = active;
       }
+
+      public override bool Invoke(global::System.IntPtr h)
+      {
+        return h == this.active;
+      }
     }
 
     [global::System.Serializable]
@@ -361,6 +390,11 @@ namespace EventBindings
       internal TargetWindowPredicate(global::System.IntPtr targetHwnd)
       {
         this.targetHwnd = targetHwnd;
+      }
+
+      public override bool Invoke(global::System.IntPtr h)
+      {
+        return h == this.targetHwnd;
       }
     }
 
@@ -431,6 +465,11 @@ namespace EventBindings
       {
         this.active = active;
       }
+
+      public override bool Invoke(global::System.IntPtr h)
+      {
+        return h != this.active;
+      }
     }
 
     [global::System.Serializable]
@@ -462,12 +501,23 @@ namespace EventBindings
         this.selected = selected;
         this.active = active;
       }
+
+      public override bool Invoke(global::System.IntPtr h)
+      {
+        return this.selected.@set.Contains(h) || h == this.active;
+      }
     }
 
     [global::System.Serializable]
     internal sealed class PinStateSyncAction : FSharpFunc<Qualerel.Tab, Microsoft.FSharp.Core.Unit>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal PinStateSyncAction(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
 
       public override Microsoft.FSharp.Core.Unit Invoke(Qualerel.Tab _arg14)
       {
@@ -484,6 +534,12 @@ namespace EventBindings
     {
       public Qualerel.WindowGroup @this;
 
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal PinStateSyncActionAlt(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
+
       public override Microsoft.FSharp.Core.Unit Invoke(Qualerel.Tab _arg15)
       {
         global::System.IntPtr item = _arg15.item;
@@ -497,6 +553,12 @@ namespace EventBindings
     {
       public Qualerel.WindowGroup @this;
 
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal PinStateSyncActionThird(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
+
       public override Microsoft.FSharp.Core.Unit Invoke(Qualerel.Tab _arg16)
       {
         global::System.IntPtr item = _arg16.item;
@@ -509,6 +571,12 @@ namespace EventBindings
     internal sealed class PinStateSyncActionFourth : FSharpFunc<Qualerel.Tab, Microsoft.FSharp.Core.Unit>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal PinStateSyncActionFourth(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
 
       public override Microsoft.FSharp.Core.Unit Invoke(Qualerel.Tab _arg17)
       {
@@ -558,6 +626,12 @@ namespace EventBindings
     {
       public Qualerel.WindowGroup @this;
 
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal TabAlignSyncAction(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
+
       public override Microsoft.FSharp.Core.Unit Invoke(Qualerel.Tab _arg18)
       {
         global::System.IntPtr item = _arg18.item;
@@ -572,6 +646,12 @@ namespace EventBindings
     internal sealed class TabAlignSyncActionAlt : FSharpFunc<Qualerel.Tab, Microsoft.FSharp.Core.Unit>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal TabAlignSyncActionAlt(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
 
       public override Microsoft.FSharp.Core.Unit Invoke(Qualerel.Tab _arg19)
       {
@@ -643,6 +723,12 @@ namespace EventBindings
     {
       public Qualerel.WindowGroup @this;
 
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal NotMinimizedPredicate(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
+
       public override bool Invoke(global::System.IntPtr x)
       {
         // Keeps handles that the group does not report as minimized.
@@ -660,6 +746,11 @@ namespace EventBindings
       {
         this.hwnd = hwnd;
       }
+
+      public override bool Invoke(global::System.IntPtr h)
+      {
+        return h != this.hwnd;
+      }
     }
 
     [global::System.Serializable]
@@ -672,6 +763,15 @@ namespace EventBindings
       public Qualerel.Window window;
 
       public long ticket;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal LiveWindowPredicate(Qualerel.WindowGroup @this, global::System.IntPtr hwnd, Qualerel.Window window, long ticket)
+      {
+        this.@this = @this;
+        this.hwnd = hwnd;
+        this.window = window;
+        this.ticket = ticket;
+      }
 
       public override bool Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
@@ -703,6 +803,14 @@ namespace EventBindings
 
       public long ticket;
 
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal PendingBackgroundMoveAction(Qualerel.WindowGroup @this, global::System.IntPtr hwnd, long ticket)
+      {
+        this.@this = @this;
+        this.hwnd = hwnd;
+        this.ticket = ticket;
+      }
+
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
         // The pending entry is removed only when qhj accepts the ticket. Otherwise it stays in
@@ -721,6 +829,12 @@ namespace EventBindings
     {
       public Qualerel.WindowGroup @this;
 
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal DelayedPostBackFactory(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
+
       public override Microsoft.FSharp.Core.Unit Invoke(int delay, FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> f)
       {
         // f is not run directly. It is wrapped so that after the delay it goes through
@@ -736,6 +850,13 @@ namespace EventBindings
       public Qualerel.WindowGroup @this;
 
       public FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Action;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal InvokeAsyncAction(Qualerel.WindowGroup @this, FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Action)
+      {
+        this.@this = @this;
+        this.Action = Action;
+      }
 
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
@@ -793,6 +914,15 @@ namespace EventBindings
 
       public Qualerel.Window window;
 
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal SharedPlacementMoveAction(Qualerel.WindowGroup @this, global::System.IntPtr hwnd, Qualerel.Rect bounds, Qualerel.Window window)
+      {
+        this.@this = @this;
+        this.hwnd = hwnd;
+        this.bounds = bounds;
+        this.window = window;
+      }
+
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
         // The pending-write entry is removed before the move is issued, so it is gone even if the
@@ -813,6 +943,15 @@ namespace EventBindings
       public Qualerel.Rect bounds;
 
       public Qualerel.Window window;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal SharedPlacementWriteAction(Qualerel.WindowGroup @this, global::System.IntPtr hwnd, Qualerel.Rect bounds, Qualerel.Window window)
+      {
+        this.@this = @this;
+        this.hwnd = hwnd;
+        this.bounds = bounds;
+        this.window = window;
+      }
 
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {

@@ -72,6 +72,15 @@ namespace EventBindings
             public Rect targetArea;
             public Rect targetDisplay;
 
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal MaximizedMoveAction(WindowGroup @this, Rect sourceArea, Rect targetArea, Rect targetDisplay)
+            {
+                this.@this = @this;
+                this.sourceArea = sourceArea;
+                this.targetArea = targetArea;
+                this.targetDisplay = targetDisplay;
+            }
+
             public override Unit Invoke(Unit unitVar0)
             {
                 IntPtr front = this.@this.topWindow;
@@ -241,6 +250,21 @@ namespace EventBindings
             public FSharpRef<IntPtr> anchor;
             public IntPtr Handle;
 
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal TargetAreaMoveStep(WindowGroup @this, Rect targetArea, Rect targetDisplay, IntPtr front, Window window, int targetDpi, Rect finalMaximized, Rect visible, FSharpRef<IntPtr> anchor, IntPtr Handle)
+            {
+                this.@this = @this;
+                this.targetArea = targetArea;
+                this.targetDisplay = targetDisplay;
+                this.front = front;
+                this.window = window;
+                this.targetDpi = targetDpi;
+                this.finalMaximized = finalMaximized;
+                this.visible = visible;
+                this.anchor = anchor;
+                this.Handle = Handle;
+            }
+
             public override Unit Invoke(Unit unitVar0)
             {
                 this.@this.withoutTransitions(Handle, new ApplyMaximizedAnchorAction(this.@this, targetArea, targetDisplay, front, window, targetDpi, finalMaximized, visible, anchor, Handle));
@@ -255,6 +279,14 @@ namespace EventBindings
             public IntPtr Handle;
             public Rect wanted;
 
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal ApplyBoundsStep(WindowGroup @this, IntPtr Handle, Rect wanted)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.wanted = wanted;
+            }
+
             public override Unit Invoke(Unit unitVar0)
             {
                 this.@this.applyWindowBoundsWithDpiHandling(Handle, wanted, null, null);
@@ -267,6 +299,13 @@ namespace EventBindings
         {
             public WindowGroup @this;
             public IntPtr Handle;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal RevisionAsyncInvoke(WindowGroup @this, IntPtr Handle)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+            }
 
             public override Unit Invoke(long revision)
             {
@@ -281,6 +320,12 @@ namespace EventBindings
         internal sealed class SaveAndRefreshState : FSharpFunc<Unit, Unit>
         {
             public WindowGroup @this;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal SaveAndRefreshState(WindowGroup @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(Unit unitVar0)
             {
@@ -297,6 +342,13 @@ namespace EventBindings
         {
             public WindowGroup @this;
             public IntPtr Handle;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal AddSyncFollowerStep(WindowGroup @this, IntPtr Handle)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+            }
 
             public override Unit Invoke(Unit unitVar0)
             {
@@ -322,6 +374,14 @@ namespace EventBindings
             public IntPtr Handle;
             public Rect adjustedBounds;
 
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal ApplyAdjustedBoundsStep(WindowGroup @this, IntPtr Handle, Rect adjustedBounds)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.adjustedBounds = adjustedBounds;
+            }
+
             public override Unit Invoke(Unit unitVar0)
             {
                 this.@this.applyWindowBoundsWithDpiHandling(Handle, adjustedBounds, FSharpOption<bool>.Some(true), null);
@@ -334,6 +394,13 @@ namespace EventBindings
         {
             public WindowGroup @this;
             public IntPtr Handle;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal EnableTransitionsStep(WindowGroup @this, IntPtr Handle)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+            }
 
             public override Unit Invoke(Unit unitVar0)
             {
@@ -351,6 +418,17 @@ namespace EventBindings
             public OSWindowPlacement Placement;
             public bool targetMaximized;
             public Rect adjustedBounds;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal SetMaximizedPlacementStep(WindowGroup @this, IntPtr Handle, Window window, OSWindowPlacement Placement, bool targetMaximized, Rect adjustedBounds)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.window = window;
+                this.Placement = Placement;
+                this.targetMaximized = targetMaximized;
+                this.adjustedBounds = adjustedBounds;
+            }
 
             public override Unit Invoke(Unit unitVar0)
             {
@@ -394,6 +472,18 @@ namespace EventBindings
             public Rect adjustedBounds;
             public bool registerEcho;
 
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal RestorePlacementStep(WindowGroup @this, IntPtr Handle, Window window, OSWindowPlacement Placement, bool targetMaximized, Rect adjustedBounds, bool registerEcho)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.window = window;
+                this.Placement = Placement;
+                this.targetMaximized = targetMaximized;
+                this.adjustedBounds = adjustedBounds;
+                this.registerEcho = registerEcho;
+            }
+
             public override Unit Invoke(Unit unitVar0)
             {
                 if (targetMaximized)
@@ -418,6 +508,14 @@ namespace EventBindings
             public WindowGroup @this;
             public IntPtr Handle;
             public Qualerel.ShellEvent ShellEvent;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal ShellEventHandler(WindowGroup @this, IntPtr Handle, Qualerel.ShellEvent ShellEvent)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.ShellEvent = ShellEvent;
+            }
 
             public override Unit Invoke(Unit unitVar0)
             {
@@ -470,6 +568,12 @@ namespace EventBindings
         {
             public WindowGroup @this;
 
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal SnapRoomQueryFunction(WindowGroup @this)
+            {
+                this.@this = @this;
+            }
+
             public override FSharpList<IntPtr> Invoke(Unit unitVar0)
             {
                 FSharpList<IntPtr> stripWindows;
@@ -509,6 +613,12 @@ namespace EventBindings
         {
             public WindowGroup @this;
 
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal NotMinimizedPredicate2(WindowGroup @this)
+            {
+                this.@this = @this;
+            }
+
             public override bool Invoke(IntPtr x)
             {
                 return !this.@this.isMinimized(x);
@@ -519,6 +629,12 @@ namespace EventBindings
         internal sealed class AdjustFollowerAction : FSharpFunc<IntPtr, Unit>
         {
             public WindowGroup @this;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal AdjustFollowerAction(WindowGroup @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(IntPtr other)
             {
@@ -545,6 +661,12 @@ namespace EventBindings
         internal sealed class MinimizeStartAction : FSharpFunc<IntPtr, Unit>
         {
             public WindowGroup @this;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal MinimizeStartAction(WindowGroup @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(IntPtr other)
             {
@@ -575,6 +697,12 @@ namespace EventBindings
         internal sealed class RestoreEchoAction : FSharpFunc<IntPtr, Unit>
         {
             public WindowGroup @this;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal RestoreEchoAction(WindowGroup @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(IntPtr other)
             {
@@ -607,6 +735,15 @@ namespace EventBindings
             public WinEvent Event;
             public FSharpOption<Tuple<CaptionDragTargets.Press, CaptionDragFallback.Grab>> fallbackPress;
 
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal CaptionDragStep(WindowGroup @this, IntPtr Handle, WinEvent Event, FSharpOption<Tuple<CaptionDragTargets.Press, CaptionDragFallback.Grab>> fallbackPress)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.Event = Event;
+                this.fallbackPress = fallbackPress;
+            }
+
             public override Unit Invoke(Unit unitVar0)
             {
                 return this.@this.ts.withContentSource<Unit>("", new DispatchStripEventStep(this.@this, Handle, Event, fallbackPress));
@@ -620,6 +757,15 @@ namespace EventBindings
             public IntPtr Handle;
             public WinEvent Event;
             public FSharpOption<Tuple<CaptionDragTargets.Press, CaptionDragFallback.Grab>> fallbackPress;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal DispatchStripEventStep(WindowGroup @this, IntPtr Handle, WinEvent Event, FSharpOption<Tuple<CaptionDragTargets.Press, CaptionDragFallback.Grab>> fallbackPress)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.Event = Event;
+                this.fallbackPress = fallbackPress;
+            }
 
             public override Unit Invoke(Unit unitVar0)
             {
@@ -635,6 +781,15 @@ namespace EventBindings
             public IntPtr Handle;
             public WinEvent Event;
             public FSharpOption<Tuple<CaptionDragTargets.Press, CaptionDragFallback.Grab>> fallbackPress;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal CaptionDragState(WindowGroup @this, IntPtr Handle, WinEvent Event, FSharpOption<Tuple<CaptionDragTargets.Press, CaptionDragFallback.Grab>> fallbackPress)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.Event = Event;
+                this.fallbackPress = fallbackPress;
+            }
         }
     }
 }

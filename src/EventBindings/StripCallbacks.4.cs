@@ -51,6 +51,16 @@ namespace EventBindings
 
             public FSharpOption<Qualerel.VirtualDesktopGroups.StripPreview> preview;
 
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal ActivateWindowAction(Qualerel.WindowGroup @this, bool force, FSharpOption<bool> drag, IntPtr Handle, FSharpOption<Qualerel.VirtualDesktopGroups.StripPreview> preview)
+            {
+                this.@this = @this;
+                this.force = force;
+                this.drag = drag;
+                this.Handle = Handle;
+                this.preview = preview;
+            }
+
             public override Unit Invoke(Unit unitVar0)
             {
                 if (this.preview == null)
@@ -251,6 +261,19 @@ namespace EventBindings
             public FSharpOption<FSharpFunc<FSharpList<Qualerel.TabOrder.Placed>, FSharpList<IntPtr>>> restoreOrder;
 
             public FSharpOption<Qualerel.TabEdges.Edge> edge;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal PlaceTabAction(Qualerel.WindowGroup @this, IntPtr Handle, bool withDelay, FSharpOption<Qualerel.TabAlign> alignment, FSharpOption<bool> pinned, FSharpOption<IntPtr> after, FSharpOption<FSharpFunc<FSharpList<Qualerel.TabOrder.Placed>, FSharpList<IntPtr>>> restoreOrder, FSharpOption<Qualerel.TabEdges.Edge> edge)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.withDelay = withDelay;
+                this.alignment = alignment;
+                this.pinned = pinned;
+                this.after = after;
+                this.restoreOrder = restoreOrder;
+                this.edge = edge;
+            }
         }
 
         [Serializable]
@@ -273,6 +296,20 @@ namespace EventBindings
             public FSharpOption<FSharpFunc<FSharpList<Qualerel.TabOrder.Placed>, FSharpList<IntPtr>>> restoreOrder;
 
             public FSharpOption<Qualerel.TabEdges.Edge> edge;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal PlaceTabAndRestoreAction(Qualerel.WindowGroup @this, IntPtr Handle, bool withDelay, bool place, FSharpOption<Qualerel.TabAlign> alignment, FSharpOption<bool> pinned, FSharpOption<IntPtr> after, FSharpOption<FSharpFunc<FSharpList<Qualerel.TabOrder.Placed>, FSharpList<IntPtr>>> restoreOrder, FSharpOption<Qualerel.TabEdges.Edge> edge)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.withDelay = withDelay;
+                this.place = place;
+                this.alignment = alignment;
+                this.pinned = pinned;
+                this.after = after;
+                this.restoreOrder = restoreOrder;
+                this.edge = edge;
+            }
         }
 
         [Serializable]
@@ -283,6 +320,14 @@ namespace EventBindings
             public IntPtr Handle;
 
             public long revision;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal ZorderRevisionAction(Qualerel.WindowGroup @this, IntPtr Handle, long revision)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.revision = revision;
+            }
         }
 
         [Serializable]
@@ -306,6 +351,19 @@ namespace EventBindings
             public bool targetMaximized;
 
             public Qualerel.Rect adjustedBounds;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal ApplyWindowPlacementAction(Qualerel.WindowGroup @this, IntPtr Handle, FSharpRef<bool> queuedAsync, Qualerel.Window window, Qualerel.OSWindowPlacement Placement, bool useAsync, bool targetMaximized, Qualerel.Rect adjustedBounds)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.queuedAsync = queuedAsync;
+                this.window = window;
+                this.Placement = Placement;
+                this.useAsync = useAsync;
+                this.targetMaximized = targetMaximized;
+                this.adjustedBounds = adjustedBounds;
+            }
         }
 
         [Serializable]
@@ -316,12 +374,26 @@ namespace EventBindings
             public FSharpList<IntPtr> excluded;
 
             public IntPtr front;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal IsSelectableWindowPredicate(Qualerel.WindowGroup @this, FSharpList<IntPtr> excluded, IntPtr front)
+            {
+                this.@this = @this;
+                this.excluded = excluded;
+                this.front = front;
+            }
         }
 
         [Serializable]
         internal sealed partial class RepaintStripAction : FSharpFunc<IntPtr, Unit>
         {
             public Qualerel.WindowGroup @this;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal RepaintStripAction(Qualerel.WindowGroup @this)
+            {
+                this.@this = @this;
+            }
         }
 
         [Serializable]
@@ -340,6 +412,18 @@ namespace EventBindings
             public int targetDpi;
 
             public Qualerel.Rect visible;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal ApplyTargetAreaAction(Qualerel.WindowGroup @this, Qualerel.Rect targetArea, Qualerel.Rect targetDisplay, IntPtr front, Qualerel.Window window, int targetDpi, Qualerel.Rect visible)
+            {
+                this.@this = @this;
+                this.targetArea = targetArea;
+                this.targetDisplay = targetDisplay;
+                this.front = front;
+                this.window = window;
+                this.targetDpi = targetDpi;
+                this.visible = visible;
+            }
         }
 
         [Serializable]
@@ -368,12 +452,33 @@ namespace EventBindings
             public FSharpRef<IntPtr> anchor;
 
             public IntPtr Handle;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal ApplyMaximizedAnchorAction(Qualerel.WindowGroup @this, Qualerel.Rect targetArea, Qualerel.Rect targetDisplay, IntPtr front, Qualerel.Window window, int targetDpi, Qualerel.Rect finalMaximized, Qualerel.Rect visible, FSharpRef<IntPtr> anchor, IntPtr Handle)
+            {
+                this.@this = @this;
+                this.targetArea = targetArea;
+                this.targetDisplay = targetDisplay;
+                this.front = front;
+                this.window = window;
+                this.targetDpi = targetDpi;
+                this.finalMaximized = finalMaximized;
+                this.visible = visible;
+                this.anchor = anchor;
+                this.Handle = Handle;
+            }
         }
 
         [Serializable]
         internal sealed partial class HandlePairPredicate : FSharpFunc<Tuple<IntPtr, IntPtr>, bool>
         {
             public Qualerel.WindowGroup @this;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal HandlePairPredicate(Qualerel.WindowGroup @this)
+            {
+                this.@this = @this;
+            }
         }
 
         [Serializable]
@@ -382,24 +487,49 @@ namespace EventBindings
             public Qualerel.WindowGroup @this;
 
             public IntPtr Handle;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal RestoreWindowAction(Qualerel.WindowGroup @this, IntPtr Handle)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+            }
         }
 
         [Serializable]
         internal sealed partial class IsTabbedWindowPredicate : FSharpFunc<IntPtr, bool>
         {
             public Qualerel.WindowGroup @this;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal IsTabbedWindowPredicate(Qualerel.WindowGroup @this)
+            {
+                this.@this = @this;
+            }
         }
 
         [Serializable]
         internal sealed partial class RefreshStripAction : FSharpFunc<Unit, Unit>
         {
             public Qualerel.WindowGroup @this;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal RefreshStripAction(Qualerel.WindowGroup @this)
+            {
+                this.@this = @this;
+            }
         }
 
         [Serializable]
         internal sealed partial class IsHiddenWindowPredicate : FSharpFunc<IntPtr, bool>
         {
             public Qualerel.WindowGroup @this;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal IsHiddenWindowPredicate(Qualerel.WindowGroup @this)
+            {
+                this.@this = @this;
+            }
         }
 
         [Serializable]
@@ -410,6 +540,14 @@ namespace EventBindings
             public IntPtr Handle;
 
             public FSharpOption<bool> activate;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal SelectWindowAction(Qualerel.WindowGroup @this, IntPtr Handle, FSharpOption<bool> activate)
+            {
+                this.@this = @this;
+                this.Handle = Handle;
+                this.activate = activate;
+            }
         }
 
         [Serializable]
@@ -426,6 +564,17 @@ namespace EventBindings
             public IntPtr boundary;
 
             public FSharpFunc<IntPtr, bool> normal;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal GuardedFrontCheck(Qualerel.WindowGroup @this, Qualerel.Window strip, IntPtr front, FSharpList<IntPtr> guards, IntPtr boundary, FSharpFunc<IntPtr, bool> normal)
+            {
+                this.@this = @this;
+                this.strip = strip;
+                this.front = front;
+                this.guards = guards;
+                this.boundary = boundary;
+                this.normal = normal;
+            }
         }
 
         [Serializable]
@@ -438,12 +587,27 @@ namespace EventBindings
             public Qualerel.VirtualDesktopGroups.Live.Snapshot state;
 
             public bool stable;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal StableStateMatchPredicate(Qualerel.WindowGroup @this, FSharpOption<Qualerel.VirtualDesktopGroups.StripPreview> preview, Qualerel.VirtualDesktopGroups.Live.Snapshot state, bool stable)
+            {
+                this.@this = @this;
+                this.preview = preview;
+                this.state = state;
+                this.stable = stable;
+            }
         }
 
         [Serializable]
         internal sealed partial class LookupPlacementFunc : FSharpFunc<IntPtr, FSharpOption<Tuple<Qualerel.Rect, bool, Qualerel.OSWindowPlacement>>>
         {
             public Qualerel.WindowGroup @this;
+
+            [System.Diagnostics.DebuggerNonUserCode]
+            internal LookupPlacementFunc(Qualerel.WindowGroup @this)
+            {
+                this.@this = @this;
+            }
         }
     }
 }

@@ -85,6 +85,12 @@ namespace EventBindings
     internal sealed class SameWindowPredicate : FSharpFunc<IntPtr, bool>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal SameWindowPredicate(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
       public override bool Invoke(IntPtr hwnd)
       {
         return (@this).isSameWindow(hwnd);
@@ -100,6 +106,11 @@ namespace EventBindings
       {
         (this).front = front;
       }
+
+      public override bool Invoke(IntPtr h)
+      {
+        return h != (this).front;
+      }
     }
 
     [Serializable]
@@ -109,6 +120,15 @@ namespace EventBindings
       public FSharpSet<IntPtr> members;
       public IntPtr front;
       public CancellationToken token;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal TaskbarOrderActivation(Qualerel.WindowGroup @this, FSharpSet<IntPtr> members, IntPtr front, CancellationToken token)
+      {
+        this.@this = @this;
+        this.members = members;
+        this.front = front;
+        this.token = token;
+      }
       /// <summary>
       /// The completion is handed to invokeAsync rather than run in place. Its state checks then
       /// happen wherever invokeAsync runs it, not on the caller of orderActive.
@@ -127,6 +147,15 @@ namespace EventBindings
       public FSharpSet<IntPtr> members;
       public IntPtr front;
       public CancellationToken token;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal TaskbarOrderCompletion(Qualerel.WindowGroup @this, FSharpSet<IntPtr> members, IntPtr front, CancellationToken token)
+      {
+        this.@this = @this;
+        this.members = members;
+        this.front = front;
+        this.token = token;
+      }
       public override Unit Invoke(Unit unitVar0)
       {
         // The pair is recorded only if this run's token was not cancelled and the group is still
@@ -143,6 +172,12 @@ namespace EventBindings
     internal sealed class UnmanagedNotMinimizedPredicate : FSharpFunc<IntPtr, bool>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal UnmanagedNotMinimizedPredicate(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
       /// <summary>
       /// This is true only for windows outside the group that are not minimized. Group members
       /// always give false, and isMinimized is not queried for them.
@@ -162,6 +197,14 @@ namespace EventBindings
       public Qualerel.WindowGroup @this;
       public Qualerel.Set2<IntPtr> newWindows;
       public bool register;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal CaptionDragRemover(Qualerel.WindowGroup @this, Qualerel.Set2<IntPtr> newWindows, bool register)
+      {
+        this.@this = @this;
+        this.newWindows = newWindows;
+        this.register = register;
+      }
       /// <summary>
       /// A window is removed from the caption-drag targets unless it is among the new windows and
       /// registration is on. With register false, every visited window is removed.
@@ -235,12 +278,23 @@ namespace EventBindings
       {
         (this).hwnd = hwnd;
       }
+
+      public override bool Invoke(IntPtr h)
+      {
+        return h == (this).hwnd;
+      }
     }
 
     [Serializable]
     internal sealed class ManagedWindowIsWindow : FSharpFunc<IntPtr, bool>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal ManagedWindowIsWindow(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
       /// <summary>
       /// Only group members are looked up through the OS. Any other handle gives false without a
       /// query.
@@ -275,6 +329,13 @@ namespace EventBindings
     {
       public Qualerel.WindowGroup @this;
       public FSharpList<IntPtr> excluded;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal FrontZOrderSplit(Qualerel.WindowGroup @this, FSharpList<IntPtr> excluded)
+      {
+        this.@this = @this;
+        this.excluded = excluded;
+      }
       public override Tuple<IntPtr, FSharpList<IntPtr>> Invoke(IntPtr front)
       {
         FSharpList<IntPtr> zorder;
@@ -298,12 +359,23 @@ namespace EventBindings
       {
         (this).front = front;
       }
+
+      public override bool Invoke(IntPtr h)
+      {
+        return h != (this).front;
+      }
     }
 
     [Serializable]
     internal sealed class ManagedWindowIsValid : FSharpFunc<IntPtr, bool>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal ManagedWindowIsValid(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
       /// <summary>
       /// Only group members are looked up through the OS. Any other handle gives false without a
       /// query.
@@ -321,6 +393,12 @@ namespace EventBindings
     internal sealed class WindowVisibleCheck : FSharpFunc<IntPtr, bool>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal WindowVisibleCheck(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
       public override bool Invoke(IntPtr h)
       {
         // Visibility is asked only of a live window; a handle that is no longer a window gives
@@ -336,6 +414,13 @@ namespace EventBindings
     {
       public Qualerel.WindowGroup @this;
       public FsWindow window;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal PlacementSizeResolver(Qualerel.WindowGroup @this, FsWindow window)
+      {
+        this.@this = @this;
+        this.window = window;
+      }
       public override Qualerel.Sz Invoke(Unit unitVar0)
       {
         Qualerel.Sz size;
@@ -358,6 +443,14 @@ namespace EventBindings
       public Qualerel.WindowGroup @this;
       public IntPtr hwnd;
       public FsWindow window;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal WindowSnapshotRenderer(Qualerel.WindowGroup @this, IntPtr hwnd, FsWindow window)
+      {
+        this.@this = @this;
+        this.hwnd = hwnd;
+        this.window = window;
+      }
       public override Qualerel.Img Invoke(Unit unitVar0)
       {
         Qualerel.Img result;
@@ -396,6 +489,12 @@ namespace EventBindings
     internal sealed class ActiveStripMemberFocus : FSharpFunc<VirtualDesktopGroups.StripMember, VirtualDesktopGroups.StripMember>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal ActiveStripMemberFocus(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
       public override VirtualDesktopGroups.StripMember Invoke(VirtualDesktopGroups.StripMember w)
       {
         // While a strip switch is active, a member whose sns is Some 0 is reported as Here; all
@@ -439,6 +538,12 @@ namespace EventBindings
     internal sealed class WindowGroupContainsPredicate : FSharpFunc<IntPtr, bool>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal WindowGroupContainsPredicate(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
       public override bool Invoke(IntPtr h)
       {
         return StripCallbacks.qhh((@this), h);
@@ -452,6 +557,15 @@ namespace EventBindings
       public FsWindow strip;
       public IntPtr front;
       public FSharpList<IntPtr> guards;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal StripFrontGuardPairs(Qualerel.WindowGroup @this, FsWindow strip, IntPtr front, FSharpList<IntPtr> guards)
+      {
+        this.@this = @this;
+        this.strip = strip;
+        this.front = front;
+        this.guards = guards;
+      }
       /// <summary>
       /// This builds the chain strip, guards..., front and requires every adjacent pair to pass
       /// HandlePairPredicate. Guards [g1] give pairs (strip, g1) and (g1, front); empty guards give
@@ -472,6 +586,17 @@ namespace EventBindings
       public FSharpList<IntPtr> guards;
       public IntPtr boundary;
       public FSharpFunc<IntPtr, bool> normal;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal StripInsertionCheck(Qualerel.WindowGroup @this, FsWindow strip, IntPtr front, FSharpList<IntPtr> guards, IntPtr boundary, FSharpFunc<IntPtr, bool> normal)
+      {
+        this.@this = @this;
+        this.strip = strip;
+        this.front = front;
+        this.guards = guards;
+        this.boundary = boundary;
+        this.normal = normal;
+      }
       public override bool Invoke(Unit unitVar0)
       {
         // These checks short-circuit left to right. tryInsertAfter is attempted only when strip
@@ -490,6 +615,15 @@ namespace EventBindings
       public FsWindow strip;
       public IntPtr front;
       public FSharpList<IntPtr> guards;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal StripLowerFrontAction(Qualerel.WindowGroup @this, FsWindow strip, IntPtr front, FSharpList<IntPtr> guards)
+      {
+        this.@this = @this;
+        this.strip = strip;
+        this.front = front;
+        this.guards = guards;
+      }
       public override bool Invoke(Unit unitVar0)
       {
         return VirtualDesktopGroups.lowerStripFront<IntPtr>(strip.hwnd, front, guards, new StripCallbacks.TryInsertAfterOperation(@this));
@@ -500,6 +634,12 @@ namespace EventBindings
     internal sealed class TryInsertAfterOperation : OptimizedClosures.FSharpFunc<IntPtr, IntPtr, bool>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal TryInsertAfterOperation(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
       public override bool Invoke(IntPtr h, IntPtr anchor)
       {
         return ((@this).os.windowFromHwnd.Invoke(h)).tryInsertAfter(anchor);
@@ -526,6 +666,12 @@ namespace EventBindings
     internal sealed class ZOrderTabRefresh : FSharpFunc<Unit, Unit>
     {
       public Qualerel.WindowGroup @this;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal ZOrderTabRefresh(Qualerel.WindowGroup @this)
+      {
+        this.@this = @this;
+      }
       /// <summary>
       /// The tab strip's z-order is rebuilt in full from zorderCell on every call, and the
       /// foreground tab is reapplied after it.
@@ -564,6 +710,14 @@ namespace EventBindings
       public Qualerel.WindowGroup @this;
       public VirtualDesktopGroups.Live.Snapshot state;
       public bool stable;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal PresenceResolver(Qualerel.WindowGroup @this, VirtualDesktopGroups.Live.Snapshot state, bool stable)
+      {
+        this.@this = @this;
+        this.state = state;
+        this.stable = stable;
+      }
       /// <summary>
       /// A stable snapshot is read live. Otherwise the cached view is used, and a handle with no
       /// entry yields Unsure rather than failing.
@@ -643,6 +797,13 @@ namespace EventBindings
     {
       public Qualerel.WindowGroup @this;
       public VirtualDesktopGroups.Live.PredictionRequest request;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal PresencePrediction(Qualerel.WindowGroup @this, VirtualDesktopGroups.Live.PredictionRequest request)
+      {
+        this.@this = @this;
+        this.request = request;
+      }
       public override Tuple<IntPtr, VirtualDesktopGroups.Presence> Invoke(IntPtr h)
       {
         IntPtr window = h;
@@ -661,6 +822,14 @@ namespace EventBindings
       public Qualerel.WindowGroup @this;
       public VirtualDesktopGroups.StripPrediction plan;
       public IntPtr front;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal DesktopSwitchPrediction(Qualerel.WindowGroup @this, VirtualDesktopGroups.StripPrediction plan, IntPtr front)
+      {
+        this.@this = @this;
+        this.plan = plan;
+        this.front = front;
+      }
       /// <summary>
       /// This hands the strip the front tab, the predicted tabs from plan.soc and the planned order
       /// from plan.soa, tagged "prediction", ahead of the desktop switch.
@@ -724,6 +893,14 @@ namespace EventBindings
       public Qualerel.WindowGroup @this;
       public bool shown;
       public VirtualDesktopGroups.StripView view;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal WindowUpdateAction(Qualerel.WindowGroup @this, bool shown, VirtualDesktopGroups.StripView view)
+      {
+        this.@this = @this;
+        this.shown = shown;
+        this.view = view;
+      }
       public override Unit Invoke(Unit unitVar0)
       {
         // The desktop-shown handler runs inside withUpdate rather than directly.
@@ -737,6 +914,14 @@ namespace EventBindings
       public Qualerel.WindowGroup @this;
       public bool shown;
       public VirtualDesktopGroups.StripView view;
+
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal DesktopShownHandler(Qualerel.WindowGroup @this, bool shown, VirtualDesktopGroups.StripView view)
+      {
+        this.@this = @this;
+        this.shown = shown;
+        this.view = view;
+      }
     }
   }
 }

@@ -218,6 +218,7 @@ namespace EventBindings {
                 this.desktop = desktop;
                 this.hwnd = hwnd;
             }
+            public override Boolean Invoke(Qualerel.VirtualDesktopIntegrity.WindowDesktop w) { return w.hwnd == hwnd && desktop.Invoke(w.desktop); }
         }
         [Serializable]
         internal sealed class StrayWindowFilter : Microsoft.FSharp.Core.FSharpFunc<System.IntPtr,Boolean> {

@@ -19,6 +19,8 @@ namespace EventBindings {
     internal static readonly int RandomSeed;
     [DebuggerBrowsable (DebuggerBrowsableState.Never)]
     internal static readonly object SyncRoot;
+    /// <summary>The lock of the module's trace output: SyncRoot under the name it is read by.</summary>
+    internal static object TraceLock => SyncRoot;
     [DebuggerBrowsable (DebuggerBrowsableState.Never)]
     internal static Microsoft.FSharp.Collections.FSharpSet<System.IntPtr> PendingHandles;
     [DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -26,6 +26,12 @@ namespace EventBindings
       return (unscaled * dpi + 95) / 96;
     }
 
+    /// <summary>The hit-test code the window gives the screen point (x, y.contents), within 50 ms.</summary>
+    internal static Microsoft.FSharp.Core.FSharpOption<int> qgh(IntPtr ownerHwnd, Microsoft.FSharp.Core.FSharpRef<int> y, int x)
+    {
+      return Qualerel.TopEdgeChildHit.sendHit(ownerHwnd, ((y.contents & 0xFFFF) << 16) | (x & 0xFFFF), 50);
+    }
+
     internal static bool IsBorderHitCode(int code)
     {
       return code == 3 || code == 8 || code == 9 || code == 20 || code == 21;

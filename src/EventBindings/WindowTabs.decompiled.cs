@@ -216,6 +216,11 @@ namespace EventBindings
 		internal sealed class HwndPredicate4(IntPtr hwnd) : FSharpFunc<IntPtr, bool>
 		{
 			public IntPtr hwnd = hwnd;
+
+			public override bool Invoke(IntPtr h)
+			{
+				return h == hwnd;
+			}
 		}
 
 		[Serializable]
@@ -266,6 +271,11 @@ namespace EventBindings
 		internal sealed class FrontWindowPredicate(IntPtr front) : FSharpFunc<IntPtr, bool>
 		{
 			public IntPtr front = front;
+
+			public override bool Invoke(IntPtr h)
+			{
+				return h == front;
+			}
 		}
 
 		[Serializable]
@@ -413,7 +423,7 @@ namespace EventBindings
 				// 144 stays 144.
 				int clampedDpi = ((96 < windowDpi) ? windowDpi : 96);
 				int dpi = clampedDpi;
-				Tuple<int, int, int, int> insets = FramelessWindow.scaledInsets(dpi, blur: false, @this.configuredInsets(hwnd));
+				Tuple<int, int, int, int> insets = FramelessWindow.scaledInsets(dpi, false, @this.configuredInsets(hwnd));
 				WindowFrameMargin.Cache cache = @this.frameMargins;
 				IntPtr target = hwnd;
 				int logicalDpi = dpi;
@@ -614,6 +624,11 @@ namespace EventBindings
 		internal sealed class HwndFilter(IntPtr hwnd) : FSharpFunc<IntPtr, bool>
 		{
 			public IntPtr hwnd = hwnd;
+
+			public override bool Invoke(IntPtr h)
+			{
+				return h == hwnd;
+			}
 		}
 
 		[Serializable]

@@ -16,7 +16,7 @@ public MonitorScreen[] linkScreens;public FSharpList<LinkGroupLayout.Bounds> lin
 /// even one tab returns null, which is None. Otherwise the first desktop entry whose Guid equals
 /// desktop is passed to LinkMenuItemFactory. If no entry matches, the result is None as well.
 /// </summary>
-public FSharpFunc<TabStripDecorator,Unit> click;public Guid desktop;public override FSharpOption<ContextMenuItem> Invoke(Tuple<TabGroupInfo,FSharpList<Tuple<IntPtr,string>>,
+public FSharpFunc<TabStripDecorator,Unit> click;public Guid desktop;[DebuggerNonUserCode]internal DesktopMenuItemSelector(TabStripDecorator @this,double menuScale,MonitorScreen[] linkScreens,FSharpList<LinkGroupLayout.Bounds> linkDisplays,FSharpMap<IntPtr,LinkGroupLayout.Bounds> linkBounds,FSharpFunc<TabStripDecorator,Unit> click,Guid desktop){this.@this=@this;this.menuScale=menuScale;this.linkScreens=linkScreens;this.linkDisplays=linkDisplays;this.linkBounds=linkBounds;this.click=click;this.desktop=desktop;}public override FSharpOption<ContextMenuItem> Invoke(Tuple<TabGroupInfo,FSharpList<Tuple<IntPtr,string>>,
 FSharpList<Tuple<int,Guid,FSharpList<Tuple<IntPtr,string>>>>> tupledArg) {TabGroupInfo info=tupledArg.Item1;FSharpList<Tuple<IntPtr,string>> tabs=tupledArg.Item2;FSharpList<Tuple<int,Guid,FSharpList<Tuple<IntPtr,
 string>>>> desktops=tupledArg.Item3;object tail=tabs.TailOrNull;if(tail!=null)return null;else return OptionModule.Bind(new DragHandlerClosures.LinkMenuItemFactory(@this,menuScale,linkScreens,linkDisplays,
 linkBounds,click,info),ListModule.TryFind(new DragHandlerClosures.DesktopMatcher(desktop),desktops));}}[Serializable]internal sealed class DesktopMatcher:FSharpFunc<Tuple<int,Guid,FSharpList<Tuple<IntPtr,string>>>,

@@ -198,7 +198,7 @@ namespace Qualerel
                 // A captured part counts as hovering, so the button stays in its hovered choice
                 // while the mouse is held down.
                 var decision = buttonDecision(hover != null || captured != null);
-                int right = decision.rzj || decision.rzi
+                int right = decision.showPin || decision.showClose
                     ? closeButtonLocation.opu
                     : size.opv - padding;
                 // Clamped at 0 when the button or right padding reaches past the title's start.
@@ -241,15 +241,15 @@ namespace Qualerel
                 var decision = buttonDecision(hover != null || captured != null);
                 FSharpOption<Tuple<PixelPoint, ISprite>> button;
                 // When the policy allows both, the pin button wins over the close button.
-                if (decision.rzj)
+                if (decision.showPin)
                 {
                     var location = closeButtonLocation;
                     var sz = buttonSize;
-                    bool pinHover = decision.rzk && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(hover, FSharpOption<TabPart>.Some(TabPart.TabPin));
-                    bool pinCaptured = decision.rzk && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(captured, FSharpOption<TabPart>.Some(TabPart.TabPin));
+                    bool pinHover = decision.pinClickable && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(hover, FSharpOption<TabPart>.Some(TabPart.TabPin));
+                    bool pinCaptured = decision.pinClickable && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(captured, FSharpOption<TabPart>.Some(TabPart.TabPin));
                     button = FSharpOption<Tuple<PixelPoint, ISprite>>.Some(Tuple.Create(location, (ISprite)new PinButtonSprite(pinHover, pinCaptured, sz, scale)));
                 }
-                else if (decision.rzi)
+                else if (decision.showClose)
                 {
                     var location = closeButtonLocation;
                     var sz = buttonSize;
@@ -291,8 +291,8 @@ namespace Qualerel
             var decision = buttonDecision(true);
             // Close is tested before pin. Both share the same rectangle, so only the policy's
             // choice separates them.
-            if (decision.rzi && HitTest.qoe(local, closeButtonLocation, buttonSize)) return TabPart.TabClose;
-            if (decision.rzk && HitTest.qoe(local, closeButtonLocation, buttonSize)) return TabPart.TabPin;
+            if (decision.showClose && HitTest.qoe(local, closeButtonLocation, buttonSize)) return TabPart.TabClose;
+            if (decision.pinClickable && HitTest.qoe(local, closeButtonLocation, buttonSize)) return TabPart.TabPin;
             // Anything outside the button and the icon, including the title area, counts as
             // background.
             if (HitTest.qoe(local, iconLocation, new PixelSize(iconSide, iconSide))) return TabPart.TabIcon;

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
+using Newtonsoft.Json.Linq;
 
 namespace Qualerel
 {

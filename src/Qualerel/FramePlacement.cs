@@ -145,6 +145,19 @@ namespace Qualerel
                 new PixelSize(previewFrame.width, previewFrame.height));
         }
 
+        /// <summary>
+        /// The window's restored (normal) bounds on the screen: its placement's normal position,
+        /// which counts from its monitor's work area.
+        /// </summary>
+        public static Rect restoredBounds(Window window)
+        {
+            var normal = window.placement.normalPosition;
+            var mon = DisplayMonitor.fromHMonitor(NativeWindowApi.MonitorFromWindow(window.hwnd, 2));
+            if (mon == null) return normal;
+            Pt work = mon.Value.workRect.pos, display = mon.Value.displayRect.pos;
+            return new Rect(new Pt(normal.pos.x + work.x - display.x, normal.pos.y + work.y - display.y), normal.size);
+        }
+
         public static Rect read(IntPtr hwnd, FSharpFunc<int, Tuple<int, int, int, int>> margin, Rect bounds)
         {
             var insets = margin.Invoke(dpi(bounds));

@@ -4,11 +4,7 @@ using System.Windows.Forms;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
-using static Qualerel.Extensions;
-using static Qualerel.Misc;
 using static Qualerel.Native;
-using static Qualerel.Ok;
-using static Qualerel.Ui;
 using static Qualerel.Win32;
 
 namespace Qualerel {

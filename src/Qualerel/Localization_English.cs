@@ -7,8 +7,9 @@ namespace Qualerel
   {
     public static IDictionary<string,string> strings
     {
-      // Each read passes straight through to UiStrings.Translations; nothing is cached here.
-      get { return EventBindings.UiStrings.Translations; }
+      // Each read passes straight through to ResourceStrings.StringTable, the fullest table;
+      // nothing is cached here.
+      get { return EventBindings.ResourceStrings.StringTable; }
     }
   }
 }

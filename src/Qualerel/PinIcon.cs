@@ -1,13 +1,6 @@
 using System.Drawing;
 using Microsoft.FSharp.Core;
-using static Qualerel.Extensions;
-using static Qualerel.KB;
-using static Qualerel.Log;
-using static Qualerel.Misc;
 using static Qualerel.Native;
-using static Qualerel.Ok;
-using static Qualerel.Parser;
-using static Qualerel.Ui;
 using static Qualerel.Win32;
 
 namespace Qualerel {

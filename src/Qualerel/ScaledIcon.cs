@@ -26,6 +26,19 @@ namespace Qualerel {
       // would throw.
       c.Clear();
     }
+    /// <summary>
+    /// The icon at size x size pixels, from the icon's image closest to it; cached per thread
+    /// by icon handle and size (the cache is emptied when it reaches cacheLimit).
+    /// </summary>
+    public static Icon at(Icon icon, int size) {
+      var c = cache.Value;
+      var key = Tuple.Create(icon.Handle, size);
+      if (c.TryGetValue(key, out var hit)) return hit.Item1;
+      if (c.Count >= cacheLimit) clear(c);
+      var scaled = new Icon(icon, size, size);
+      c[key] = Tuple.Create(scaled, IntPtr.Zero);
+      return scaled;
+    }
     public static void invalidate() {
       try {
         // Only the calling thread's cache is emptied, and icons cached by other threads stay.

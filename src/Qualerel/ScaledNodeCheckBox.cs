@@ -13,10 +13,10 @@ namespace Qualerel
         /// Reports a square of the DPI-scaled size so the tree reserves room for a larger box;
         /// drawing is left to the base class.
         /// </summary>
-        public override Size MeasureSize(TreeNodeInfo _node, DrawContext _context)
+        public override System.Drawing.Size MeasureSize(TreeNodeInfo _node, DrawContext _context)
         {
             int size = SettingsDpi.checkBoxSizeFor(this.Parent);
-            return new Size(size, size);
+            return new System.Drawing.Size(size, size);
         }
     }
 
@@ -27,10 +27,10 @@ namespace Qualerel
         /// Uses the same size that Draw uses, so the space the layout reserves matches the glyph
         /// that is painted.
         /// </summary>
-        public override Size MeasureSize(TreeNodeInfo _node, DrawContext _context)
+        public override System.Drawing.Size MeasureSize(TreeNodeInfo _node, DrawContext _context)
         {
             int size = SettingsDpi.checkBoxSizeFor(this.Parent);
-            return new Size(size, size);
+            return new System.Drawing.Size(size, size);
         }
 
         public override void Draw(TreeNodeInfo node, DrawContext context)

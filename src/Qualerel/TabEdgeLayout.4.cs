@@ -262,7 +262,7 @@ namespace Qualerel
       public int CompareTo(object obj, global::System.Collections.IComparer comp)
       {
         global::Qualerel.TabEdgeLayout.Reserve reserve = (global::Qualerel.TabEdgeLayout.Reserve)obj;
-        return ((object)this == null) ? ((object)((global::Qualerel.TabEdgeLayout.Reserve)obj) == null) ? 0 : -1 : (!((object)((global::Qualerel.TabEdgeLayout.Reserve)obj) == null)) ? global::Qualerel.TabEdgeLayout.CompareReservesDirect(this, reserve, comp) : 1;
+        return ((object)this == null) ? ((object)((global::Qualerel.TabEdgeLayout.Reserve)obj) == null) ? 0 : -1 : (!((object)((global::Qualerel.TabEdgeLayout.Reserve)obj) == null)) ? global::Qualerel.TabEdgeLayout.CompareReservesDirect(this, reserve, null) : 1;
       }
 
       public int GetHashCode(global::System.Collections.IEqualityComparer comp)
@@ -402,12 +402,12 @@ namespace Qualerel
       public int CompareTo(object obj, global::System.Collections.IComparer comp)
       {
         global::Qualerel.TabEdgeLayout.ExternalSnapRoomMemory externalSnapRoomMemory = (global::Qualerel.TabEdgeLayout.ExternalSnapRoomMemory)obj;
-        return ((object)this == null) ? ((object)((global::Qualerel.TabEdgeLayout.ExternalSnapRoomMemory)obj) == null) ? 0 : -1 : (!((object)((global::Qualerel.TabEdgeLayout.ExternalSnapRoomMemory)obj) == null)) ? global::Qualerel.TabEdgeLayout.CompareSnapRoomThirdTupleDirect(this, externalSnapRoomMemory, comp) : 1;
+        return ((object)this == null) ? ((object)((global::Qualerel.TabEdgeLayout.ExternalSnapRoomMemory)obj) == null) ? 0 : -1 : (!((object)((global::Qualerel.TabEdgeLayout.ExternalSnapRoomMemory)obj) == null)) ? global::Qualerel.TabEdgeLayout.CompareSnapRoomThirdTupleDirect(this, externalSnapRoomMemory, null) : 1;
       }
 
       public int GetHashCode(global::System.Collections.IEqualityComparer comp)
       {
-        return ((object)this == null) ? 0 : global::Qualerel.TabEdgeLayout.HashSnapRoom(this, comp);
+        return ((object)this == null) ? 0 : global::Qualerel.TabEdgeLayout.HashSnapRoom(this, null);
       }
 
       public override sealed int GetHashCode()
@@ -425,7 +425,7 @@ namespace Qualerel
             global::System.Tuple<int, int, int, int> item2 = obj.workAreaValue;
             // The work area is compared field by field first, so records with different work areas
             // are rejected before SnapRoomEquals runs.
-            return item.Item1 == item2.Item1 && item.Item2 == item2.Item2 && item.Item3 == item2.Item3 && item.Item4 == item2.Item4 && global::Qualerel.TabEdgeLayout.SnapRoomEquals(this, obj, comp);
+            return item.Item1 == item2.Item1 && item.Item2 == item2.Item2 && item.Item3 == item2.Item3 && item.Item4 == item2.Item4 && global::Qualerel.TabEdgeLayout.SnapRoomEquals(this, obj, null);
           }
 
           return false;

@@ -806,7 +806,7 @@ namespace Qualerel
             return;
         }
 
-        internal static bool QueuePreview(PreviewSurface a, Size size, uint color, Unit unitVar0)
+        internal static bool QueuePreview(PreviewSurface a, System.Drawing.Size size, uint color, Unit unitVar0)
         {
             // A surface that is disposed, or has a negative status, ignores requests.
             if (!a.disposed && a.status >= 0)
@@ -828,7 +828,7 @@ namespace Qualerel
                 
                 if (!unchanged)
                 {
-                    a.wanted = new Tuple<Size, uint>(size, color);
+                    a.wanted = new Tuple<System.Drawing.Size, uint>(size, color);
                     
                     // The new size and colour are stored even when a render is already queued, so
                     // that render picks up the latest values. Only the first request of a burst
@@ -888,7 +888,7 @@ namespace Qualerel
             return;
         }
 
-        internal static FSharpOption<Tuple<Size, uint>> TakePreviewWanted(PreviewSurface @this, Unit unitVar0)
+        internal static FSharpOption<Tuple<System.Drawing.Size, uint>> TakePreviewWanted(PreviewSurface @this, Unit unitVar0)
         {
             // queued is cleared before the check, so a request made during the render queues
             // another one. A disposed or failed surface yields None.
@@ -896,7 +896,7 @@ namespace Qualerel
             
             if (!@this.disposed && @this.status >= 0)
             {
-                return FSharpOption<Tuple<Size, uint>>.Some(@this.wanted);
+                return FSharpOption<Tuple<System.Drawing.Size, uint>>.Some(@this.wanted);
             }
             
             return null;
@@ -1869,7 +1869,7 @@ namespace Qualerel
 
             internal int status;
 
-            internal Tuple<Size, uint> wanted;
+            internal Tuple<System.Drawing.Size, uint> wanted;
 
             internal IntPtr target;
 

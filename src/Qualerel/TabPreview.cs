@@ -89,7 +89,7 @@ namespace Qualerel {
       DisplayMonitor monitor = DisplayMonitor.fromHMonitor(
           NativeWindowApi.MonitorFromPoint(new NativePoint(anchor.x, anchor.y), 2)).Value;
       Rect info = monitor.workRect;
-      Size source = Size.Empty;
+      System.Drawing.Size source = System.Drawing.Size.Empty;
       var window = new WindowSystem().windowFromHwnd.Invoke(hwnd);
       // Minimized windows are rejected before any thumbnail is registered.
       if (window.isMinimized) {
@@ -117,7 +117,7 @@ namespace Qualerel {
       int height = matchValue.Item2;
       // The size must be set before placement, which reads Width and Height. A 200 by 120 fit with
       // padding 6 gives a 212 by 132 form.
-      this.Size = new Size(width + 2 * this.padding, height + 2 * this.padding);
+      this.Size = new System.Drawing.Size(width + 2 * this.padding, height + 2 * this.padding);
       FSharpOption<Tuple<int, int>> placement =
           TabPreviewPolicy.besideTooltip(tabEdge, info.location.x, info.location.y,
           info.location.x + info.size.width, info.location.y + info.size.height,

@@ -10,7 +10,7 @@ namespace Qualerel {
   /// <summary>
   /// Reads each taskbar's buttons through UI Automation, using cached properties only.
   /// </summary>
-  public static class TaskbarAppId {
+  public static partial class TaskbarAppId {
     // The cached AutomationId and Name of each button in the collection.
     internal static IEnumerable<Tuple<String, String>> ButtonInfoSequence(UIAuto.AutomationElementCollection buttons) {
       // Inclusive range from 0 to Count-1, so an empty collection yields nothing.

@@ -171,7 +171,7 @@ namespace Qualerel
           TaskbarAppId.changePin(hwnd, true);
         }
         // Every failed return is kept for another attempt, whether or not the pin was restored.
-        TaskbarAppId.keep(hwnd, entry);
+        TaskbarAppId.keep<string>("restore-failed", hwnd, entry);
       }
     }
 
@@ -230,7 +230,7 @@ namespace Qualerel
       }
       // Not owned and not the original: some other identity is on the window, so the entry is kept
       // rather than overwritten.
-      TaskbarAppId.keep(hwnd, entry);
+      TaskbarAppId.keep<string>("restore-other", hwnd, entry);
     }
 
     /// <summary>
@@ -241,7 +241,7 @@ namespace Qualerel
     internal static void PersistGiven(FSharpRef<bool> completed, IntPtr hwnd, TaskbarAppId.Given g)
     {
       TaskbarAppId.given = MapModule.Add<IntPtr, TaskbarAppId.Given>(hwnd, new TaskbarAppId.Given(g.entryPolicy, g.desktopId, g.atPosition, g.rebuiltFlag, g.retriedFlag, g.pausedFlag, true), TaskbarAppId.given);
-      FSharpList<TaskbarAppIdPolicy.Written> entries = ListModule.Filter<TaskbarAppIdPolicy.Written>(new TaskbarAppId.HandleMatchPredicate(hwnd), TaskbarAppId.listed());
+      FSharpList<TaskbarAppIdPolicy.Written> entries = ListModule.Filter<TaskbarAppIdPolicy.Written>(new TaskbarAppId.HandleFilter(hwnd), TaskbarAppId.listed());
       if (TaskbarAppId.trySaveFile(entries))
       {
         TaskbarAppId.given = MapModule.Remove<IntPtr, TaskbarAppId.Given>(hwnd, TaskbarAppId.given);
@@ -271,28 +271,6 @@ namespace Qualerel
       TaskbarAppId.replan = true;
     }
 
-    /// <summary>
-    /// Linear search of an F# list using F# structural equality. The end of the list is the node
-    /// whose tail is null. An empty list gives false.
-    /// </summary>
-    internal static bool ListContains<a>(a e, FSharpList<a> xs1)
-    {
-      while (true)
-      {
-        if (xs1.TailOrNull == null)
-          return false;
-        FSharpList<a> fsharpList1 = xs1;
-        FSharpList<a> fsharpList2 = fsharpList1.TailOrNull;
-        a headOrDefault = fsharpList1.HeadOrDefault;
-        if (!LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<a>(e, headOrDefault))
-        {
-          xs1 = fsharpList2;
-        }
-        else
-          break;
-      }
-      return true;
-    }
 
     internal static bool ListContainsValue<a>(a e, FSharpList<a> xs1)
     {
@@ -338,7 +316,7 @@ namespace Qualerel
     /// </summary>
     internal static void DeclineWindow(IntPtr hwnd, string reason)
     {
-      TaskbarAppId.decline(hwnd);
+      TaskbarAppId.decline<string>(reason, hwnd);
       TaskbarAppId.ReturnHeldWindow(reason, hwnd);
       TaskbarAppId.replan = true;
     }
@@ -499,227 +477,14 @@ namespace Qualerel
       TaskbarAppId.start();
     }
 
-    internal static bool IsWorkerRunning(Unit unitVar0)
-    {
-      return TaskbarAppId.worker != null;
-    }
 
     internal static void StopInbox(Unit unitVar0)
     {
       TaskbarAppId.inbox.stop = true;
     }
 
-    internal static Thread GetWorker(Unit unitVar0)
-    {
-      return TaskbarAppId.worker;
-    }
 
-    internal static void MarkRecoveryPending(Unit unitVar0)
-    {
-      TaskbarAppId.recoveryPending = true;
-    }
 
-    /// <summary>
-    /// Wakes the worker only when recovery was actually marked, so repeated calls do not start it
-    /// for no reason.
-    /// </summary>
-    internal static void TryRecover(Unit unitVar0)
-    {
-      if (TaskbarAppId.recoveryPending)
-      {
-        TaskbarAppId.inbox.recover = true;
-        TaskbarAppId.recoveryPending = false;
-        TaskbarAppId.start();
-      }
-    }
 
-    [Serializable]
-    [CompilationMapping(SourceConstructFlags.RecordType)]
-    public sealed partial class Snapshot : IEquatable<TaskbarAppId.Snapshot>, IStructuralEquatable, IComparable<TaskbarAppId.Snapshot>, IComparable, IStructuralComparable
-    {
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-      internal bool enabledValue;
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-      internal FSharpList<Tuple<IntPtr, FSharpList<IntPtr>>> groupList;
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-      internal FSharpSet<IntPtr> excludedSet;
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-      internal FSharpSet<IntPtr> sharedSet;
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-      internal FSharpSet<IntPtr> shownSet;
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-      internal FSharpMap<IntPtr, TaskbarAppIdPolicy.Place> placeByHandle;
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-      internal FSharpOption<Guid> appGuid;
-
-      [CompilationMapping(SourceConstructFlags.Field, 0)]
-      public bool enabled
-      {
-        [DebuggerNonUserCode] get
-        {
-          return this.enabledValue;
-        }
-      }
-
-      [CompilationMapping(SourceConstructFlags.Field, 1)]
-      public FSharpList<Tuple<IntPtr, FSharpList<IntPtr>>> groups
-      {
-        [DebuggerNonUserCode] get
-        {
-          return this.groupList;
-        }
-      }
-
-      [CompilationMapping(SourceConstructFlags.Field, 2)]
-      public FSharpSet<IntPtr> excluded
-      {
-        [DebuggerNonUserCode] get
-        {
-          return this.excludedSet;
-        }
-      }
-
-      [CompilationMapping(SourceConstructFlags.Field, 3)]
-      public FSharpSet<IntPtr> shared
-      {
-        [DebuggerNonUserCode] get
-        {
-          return this.sharedSet;
-        }
-      }
-
-      [CompilationMapping(SourceConstructFlags.Field, 4)]
-      public FSharpSet<IntPtr> shown
-      {
-        [DebuggerNonUserCode] get
-        {
-          return this.shownSet;
-        }
-      }
-
-      [CompilationMapping(SourceConstructFlags.Field, 5)]
-      public FSharpMap<IntPtr, TaskbarAppIdPolicy.Place> places
-      {
-        [DebuggerNonUserCode] get
-        {
-          return this.placeByHandle;
-        }
-      }
-
-      [CompilationMapping(SourceConstructFlags.Field, 6)]
-      public FSharpOption<Guid> current
-      {
-        [DebuggerNonUserCode] get
-        {
-          return this.appGuid;
-        }
-      }
-
-      public Snapshot(bool enabled, FSharpList<Tuple<IntPtr, FSharpList<IntPtr>>> groups, FSharpSet<IntPtr> excluded, FSharpSet<IntPtr> shared, FSharpSet<IntPtr> shown, FSharpMap<IntPtr, TaskbarAppIdPolicy.Place> places, FSharpOption<Guid> current)
-      {
-        this.enabledValue = enabled;
-        this.groupList = groups;
-        this.excludedSet = excluded;
-        this.sharedSet = shared;
-        this.shownSet = shown;
-        this.placeByHandle = places;
-        this.appGuid = current;
-      }
-
-      public override string ToString()
-      {
-        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<TaskbarAppId.Snapshot, string>>(new PrintfFormat<FSharpFunc<TaskbarAppId.Snapshot, string>, Unit, string, string, TaskbarAppId.Snapshot>("%+A")).Invoke(this);
-      }
-
-      /// <summary>
-      /// Orders by the enabled flag first, then by the groups list using F# generic comparison, and
-      /// then by the remaining fields through CompareSnapshots. A null sorts before any non-null
-      /// snapshot.
-      /// </summary>
-      public int CompareTo(TaskbarAppId.Snapshot obj)
-      {
-        if (this == null)
-          return obj == null ? 0 : -1;
-        if (obj == null)
-          return 1;
-        int num1;
-        TaskbarAppId.Snapshot snapshot1 = this;
-        TaskbarAppId.Snapshot snapshot2 = obj;
-        bool flag1 = snapshot1.enabledValue;
-        bool flag2 = snapshot2.enabledValue;
-        int num2;
-        if ((flag1 ? 1 : 0) < (flag2 ? 1 : 0))
-          num2 = -1;
-        else
-          num2 = (flag1 ? 1 : 0) > (flag2 ? 1 : 0) ? 1 : 0;
-        num1 = num2;
-        if (num1 < 0)
-          return num1;
-        if (num1 > 0)
-          return num1;
-        IComparer genericComparer1 = LanguagePrimitives.GenericComparer;
-        TaskbarAppId.Snapshot snapshot3 = this;
-        TaskbarAppId.Snapshot obj1 = obj;
-        int num3;
-        FSharpList<Tuple<IntPtr, FSharpList<IntPtr>>> groups1 = snapshot3.groupList;
-        FSharpList<Tuple<IntPtr, FSharpList<IntPtr>>> groups2 = obj1.groupList;
-        num3 = groups1.CompareTo((object) groups2, genericComparer1);
-        if (num3 < 0)
-          return num3;
-        if (num3 > 0)
-          return num3;
-        return TaskbarAppId.CompareSnapshots(this, obj, null);
-      }
-
-      public int CompareTo(object obj)
-      {
-        // An argument that is not a Snapshot raises InvalidCastException from the cast.
-        return this.CompareTo((TaskbarAppId.Snapshot) obj);
-      }
-
-      /// <summary>
-      /// Same order as CompareTo(Snapshot), but the supplied comparer is used for the groups and
-      /// the remaining fields.
-      /// </summary>
-      public int CompareTo(object obj, IComparer comp)
-      {
-        TaskbarAppId.Snapshot snapshot = (TaskbarAppId.Snapshot) obj;
-        if (this != null)
-        {
-          if (snapshot != null)
-          {
-            int num1;
-            TaskbarAppId.Snapshot snapshot1 = this;
-            TaskbarAppId.Snapshot snapshot2 = snapshot;
-            bool flag1 = snapshot1.enabledValue;
-            bool flag2 = snapshot2.enabledValue;
-            int num2;
-            if ((flag1 ? 1 : 0) < (flag2 ? 1 : 0))
-              num2 = -1;
-            else
-              num2 = (flag1 ? 1 : 0) > (flag2 ? 1 : 0) ? 1 : 0;
-            num1 = num2;
-            if (num1 < 0)
-              return num1;
-            if (num1 > 0)
-              return num1;
-            TaskbarAppId.Snapshot snapshot3 = this;
-            TaskbarAppId.Snapshot snapshot4 = snapshot;
-            IComparer comp1 = comp;
-            int num3;
-            FSharpList<Tuple<IntPtr, FSharpList<IntPtr>>> groups1 = snapshot3.groupList;
-            FSharpList<Tuple<IntPtr, FSharpList<IntPtr>>> groups2 = snapshot4.groupList;
-            num3 = groups1.CompareTo((object) groups2, comp1);
-            if (num3 < 0)
-              return num3;
-            if (num3 > 0)
-              return num3;
-            return TaskbarAppId.CompareSnapshotsWith(comp, this, snapshot, null);
-          }
-          return 1;
-        }
-        return snapshot == null ? 0 : -1;
-      }
-    }
   }
 }

@@ -1,4 +1,5 @@
 using System;
+using EventBindings;
 using System.Collections;
 using System.Threading;
 using Microsoft.FSharp.Collections;

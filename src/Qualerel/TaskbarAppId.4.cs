@@ -259,7 +259,7 @@ namespace Qualerel
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
-        public sealed class Snapshot : IEquatable<TaskbarAppId.Snapshot>, IStructuralEquatable, IComparable<TaskbarAppId.Snapshot>, IComparable, IStructuralComparable
+        public sealed partial class Snapshot : IEquatable<TaskbarAppId.Snapshot>, IStructuralEquatable, IComparable<TaskbarAppId.Snapshot>, IComparable, IStructuralComparable
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             internal bool enabledFlag;
@@ -359,7 +359,7 @@ namespace Qualerel
 
             public override string ToString()
             {
-                return PrintfModule.PrintFormatToString<FSharpFunc<TaskbarAppId.Snapshot, string>>(new PrintfFormat<FSharpFunc<TaskbarAppId.Snapshot, string>, Unit, string, string, TaskbarAppId.Snapshot>("%+A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<TaskbarAppId.Snapshot, string>>(new PrintfFormat<FSharpFunc<TaskbarAppId.Snapshot, string>, Unit, string, string, TaskbarAppId.Snapshot>("%+A")).Invoke(this);
             }
 
             /// <summary>

@@ -17,7 +17,7 @@ namespace Qualerel
         /// </summary>
         [global::System.Serializable]
         [global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.RecordType | global::Microsoft.FSharp.Core.SourceConstructFlags.NonPublicRepresentation)]
-        internal sealed class Held : global::System.IEquatable<Held>, global::System.Collections.IStructuralEquatable, global::System.IComparable<Held>, global::System.IComparable, global::System.Collections.IStructuralComparable
+        internal sealed partial class Held : global::System.IEquatable<Held>, global::System.Collections.IStructuralEquatable, global::System.IComparable<Held>, global::System.IComparable, global::System.Collections.IStructuralComparable
         {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             internal Qualerel.TaskbarAppIdPolicy.Written PolicyEntry;
@@ -674,6 +674,30 @@ namespace Qualerel
                 this.action = action;
                 this.pins = pins;
             }
+
+          /// <summary>
+          /// Finds the shell's view of WindowHandle in the views service and runs the action on it with
+          /// the pins service. A failing lookup goes to failed and gives false; the view is released after
+          /// the action.
+          /// </summary>
+          public override bool Invoke(object views)
+          {
+              System.IntPtr view;
+              int hr = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Qualerel.TaskbarAppId.IViews>(views).GetViewForHwnd(this.WindowHandle, out view);
+              if (hr < 0)
+              {
+                  this.failed.Invoke(hr);
+                  return false;
+              }
+              try
+              {
+                  return this.action.Invoke(global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Qualerel.TaskbarAppId.IPins>(this.pins)).Invoke(view);
+              }
+              finally
+              {
+                  global::System.Runtime.InteropServices.Marshal.Release(view);
+              }
+          }
         }
 
         /// <summary>

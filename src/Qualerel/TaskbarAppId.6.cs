@@ -54,7 +54,7 @@ namespace Qualerel
         /// hashing over all four fields.
         /// </summary>
         [Serializable]
-        internal sealed class Unpinning : IEquatable<Unpinning>, System.Collections.IStructuralEquatable, IComparable<Unpinning>, IComparable, System.Collections.IStructuralComparable
+        internal sealed partial class Unpinning : IEquatable<Unpinning>, System.Collections.IStructuralEquatable, IComparable<Unpinning>, IComparable, System.Collections.IStructuralComparable
         {
             /// <summary>
             /// The backing fields are hidden in the debugger so each value is shown once, through
@@ -244,7 +244,7 @@ namespace Qualerel
         /// flags and counters. All six fields take part in equality and hashing.
         /// </summary>
         [Serializable]
-        internal sealed class Check : IEquatable<Check>, System.Collections.IStructuralEquatable, IComparable<Check>, IComparable, System.Collections.IStructuralComparable
+        internal sealed partial class Check : IEquatable<Check>, System.Collections.IStructuralEquatable, IComparable<Check>, IComparable, System.Collections.IStructuralComparable
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             internal string checkId;
@@ -359,7 +359,7 @@ namespace Qualerel
                         {
                             return num2;
                         }
-                        return CompareChecksDirect(this, obj2, null);
+                        return CompareChecksOrdinal(this, obj2, null);
                     }
                     return 1;
                 }

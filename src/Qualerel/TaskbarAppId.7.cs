@@ -703,6 +703,10 @@ namespace Qualerel
 			{
 				this.hwnd = hwnd;
 			}
+			public override bool Invoke(int tick)
+			{
+				return new WindowTickPredicate(hwnd).Invoke(tick);
+			}
 		}
 		[Serializable]
 		internal sealed partial class WindowMatchPredicate : FSharpFunc<TaskbarAppIdPolicy.Written, bool>
@@ -712,6 +716,10 @@ namespace Qualerel
 			internal WindowMatchPredicate(IntPtr hwnd)
 			{
 				this.hwnd = hwnd;
+			}
+			public override bool Invoke(TaskbarAppIdPolicy.Written entry)
+			{
+				return entry.windowHandle == hwnd.ToInt64();
 			}
 		}
 		[Serializable]

@@ -314,7 +314,7 @@ namespace Qualerel {
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType | SourceConstructFlags.NonPublicRepresentation)]
-    internal sealed class Inbox {
+    internal sealed partial class Inbox {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       internal FSharpList<Tuple<CancellationToken, FSharpList<IntPtr>, FSharpFunc<Unit, Unit>>> OrdersStore;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -467,6 +467,12 @@ namespace Qualerel {
     internal sealed partial class HandleListDefault : FSharpFunc<Tuple<CancellationToken, FSharpList<IntPtr>, FSharpFunc<Unit, Unit>, FSharpOption<FSharpFunc<Unit, FSharpOption<bool>>>>, FSharpList<IntPtr>> {
       [DebuggerNonUserCode]
       internal HandleListDefault() {
+      }
+      /// <summary>
+      /// The windows of a queued order.
+      /// </summary>
+      public override FSharpList<IntPtr> Invoke(Tuple<CancellationToken, FSharpList<IntPtr>, FSharpFunc<Unit, Unit>, FSharpOption<FSharpFunc<Unit, FSharpOption<bool>>>> order) {
+        return order.Item2;
       }
     }
   }

@@ -14,7 +14,7 @@ namespace Qualerel
   public static partial class TaskbarAppId
   {
     [DllImport("shell32.dll", EntryPoint = "SHGetPropertyStoreForWindow")]
-    internal extern static int SHGetPropertyStoreForWindow(IntPtr hwnd, ref Guid iid, ref TaskbarAppId.IPropertyStore store);
+    internal extern static int SHGetPropertyStoreForWindow(IntPtr hwnd, ref Guid iid, out TaskbarAppId.IPropertyStore store);
     [DllImport("ole32.dll", EntryPoint = "PropVariantClear")]
     internal extern static int PropVariantClear(IntPtr value);
     [DllImport("user32.dll", EntryPoint = "GetWindowThreadProcessId")]
@@ -186,13 +186,13 @@ namespace Qualerel
     /// </summary>
     internal static FSharpList<FSharpList<Tuple<string, string>>> readButtons(bool secondary)
     {
-      FSharpList<IntPtr> hwnds = SeqModule.ToList<IntPtr>(new TaskbarAppId.ButtonQuery(secondary, null, null, null, null, 0, IntPtr.Zero));
+      FSharpList<IntPtr> hwnds = SeqModule.ToList<IntPtr>(TaskbarAppId.ButtonQuery(secondary));
       CacheRequest cache = new CacheRequest();
       cache.AutomationElementMode = AutomationElementMode.None;
       cache.Add(AutomationElement.AutomationIdProperty);
       cache.Add(AutomationElement.NameProperty);
       PropertyCondition classCondition = new PropertyCondition(AutomationElement.ClassNameProperty, (object)"Taskbar.TaskListButtonAutomationPeer");
-      return SeqModule.ToList<FSharpList<Tuple<string, string>>>(new TaskbarAppId.ButtonPropertyReader(hwnds, cache, classCondition, null, null, 0, null));
+      return SeqModule.ToList<FSharpList<Tuple<string, string>>>(TaskbarAppId.ButtonPropertyReader(hwnds, cache, classCondition));
     }
     /// <summary>
     /// No buttons are counted unless grouping is always-combined. The same holds when the

@@ -7,7 +7,6 @@ namespace Qualerel
 {
     public static partial class TaskbarAppIdPolicy
     {
-        [Serializable]
         internal sealed partial class LineParser : FSharpFunc<string, FSharpOption<Written>>
         {
             /// <summary>

@@ -498,7 +498,7 @@ namespace Qualerel
         }
 
         /// <summary>
-        /// Picks Apply steps for live windows that have no held entry and hands them to scs with
+        /// Picks Apply steps for live windows that have no held entry and hands them to prepareApply with
         /// the full step list.
         /// </summary>
         internal sealed class ApplyStepFilter : FSharpFunc<TaskbarAppIdPolicy.Step, FSharpOption<Tuple<IntPtr, Tuple<TaskbarAppIdPolicy.Written, FSharpOption<string>>>>>
@@ -520,7 +520,7 @@ namespace Qualerel
                     // already held, yield None.
                     if (!held.ContainsKey(hwnd) && IsWindow(hwnd))
                     {
-                        return scs(steps, hwnd, null);
+                        return prepareApply(steps, hwnd, null);
                     }
                 }
                 return null;
@@ -535,6 +535,15 @@ namespace Qualerel
             {
                 this.hwnd = hwnd;
             }
+
+          /// <summary>
+          /// The id an Apply step gives this window; None for any other step.
+          /// </summary>
+          public override FSharpOption<string> Invoke(TaskbarAppIdPolicy.Step step)
+          {
+              TaskbarAppIdPolicy.Step.Apply apply = step as TaskbarAppIdPolicy.Step.Apply;
+              return apply != null && apply.item1 == hwnd ? FSharpOption<string>.Some(apply.item2) : null;
+          }
         }
 
         /// <summary>
@@ -617,6 +626,14 @@ namespace Qualerel
             {
                 this.rotating = rotating;
             }
+
+          /// <summary>
+          /// The entry being rotated in for the same window replaces the given one.
+          /// </summary>
+          public override TaskbarAppIdPolicy.Written Invoke(TaskbarAppIdPolicy.Written entry)
+          {
+              return OptionModule.DefaultValue(entry, rotating.TryFind(new IntPtr(entry.windowHandle)));
+          }
         }
 
         /// <summary>
@@ -644,6 +661,14 @@ namespace Qualerel
             {
                 this.hwnd = hwnd;
             }
+
+          /// <summary>
+          /// True when tick is the first title change recorded for the window.
+          /// </summary>
+          public override bool Invoke(int tick)
+          {
+              return LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(nameChanges.TryFind(hwnd), FSharpOption<int>.Some(tick));
+          }
         }
 
         internal sealed partial class RetryAction : FSharpFunc<Retry, Unit>

@@ -24,7 +24,7 @@ namespace Qualerel
 
     public static string format(FSharpList<TaskbarAppIdPolicy.Written> entries)
     {
-      FSharpList<string> lines = ListModule.Map<TaskbarAppIdPolicy.Written, string>(TaskbarAppIdPolicy.TextFormatter.Instance, entries);
+      FSharpList<string> lines = ListModule.Map<TaskbarAppIdPolicy.Written, string>(TaskbarAppIdPolicy.PolicyLogFormatter.Instance, entries);
       // Lines are joined with CRLF; parse splits on both CR and LF, so the text round-trips. An
       // empty list yields an empty string.
       return string.Join("\r\n", lines);
@@ -41,7 +41,7 @@ namespace Qualerel
         '\r',
         '\n'
       }, StringSplitOptions.RemoveEmptyEntries));
-      FSharpList<TaskbarAppIdPolicy.Written> fSharpList = ListModule.Choose<string, TaskbarAppIdPolicy.Written>(TaskbarAppIdPolicy.TaskbarLineParser.Instance, lines);
+      FSharpList<TaskbarAppIdPolicy.Written> fSharpList = ListModule.Choose<string, TaskbarAppIdPolicy.Written>(TaskbarAppIdPolicy.LineParser.Instance, lines);
       // The flag is true when any non-blank line failed to parse. Blank lines were dropped before
       // counting, so they never raise it.
       return new Tuple<FSharpList<TaskbarAppIdPolicy.Written>, bool>(fSharpList, !(fSharpList.Length == lines.Length));
@@ -272,7 +272,7 @@ namespace Qualerel
       }
       if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<FSharpOption<a>>(current.Value, FSharpOption<a>.Some(expected)))
       {
-        return TaskbarAppIdPolicy.Rewrite.Rewriting;
+        return TaskbarAppIdPolicy.Rewrite.RewriteCase;
       }
       return TaskbarAppIdPolicy.Rewrite.ApplicationChanged;
     }

@@ -289,7 +289,7 @@ namespace Qualerel
             }
             if (repairing && externallyChangedId(expected, value))
             {
-                return FSharpOption<Rewrite>.Some(Rewrite.Rewriting);
+                return FSharpOption<Rewrite>.Some(Rewrite.RewriteCase);
             }
             // Outside repair, or when the change is not external, rewriteGeneration always
             // decides.
@@ -319,7 +319,7 @@ namespace Qualerel
             // memberships must contain h with at least one pair. A missing key throws from the
             // indexer, and an empty list throws from Head. List.sortBy is stable, so ties keep the
             // membership order.
-            return ListModule.Head(ListModule.SortBy(new SharedOrderComparer(shown), ListModule.Map(PairFirstSelector.Instance, memberships[h])));
+            return ListModule.Head(ListModule.SortBy<IntPtr, Tuple<int, long>>(new SharedOrderComparer(shown), ListModule.Map<Tuple<IntPtr, IntPtr>, IntPtr>(PairFirstSelector.Instance, memberships[h])));
         }
 
         internal static FSharpOption<SlotKey> SlotKeyForWindow(FSharpFunc<IntPtr, Place> placeOf, FSharpMap<IntPtr, SlotKey> previous, IntPtr group, IntPtr h)

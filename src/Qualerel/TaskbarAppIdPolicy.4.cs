@@ -338,6 +338,11 @@ namespace Qualerel
             {
                 this.group = group;
             }
+
+          public override bool Invoke(SlotKey key)
+          {
+              return key.groupHandle == group;
+          }
         }
 
         /// <summary>
@@ -577,6 +582,11 @@ namespace Qualerel
             {
                 this.group = group;
             }
+
+          public override bool Invoke(SlotKey key)
+          {
+              return key.groupHandle == group;
+          }
         }
 
         [Serializable]
@@ -598,6 +608,15 @@ namespace Qualerel
                 this.memberships = memberships;
                 this.group = group;
             }
+
+          /// <summary>
+          /// A window that is shared or sits in more than one group takes the shared slot of the one
+          /// group PickPrimaryWindow chooses for it.
+          /// </summary>
+          public override bool Invoke(nint h)
+          {
+              return (shared.Contains(h) || memberships[h].Length != 1) && PickPrimaryWindow(shown, memberships, h) == group;
+          }
         }
 
         [Serializable]
@@ -622,7 +641,7 @@ namespace Qualerel
         }
 
         [Serializable]
-        internal sealed partial class SlotKeyExtractor : FSharpFunc<Tuple<SlotKey, nint>, SlotKey>
+        internal sealed partial class SlotKeyExtractor : FSharpFunc<Tuple<SlotKey, IntPtr>, SlotKey>
         {
             [DebuggerNonUserCode]
             internal SlotKeyExtractor()

@@ -649,6 +649,14 @@ public static partial class TaskbarAppIdPolicy
             this.key = key;
             this.slot = slot;
         }
+
+      /// <summary>
+      /// The group of the slot's key, still holding the slot's leader.
+      /// </summary>
+      public override bool Invoke(Tuple<IntPtr, FSharpList<IntPtr>> group)
+      {
+          return group.Item1 == key.groupHandle && ListModule.Contains(slot.leader, group.Item2);
+      }
     }
 
     internal sealed partial class RetainedNotIn : FSharpFunc<Step, bool>

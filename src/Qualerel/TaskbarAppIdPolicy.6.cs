@@ -9,32 +9,6 @@ namespace Qualerel
 {
     public static partial class TaskbarAppIdPolicy
     {
-        [CompilationMapping(SourceConstructFlags.SumType)]
-        [Serializable]
-        [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-        [DebuggerDisplay("{__DebugDisplay(),nq}")]
-        public sealed partial class Rewrite : IEquatable<Rewrite>, IStructuralEquatable, IComparable<Rewrite>, IComparable, IStructuralComparable
-        {
-            /// <summary>
-            /// Case number of this union value: 0, 1 or 2, matching the three shared instances
-            /// below.
-            /// </summary>
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            internal readonly int _tag;
-
-            /// <summary>
-            /// Cases without fields reuse one instance each, so any two values of the same case
-            /// hold the same tag.
-            /// </summary>
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            internal static readonly Rewrite _unique_Rewrite = new Rewrite(0);
-
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            internal static readonly Rewrite _unique_ApplicationChanged = new Rewrite(1);
-
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            internal static readonly Rewrite _unique_Unreadable = new Rewrite(2);
-        }
 
         internal sealed partial class SettledSlotChooser : FSharpFunc<Tuple<SlotKey, FSharpList<IntPtr>>, FSharpOption<Tuple<SlotKey, Tuple<Slot, FSharpList<IntPtr>>>>>
         {
@@ -129,6 +103,11 @@ namespace Qualerel
             {
                 this.x = x;
             }
+
+          public override bool Invoke(IntPtr h)
+          {
+              return h != x;
+          }
         }
 
         [Serializable]
@@ -502,6 +481,11 @@ namespace Qualerel
             {
                 this.key = key;
             }
+
+          public override bool Invoke(SlotKey other)
+          {
+              return other.Equals(key);
+          }
         }
 
         [Serializable]
@@ -577,6 +561,14 @@ namespace Qualerel
                 this.key = key;
                 this.slot = slot;
             }
+
+          /// <summary>
+          /// The group of the slot's key, still holding the slot's leader.
+          /// </summary>
+          public override bool Invoke(Tuple<IntPtr, FSharpList<IntPtr>> group)
+          {
+              return group.Item1 == key.groupHandle && ListModule.Contains(slot.leader, group.Item2);
+          }
         }
 
     }

@@ -255,7 +255,7 @@ namespace Qualerel
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
-    public sealed class Written : IEquatable<Written>, IStructuralEquatable, IComparable<Written>, IComparable, IStructuralComparable
+    public sealed partial class Written : IEquatable<Written>, IStructuralEquatable, IComparable<Written>, IComparable, IStructuralComparable
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       internal long windowHandle;

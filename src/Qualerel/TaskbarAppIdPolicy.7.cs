@@ -157,12 +157,12 @@ namespace Qualerel
             [DebuggerNonUserCode]
             internal object __DebugDisplay()
             {
-                return PrintfModule.PrintFormatToString<FSharpFunc<Identity, string>>(new PrintfFormat<FSharpFunc<Identity, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Identity, string>>(new PrintfFormat<FSharpFunc<Identity, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
             }
 
             public override string ToString()
             {
-                return PrintfModule.PrintFormatToString<FSharpFunc<Identity, string>>(new PrintfFormat<FSharpFunc<Identity, string>, Unit, string, string, Identity>("%+A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Identity, string>>(new PrintfFormat<FSharpFunc<Identity, string>, Unit, string, string, Identity>("%+A")).Invoke(this);
             }
 
             public int CompareTo(Identity obj)
@@ -296,6 +296,9 @@ namespace Qualerel
                 public const int Gone = 1;
 
                 public const int Undecided = 2;
+
+                /// <summary>The tag the release paths read an undecided window under.</summary>
+                public const int Different = Undecided;
             }
         }
 
@@ -311,6 +314,21 @@ namespace Qualerel
             /// Stateless, so one shared instance serves every caller.
             /// </summary>
             internal static readonly HandleParser Instance = new HandleParser();
+
+          /// <summary>
+          /// The window handle a recovery line starts with (hexadecimal); None when it does not parse.
+          /// </summary>
+          public override FSharpOption<IntPtr> Invoke(string line)
+          {
+              try
+              {
+                  return FSharpOption<IntPtr>.Some(new IntPtr(Convert.ToInt64(line.Trim().Split(' ')[0], 16)));
+              }
+              catch (Exception)
+              {
+                  return null;
+              }
+          }
         }
 
         [Serializable]
@@ -500,12 +518,12 @@ namespace Qualerel
             [DebuggerNonUserCode]
             internal object __DebugDisplay()
             {
-                return PrintfModule.PrintFormatToString<FSharpFunc<CountReading, string>>(new PrintfFormat<FSharpFunc<CountReading, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<CountReading, string>>(new PrintfFormat<FSharpFunc<CountReading, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
             }
 
             public override string ToString()
             {
-                return PrintfModule.PrintFormatToString<FSharpFunc<CountReading, string>>(new PrintfFormat<FSharpFunc<CountReading, string>, Unit, string, string, CountReading>("%+A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<CountReading, string>>(new PrintfFormat<FSharpFunc<CountReading, string>, Unit, string, string, CountReading>("%+A")).Invoke(this);
             }
 
             public int CompareTo(CountReading obj)

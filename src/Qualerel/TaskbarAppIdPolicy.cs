@@ -1,4 +1,5 @@
 using System;
+using EventBindings;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 
@@ -147,7 +148,7 @@ namespace Qualerel {
                 return null;
             }
             string tail = name.Substring(separator + 3);
-            int digits = SeqModule.Length<char>(SeqModule.TakeWhile<char>(DigitPredicate.DigitPredicate2, tail));
+            int digits = SeqModule.Length<char>(SeqModule.TakeWhile<char>(IsDigitChar.DigitPredicate, tail));
             // A count must have one to four digits, which also keeps the parse inside int range:
             // "Mail - 12345" gives none.
             if (digits == 0 || digits > 4) {
@@ -168,15 +169,15 @@ namespace Qualerel {
         }
 
         public static FSharpOption<FSharpMap<string, int>> countsById(bool combined, bool split, FSharpList<FSharpList<Tuple<string, string>>> trays) {
-            FSharpList<FSharpList<Tuple<string, string>>> buttons = ListModule.Map<FSharpList<Tuple<string, string>>, FSharpList<Tuple<string, string>>>(ButtonChooser.Chooser, trays);
+            FSharpList<FSharpList<Tuple<string, string>>> buttons = ListModule.Map<FSharpList<Tuple<string, string>>, FSharpList<Tuple<string, string>>>(ChooseAppIdButtons.ChooseButtonsSingleton, trays);
             // Counts are none, not an empty map, when buttons are not combined or every tray is
             // empty, so callers can tell "cannot check" from "nothing there".
-            if (!combined || ListModule.ForAll<FSharpList<Tuple<string, string>>>(EmptyListTest.Emptiness, buttons)) {
+            if (!combined || ListModule.ForAll<FSharpList<Tuple<string, string>>>(IsEmptyListTest.IsEmptyListSingleton, buttons)) {
                 return null;
             }
-            var aggregate = new CountAggregator(split);
-            var byId = IdGroupKey.KeySelector;
-            FSharpList<FSharpList<Tuple<string, int>>> perTray = ListModule.Map<FSharpList<Tuple<string, string>>, FSharpList<Tuple<string, int>>>(TrayCountMapper.GroupCounts, buttons);
+            var aggregate = new AggregateWindowCounts(split);
+            var byId = FirstItemOfCountPair.FirstItemOfCountPairSingleton;
+            FSharpList<FSharpList<Tuple<string, int>>> perTray = ListModule.Map<FSharpList<Tuple<string, string>>, FSharpList<Tuple<string, int>>>(CountGroupsByAppId.CountGroupsSingleton, buttons);
             FSharpList<Tuple<string, FSharpList<Tuple<string, int>>>> grouped = ListModule.GroupBy<Tuple<string, int>, string>(byId, ListModule.Concat<Tuple<string, int>>(perTray));
             FSharpList<Tuple<string, int>> totals = ListModule.Map<Tuple<string, FSharpList<Tuple<string, int>>>, Tuple<string, int>>(aggregate, grouped);
             return FSharpOption<FSharpMap<string, int>>.Some(MapModule.OfList<string, int>(totals));
@@ -191,14 +192,14 @@ namespace Qualerel {
         }
 
         public static Verdict verdict(bool rebuilt, int expected, FSharpOption<FSharpMap<string, int>> counts, string id, FSharpFunc<Unit, FSharpList<Tuple<IntPtr, FSharpOption<FSharpOption<string>>>>> values) {
-            FSharpOption<int> count = OptionModule.Map<FSharpMap<string, int>, int>(new CountForIdLookup(id), counts);
+            FSharpOption<int> count = OptionModule.Map<FSharpMap<string, int>, int>(new CountLookup(id), counts);
             // The split marker is never read as a merge, even when expected is zero or negative.
             if (count != null && count.Value >= expected && count.Value != splitButton) {
                 return Verdict.Merged;
             }
             // Refusals are checked before the missing-count case, so a window that declined our id
             // is reported even when the taskbar gave no counts.
-            FSharpList<IntPtr> declined = ListModule.Choose<Tuple<IntPtr, FSharpOption<FSharpOption<string>>>, IntPtr>(new HandleForIdSearch(id), values.Invoke(null));
+            FSharpList<IntPtr> declined = ListModule.Choose<Tuple<IntPtr, FSharpOption<FSharpOption<string>>>, IntPtr>(new HandleFinder(id), values.Invoke(null));
             if (!declined.IsEmpty) {
                 return Verdict.NewDeclined(declined);
             }

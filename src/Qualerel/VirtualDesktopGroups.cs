@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 
 namespace Qualerel {
-  public static class VirtualDesktopGroups {
+  public static partial class VirtualDesktopGroups {
 
     // For each strip in the order: (strip, previous neighbour, next neighbour),
     // with IntPtr.Zero where a side is left out. The first strip in the list

@@ -26,6 +26,36 @@ namespace Qualerel
             marginCache = Microsoft.FSharp.Core.FSharpOption<System.Collections.Generic.Dictionary<string, System.Tuple<int, int, int, int>>>.Some(loadSettings());
         }
 
+        [Microsoft.FSharp.Core.Literal]
+        public const string fileName = "WindowMargin.json";
+
+        /// <summary>
+        /// Settings/WindowMargin.json: for each program file name (any case) its margins as
+        /// { "left", "top", "right", "bottom" }, in that order. No file, or a broken one, gives none.
+        /// </summary>
+        internal static System.Collections.Generic.Dictionary<string, System.Tuple<int, int, int, int>> loadSettings()
+        {
+            var margins = new System.Collections.Generic.Dictionary<string, System.Tuple<int, int, int, int>>(System.StringComparer.OrdinalIgnoreCase);
+            try
+            {
+                Microsoft.FSharp.Core.FSharpOption<Newtonsoft.Json.Linq.JObject> loaded = UserOverrides.loadObject("Settings", fileName);
+                if (loaded != null)
+                {
+                    foreach (Newtonsoft.Json.Linq.JProperty entry in loaded.Value.Properties())
+                    {
+                        var marginObj = entry.Value as Newtonsoft.Json.Linq.JObject;
+                        if (marginObj != null)
+                            margins[entry.Name] = new System.Tuple<int, int, int, int>(mch(marginObj, "left"), mch(marginObj, "top"), mch(marginObj, "right"), mch(marginObj, "bottom"));
+                    }
+                }
+            }
+            catch (System.Exception)
+            {
+                margins.Clear();
+            }
+            return margins;
+        }
+
         internal static int mch(Newtonsoft.Json.Linq.JObject marginObj, string key)
         {
             Microsoft.FSharp.Core.FSharpOption<int> optionalInt32 = JObjectHelper.getIntOption(marginObj, key);

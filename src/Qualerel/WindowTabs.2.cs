@@ -23,9 +23,6 @@ public static partial class WinEventHooks
     [DllImport("kernel32.dll")]
     internal static extern bool CloseHandle(IntPtr handle);
 
-    [DllImport("user32.dll")]
-    private static extern bool UnhookWinEvent(IntPtr hook);
-
     /// <summary>
     /// The hook callback: runs on the pump thread, which registered the hook, and passes the event
     /// on as it came.
@@ -137,7 +134,7 @@ public static partial class WinEventHooks
         /// </summary>
         public override bool Invoke(Unit unitVar0)
         {
-            if (this.hook != IntPtr.Zero && !WinEventHooks.UnhookWinEvent(this.hook))
+            if (this.hook != IntPtr.Zero && !WinEventNative.UnhookWinEvent(this.hook))
                 return false;
             this.root.Free();
             return true;

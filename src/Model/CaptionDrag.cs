@@ -1,0 +1,211 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Microsoft.FSharp.Core;
+using EventBindings;
+
+namespace Qualerel
+{
+  /// <summary>Rules for a caption drag: the caption buttons a drag may not start on.</summary>
+  public static class CaptionDragPolicy
+  {
+    /// <summary>A rectangle by its edges (left ouk, top, right, bottom), as UI Automation and GetWindowRect give them.</summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class CaptionRect : IEquatable<CaptionRect>, IStructuralEquatable
+    {
+      public int ouk { get; }
+      public int oul { get; }
+      public int oum { get; }
+      public int oun { get; }
+      public CaptionRect(int left, int top, int right, int bottom) { ouk = left; oul = top; oum = right; oun = bottom; }
+      public int left => ouk; public int top => oul; public int right => oum; public int bottom => oun;
+      public bool Equals(CaptionRect obj) => obj != null && ouk == obj.ouk && oul == obj.oul && oum == obj.oum && oun == obj.oun;
+      public bool Equals(CaptionRect obj, IEqualityComparer comp) => Equals(obj);
+      public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as CaptionRect);
+      public override bool Equals(object obj) => Equals(obj as CaptionRect);
+      public int GetHashCode(IEqualityComparer comp) => Hash.Combine(Hash.Combine(Hash.Combine(Hash.Combine(0, oun), oum), oul), ouk);
+      public override int GetHashCode() => GetHashCode(null);
+    }
+
+    /// <summary>Whether caption drags are off, and the press a drag may still start from.</summary>
+    [Serializable]
+    public sealed class State
+    {
+      public bool disable { get; }
+      public FSharpOption<CaptionDragTargets.Press> pending { get; }
+      public State(bool disable, FSharpOption<CaptionDragTargets.Press> pending) { this.disable = disable; this.pending = pending; }
+    }
+
+    /// <summary>
+    /// A caption button is a non-empty rectangle inside the window, in its top third and not
+    /// wider than half the window.
+    /// </summary>
+    public static bool validCaptionButton(CaptionRect window, CaptionRect button)
+    {
+      int w = button.oum - button.ouk, h = button.oun - button.oul;
+      return w > 0 && h > 0 && button.ouk >= window.ouk && button.oum <= window.oum && button.oul >= window.oul
+        && button.oun <= window.oul + (window.oun - window.oul) / 3 && w <= (window.oum - window.ouk) / 2;
+    }
+  }
+
+  /// <summary>
+  /// The windows whose caption presses the caption-drag plugin watches (grouped windows, by
+  /// owner), and the press it saw last: a group reads it when the window's move starts.
+  /// </summary>
+  public static class CaptionDragTargets
+  {
+    /// <summary>A left-button press on a target's caption: the window, the screen point, the tick.</summary>
+    [Serializable]
+    public sealed class Press
+    {
+      public IntPtr hwnd { get; }
+      public Pt point { get; }
+      public long tick { get; }
+      public Press(IntPtr hwnd, Pt point, long tick) { this.hwnd = hwnd; this.point = point; this.tick = tick; }
+    }
+
+    public static int HitTestBudgetMs => 40;
+    public static int HitTestTimeoutMs => 250;
+    public static int HealthCheckMs => 1000;
+    public static int RetryMs => 250;
+    public static int ReleasePollMs => 15;
+    public static double LinkedHitTestCallbackSlowMs => 50.0;
+
+    static readonly object gate = new object();
+    static readonly Dictionary<IntPtr, object> targets = new Dictionary<IntPtr, object>();
+    static FSharpOption<Tuple<Press, CaptionDragFallback.Grab>> lastPress;
+
+    /// <summary>Wakes the plugin's worker (set by the plugin; a no-op until then).</summary>
+    public static WakeCallback wake = new WakeCallback(null);
+
+    public static void add<T>(T owner, IntPtr hwnd)
+    {
+      lock (gate) targets[hwnd] = owner;
+      wake.Invoke(null);
+    }
+
+    /// <summary>Removes hwnd only when owner registered it, so a window that changed group stays with its new one.</summary>
+    public static void remove<T>(T owner, IntPtr hwnd)
+    {
+      lock (gate)
+        if (targets.TryGetValue(hwnd, out object o) && Equals(o, owner)) targets.Remove(hwnd);
+    }
+
+    internal static IntPtr[] registered { get { lock (gate) return targets.Keys.ToArray(); } }
+
+    internal static void pressed(FSharpOption<Tuple<Press, CaptionDragFallback.Grab>> press) { lock (gate) lastPress = press; }
+
+    /// <summary>The caption press on hwnd, while its button is still down.</summary>
+    public static FSharpOption<Tuple<Press, CaptionDragFallback.Grab>> pressFor(IntPtr hwnd)
+    {
+      lock (gate) return lastPress != null && lastPress.Value.Item1.hwnd == hwnd ? lastPress : null;
+    }
+
+    /// <summary>
+    /// The names UI Automation gives a window and its caption buttons, when it can name both: the
+    /// caption buttons can then be found, and a caption double-click goes as a system command.
+    /// </summary>
+    public static FSharpOption<string> TryGetBothNames()
+    {
+      try
+      {
+        string window = System.Windows.Automation.ControlType.Window.ProgrammaticName, button = System.Windows.Automation.ControlType.Button.ProgrammaticName;
+        return string.IsNullOrEmpty(window) || string.IsNullOrEmpty(button) ? null : FSharpOption<string>.Some(window + "/" + button);
+      }
+      catch (Exception) { return null; }
+    }
+  }
+
+  public static class CaptionDragFallback
+  {
+    /// <summary>Where the caption was grabbed: the cursor's offset from the window's corner.</summary>
+    [Serializable]
+    public sealed class Grab
+    {
+      public Pt offset { get; }
+      public Grab(Pt offset) { this.offset = offset; }
+    }
+  }
+
+  public partial class CaptionDragPlugin
+  {
+    internal readonly AutoResetEvent wakeEvent = new AutoResetEvent(false);
+
+    internal void wake() => wakeEvent.Set();
+
+    /// <summary>The top-most visible target whose caption band holds pt.</summary>
+    internal static FSharpOption<Tuple<IntPtr, Rect>> captionAt(Pt pt, IntPtr[] targets)
+    {
+      int band = System.Windows.Forms.SystemInformation.CaptionHeight + System.Windows.Forms.SystemInformation.FrameBorderSize.Height * 2;
+      foreach (IntPtr hwnd in WindowApi.GetWindowsInZOrder())
+      {
+        var w = new Window(hwnd);
+        if (!w.isVisible || w.isMinimized) continue;
+        Rect r = w.bounds;
+        if (pt.x < r.pos.x || pt.x >= r.pos.x + r.size.w || pt.y < r.pos.y || pt.y >= r.pos.y + r.size.h) continue;
+        return Array.IndexOf(targets, hwnd) >= 0 && pt.y < r.pos.y + band ? FSharpOption<Tuple<IntPtr, Rect>>.Some(Tuple.Create(hwnd, r)) : null;
+      }
+      return null;
+    }
+  }
+
+  /// <summary>
+  /// The plugin's input thread: while the left button goes down on a target's caption it records
+  /// the press (and where the window was grabbed) until the button is released.
+  /// </summary>
+  [Serializable]
+  public sealed class HitTestWorker
+  {
+    public CaptionDragPlugin plugin;
+    public HitTestWorker(CaptionDragPlugin plugin) { this.plugin = plugin; }
+
+    public void Invoke()
+    {
+      bool wasDown = false;
+      var clock = System.Diagnostics.Stopwatch.StartNew();
+      while (Volatile.Read(ref plugin.stopping) == 0)
+      {
+        IntPtr[] targets = CaptionDragTargets.registered;
+        plugin.wakeEvent.WaitOne(targets.Length == 0 ? plugin.healthCheckMs : plugin.releasePollMs);
+        if (Volatile.Read(ref plugin.stopping) != 0) break;
+        if (ResizeSuspendService.Gate.IsSet) continue;
+        bool down = KeyboardNative.IsKeyPressed(1);
+        if (down && !wasDown && NativeWindowApi.GetCursorPos(out NativePoint cursor))
+        {
+          var pt = new Pt(cursor.X, cursor.Y);
+          var hit = CaptionDragPlugin.captionAt(pt, targets);
+          if (hit != null)
+          {
+            Rect r = hit.Value.Item2;
+            CaptionDragTargets.pressed(FSharpOption<Tuple<CaptionDragTargets.Press, CaptionDragFallback.Grab>>.Some(Tuple.Create(
+              new CaptionDragTargets.Press(hit.Value.Item1, pt, clock.ElapsedMilliseconds), new CaptionDragFallback.Grab(new Pt(pt.x - r.pos.x, pt.y - r.pos.y)))));
+          }
+        }
+        else if (!down && wasDown) CaptionDragTargets.pressed(null);
+        wasDown = down;
+      }
+    }
+  }
+
+  /// <summary>Wakes the worker of plugin; without a plugin there is none to wake.</summary>
+  [Serializable]
+  public sealed class WakeCallback : FSharpFunc<Unit, Unit>
+  {
+    public CaptionDragPlugin plugin;
+    public WakeCallback(CaptionDragPlugin plugin) { this.plugin = plugin; }
+    public override Unit Invoke(Unit unitVar0)
+    {
+      plugin?.wake();
+      return null;
+    }
+  }
+
+  public static class ThreadJoin
+  {
+    /// <summary>Waits for a thread to end, at most two seconds (a background thread stuck in a call is left behind).</summary>
+    public static readonly FSharpFunc<Thread, Unit> nlp = FuncConvert.FromAction<Thread>(t => t.Join(2000));
+  }
+}

@@ -1,0 +1,115 @@
+using System;
+using System.Linq;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+
+namespace Qualerel
+{
+    /// <summary>
+    /// How a restore plans the saved groups: each saved tab is matched to a window (or not), and
+    /// the tabs whose windows are gone become closed-tab entries that can be opened again.
+    /// </summary>
+    public static partial class SavedSession
+    {
+        /// <summary>What became of a saved tab when the session was restored.</summary>
+        [Serializable]
+        public sealed class Outcome : FieldlessUnion<Outcome>
+        {
+            public static class Tags
+            {
+                /// <summary>Its window was found and joins the group.</summary>
+                public const int Matched = 0;
+                /// <summary>Several windows could be it; it is kept as a closed tab.</summary>
+                public const int Ambiguous = 1;
+                /// <summary>Its window is already tabbed elsewhere.</summary>
+                public const int Taken = 2;
+                /// <summary>No window is it; it is kept as a closed tab.</summary>
+                public const int Missing = 3;
+                /// <summary>Too old to restore (SavedSession.sts).</summary>
+                public const int Expired = 4;
+            }
+
+            internal Outcome(int tag) : base(tag) { }
+
+            public static Outcome Matched { get; } = new Outcome(Tags.Matched);
+            public static Outcome Ambiguous { get; } = new Outcome(Tags.Ambiguous);
+            public static Outcome Taken { get; } = new Outcome(Tags.Taken);
+            public static Outcome Missing { get; } = new Outcome(Tags.Missing);
+            public static Outcome Expired { get; } = new Outcome(Tags.Expired);
+        }
+
+        /// <summary>A saved group as planned: prr / prs / prt its own tab position, snap margin and
+        /// position lock, pru the identities of its tabs, prv its window when saved, prw its desktop.</summary>
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class PlannedGroup
+        {
+            public FSharpOption<string> prr { get; }
+            public FSharpOption<bool> prs { get; }
+            public FSharpOption<bool> prt { get; }
+            public FSharpList<string> pru { get; }
+            public IntPtr prv { get; }
+            public FSharpOption<Guid> prw { get; }
+
+            public PlannedGroup(FSharpOption<string> prr, FSharpOption<bool> prs, FSharpOption<bool> prt, FSharpList<string> pru, IntPtr prv, FSharpOption<Guid> prw)
+            {
+                this.prr = prr; this.prs = prs; this.prt = prt; this.pru = pru; this.prv = prv; this.prw = prw;
+            }
+        }
+
+        /// <summary>A saved tab as planned: prj the tab, prl the window it was matched to, prn its
+        /// index in its saved group, prp what became of it.</summary>
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class PlannedTab
+        {
+            public SavedTabState.SavedTab prj { get; }
+            public FSharpOption<IntPtr> prl { get; }
+            public int prn { get; }
+            public Outcome prp { get; }
+
+            public PlannedTab(SavedTabState.SavedTab prj, FSharpOption<IntPtr> prl, int prn, Outcome prp)
+            {
+                this.prj = prj; this.prl = prl; this.prn = prn; this.prp = prp;
+            }
+        }
+
+        /// <summary>A saved tab waiting for its window: pqj the tab, pqk its index in its saved
+        /// group, pql whether it came from the saved session.</summary>
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class PendingTab
+        {
+            public SavedTabState.SavedTab pqj { get; }
+            public int pqk { get; }
+            public bool pql { get; }
+
+            public PendingTab(SavedTabState.SavedTab pqj, int pqk, bool pql)
+            {
+                this.pqj = pqj; this.pqk = pqk; this.pql = pql;
+            }
+        }
+
+        public static PendingTab pendingOfPlanned(PlannedTab t) => new PendingTab(t.prj, t.prn, true);
+
+        /// <summary>The program a saved tab shows; a tab without one cannot be matched to a window.</summary>
+        public static FSharpOption<string> identityOf(SavedTabState.SavedTab t) => t.pud;
+
+        /// <summary>The first order, then what only the second has, each window once.</summary>
+        public static FSharpList<IntPtr> mergedOrder(FSharpList<IntPtr> first, FSharpList<IntPtr> second)
+        {
+            return ListModule.OfSeq(first.Concat(second).Distinct());
+        }
+
+        /// <summary>
+        /// Whether a saved tab is ruled out of the restore: its window was last seen longer ago
+        /// than both the seed and the closed-tab ages allow, or a group before this one already has
+        /// a tab of the same identity.
+        /// </summary>
+        internal static bool sts(DateTime now, double seedMaxAgeDays, double closedTabMaxAgeDays, FSharpList<SavedGroup> groups, int groupIndex, string id, SavedTabState.SavedTab st)
+        {
+            if (st.puj != null && (now - st.puj.Value).TotalDays > Math.Max(seedMaxAgeDays, closedTabMaxAgeDays)) return true;
+            return groups.Take(groupIndex).Any(g => g.stu.Any(t => identityOf(t)?.Value == id));
+        }
+    }
+}

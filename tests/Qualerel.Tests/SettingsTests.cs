@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using Newtonsoft.Json.Linq;
+using Qualerel;
+using Xunit;
+
+/// <summary>The store is pointed at a fresh folder: under Mono the user's application data is $XDG_CONFIG_HOME.</summary>
+public class SettingsTests : IDisposable
+{
+    readonly string home = Path.Combine(Path.GetTempPath(), "qualerel-settings-" + Guid.NewGuid().ToString("N"));
+    readonly string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+    public SettingsTests() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
+        if (Directory.Exists(home)) Directory.Delete(home, true);
+    }
+
+    [Fact]
+    public void ASettingWrittenIsReadBackAfterTheStoreIsLoadedAgain()
+    {
+        new SettingsStore().setValue(Tuple.Create("EnableDarkMode", (object)true));
+        Assert.True(JObjectHelper.tryGetBool(new SettingsStore().root, "EnableDarkMode").Value);
+    }
+
+    [Fact]
+    public void ASavedGroupRoundTripsThroughTheSettings()
+    {
+        var tab = new SavedTabState.SavedTab(new IntPtr(7), FSharpOption<string>.Some("Mail"), FSharpOption<string>.Some("Inbox"), null,
+            FSharpOption<string>.Some(@"C:\apps\mail.exe"), true, FSharpOption<string>.Some("FF000080"), null, FSharpOption<string>.Some("00FF00FF"),
+            FSharpOption<SavedTabState.SavedAlign>.Some(SavedTabState.SavedAlign.AlignEnd), null, SavedTabState.SavedEdge.EdgeLeft);
+        var group = new SavedGroup(ListModule.OfArray(new[] { tab }), FSharpOption<string>.Some("TopRight"), null, FSharpOption<bool>.Some(true), new IntPtr(7), null);
+        new SettingsStore().setValue(Tuple.Create("tabGroups", (object)SavedTabState.toJson(ListModule.OfArray(new[] { group }))));
+
+        var restored = SavedTabState.ofJson((JToken)new SettingsStore().getValue("tabGroups")).Head;
+        var back = restored.stu.Head;
+        Assert.Equal("Mail", back.pua.Value);
+        Assert.Equal("Inbox", back.pub.Value);
+        Assert.True(back.pue);
+        Assert.Equal("FF000080", back.puf.Value);
+        Assert.Null(back.pug);
+        Assert.Equal("00FF00FF", back.puh.Value);
+        Assert.Equal(SavedTabState.SavedAlign.AlignEnd, back.pui.Value);
+        Assert.Equal(SavedTabState.SavedEdge.EdgeLeft, back.tfe);
+        Assert.Equal(@"C:\apps\mail.exe", SavedSession.identityOf(back).Value);
+        Assert.Equal("TopRight", restored.tabPosition.Value);
+        Assert.True(restored.lockWindowPosition.Value);
+    }
+
+    [Fact]
+    public void AMissingEmptyOrBrokenSettingsFileGivesTheDefaults()
+    {
+        Assert.Empty(new SettingsStore().root);
+        Directory.CreateDirectory(SettingsStore.folder);
+        foreach (string text in new[] { "", "{\"EnableDarkMode\": tr", "[1, 2]" })
+        {
+            File.WriteAllText(Path.Combine(SettingsStore.folder, "settings.json"), text);
+            Assert.Null(JObjectHelper.bool_(new SettingsStore().root, "EnableDarkMode"));
+        }
+    }
+}
