@@ -65,6 +65,7 @@ namespace EventBindings {
 
         [global::System.Serializable]
         internal sealed class ThemeToJsonConverter : global::Microsoft.FSharp.Core.FSharpFunc<global::Qualerel.ColorThemeData, string> {
+            internal ThemeToJsonConverter(global::Qualerel.AppearanceView @this) { this.@this = @this; }
             [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public global::Qualerel.AppearanceView @this;
 
@@ -75,6 +76,7 @@ namespace EventBindings {
 
         [global::System.Serializable]
         internal sealed class CopyCurrentThemeToClipboard : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Microsoft.FSharp.Core.Unit> {
+            internal CopyCurrentThemeToClipboard(global::Qualerel.AppearanceView @this) { this.@this = @this; }
             [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public global::Qualerel.AppearanceView @this;
 
@@ -131,6 +133,7 @@ namespace EventBindings {
 
         [global::System.Serializable]
         internal sealed class CopyPresetThemesToClipboard : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Microsoft.FSharp.Core.Unit> {
+            internal CopyPresetThemesToClipboard(global::Qualerel.AppearanceView @this) { this.@this = @this; }
             [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public global::Qualerel.AppearanceView @this;
 
@@ -152,6 +155,7 @@ namespace EventBindings {
 
         [global::System.Serializable]
         internal sealed class PresetColorLookup : global::Microsoft.FSharp.Core.FSharpFunc<string, global::Qualerel.ColorThemeData> {
+            internal PresetColorLookup(global::Qualerel.AppearanceView @this) { this.@this = @this; }
             [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public global::Qualerel.AppearanceView @this;
 
@@ -162,6 +166,7 @@ namespace EventBindings {
 
         [global::System.Serializable]
         internal sealed class CopyCustomThemesToClipboard : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Microsoft.FSharp.Core.Unit> {
+            internal CopyCustomThemesToClipboard(global::Qualerel.AppearanceView @this) { this.@this = @this; }
             [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public global::Qualerel.AppearanceView @this;
 
@@ -384,6 +389,7 @@ namespace EventBindings {
 
         [global::System.Serializable]
         internal sealed class ApplyPresetSelection : global::Microsoft.FSharp.Core.FSharpFunc<global::System.EventArgs, global::Microsoft.FSharp.Core.Unit> {
+            internal ApplyPresetSelection(global::Qualerel.AppearanceView @this, global::System.Windows.Forms.ComboBox comboBox, global::System.Windows.Forms.Button okBtn) { this.@this = @this; this.comboBox = comboBox; this.okBtn = okBtn; }
             [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public global::Qualerel.AppearanceView @this;
 

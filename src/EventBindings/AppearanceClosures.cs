@@ -92,7 +92,8 @@ public ComboBox combo;}
 /// </summary>
 [Serializable]
 internal sealed class ThemeItemComboAdder : FSharpFunc<ThemeItem, Unit> 
-{public override Unit Invoke(ThemeItem item)
+{internal ThemeItemComboAdder(AppearanceView @this) { this.@this = @this; }
+public override Unit Invoke(ThemeItem item)
 {if (item is ThemeItem.CustomTheme)
  {this.@this.colorThemeComboBox.Items.Add(((ThemeItem.CustomTheme)item).item);}
 else if (item is ThemeItem._UnsavedCustom)
@@ -108,7 +109,8 @@ public AppearanceView @this;}
 /// </summary>
 [Serializable]
 internal sealed class ThemeMatchFinder : OptimizedClosures.FSharpFunc<int, ThemeItem, Unit> 
-{public override Unit Invoke(int i, ThemeItem item)
+{internal ThemeMatchFinder(AppearanceView @this, ColorThemeData current, FSharpRef<int> found) { this.@this = @this; this.current = current; this.found = found; }
+public override Unit Invoke(int i, ThemeItem item)
 {if (this.found.contents < 0)
  {if (item is ThemeItem.Preset)
  {var presetName = ((ThemeItem.Preset)item).item;if (this.@this.colorsMatch(this.@this.getPresetColors(presetName), this.current))
@@ -239,7 +241,8 @@ internal void Invoke(object delegateArg0, EventArgs delegateArg1)
 /// </summary>
 [Serializable]
 internal sealed class ThemeSelectionChangedHandler : FSharpFunc<EventArgs, Unit> 
-{public override Unit Invoke(EventArgs e)
+{internal ThemeSelectionChangedHandler(AppearanceView @this) { this.@this = @this; }
+public override Unit Invoke(EventArgs e)
 {if (!this.@this.initializingTheme && !this.@this.suppressEvents)
  {var selectedIndex = this.@this.colorThemeComboBox.SelectedIndex;if (selectedIndex >= 0 && selectedIndex < this.@this.themeItems.Length)
  {var themeItem = this.@this.themeItems[selectedIndex];if (themeItem is ThemeItem.CustomTheme)

@@ -63,6 +63,8 @@ object plainValue = boxedDefault;
 
 		[System.Serializable]
 		internal sealed class CopyToOppositeAction : FSharpFunc<Unit, Unit> {
+			internal CopyToOppositeAction (FSharpRef<Qualerel.EdgeSettingsPanel> @this) { this.@this = @this; }
+
 			public FSharpRef<Qualerel.EdgeSettingsPanel> @this;
 
 			public override Unit Invoke (Unit unitVar0) {
@@ -130,6 +132,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class ListedShapesGetter : FSharpFunc<Unit, FSharpList<Tuple<FSharpOption<SideText>, string>>> {
+			internal ListedShapesGetter (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -140,6 +144,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class OverlapValueGetter : FSharpFunc<Unit, int> {
+			internal OverlapValueGetter (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -151,6 +157,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class HideSettingsGetter : FSharpFunc<Unit, Tuple<string, int>> {
+			internal HideSettingsGetter (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -163,6 +171,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class HideSettingsWriteAction : OptimizedClosures.FSharpFunc<string, int, Unit> {
+			internal HideSettingsWriteAction (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -176,6 +186,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed partial class HideSettingsWriter : FSharpFunc<Newtonsoft.Json.Linq.JObject, Unit> {
+			internal HideSettingsWriter (Qualerel.EdgeSettingsPanel @this, string mode, int delay) { this.@this = @this; this.mode = mode; this.delay = delay; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -206,6 +218,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class ShapeSettingsWriter : FSharpFunc<Newtonsoft.Json.Linq.JObject, Unit> {
+			internal ShapeSettingsWriter (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -220,6 +234,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed partial class SideTextWriter : FSharpFunc<SideText, Unit> {
+			internal SideTextWriter (Qualerel.EdgeSettingsPanel @this, Newtonsoft.Json.Linq.JObject root) { this.@this = @this; this.root = root; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -319,6 +335,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class PinnedOrgSetter : FSharpFunc<Unit, Unit> {
+			internal PinnedOrgSetter (Qualerel.EdgeSettingsPanel @this, Qualerel.TabAppearanceInfo appearance) { this.@this = @this; this.Appearance = appearance; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -400,6 +418,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class TextOptionsLayoutHandler : FSharpFunc<LayoutEventArgs, Unit> {
+			internal TextOptionsLayoutHandler (Qualerel.EdgeSettingsPanel @this, TableLayoutPanel textOptions) { this.@this = @this; this.textOptions = textOptions; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -463,6 +483,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class SaveShapeHandler : FSharpFunc<EventArgs, Unit> {
+			internal SaveShapeHandler (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -491,6 +513,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class ShapeComboChangedHandler : FSharpFunc<EventArgs, Unit> {
+			internal ShapeComboChangedHandler (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -538,6 +562,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class TextBottomChangedHandler : FSharpFunc<EventArgs, Unit> {
+			internal TextBottomChangedHandler (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -549,6 +575,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed partial class TextBottomInsideWriter : FSharpFunc<Newtonsoft.Json.Linq.JObject, Unit> {
+			internal TextBottomInsideWriter (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -561,6 +589,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed partial class NumericEventSubscriber : FSharpFunc<string, Unit> {
+			internal NumericEventSubscriber (NumericUpDown input, Qualerel.EdgeSettingsPanel @this) { this.input = input; this.@this = @this; }
+
 			public NumericUpDown input;
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -593,6 +623,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed partial class NumericChangedHandler : FSharpFunc<EventArgs, Unit> {
+			internal NumericChangedHandler (NumericUpDown input, Qualerel.EdgeSettingsPanel @this, string key) { this.input = input; this.@this = @this; this.key = key; }
+
 			public NumericUpDown input;
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -608,6 +640,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed partial class NumericValueWriter : FSharpFunc<Newtonsoft.Json.Linq.JObject, Unit> {
+			internal NumericValueWriter (NumericUpDown input, Qualerel.EdgeSettingsPanel @this, string key) { this.input = input; this.@this = @this; this.key = key; }
+
 			public NumericUpDown input;
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -640,6 +674,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class FirstKeyWrapperFactory : FSharpFunc<Qualerel.SettingsNumericUpDown, FSharpFunc<string, Unit>> {
+			internal FirstKeyWrapperFactory (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -670,6 +706,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class SecondKeyWrapperFactory : FSharpFunc<Qualerel.SettingsNumericUpDown, FSharpFunc<string, Unit>> {
+			internal SecondKeyWrapperFactory (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -696,6 +734,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class ThirdKeyWrapperFactory : FSharpFunc<Qualerel.SettingsNumericUpDown, FSharpFunc<string, Unit>> {
+			internal ThirdKeyWrapperFactory (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -722,6 +762,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class FourthKeyWrapperFactory : FSharpFunc<Qualerel.SettingsNumericUpDown, FSharpFunc<string, Unit>> {
+			internal FourthKeyWrapperFactory (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -748,6 +790,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class FifthKeyWrapperFactory : FSharpFunc<Qualerel.SettingsNumericUpDown, FSharpFunc<string, Unit>> {
+			internal FifthKeyWrapperFactory (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -774,6 +818,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class SixthKeyWrapperFactory : FSharpFunc<Qualerel.SettingsNumericUpDown, FSharpFunc<string, Unit>> {
+			internal SixthKeyWrapperFactory (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -800,6 +846,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class SeventhKeyWrapperFactory : FSharpFunc<Qualerel.SettingsNumericUpDown, FSharpFunc<string, Unit>> {
+			internal SeventhKeyWrapperFactory (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -826,6 +874,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class EighthKeyWrapperFactory : FSharpFunc<Qualerel.SettingsNumericUpDown, FSharpFunc<string, Unit>> {
+			internal EighthKeyWrapperFactory (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -854,6 +904,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class ShapeInvalidateHandler : FSharpFunc<EventArgs, Unit> {
+			internal ShapeInvalidateHandler (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -882,6 +934,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class PinnedToggleHandler : FSharpFunc<EventArgs, Unit> {
+			internal PinnedToggleHandler (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -898,6 +952,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed partial class PinnedWidthIconWriter : FSharpFunc<Newtonsoft.Json.Linq.JObject, Unit> {
+			internal PinnedWidthIconWriter (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -926,6 +982,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class AlignChangedHandler : FSharpFunc<EventArgs, Unit> {
+			internal AlignChangedHandler (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -946,6 +1004,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed partial class AlignWriter : FSharpFunc<Newtonsoft.Json.Linq.JObject, Unit> {
+			internal AlignWriter (Qualerel.EdgeSettingsPanel @this, Align align) { this.@this = @this; this.align = align; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -977,6 +1037,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed class DirectionChangedHandler : FSharpFunc<EventArgs, Unit> {
+			internal DirectionChangedHandler (Qualerel.EdgeSettingsPanel @this) { this.@this = @this; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 
@@ -996,6 +1058,8 @@ object plainItem = boxedItem;
 
 		[System.Serializable]
 		internal sealed partial class DirectionWriter : FSharpFunc<Newtonsoft.Json.Linq.JObject, Unit> {
+			internal DirectionWriter (Qualerel.EdgeSettingsPanel @this, Direction direction) { this.@this = @this; this.direction = direction; }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public Qualerel.EdgeSettingsPanel @this;
 

@@ -18,6 +18,11 @@ namespace EventBindings
         {
             public TabStripDecorator @this;
 
+            internal PlacementCapture(TabStripDecorator @this)
+            {
+                this.@this = @this;
+            }
+
             public override Tuple<IntPtr, int, int, OSWindowPlacement, Rect> Invoke(Tab tab)
             {
                 IntPtr hwnd = tab.item;
@@ -88,6 +93,11 @@ namespace EventBindings
         internal sealed class TabStateCapture : FSharpFunc<Tab, Tuple<Tab, TabEdges.Edge, FSharpOption<TabAlign>, bool, FSharpOption<TabEdges.Edge>>>
         {
             public TabStripDecorator @this;
+
+            internal TabStateCapture(TabStripDecorator @this)
+            {
+                this.@this = @this;
+            }
 
             public override Tuple<Tab, TabEdges.Edge, FSharpOption<TabAlign>, bool, FSharpOption<TabEdges.Edge>> Invoke(Tab tab)
             {
@@ -225,6 +235,15 @@ namespace EventBindings
             public FSharpList<Tuple<Tab, TabEdges.Edge, FSharpOption<TabAlign>, bool, FSharpOption<TabEdges.Edge>>> originalState;
             public FSharpList<Tab> block;
 
+            internal RestoreDragState(TabStripDecorator @this, TabDragInfo dragInfo, FSharpList<Tab> originalOrder, FSharpList<Tuple<Tab, TabEdges.Edge, FSharpOption<TabAlign>, bool, FSharpOption<TabEdges.Edge>>> originalState, FSharpList<Tab> block)
+            {
+                this.@this = @this;
+                this.dragInfo = dragInfo;
+                this.originalOrder = originalOrder;
+                this.originalState = originalState;
+                this.block = block;
+            }
+
             public override Unit Invoke(Unit unitVar0)
             {
                 // The restore is limited to dragged tabs outside the block list.
@@ -287,6 +306,16 @@ namespace EventBindings
             public FSharpRef<bool> leftSource;
             public FSharpRef<FSharpOption<IWindow>> anchor;
             public FSharpRef<FSharpOption<Tuple<IntPtr, bool, long>>> lastCoveredHit;
+
+            internal PrepareSourceDrop(TabStripDecorator @this, TabDragInfo dragInfo, FSharpRef<Rect> homeBounds, FSharpRef<bool> leftSource, FSharpRef<FSharpOption<IWindow>> anchor, FSharpRef<FSharpOption<Tuple<IntPtr, bool, long>>> lastCoveredHit)
+            {
+                this.@this = @this;
+                this.dragInfo = dragInfo;
+                this.homeBounds = homeBounds;
+                this.leftSource = leftSource;
+                this.anchor = anchor;
+                this.lastCoveredHit = lastCoveredHit;
+            }
 
             public override Unit Invoke(Unit unitVar0)
             {

@@ -162,6 +162,14 @@ namespace EventBindings
 
       public FSharpList<IntPtr> predecessors;
 
+      [global::System.Diagnostics.DebuggerNonUserCode]
+      internal RestoreDragGroupFrontSync(global::Qualerel.TabStripDecorator @this, IntPtr front, FSharpList<IntPtr> predecessors)
+      {
+        this.@this = @this;
+        this.front = front;
+        this.predecessors = predecessors;
+      }
+
       /// <summary>
       /// The restore is routed through invokeSync.
       /// </summary>
@@ -179,6 +187,14 @@ namespace EventBindings
       public IntPtr front;
 
       public FSharpList<IntPtr> predecessors;
+
+      [global::System.Diagnostics.DebuggerNonUserCode]
+      internal RestoreDragGroupFrontAction(global::Qualerel.TabStripDecorator @this, IntPtr front, FSharpList<IntPtr> predecessors)
+      {
+        this.@this = @this;
+        this.front = front;
+        this.predecessors = predecessors;
+      }
 
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
@@ -357,6 +373,12 @@ namespace EventBindings
     {
       public global::Qualerel.TabStripDecorator @this;
 
+      [global::System.Diagnostics.DebuggerNonUserCode]
+      internal DragWindowFinder(global::Qualerel.TabStripDecorator @this)
+      {
+        this.@this = @this;
+      }
+
       public override FSharpOption<IntPtr> Invoke(global::Qualerel.TabDragInfo info)
       {
         global::Qualerel.Tab tab = info.oqk;
@@ -378,12 +400,24 @@ namespace EventBindings
         this.info = info;
         this.pivot = pivot;
       }
+
+      /// <summary>The top window is one of the dragged windows.</summary>
+      public override bool Invoke(IntPtr top)
+      {
+        return top == this.pivot || DragHandlerClosures.isMember<IntPtr>(top, this.info.oqt);
+      }
     }
 
     [global::System.Serializable]
     internal sealed class DepartedWindowRaiser : FSharpFunc<IntPtr, Microsoft.FSharp.Core.Unit>
     {
       public global::Qualerel.TabStripDecorator @this;
+
+      [global::System.Diagnostics.DebuggerNonUserCode]
+      internal DepartedWindowRaiser(global::Qualerel.TabStripDecorator @this)
+      {
+        this.@this = @this;
+      }
 
       public override Microsoft.FSharp.Core.Unit Invoke(IntPtr departed)
       {
@@ -400,6 +434,13 @@ namespace EventBindings
       public global::Qualerel.TabStripDecorator @this;
 
       public IntPtr departed;
+
+      [global::System.Diagnostics.DebuggerNonUserCode]
+      internal RaiseRemainderWindow(global::Qualerel.TabStripDecorator @this, IntPtr departed)
+      {
+        this.@this = @this;
+        this.departed = departed;
+      }
 
       public override Microsoft.FSharp.Core.Unit Invoke(IntPtr front)
       {

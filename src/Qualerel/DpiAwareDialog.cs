@@ -9,6 +9,12 @@ namespace Qualerel {
     internal double scale;
     internal bool applying;
 
+    /// <summary>The controls are authored at 1.0; the scale current now is given back on close.</summary>
+    public DpiAwareDialog() {
+      previousScale = SettingsDpi.current();
+      scale = 1.0;
+    }
+
     public void InitializeDpi(double target) {
       // The controls are laid out at `scale`; move them to `target`.
       SettingsDpi.applyScale(this, scale, target);

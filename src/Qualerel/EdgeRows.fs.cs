@@ -59,7 +59,7 @@ namespace Qualerel
             label.Margin = new Padding(0, marginPx, 0, marginPx);
             // The minimum height keeps a one-line caption as tall as the row's inner height, so it
             // centres against the taller control beside it.
-            label.MinimumSize = new Size(0, captionHeightPx);
+            label.MinimumSize = new System.Drawing.Size(0, captionHeightPx);
 
             return label;
         }
@@ -114,7 +114,7 @@ namespace Qualerel
             button.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             // The 26 px minimum height matches the value boxes in preparePair, so the button lines
             // up with them.
-            button.MinimumSize = new Size(0, 26);
+            button.MinimumSize = new System.Drawing.Size(0, 26);
             button.Anchor = AnchorStyles.Right;
             button.Margin = new Padding(0, marginPx, 0, marginPx);
 
@@ -202,7 +202,7 @@ namespace Qualerel
                 post.Margin = new Padding((column == 0 ? 0 : 30), marginPx, 5, marginPx);
     
                 // The value box to the right of each caption is held to at least 50×26.
-                pair.GetControlFromPosition(column + 1, 0).MinimumSize = new Size(50, 26);
+                pair.GetControlFromPosition(column + 1, 0).MinimumSize = new System.Drawing.Size(50, 26);
                 columns = tail;
                 tail = columns.TailOrNull;
             }
@@ -246,7 +246,7 @@ namespace Qualerel
             int widest = SeqModule.Fold<int, int>(MaxIntOperator.Instance, 0, SeqModule.Map<object, int>(new ItemWidthMeasure(combo), SeqModule.Cast<object>(combo.Items)));
 
             int width = widest + SettingsDpi.px(28);
-            ((Control)combo).MinimumSize = new Size(width, 0);
+            ((Control)combo).MinimumSize = new System.Drawing.Size(width, 0);
             // DropDownWidth is never narrower than the combo's current width.
             combo.DropDownWidth = Math.Max(((Control)combo).Width, width);
         }
@@ -682,7 +682,7 @@ namespace Qualerel
             public override int Invoke(TableLayoutPanel pair)
             {
                 Control control = pair.GetControlFromPosition(column, 0);
-                Size preferred = control.GetPreferredSize(Size.Empty);
+                System.Drawing.Size preferred = control.GetPreferredSize(System.Drawing.Size.Empty);
                 return preferred.Width + control.Margin.Horizontal;
             }
         }
@@ -795,17 +795,17 @@ namespace Qualerel
         [CompilationMapping(SourceConstructFlags.ObjectType)]
         internal class ChoiceComboBox : ComboBox
         {
-            public override Size GetPreferredSize(Size proposedSize)
+            public override System.Drawing.Size GetPreferredSize(System.Drawing.Size proposedSize)
             {
-                Size size = base.GetPreferredSize(proposedSize);
+                System.Drawing.Size size = base.GetPreferredSize(proposedSize);
                 int item = size.Width;
                 int item2 = size.Height;
                 int num = this.Height;
                 if (item2 < num)
                 {
-                    return new Size(item, num);
+                    return new System.Drawing.Size(item, num);
                 }
-                return new Size(item, item2);
+                return new System.Drawing.Size(item, item2);
             }
         }
 
@@ -827,7 +827,7 @@ namespace Qualerel
             public override int Invoke(object item)
             {
                 string text = item == null ? "" : (item is IFormattable formattable ? formattable.ToString((string)null, CultureInfo.InvariantCulture) : item.ToString());
-                Size size = TextRenderer.MeasureText(text, combo.Font);
+                System.Drawing.Size size = TextRenderer.MeasureText(text, combo.Font);
                 return size.Width;
             }
         }
@@ -1234,7 +1234,7 @@ namespace Qualerel
             public override int Invoke(object item)
             {
                 string text = item == null ? "" : (item is IFormattable formattable ? formattable.ToString((string)null, CultureInfo.InvariantCulture) : item.ToString());
-                Size size = TextRenderer.MeasureText(text, combo.Font);
+                System.Drawing.Size size = TextRenderer.MeasureText(text, combo.Font);
                 return size.Width;
             }
         }
@@ -1452,6 +1452,11 @@ namespace Qualerel
                 }
             }
 
+            // The spellings the panel's closures read.
+            public RadioButton icon => iconOnlyButton;
+            public RadioButton wide => specifyButton;
+            public SettingsNumericUpDown original => widthBox;
+
             [DynamicDependency(DynamicallyAccessedMemberTypes.PublicFields | DynamicallyAccessedMemberTypes.NonPublicFields | DynamicallyAccessedMemberTypes.PublicProperties | DynamicallyAccessedMemberTypes.NonPublicProperties, typeof(PinnedWidth))]
             public PinnedWidth(TableLayoutPanel panel, RadioButton iconOnly, RadioButton specify, SettingsNumericUpDown width)
             {
@@ -1569,6 +1574,8 @@ namespace Qualerel
                     return secondBox;
                 }
             }
+
+            public TableLayoutPanel table => pairPanel;
 
             [DynamicDependency(DynamicallyAccessedMemberTypes.PublicFields | DynamicallyAccessedMemberTypes.NonPublicFields | DynamicallyAccessedMemberTypes.PublicProperties | DynamicallyAccessedMemberTypes.NonPublicProperties, typeof(DistancePair))]
             public DistancePair(TableLayoutPanel panel, SettingsNumericUpDown first, SettingsNumericUpDown second)

@@ -30,6 +30,103 @@ namespace Qualerel {
     internal EdgeRows.DistancePair inside;
     internal global::Microsoft.FSharp.Core.FSharpOption<TabEdges.SideText> defaultText;
     internal int initCount;
+    /// <summary>
+    /// The panel of one edge: its rows (tab height, maximum width, overlap, pinned width, shape,
+    /// hide mode, alignment, direction), the distances from the edge for outer and inner tabs
+    /// (and on the side edges the text direction), and the button that copies the values to the
+    /// opposite edge; copied runs after a copy. Each control writes its key of this edge.
+    /// </summary>
+    public EdgeSettingsPanel(TabEdges.Edge edge, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Microsoft.FSharp.Core.Unit> copied) {
+      var self = new global::Microsoft.FSharp.Core.FSharpRef<EdgeSettingsPanel>(this);
+      targetEdge = edge;
+      this.copied = copied;
+      sideways = !TabEdges.runsHorizontally(edge);
+      listedShapes = global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<global::Microsoft.FSharp.Core.FSharpOption<TabEdges.SideText>, string>>.Empty;
+      var layout = TabEdges.newEdgeLayout(edge);
+      defaultText = layout.Label;
+      var appearance = GlobalServices.Services.get<IProgram>().defaultTabAppearanceInfo;
+      table = EdgeRows.rowTable(8);
+      heightInput = numberInput(10, 100);
+      widthInput = numberInput(30, 1000);
+      overlapInput = numberInput(0, 100);
+      pinned = EdgeRows.pinnedWidth();
+      global::EventBindings.ControlEventBindings.BindNumericMenu(this, "Height", heightInput, appearance.tabHeight);
+      global::EventBindings.ControlEventBindings.BindNumericMenu(this, "Width (max)", widthInput, appearance.tabMaxWidth);
+      global::EventBindings.ControlEventBindings.BindNumericMenu(this, "Tab Overlap", overlapInput, appearance.tabOverlap);
+      pinned.original.SetNumericMenu(global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Microsoft.FSharp.Core.Unit>>>.Some(global::System.Tuple.Create<string, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Microsoft.FSharp.Core.Unit>>(appearance.org.ToString(global::System.Globalization.CultureInfo.InvariantCulture), new global::EventBindings.ControlEventBindings.PinnedOrgSetter(this, appearance))));
+      pinnedRow = row("Pinned Tab Width", pinned.panel);
+      var shapes = EdgeRows.shapeCombo(edge, new global::EventBindings.ControlEventBindings.ListedShapesGetter(this), new global::EventBindings.ControlEventBindings.OverlapValueGetter(this));
+      shapeCombo = shapes.Item1;
+      fitShapes = shapes.Item2;
+      row("Tab Shape", shapeCombo);
+      var hideTabs = EdgeRows.hideTabsControls(new global::EventBindings.ControlEventBindings.HideSettingsGetter(this), new global::EventBindings.ControlEventBindings.HideSettingsWriteAction(this));
+      refreshHideTabs = hideTabs.Item2;
+      row("HideTabsWhenDownByDefault", hideTabs.Item1);
+      alignCombo = EdgeRows.choice(captions(sideways ? "AlignTop" : "AlignTopLeft", sideways ? "AlignBottom" : "AlignTopRight"));
+      row("TabPositionByDefault", alignCombo);
+      directionCombo = EdgeRows.choice(captions("TabVerticalAuto", "TabVerticalAlwaysDown"));
+      row("TabVerticalDirection", directionCombo);
+      textCombo = EdgeRows.choice(captions("SideTextVertical", "SideTextHorizontal"));
+      textBottomCombo = EdgeRows.choice(captions("SideTextBottomInside", "SideTextBottomOutside"));
+      var combos = new ComboBox[] { textCombo, textBottomCombo };
+      int widest = global::Microsoft.FSharp.Collections.SeqModule.Max(global::Microsoft.FSharp.Collections.SeqModule.Collect<ComboBox, global::System.Collections.Generic.IEnumerable<int>, int>(global::EventBindings.ControlEventBindings.ComboItemWidthMapper.Instance, combos));
+      foreach (var combo in combos) combo.MinimumSize = new global::System.Drawing.Size(widest + SettingsDpi.px(28), 0);
+      outside = EdgeRows.distancePair(text(sideways ? "AlignTop" : "AlignTopLeft"), text(sideways ? "AlignBottom" : "AlignTopRight"), layout.OutsideOffset.Item1);
+      inside = EdgeRows.distancePair(text(sideways ? "AlignTop" : "AlignTopLeft"), text(sideways ? "AlignBottom" : "AlignTopRight"), layout.InsideOffset.Item1);
+      EdgeRows.preparePair(outside.table);
+      EdgeRows.preparePair(inside.table);
+      EdgeRows.syncCaptions(global::Microsoft.FSharp.Collections.ListModule.OfArray(new[] { outside.table, inside.table }));
+      placementPanel = EdgeRows.rowTable(sideways ? 3 : 2);
+      int placementRow = 0;
+      if (sideways) {
+        var textOptions = new TableLayoutPanel { ColumnCount = 2, RowCount = 1, AutoSize = true, Dock = DockStyle.Fill, Margin = new Padding(0) };
+        textOptions.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 0F));
+        textOptions.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+        textOptions.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+        textOptions.Controls.Add(textCombo, 0, 0);
+        textOptions.Controls.Add(textBottomCombo, 1, 0);
+        EdgeRows.place(placementPanel, textOptions, 1, placementRow++);
+        global::Microsoft.FSharp.Control.CommonExtensions.AddToObservable(global::Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<LayoutEventHandler, LayoutEventArgs>(new global::EventBindings.ControlEventBindings.LayoutHandlerAdder(outside.table), new global::EventBindings.ControlEventBindings.LayoutHandlerRemover(outside.table), global::EventBindings.ControlEventBindings.LayoutHandlerFactory.Instance), new global::EventBindings.ControlEventBindings.TextOptionsLayoutHandler(this, textOptions));
+        global::Microsoft.FSharp.Control.CommonExtensions.AddToObservable(global::Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<global::System.EventHandler, global::System.EventArgs>(new global::EventBindings.ControlEventBindings.ComboSelectionAdder(textCombo), new global::EventBindings.ControlEventBindings.ComboSelectionRemover(textCombo), global::EventBindings.ControlEventBindings.ComboSelectionHandlerFactory.Instance), new global::EventBindings.ControlEventBindings.ShapeComboChangedHandler(this));
+        global::Microsoft.FSharp.Control.CommonExtensions.AddToObservable(global::Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<global::System.EventHandler, global::System.EventArgs>(new global::EventBindings.ControlEventBindings.ComboBoxSelectionAdder(textBottomCombo), new global::EventBindings.ControlEventBindings.ComboBoxSelectionRemover(textBottomCombo), global::EventBindings.ControlEventBindings.ComboBoxSelectionHandlerFactory.Instance), new global::EventBindings.ControlEventBindings.TextBottomChangedHandler(this));
+      }
+      EdgeRows.place(placementPanel, EdgeRows.caption(text("Indent Normal")), 0, placementRow);
+      EdgeRows.place(placementPanel, outside.table, 1, placementRow++);
+      EdgeRows.place(placementPanel, EdgeRows.caption(text("Indent Flipped")), 0, placementRow);
+      EdgeRows.place(placementPanel, inside.table, 1, placementRow);
+      new global::EventBindings.ControlEventBindings.FirstKeyWrapperFactory(this).Invoke(heightInput).Invoke("tabHeight");
+      new global::EventBindings.ControlEventBindings.SecondKeyWrapperFactory(this).Invoke(widthInput).Invoke("tabMaxWidth");
+      new global::EventBindings.ControlEventBindings.ThirdKeyWrapperFactory(this).Invoke(overlapInput).Invoke("tabOverlap");
+      new global::EventBindings.ControlEventBindings.FourthKeyWrapperFactory(this).Invoke(pinned.original).Invoke("tabPinnedTabWidth");
+      new global::EventBindings.ControlEventBindings.FifthKeyWrapperFactory(this).Invoke(outside.first).Invoke("tabIndentNormal");
+      new global::EventBindings.ControlEventBindings.SixthKeyWrapperFactory(this).Invoke(outside.second).Invoke("tabIndentNormalEnd");
+      new global::EventBindings.ControlEventBindings.SeventhKeyWrapperFactory(this).Invoke(inside.first).Invoke("tabIndentFlipped");
+      new global::EventBindings.ControlEventBindings.EighthKeyWrapperFactory(this).Invoke(inside.second).Invoke("tabIndentFlippedEnd");
+      global::Microsoft.FSharp.Control.CommonExtensions.AddToObservable(global::Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<global::System.EventHandler, global::System.EventArgs>(new global::EventBindings.ControlEventBindings.SettingsValueAdder(overlapInput), new global::EventBindings.ControlEventBindings.SettingsValueRemover(overlapInput), global::EventBindings.ControlEventBindings.SettingsValueHandlerFactory.Instance), new global::EventBindings.ControlEventBindings.ShapeInvalidateHandler(this));
+      global::Microsoft.FSharp.Control.CommonExtensions.AddToObservable(global::Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<global::System.EventHandler, global::System.EventArgs>(new global::EventBindings.ControlEventBindings.PreviewComboSelectionAdder(shapeCombo), new global::EventBindings.ControlEventBindings.PreviewComboSelectionRemover(shapeCombo), global::EventBindings.ControlEventBindings.PreviewComboSelectionHandlerFactory.Instance), new global::EventBindings.ControlEventBindings.SaveShapeHandler(this));
+      global::Microsoft.FSharp.Control.CommonExtensions.AddToObservable(global::Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<global::System.EventHandler, global::System.EventArgs>(new global::EventBindings.ControlEventBindings.RadioCheckedAdder(pinned.icon), new global::EventBindings.ControlEventBindings.RadioCheckedRemover(pinned.icon), global::EventBindings.ControlEventBindings.RadioCheckedHandlerFactory.Instance), new global::EventBindings.ControlEventBindings.PinnedToggleHandler(this));
+      global::Microsoft.FSharp.Control.CommonExtensions.AddToObservable(global::Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<global::System.EventHandler, global::System.EventArgs>(new global::EventBindings.ControlEventBindings.ListSelectionAdder(alignCombo), new global::EventBindings.ControlEventBindings.ListSelectionRemover(alignCombo), global::EventBindings.ControlEventBindings.ListSelectionHandlerFactory.Instance), new global::EventBindings.ControlEventBindings.AlignChangedHandler(this));
+      global::Microsoft.FSharp.Control.CommonExtensions.AddToObservable(global::Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<global::System.EventHandler, global::System.EventArgs>(new global::EventBindings.ControlEventBindings.ListSelectionChangeAdder(directionCombo), new global::EventBindings.ControlEventBindings.ListSelectionChangeRemover(directionCombo), global::EventBindings.ControlEventBindings.ListSelectionChangeHandlerFactory.Instance), new global::EventBindings.ControlEventBindings.DirectionChangedHandler(this));
+      copyButton = EdgeRows.copyButton("ApplySameSettingsTo" + TabEdgeSettings.edgeNames[TabEdgeSettings.opposite(edge).Tag].Substring(0, 1).ToUpperInvariant() + TabEdgeSettings.edgeNames[TabEdgeSettings.opposite(edge).Tag].Substring(1) + "Edge", new global::EventBindings.ControlEventBindings.CopyToOppositeAction(self));
+      panel = new TableLayoutPanel { ColumnCount = 1, RowCount = 3, AutoSize = true, Dock = DockStyle.Top, Margin = new Padding(0) };
+      panel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+      panel.Controls.Add(table, 0, 0);
+      panel.Controls.Add(placementPanel, 0, 1);
+      panel.Controls.Add(copyButton, 0, 2);
+      initCount = 1;
+      refresh();
+    }
+    internal static SettingsNumericUpDown numberInput(int minimum, int maximum) {
+      var input = SettingsNumericUpDown.Create();
+      input.Minimum = minimum;
+      input.Maximum = maximum;
+      input.Anchor = AnchorStyles.Left | AnchorStyles.Right;
+      input.Margin = new Padding(0, EdgeRows.marginPx, 0, EdgeRows.marginPx);
+      return input;
+    }
+    internal global::Microsoft.FSharp.Collections.FSharpList<string> captions(string first, string second) {
+      return global::Microsoft.FSharp.Collections.ListModule.OfArray(new[] { text(first), text(second) });
+    }
     public TabEdges.Edge edge {
       get {
         // FailInit raises an error if the member is used before construction has completed.

@@ -113,30 +113,6 @@ namespace Qualerel
     }
   }
 
-  public static partial class SettingsDpi
-  {
-    internal sealed class LeftMarginSequence : IEnumerable<int>
-    {
-      private readonly TreeViewAdv tva;
-
-      public LeftMarginSequence(TreeViewAdv tva)
-      {
-        this.tva = tva;
-      }
-
-      public IEnumerator<int> GetEnumerator()
-      {
-        foreach (NodeControl control in tva.NodeControls)
-          yield return control.LeftMargin;
-      }
-
-      IEnumerator IEnumerable.GetEnumerator()
-      {
-        return GetEnumerator();
-      }
-    }
-  }
-
   public static partial class TabEdgeLayout
   {
     internal sealed class RowOffsetSequence : IEnumerable<int>

@@ -675,29 +675,29 @@ namespace Qualerel
                 this.pins = pins;
             }
 
-          /// <summary>
-          /// Finds the shell's view of WindowHandle in the views service and runs the action on it with
-          /// the pins service. A failing lookup goes to failed and gives false; the view is released after
-          /// the action.
-          /// </summary>
-          public override bool Invoke(object views)
-          {
-              System.IntPtr view;
-              int hr = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Qualerel.TaskbarAppId.IViews>(views).GetViewForHwnd(this.WindowHandle, out view);
-              if (hr < 0)
-              {
-                  this.failed.Invoke(hr);
-                  return false;
-              }
-              try
-              {
-                  return this.action.Invoke(global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Qualerel.TaskbarAppId.IPins>(this.pins)).Invoke(view);
-              }
-              finally
-              {
-                  global::System.Runtime.InteropServices.Marshal.Release(view);
-              }
-          }
+            /// <summary>
+            /// Finds the shell's view of WindowHandle in the views service and runs the action on it with
+            /// the pins service. A failing lookup goes to failed and gives false; the view is released after
+            /// the action.
+            /// </summary>
+            public override bool Invoke(object views)
+            {
+                System.IntPtr view;
+                int hr = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Qualerel.TaskbarAppId.IViews>(views).GetViewForHwnd(this.WindowHandle, out view);
+                if (hr < 0)
+                {
+                    this.failed.Invoke(hr);
+                    return false;
+                }
+                try
+                {
+                    return this.action.Invoke(global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Qualerel.TaskbarAppId.IPins>(this.pins)).Invoke(view);
+                }
+                finally
+                {
+                    global::System.Runtime.InteropServices.Marshal.Release(view);
+                }
+            }
         }
 
         /// <summary>

@@ -240,10 +240,10 @@ namespace Qualerel
 
             [System.Diagnostics.DebuggerNonUserCode]
             internal ClosedWindowPredicate(Microsoft.FSharp.Collections.FSharpSet<System.IntPtr> closed) {this.closed = closed; }
-          /// <summary>
-          /// Keeps the entries of windows that are not closed.
-          /// </summary>
-          public override bool Invoke(TaskbarAppIdPolicy.Written entry) { return !this.closed.Contains(new System.IntPtr(entry.windowHandle)); }
+            /// <summary>
+            /// Keeps the entries of windows that are not closed.
+            /// </summary>
+            public override bool Invoke(TaskbarAppIdPolicy.Written entry) { return !this.closed.Contains(new System.IntPtr(entry.windowHandle)); }
         }
 
         /// <summary>
@@ -343,7 +343,7 @@ namespace Qualerel
 
             [System.Diagnostics.DebuggerNonUserCode]
             internal WindowHandleMatcher(System.IntPtr hwnd) {this.hwnd = hwnd; }
-          public override bool Invoke(TaskbarAppIdPolicy.Written entry) { return entry.windowHandle == this.hwnd.ToInt64(); }
+            public override bool Invoke(TaskbarAppIdPolicy.Written entry) { return entry.windowHandle == this.hwnd.ToInt64(); }
         }
 
         [Serializable]
@@ -352,7 +352,7 @@ namespace Qualerel
 
             [System.Diagnostics.DebuggerNonUserCode]
             internal PendingWindowFilter(System.IntPtr hwnd) {this.hwnd = hwnd; }
-          public override bool Invoke(TaskbarAppIdPolicy.Written entry) { return entry.windowHandle != this.hwnd.ToInt64(); }
+            public override bool Invoke(TaskbarAppIdPolicy.Written entry) { return entry.windowHandle != this.hwnd.ToInt64(); }
         }
 
         /// <summary>
@@ -385,7 +385,7 @@ namespace Qualerel
             [System.Diagnostics.DebuggerNonUserCode]
             internal WrittenPairMaker() {
             }
-          public override System.Tuple<System.IntPtr, TaskbarAppIdPolicy.Written> Invoke(TaskbarAppIdPolicy.Written entry) { return System.Tuple.Create(new System.IntPtr(entry.windowHandle), entry); }
+            public override System.Tuple<System.IntPtr, TaskbarAppIdPolicy.Written> Invoke(TaskbarAppIdPolicy.Written entry) { return System.Tuple.Create(new System.IntPtr(entry.windowHandle), entry); }
         }
 
         [Serializable]
@@ -433,7 +433,7 @@ namespace Qualerel
 
             [System.Diagnostics.DebuggerNonUserCode]
             internal HandleMatcher(System.IntPtr hwnd) {this.hwnd = hwnd; }
-          public override bool Invoke(TaskbarAppIdPolicy.Written entry) { return entry.windowHandle == this.hwnd.ToInt64(); }
+            public override bool Invoke(TaskbarAppIdPolicy.Written entry) { return entry.windowHandle == this.hwnd.ToInt64(); }
         }
 
         /// <summary>
@@ -522,7 +522,7 @@ namespace Qualerel
 
             [System.Diagnostics.DebuggerNonUserCode]
             internal HandleFilter(System.IntPtr hwnd) {this.hwnd = hwnd; }
-          public override bool Invoke(TaskbarAppIdPolicy.Written entry) { return entry.windowHandle != this.hwnd.ToInt64(); }
+            public override bool Invoke(TaskbarAppIdPolicy.Written entry) { return entry.windowHandle != this.hwnd.ToInt64(); }
         }
 
         /// <summary>

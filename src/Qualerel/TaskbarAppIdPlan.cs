@@ -536,14 +536,14 @@ namespace Qualerel
                 this.hwnd = hwnd;
             }
 
-          /// <summary>
-          /// The id an Apply step gives this window; None for any other step.
-          /// </summary>
-          public override FSharpOption<string> Invoke(TaskbarAppIdPolicy.Step step)
-          {
-              TaskbarAppIdPolicy.Step.Apply apply = step as TaskbarAppIdPolicy.Step.Apply;
-              return apply != null && apply.item1 == hwnd ? FSharpOption<string>.Some(apply.item2) : null;
-          }
+            /// <summary>
+            /// The id an Apply step gives this window; None for any other step.
+            /// </summary>
+            public override FSharpOption<string> Invoke(TaskbarAppIdPolicy.Step step)
+            {
+                TaskbarAppIdPolicy.Step.Apply apply = step as TaskbarAppIdPolicy.Step.Apply;
+                return apply != null && apply.item1 == hwnd ? FSharpOption<string>.Some(apply.item2) : null;
+            }
         }
 
         /// <summary>
@@ -627,13 +627,13 @@ namespace Qualerel
                 this.rotating = rotating;
             }
 
-          /// <summary>
-          /// The entry being rotated in for the same window replaces the given one.
-          /// </summary>
-          public override TaskbarAppIdPolicy.Written Invoke(TaskbarAppIdPolicy.Written entry)
-          {
-              return OptionModule.DefaultValue(entry, rotating.TryFind(new IntPtr(entry.windowHandle)));
-          }
+            /// <summary>
+            /// The entry being rotated in for the same window replaces the given one.
+            /// </summary>
+            public override TaskbarAppIdPolicy.Written Invoke(TaskbarAppIdPolicy.Written entry)
+            {
+                return OptionModule.DefaultValue(entry, rotating.TryFind(new IntPtr(entry.windowHandle)));
+            }
         }
 
         /// <summary>
@@ -662,13 +662,13 @@ namespace Qualerel
                 this.hwnd = hwnd;
             }
 
-          /// <summary>
-          /// True when tick is the first title change recorded for the window.
-          /// </summary>
-          public override bool Invoke(int tick)
-          {
-              return LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(nameChanges.TryFind(hwnd), FSharpOption<int>.Some(tick));
-          }
+            /// <summary>
+            /// True when tick is the first title change recorded for the window.
+            /// </summary>
+            public override bool Invoke(int tick)
+            {
+                return LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(nameChanges.TryFind(hwnd), FSharpOption<int>.Some(tick));
+            }
         }
 
         internal sealed partial class RetryAction : FSharpFunc<Retry, Unit>

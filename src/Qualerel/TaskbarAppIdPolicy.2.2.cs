@@ -8,7 +8,253 @@ namespace Qualerel
 {
     public static partial class TaskbarAppIdPolicy
     {
+        /// Where a top-level window currently lives for taskbar-affinity purposes.
+        public abstract partial class Place : IEquatable<Place>, IStructuralEquatable, IComparable<Place>, IComparable, IStructuralComparable
+        {
+            private static int CaseOrder(Place place)
+            {
+                // Any subclass other than _Unknown counts as OnDesktop, so a new case would need
+                // its own tag here.
+                return place is _Unknown ? Tags.Unknown : Tags.OnDesktop;
+            }
 
+            public override string ToString()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString(
+                    new PrintfFormat<FSharpFunc<Place, string>, Unit, string, string, Place>("%+A")).Invoke(this);
+            }
+
+            /// <summary>
+            /// Unknown sorts after every OnDesktop because its tag is larger. Two OnDesktop values
+            /// compare by desktop Guid, and null sorts first.
+            /// </summary>
+            public int CompareTo(Place obj)
+            {
+                if (obj == null)
+                {
+                    return 1;
+                }
+                int thisCase = CaseOrder(this);
+                int otherCase = CaseOrder(obj);
+                if (thisCase != otherCase)
+                {
+                    // The tags are 0 and 1, so this difference stays within -1 to 1 and cannot
+                    // overflow.
+                    return thisCase - otherCase;
+                }
+                OnDesktop desktop = this as OnDesktop;
+                if (desktop != null)
+                {
+                    return desktop.item.CompareTo(((OnDesktop)obj).item);
+                }
+                return 0;
+            }
+
+            public int CompareTo(object obj)
+            {
+                return CompareTo((Place)obj);
+            }
+
+            /// <summary>
+            /// The comparer argument is ignored, so ordering never depends on the caller's
+            /// comparer.
+            /// </summary>
+            public int CompareTo(object obj, IComparer comp)
+            {
+                return CompareTo((Place)obj);
+            }
+
+            /// <summary>
+            /// Must agree with Equals. Equal OnDesktop values share a Guid and therefore share a
+            /// hash, and every Unknown hashes to its tag, which is 1.
+            /// </summary>
+            public int GetHashCode(IEqualityComparer comp)
+            {
+                OnDesktop desktop = this as OnDesktop;
+                if (desktop != null)
+                {
+                    // unchecked lets the sum wrap around instead of throwing when the Guid hash is
+                    // large.
+                    return unchecked(-1640531527 + desktop.item.GetHashCode());
+                }
+                return CaseOrder(this);
+            }
+
+            public sealed override int GetHashCode()
+            {
+                return GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+
+            public bool Equals(Place obj, IEqualityComparer comp)
+            {
+                return Equals(obj);
+            }
+
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                Place other = obj as Place;
+                if (other != null)
+                {
+                    return Equals(other, comp);
+                }
+                return false;
+            }
+
+            /// <summary>
+            /// Unknown values carry no data, so any two of them are equal. OnDesktop values are
+            /// equal only when their Guids match.
+            /// </summary>
+            public bool Equals(Place obj)
+            {
+                if (obj == null || CaseOrder(this) != CaseOrder(obj))
+                {
+                    return false;
+                }
+                OnDesktop desktop = this as OnDesktop;
+                if (desktop != null)
+                {
+                    // The cast is valid because the tags already matched, which means obj is also
+                    // OnDesktop.
+                    return desktop.item.Equals(((OnDesktop)obj).item);
+                }
+                return true;
+            }
+
+            public sealed override bool Equals(object obj)
+            {
+                Place other = obj as Place;
+                if (other != null)
+                {
+                    return Equals(other);
+                }
+                return false;
+            }
+
+            [Serializable]
+            [DebuggerDisplay("{__DebugDisplay(),nq}")]
+            [DebuggerTypeProxy(typeof(OnDesktopDebugProxy))]
+            public class OnDesktop : Place
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal readonly Guid item;
+
+                internal OnDesktop(Guid item)
+                {
+                    this.item = item;
+                }
+
+                public Guid Item
+                {
+                    get { return item; }
+                }
+            }
+
+            [Serializable]
+            [DebuggerDisplay("{__DebugDisplay(),nq}")]
+            [DebuggerTypeProxy(typeof(UnknownPlaceDebugProxy))]
+            internal class _Unknown : Place
+            {
+                internal _Unknown()
+                {
+                }
+            }
+
+            internal class OnDesktopDebugProxy
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal OnDesktop _obj;
+
+                public OnDesktopDebugProxy(OnDesktop obj)
+                {
+                    _obj = obj;
+                }
+
+                public Guid Item
+                {
+                    get { return _obj.item; }
+                }
+            }
+
+            internal class UnknownPlaceDebugProxy
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal _Unknown _obj;
+
+                public UnknownPlaceDebugProxy(_Unknown obj)
+                {
+                    _obj = obj;
+                }
+            }
+
+            public static class Tags
+            {
+                public const int OnDesktop = 0;
+                public const int Unknown = 1;
+            }
+        }
+
+        /// A taskbar group's identity, keyed by desktop as well as group.
+        [Serializable]
+        public sealed partial class SlotKey : IEquatable<SlotKey>, IStructuralEquatable, IComparable<SlotKey>, IComparable, IStructuralComparable
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal IntPtr groupHandle;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal Guid desktopId;
+
+            public IntPtr group
+            {
+                get { return groupHandle; }
+            }
+
+            public Guid desktop
+            {
+                get { return desktopId; }
+            }
+
+            public SlotKey(IntPtr group, Guid desktop)
+            {
+                groupHandle = group;
+                desktopId = desktop;
+            }
+
+            public override string ToString()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString(
+                    new PrintfFormat<FSharpFunc<SlotKey, string>, Unit, string, string, SlotKey>("%+A")).Invoke(this);
+            }
+
+            public int CompareTo(object obj)
+            {
+                return CompareTo((SlotKey)obj);
+            }
+
+            public sealed override int GetHashCode()
+            {
+                return GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                SlotKey other = obj as SlotKey;
+                if (other != null)
+                {
+                    return Equals(other, comp);
+                }
+                return false;
+            }
+
+            public sealed override bool Equals(object obj)
+            {
+                SlotKey other = obj as SlotKey;
+                if (other != null)
+                {
+                    return Equals(other);
+                }
+                return false;
+            }
+        }
 
         [Serializable]
         internal sealed class PairsByGroup : FSharpFunc<Tuple<IntPtr, FSharpList<IntPtr>>, FSharpList<Tuple<IntPtr, IntPtr>>>
@@ -29,6 +275,21 @@ namespace Qualerel
             internal static readonly PairsByGroup Instance = new PairsByGroup();
         }
 
+        [Serializable]
+        internal sealed class PairWithGroup : FSharpFunc<IntPtr, Tuple<IntPtr, IntPtr>>
+        {
+            public IntPtr Group;
+
+            internal PairWithGroup(IntPtr group)
+            {
+                Group = group;
+            }
+
+            public override Tuple<IntPtr, IntPtr> Invoke(IntPtr h)
+            {
+                return new Tuple<IntPtr, IntPtr>(h, Group);
+            }
+        }
 
         [Serializable]
         internal sealed class FirstItem : FSharpFunc<Tuple<IntPtr, IntPtr>, IntPtr>
@@ -96,13 +357,76 @@ namespace Qualerel
             {
                 this.group = group;
             }
-
-          public override bool Invoke(SlotKey key)
-          {
-              return key.groupHandle == group;
-          }
         }
 
+        [Serializable]
+        internal sealed class SlotAssigner : FSharpFunc<Tuple<IntPtr, FSharpList<IntPtr>>, FSharpList<Tuple<SlotKey, IntPtr>>>
+        {
+            public FSharpSet<IntPtr> excluded;
+            public FSharpFunc<IntPtr, Place> placeOf;
+            public FSharpMap<IntPtr, SlotKey> previous;
+            public FSharpSet<IntPtr> shared;
+            public FSharpSet<IntPtr> shown;
+            public FSharpOption<Guid> current;
+            public FSharpMap<IntPtr, FSharpList<Tuple<IntPtr, IntPtr>>> memberships;
+
+            internal SlotAssigner(FSharpSet<IntPtr> excluded, FSharpFunc<IntPtr, Place> placeOf, FSharpMap<IntPtr, SlotKey> previous, FSharpSet<IntPtr> shared, FSharpSet<IntPtr> shown, FSharpOption<Guid> current, FSharpMap<IntPtr, FSharpList<Tuple<IntPtr, IntPtr>>> memberships)
+            {
+                this.excluded = excluded;
+                this.placeOf = placeOf;
+                this.previous = previous;
+                this.shared = shared;
+                this.shown = shown;
+                this.current = current;
+                this.memberships = memberships;
+            }
+
+            /// <summary>
+            /// Builds the taskbar slot list for one group. Members are distinct and not excluded;
+            /// singles come first, then the members that take the group's shared key.
+            /// </summary>
+            public override FSharpList<Tuple<SlotKey, IntPtr>> Invoke(Tuple<IntPtr, FSharpList<IntPtr>> groupAndMembers)
+            {
+                IntPtr group = groupAndMembers.Item1;
+                FSharpList<IntPtr> members = ListModule.Filter<IntPtr>(new NotExcludedFilter(excluded), ListModule.Distinct(groupAndMembers.Item2));
+
+                // Singles are members outside the shared set that belong to exactly one group.
+                // GroupSlotMapper may drop a member by returning None, so singles can be shorter
+                // than the filtered list.
+                FSharpList<Tuple<SlotKey, IntPtr>> singles = ListModule.Choose<IntPtr, Tuple<SlotKey, IntPtr>>(
+                    new GroupSlotMapper(placeOf, previous, group),
+                    ListModule.Filter<IntPtr>(new SingleMembershipFilter(shared, memberships), members));
+
+                SlotKey sharedKey;
+                // With no current desktop, the shared key is the first previous key that
+                // PreviousGroupFinder picks from this group's shared members, so an existing
+                // identity is kept. When nothing is found, the key falls back to sharedDesktop.
+                if (current == null)
+                {
+                    sharedKey = OptionModule.DefaultValue<SlotKey>(
+                        new SlotKey(group, sharedDesktop),
+                        ListModule.TryPick<IntPtr, SlotKey>(
+                            new PreviousGroupFinder(previous, group),
+                            ListModule.Filter<IntPtr>(new SharedSetContains(shared), members)));
+                }
+                else if (ListModule.Exists<Tuple<SlotKey, IntPtr>>(new GuidMatchPredicate(current.Value), singles))
+                {
+                    sharedKey = new SlotKey(group, current.Value);
+                }
+                else
+                {
+                    sharedKey = new SlotKey(group, sharedDesktop);
+                }
+
+                // The shared key is built once per group and reused for every matching member, so
+                // all of them receive the same identity.
+                return Operators.op_Append(
+                    singles,
+                    ListModule.Map<IntPtr, Tuple<SlotKey, IntPtr>>(
+                        new SharedKeyWithHandle(sharedKey),
+                        ListModule.Filter<IntPtr>(new GroupMembershipFilter(shared, shown, memberships, group), members)));
+            }
+        }
 
         [Serializable]
         internal sealed class NotExcludedFilter : FSharpFunc<IntPtr, bool>

@@ -127,11 +127,6 @@ public static partial class TaskbarAppIdPolicy
             {
                 this.group = group;
             }
-
-          public override bool Invoke(SlotKey key)
-          {
-              return key.groupHandle == group;
-          }
         }
 
         [Serializable]
@@ -162,11 +157,6 @@ public static partial class TaskbarAppIdPolicy
                 this.memberships = memberships;
                 this.group = group;
             }
-
-          public override bool Invoke(IntPtr h)
-          {
-              return (shared.Contains(h) || memberships[h].Length != 1) && FirstMemberToShow(shown, memberships, h) == group;
-          }
         }
 
         [Serializable]
@@ -276,7 +266,352 @@ public static partial class TaskbarAppIdPolicy
             }
         }
 
+        /// <summary>One slot: its AppUserModelID plus the member the id was chosen from.</summary>
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed partial class Slot : IEquatable<Slot>, IStructuralEquatable, IComparable<Slot>, IComparable, IStructuralComparable
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal string slotId;
 
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal IntPtr slotLeader;
+
+            /// <summary>The group's AppUserModelID.</summary>
+            [CompilationMapping(SourceConstructFlags.Field, 0)]
+            public string id
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    // The id stamped on every member of this slot.
+                    return slotId;
+                }
+            }
+
+            /// <summary>The member the id was chosen from.</summary>
+            [CompilationMapping(SourceConstructFlags.Field, 1)]
+            public IntPtr leader
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    // The window whose details the id was derived from; it does not have to be the
+                    // first member of the slot.
+                    return slotLeader;
+                }
+            }
+
+            [DynamicDependency(DynamicallyAccessedMemberTypes.PublicFields | DynamicallyAccessedMemberTypes.NonPublicFields | DynamicallyAccessedMemberTypes.PublicProperties | DynamicallyAccessedMemberTypes.NonPublicProperties, typeof(Slot))]
+            public Slot(string id, IntPtr leader)
+            {
+                this.slotId = id;
+                this.slotLeader = leader;
+            }
+
+            public override string ToString()
+            {
+                // Formats with F# structured printing; intended for diagnostics, not for parsing.
+                return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Slot, string>, Unit, string, string, Slot>("%+A")).Invoke(this);
+            }
+
+            public int CompareTo(object obj)
+            {
+                // Casts without checking, so an object that is not a Slot throws
+                // InvalidCastException instead of returning an ordering.
+                return CompareTo((Slot)obj);
+            }
+
+            public sealed override int GetHashCode()
+            {
+                // Hashes through the structural comparer, so the hash agrees with structural
+                // Equals and slots can serve as map keys or set members.
+                return ((IStructuralEquatable)this).GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                // Any other type, null included, is unequal rather than an error.
+                if (!(obj is Slot slot))
+                {
+                    return false;
+                }
+                return Equals(slot, comp);
+            }
+
+            public sealed override bool Equals(object obj)
+            {
+                if (!(obj is Slot slot))
+                {
+                    return false;
+                }
+                return Equals(slot);
+            }
+        }
+
+        /// <summary>
+        /// One step for a window: stamp it with an id, or restore it.
+        /// </summary>
+        [Serializable]
+        [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
+        [DebuggerDisplay("{__DebugDisplay(),nq}")]
+        [CompilationMapping(SourceConstructFlags.SumType)]
+        public abstract partial class Step : IEquatable<Step>, IStructuralEquatable, IComparable<Step>, IComparable, IStructuralComparable
+        {
+            public static class Tags
+            {
+                /// <summary>
+                /// Stamp the window in Item1 with the id in Item2.
+                /// </summary>
+                public const int Apply = 0;
+
+                /// <summary>
+                /// Return the window in Item to the id it had before it was stamped.
+                /// </summary>
+                public const int Restore = 1;
+            }
+
+            [Serializable]
+            [SpecialName]
+            [DebuggerTypeProxy(typeof(ApplyDebugView))]
+            [DebuggerDisplay("{__DebugDisplay(),nq}")]
+            public class Apply : Step
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal readonly IntPtr item1;
+
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal readonly string item2;
+
+                [DebuggerNonUserCode]
+                [DynamicDependency(DynamicallyAccessedMemberTypes.PublicFields | DynamicallyAccessedMemberTypes.NonPublicFields | DynamicallyAccessedMemberTypes.PublicProperties | DynamicallyAccessedMemberTypes.NonPublicProperties, typeof(Step))]
+                internal Apply(IntPtr item1, string item2)
+                {
+                    this.item1 = item1;
+                    this.item2 = item2;
+                }
+
+                [CompilationMapping(SourceConstructFlags.Field, 0, 0)]
+                [DebuggerNonUserCode]
+                public IntPtr Item1
+                {
+                    [DebuggerNonUserCode]
+                    get
+                    {
+                        return item1;
+                    }
+                }
+
+                [CompilationMapping(SourceConstructFlags.Field, 0, 1)]
+                [DebuggerNonUserCode]
+                public string Item2
+                {
+                    [DebuggerNonUserCode]
+                    get
+                    {
+                        return item2;
+                    }
+                }
+            }
+
+            [Serializable]
+            [SpecialName]
+            [DebuggerTypeProxy(typeof(RestoreDebugView))]
+            [DebuggerDisplay("{__DebugDisplay(),nq}")]
+            public class Restore : Step
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal readonly IntPtr item;
+
+                [DebuggerNonUserCode]
+                [DynamicDependency(DynamicallyAccessedMemberTypes.PublicFields | DynamicallyAccessedMemberTypes.NonPublicFields | DynamicallyAccessedMemberTypes.PublicProperties | DynamicallyAccessedMemberTypes.NonPublicProperties, typeof(Step))]
+                internal Restore(IntPtr item)
+                {
+                    this.item = item;
+                }
+
+                [CompilationMapping(SourceConstructFlags.Field, 1, 0)]
+                [DebuggerNonUserCode]
+                public IntPtr Item
+                {
+                    [DebuggerNonUserCode]
+                    get
+                    {
+                        return item;
+                    }
+                }
+            }
+
+            [SpecialName]
+            internal class ApplyDebugView
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal readonly Apply _obj;
+
+                [DebuggerNonUserCode]
+                [DynamicDependency(DynamicallyAccessedMemberTypes.PublicFields | DynamicallyAccessedMemberTypes.NonPublicFields | DynamicallyAccessedMemberTypes.PublicProperties | DynamicallyAccessedMemberTypes.NonPublicProperties, typeof(Step))]
+                public ApplyDebugView(Apply obj)
+                {
+                    this._obj = obj;
+                }
+
+                [CompilationMapping(SourceConstructFlags.Field, 0, 0)]
+                [DebuggerNonUserCode]
+                public IntPtr Item1
+                {
+                    [DebuggerNonUserCode]
+                    get
+                    {
+                        return _obj.item1;
+                    }
+                }
+
+                [CompilationMapping(SourceConstructFlags.Field, 0, 1)]
+                [DebuggerNonUserCode]
+                public string Item2
+                {
+                    [DebuggerNonUserCode]
+                    get
+                    {
+                        return _obj.item2;
+                    }
+                }
+            }
+
+            [SpecialName]
+            internal class RestoreDebugView
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal readonly Restore _obj;
+
+                [DebuggerNonUserCode]
+                [DynamicDependency(DynamicallyAccessedMemberTypes.PublicFields | DynamicallyAccessedMemberTypes.NonPublicFields | DynamicallyAccessedMemberTypes.PublicProperties | DynamicallyAccessedMemberTypes.NonPublicProperties, typeof(Step))]
+                public RestoreDebugView(Restore obj)
+                {
+                    this._obj = obj;
+                }
+
+                [CompilationMapping(SourceConstructFlags.Field, 1, 0)]
+                [DebuggerNonUserCode]
+                public IntPtr Item
+                {
+                    [DebuggerNonUserCode]
+                    get
+                    {
+                        return _obj.item;
+                    }
+                }
+            }
+
+            [DebuggerNonUserCode]
+            [DynamicDependency(DynamicallyAccessedMemberTypes.PublicFields | DynamicallyAccessedMemberTypes.NonPublicFields | DynamicallyAccessedMemberTypes.PublicNestedTypes | DynamicallyAccessedMemberTypes.NonPublicNestedTypes | DynamicallyAccessedMemberTypes.PublicProperties | DynamicallyAccessedMemberTypes.NonPublicProperties, typeof(Step))]
+            internal Step()
+            {
+            }
+
+            [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
+            [DebuggerNonUserCode]
+            public static Step NewApply(IntPtr item1, string item2)
+            {
+                return new Apply(item1, item2);
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public bool IsApply
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    return this is Apply;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
+            [DebuggerNonUserCode]
+            public static Step NewRestore(IntPtr item)
+            {
+                return new Restore(item);
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public bool IsRestore
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    return this is Restore;
+                }
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public int Tag
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    int result;
+                    // Any step that is not a Restore reports Apply's tag, so a new case added to
+                    // this type would need this check extended.
+                    if (this is Restore)
+                    {
+                        result = 1;
+                    }
+                    else
+                    {
+                        result = 0;
+                    }
+                    return result;
+                }
+            }
+
+            [DebuggerNonUserCode]
+            [SpecialName]
+            internal object __DebugDisplay()
+            {
+                // Debugger text only, using structured printing.
+                return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Step, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+            }
+
+            public int CompareTo(object obj)
+            {
+                // Casts without checking, so comparing with an object that is not a Step throws
+                // InvalidCastException.
+                return CompareTo((Step)obj);
+            }
+
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                if (!(obj is Step step))
+                {
+                    return false;
+                }
+                return Equals(step, comp);
+            }
+
+            public sealed override int GetHashCode()
+            {
+                // Hash agrees with structural equality, so equal steps can be deduplicated in
+                // sets.
+                return ((IStructuralEquatable)this).GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+
+            public sealed override bool Equals(object obj)
+            {
+                if (!(obj is Step step))
+                {
+                    return false;
+                }
+                return Equals(step);
+            }
+
+            public override string ToString()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Step, string>, Unit, string, string, Step>("%+A")).Invoke(this);
+            }
+        }
 
         [Serializable]
         internal sealed partial class SlotAssigner2 : OptimizedClosures.FSharpFunc<SlotKey, FSharpList<IntPtr>, Slot>
@@ -297,16 +632,6 @@ public static partial class TaskbarAppIdPolicy
                 this.newId = newId;
                 this.previous = previous;
             }
-
-          /// <summary>
-          /// A slot from the last pass keeps its id and leader; a new slot gets a fresh id and the first
-          /// member as its leader.
-          /// </summary>
-          public override Slot Invoke(SlotKey key, FSharpList<IntPtr> members)
-          {
-              FSharpOption<Slot> kept = previous.TryFind(key);
-              return kept != null ? kept.Value : new Slot(newId.Invoke(null), ListModule.Head(members));
-          }
         }
 
         [Serializable]

@@ -195,11 +195,6 @@ namespace Qualerel
             {
                 this.Handle = handle;
             }
-
-          public override bool Invoke(IntPtr h)
-          {
-              return h != Handle;
-          }
         }
 
         [global::System.Serializable]
@@ -226,6 +221,31 @@ namespace Qualerel
             }
         }
 
+        [global::System.Serializable]
+        internal sealed class KeptMembersSelector : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<global::Qualerel.TaskbarAppIdPolicy.SlotKey, global::Microsoft.FSharp.Collections.FSharpList<global::System.IntPtr>, global::Microsoft.FSharp.Collections.FSharpList<global::System.IntPtr>>
+        {
+            public global::Microsoft.FSharp.Collections.FSharpMap<global::Qualerel.TaskbarAppIdPolicy.SlotKey, global::System.Tuple<global::Qualerel.TaskbarAppIdPolicy.Slot, global::Microsoft.FSharp.Collections.FSharpList<global::System.IntPtr>>> kept;
+            [global::System.Diagnostics.DebuggerNonUserCode]
+            internal KeptMembersSelector(global::Microsoft.FSharp.Collections.FSharpMap<global::Qualerel.TaskbarAppIdPolicy.SlotKey, global::System.Tuple<global::Qualerel.TaskbarAppIdPolicy.Slot, global::Microsoft.FSharp.Collections.FSharpList<global::System.IntPtr>>> kept)
+            {
+                this.kept = kept;
+            }
+
+            /// <summary>
+            /// For kept slots, this returns the reordered, id-filtered members, which start with
+            /// the leader. All other slots keep their members unchanged.
+            /// </summary>
+            public override global::Microsoft.FSharp.Collections.FSharpList<global::System.IntPtr> Invoke(global::Qualerel.TaskbarAppIdPolicy.SlotKey key, global::Microsoft.FSharp.Collections.FSharpList<global::System.IntPtr> members)
+            {
+                var fSharpOption = kept.TryFind(key);
+                if (fSharpOption != null)
+                {
+                    var fSharpOption2 = fSharpOption;
+                    return fSharpOption2.Value.Item2;
+                }
+                return members;
+            }
+        }
 
         [global::System.Serializable]
         internal sealed class SlotMapUpdater : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<global::Microsoft.FSharp.Collections.FSharpMap<global::Qualerel.TaskbarAppIdPolicy.SlotKey, global::Qualerel.TaskbarAppIdPolicy.Slot>, global::Qualerel.TaskbarAppIdPolicy.SlotKey, global::System.Tuple<global::Qualerel.TaskbarAppIdPolicy.Slot, global::Microsoft.FSharp.Collections.FSharpList<global::System.IntPtr>>, global::Microsoft.FSharp.Collections.FSharpMap<global::Qualerel.TaskbarAppIdPolicy.SlotKey, global::Qualerel.TaskbarAppIdPolicy.Slot>>
@@ -259,6 +279,30 @@ namespace Qualerel
             }
         }
 
+        [global::System.Serializable]
+        internal sealed class KeptSlotSelector : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<TaskbarAppIdPolicy.SlotKey, TaskbarAppIdPolicy.Slot, TaskbarAppIdPolicy.Slot>
+        {
+            public FSharpMap<TaskbarAppIdPolicy.SlotKey, Tuple<TaskbarAppIdPolicy.Slot, FSharpList<IntPtr>>> kept;
+            [global::System.Diagnostics.DebuggerNonUserCode]
+            internal KeptSlotSelector(FSharpMap<TaskbarAppIdPolicy.SlotKey, Tuple<TaskbarAppIdPolicy.Slot, FSharpList<IntPtr>>> kept)
+            {
+                this.kept = kept;
+            }
+
+            /// <summary>
+            /// Replaces the slot with the kept version when one exists, so the kept leader wins
+            /// over the previous slot.
+            /// </summary>
+            public override TaskbarAppIdPolicy.Slot Invoke(TaskbarAppIdPolicy.SlotKey key, TaskbarAppIdPolicy.Slot slot)
+            {
+                var fSharpOption = kept.TryFind(key);
+                if (fSharpOption != null)
+                {
+                    return fSharpOption.Value.Item1;
+                }
+                return slot;
+            }
+        }
 
         [global::System.Serializable]
         internal sealed class ChangedMembersPredicate : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<global::Qualerel.TaskbarAppIdPolicy.SlotKey, global::Microsoft.FSharp.Collections.FSharpList<global::System.IntPtr>, bool>
@@ -354,6 +398,31 @@ namespace Qualerel
             }
         }
 
+        [global::System.Serializable]
+        internal sealed class ReturningOnlyPredicate : FSharpFunc<IntPtr, bool>
+        {
+            public FSharpSet<IntPtr> returning;
+            public FSharpSet<IntPtr> shared;
+            [global::System.Diagnostics.DebuggerNonUserCode]
+            internal ReturningOnlyPredicate(FSharpSet<IntPtr> returning, FSharpSet<IntPtr> shared)
+            {
+                this.returning = returning;
+                this.shared = shared;
+            }
+
+            /// <summary>
+            /// True only for a handle that is returning and not shared. A handle that is both
+            /// returning and shared does not count.
+            /// </summary>
+            public override bool Invoke(IntPtr h)
+            {
+                if (this.returning.Contains(h))
+                {
+                    return !this.shared.Contains(h);
+                }
+                return false;
+            }
+        }
 
         [global::System.Serializable]
         internal sealed class BlockedSlotPredicate : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<global::Qualerel.TaskbarAppIdPolicy.SlotKey, global::Microsoft.FSharp.Collections.FSharpList<global::System.IntPtr>, bool>
@@ -463,11 +532,6 @@ namespace Qualerel
             {
                 this.key = key;
             }
-
-          public override bool Invoke(SlotKey other)
-          {
-              return other.Equals(key);
-          }
         }
 
         [global::System.Serializable]

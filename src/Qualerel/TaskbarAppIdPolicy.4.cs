@@ -339,10 +339,10 @@ namespace Qualerel
                 this.group = group;
             }
 
-          public override bool Invoke(SlotKey key)
-          {
-              return key.groupHandle == group;
-          }
+            public override bool Invoke(SlotKey key)
+            {
+                return key.groupHandle == group;
+            }
         }
 
         /// <summary>
@@ -583,10 +583,10 @@ namespace Qualerel
                 this.group = group;
             }
 
-          public override bool Invoke(SlotKey key)
-          {
-              return key.groupHandle == group;
-          }
+            public override bool Invoke(SlotKey key)
+            {
+                return key.groupHandle == group;
+            }
         }
 
         [Serializable]
@@ -609,14 +609,14 @@ namespace Qualerel
                 this.group = group;
             }
 
-          /// <summary>
-          /// A window that is shared or sits in more than one group takes the shared slot of the one
-          /// group PickPrimaryWindow chooses for it.
-          /// </summary>
-          public override bool Invoke(nint h)
-          {
-              return (shared.Contains(h) || memberships[h].Length != 1) && PickPrimaryWindow(shown, memberships, h) == group;
-          }
+            /// <summary>
+            /// A window that is shared or sits in more than one group takes the shared slot of the one
+            /// group PickPrimaryWindow chooses for it.
+            /// </summary>
+            public override bool Invoke(nint h)
+            {
+                return (shared.Contains(h) || memberships[h].Length != 1) && PickPrimaryWindow(shown, memberships, h) == group;
+            }
         }
 
         [Serializable]

@@ -556,7 +556,7 @@ public static partial class TaskbarAppIdPolicy
             FSharpList<int> counts = ListModule.Map<System.Tuple<string, int>, int>(SecondItemSelector.SecondItemSelectorSingleton, tupledArg.Item2);
             // A single -1 makes the whole aggregate -1, so an ambiguous group is never summed or
             // maxed into a plausible-looking number. For example, [2; -1; 3] gives -1.
-            if (TaskbarAppIdPolicy.ContainsValue<int>(-1, counts))
+            if (TaskbarAppIdPolicy.ListHasValue<int>(-1, counts))
             {
                 return new System.Tuple<string, int>(appId, -1);
             }
@@ -650,30 +650,13 @@ public static partial class TaskbarAppIdPolicy
             this.slot = slot;
         }
 
-      /// <summary>
-      /// The group of the slot's key, still holding the slot's leader.
-      /// </summary>
-      public override bool Invoke(Tuple<IntPtr, FSharpList<IntPtr>> group)
-      {
-          return group.Item1 == key.groupHandle && ListModule.Contains(slot.leader, group.Item2);
-      }
-    }
-
-    internal sealed partial class RetainedNotIn : FSharpFunc<Step, bool>
-    {
-        public override bool Invoke(Step step)
+        /// <summary>
+        /// The group of the slot's key, still holding the slot's leader.
+        /// </summary>
+        public override bool Invoke(Tuple<IntPtr, FSharpList<IntPtr>> group)
         {
-            // Only Restore steps for retained windows are filtered out. Every other kind of step
-            // always passes.
-            if (step is Step.Restore restore)
-            {
-                IntPtr item = restore.item;
-                // Restores for windows in the retained set return false and are dropped, so those
-                // windows are not restored.
-                return !retained.Contains(item);
-            }
-
-            return true;
+            return group.Item1 == key.groupHandle && ListModule.Contains(slot.leader, group.Item2);
         }
     }
+
 }

@@ -585,15 +585,15 @@ namespace Qualerel
                 this.previous = previous;
             }
 
-          /// <summary>
-          /// A slot from the last pass keeps its id and leader; a new slot gets a fresh id and the first
-          /// member as its leader.
-          /// </summary>
-          public override Slot Invoke(SlotKey key, FSharpList<IntPtr> members)
-          {
-              FSharpOption<Slot> kept = previous.TryFind(key);
-              return kept != null ? kept.Value : new Slot(newId.Invoke(null), ListModule.Head(members));
-          }
+            /// <summary>
+            /// A slot from the last pass keeps its id and leader; a new slot gets a fresh id and the first
+            /// member as its leader.
+            /// </summary>
+            public override Slot Invoke(SlotKey key, FSharpList<IntPtr> members)
+            {
+                FSharpOption<Slot> kept = previous.TryFind(key);
+                return kept != null ? kept.Value : new Slot(newId.Invoke(null), ListModule.Head(members));
+            }
         }
     }
 }

@@ -104,10 +104,10 @@ namespace Qualerel
                 this.x = x;
             }
 
-          public override bool Invoke(IntPtr h)
-          {
-              return h != x;
-          }
+            public override bool Invoke(IntPtr h)
+            {
+                return h != x;
+            }
         }
 
         [Serializable]
@@ -482,10 +482,10 @@ namespace Qualerel
                 this.key = key;
             }
 
-          public override bool Invoke(SlotKey other)
-          {
-              return other.Equals(key);
-          }
+            public override bool Invoke(SlotKey other)
+            {
+                return other.Equals(key);
+            }
         }
 
         [Serializable]
@@ -562,13 +562,13 @@ namespace Qualerel
                 this.slot = slot;
             }
 
-          /// <summary>
-          /// The group of the slot's key, still holding the slot's leader.
-          /// </summary>
-          public override bool Invoke(Tuple<IntPtr, FSharpList<IntPtr>> group)
-          {
-              return group.Item1 == key.groupHandle && ListModule.Contains(slot.leader, group.Item2);
-          }
+            /// <summary>
+            /// The group of the slot's key, still holding the slot's leader.
+            /// </summary>
+            public override bool Invoke(Tuple<IntPtr, FSharpList<IntPtr>> group)
+            {
+                return group.Item1 == key.groupHandle && ListModule.Contains(slot.leader, group.Item2);
+            }
         }
 
     }

@@ -315,20 +315,20 @@ namespace Qualerel
             /// </summary>
             internal static readonly HandleParser Instance = new HandleParser();
 
-          /// <summary>
-          /// The window handle a recovery line starts with (hexadecimal); None when it does not parse.
-          /// </summary>
-          public override FSharpOption<IntPtr> Invoke(string line)
-          {
-              try
-              {
-                  return FSharpOption<IntPtr>.Some(new IntPtr(Convert.ToInt64(line.Trim().Split(' ')[0], 16)));
-              }
-              catch (Exception)
-              {
-                  return null;
-              }
-          }
+            /// <summary>
+            /// The window handle a recovery line starts with (hexadecimal); None when it does not parse.
+            /// </summary>
+            public override FSharpOption<IntPtr> Invoke(string line)
+            {
+                try
+                {
+                    return FSharpOption<IntPtr>.Some(new IntPtr(Convert.ToInt64(line.Trim().Split(' ')[0], 16)));
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
+            }
         }
 
         [Serializable]

@@ -98,7 +98,7 @@ namespace Qualerel
                     case 3:
                         // Three-field lines have no phase field. They are read as already applied,
                         // with a fixed placeholder original id and no group.
-                        parsed = TryParseWritten(fields[0], fields[1], fields[2], Phase.Applied, FSharpOption<string>.Some("unknown-original"), null);
+                        parsed = ParseWritten(fields[0], fields[1], fields[2], Phase.Applied, FSharpOption<string>.Some("unknown-original"), null);
                         break;
                     default:
                         parsed = null;
@@ -151,13 +151,13 @@ namespace Qualerel
 
             public override FSharpOption<Written> Invoke(Phase phase)
             {
-                FSharpOption<string> secretOption = ParseOptionalId(secret);
+                FSharpOption<string> secretOption = ParseOptionalText(secret);
                 // "-" stands for no group. Any other value is prefixed to form the group id, for
                 // example "3" becomes "WindowTabs.Group.3".
                 FSharpOption<string> group = string.Equals(id, "-")
                     ? null
                     : FSharpOption<string>.Some("WindowTabs.Group." + id);
-                return TryParseWritten(Description, Category, SourceName, phase, secretOption, group);
+                return ParseWritten(Description, Category, SourceName, phase, secretOption, group);
             }
         }
 
@@ -222,11 +222,11 @@ namespace Qualerel
 
             public override FSharpOption<Written> Invoke(Phase phase)
             {
-                FSharpOption<string> secretOption = ParseOptionalId(secret);
+                FSharpOption<string> secretOption = ParseOptionalText(secret);
                 FSharpOption<string> group = string.Equals(id, "-")
                     ? null
                     : FSharpOption<string>.Some("WindowTabs.Group." + id);
-                return TryParseWritten(Description, Category, SourceName, phase, secretOption, group);
+                return ParseWritten(Description, Category, SourceName, phase, secretOption, group);
             }
         }
 
@@ -253,7 +253,7 @@ namespace Qualerel
 
             public override FSharpOption<Written> Invoke(Phase phase)
             {
-                return TryParseWritten(Description, Category, SourceName, phase, ParseOptionalId(secret), null);
+                return ParseWritten(Description, Category, SourceName, phase, ParseOptionalText(secret), null);
             }
         }
 
@@ -268,10 +268,10 @@ namespace Qualerel
 
             internal static readonly TextToHandles Instance = new TextToHandles();
 
-          public override FSharpOption<IntPtr> Invoke(string line)
-          {
-              return HandleParser.Instance.Invoke(line);
-          }
+            public override FSharpOption<IntPtr> Invoke(string line)
+            {
+                return HandleParser.Instance.Invoke(line);
+            }
         }
 
     }

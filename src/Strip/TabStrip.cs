@@ -249,12 +249,14 @@ namespace Qualerel
         static TabEdges.EdgeLayout layoutOf(Edge edge) =>
             TabEdgeSettings.layoutOf(TabEdgeSettings.valuesOf(settings.root, edge), TabEdges.newEdgeLayout(edge));
 
-        /// <summary>The tab appearance at that scale: the default one, with the sizes and shape the settings give the top edge.</summary>
+        /// <summary>The tab appearance at that scale: the default one, with the top edge's settings.</summary>
         public TabAppearanceInfo appearanceAt(double scale) => Dpi.scaleAppearance(scale, withValues(GlobalServices.Services.get<IProgram>().defaultTabAppearanceInfo, Edge.Top));
 
-        static TabAppearanceInfo withValues(TabAppearanceInfo a, Edge edge)
+        /// <summary>The appearance a with the edge's sizes and shape from the settings, and the colours of the theme in use.</summary>
+        internal static TabAppearanceInfo withValues(TabAppearanceInfo a, Edge edge)
         {
             var v = TabEdgeSettings.valuesOf(settings.root, edge);
+            a = ColorThemes.withStoredColors(settings.root, a);
             int I(FSharpOption<int> o, int d) => o == null ? d : o.Value;
             return new TabAppearanceInfo(I(v.tabHeightValue, a.tabHeight), a.tabMargin, I(v.tabPinnedTabWidthValue, a.tabPinnedTabWidth),
                 v.tabPinnedTabWidthIconValue == null ? a.tabPinnedTabWidthIcon : v.tabPinnedTabWidthIconValue.Value, I(v.tabOverlapValue, a.tabOverlap),
@@ -292,6 +294,8 @@ namespace Qualerel
         {
             public Edge edge; public Rectangle bounds; public bool inside, rows, vertical;
             public AcrossLayout across;
+            /// <summary>The lengths the tabs are laid out with along the strip.</summary>
+            public TabEdges.StripLengths lengths;
             public readonly List<Tuple<Tab, Rectangle, AcrossTabSprite<Tab>>> tabs = new List<Tuple<Tab, Rectangle, AcrossTabSprite<Tab>>>();
         }
 
@@ -383,7 +387,8 @@ namespace Qualerel
             int free = length + (count - 1) * overlap - pinnedCount * pinnedWidth;
             int width = Math.Max(1, Math.Min(a.tabMaxWidth, count == pinnedCount ? a.tabMaxWidth : free / (count - pinnedCount)));
             var strip = TabEdges.stripTabsOf(band.edge, mine);
-            var starts = TabEdges.tabStartsAt(new TabEdges.StripLengths(length, overlap, pinnedWidth, width), strip);
+            band.lengths = new TabEdges.StripLengths(length, overlap, pinnedWidth, width);
+            var starts = TabEdges.tabStartsAt(band.lengths, strip);
             foreach (var st in starts)
             {
                 bool isPin = isPinned(st.Item1);
@@ -404,6 +409,7 @@ namespace Qualerel
             var view = TabEdgeLayout.viewport(rows, count, length, button);
             int scroll = TabEdgeLayout.clampScroll(rows, count, view.Item2, scrolls.TryGetValue(band.edge, out var sc) ? sc : 0);
             scrolls[band.edge] = scroll;
+            band.lengths = new TabEdges.StripLengths(TabEdgeLayout.layoutLength(rows, count, view.Item2), rows.overlapValue, rows.lengthValue, rows.lengthValue);
             bool standsOnRight = (band.edge.Tag == Edge.Tags.Left) != band.inside;
             var placedRows = new List<Tuple<Tab, int, int, AcrossTabSprite<Tab>>>();
             int i = 0;
@@ -497,6 +503,24 @@ namespace Qualerel
             if (h == Handle) return FSharpOption<Edge>.Some(Edge.Top);
             foreach (var kv in edgeWindows) if (kv.Value.Handle == h) return FSharpOption<Edge>.Some(kv.Key);
             return null;
+        }
+
+        /// <summary>
+        /// A drag at the screen point over moving's edge puts moving (with pivot the dragged tab)
+        /// where the point is along it: the visual order and their alignment become the dropped ones.
+        /// </summary>
+        public void slide(FSharpList<Tab> moving, Tab pivot, Pt screenPt)
+        {
+            var edge = edgeOf(pivot);
+            if (!bands.TryGetValue(edge, out var b) || b.lengths == null) { refresh(); return; }
+            int x = screenPt.x - b.bounds.X, y = screenPt.y - b.bounds.Y;
+            int at = b.rows ? y - b.across.viewStart + b.across.scroll
+                : b.vertical ? (edge.Tag == Edge.Tags.Left ? b.bounds.Height - 1 - y : y) : x;
+            var dropped = TabEdges.dropOnStripAt(b.lengths, edge, moving, pivot, at, placed());
+            lock (gate)
+                foreach (var p in dropped)
+                    if (ListModule.Contains(p.id, moving)) aligns[p.id] = p.align.Tag == TabEdges.Align.Tags.AlignEnd ? TabAlign.Right : TabAlign.Left;
+            setVisualOrder(ListModule.Map(FuncConvert.FromFunc<TabEdges.Placed<Tab>, Tab>(p => p.id), dropped));
         }
 
         public IntPtr hwndOf(Edge edge) => edge.Tag == Edge.Tags.Top ? Handle : windowOf(edge, true).Handle;

@@ -72,6 +72,7 @@ namespace Qualerel
             groupInfoTimer.Start();
             updateGroupInfo();
             ts.refresh();
+            attachDrag();
         }
 
         /// <summary>Runs f on the group's thread and waits for its result.</summary>
@@ -120,7 +121,7 @@ namespace Qualerel
         /// <summary>Shows the tab menu for the tab at a screen point.</summary>
         internal void tabMenu(Tab tab, Pt screenPt)
         {
-            Win32Menu.show(ts.hwnd, screenPt, menuScale, new List2<ContextMenuItem>(FSharpOption<IEnumerable<ContextMenuItem>>.Some(contextMenu(tab.item))), false);
+            Win32Menu.show(ts.hwnd, screenPt, menuScale, new List2<ContextMenuItem>(FSharpOption<IEnumerable<ContextMenuItem>>.Some(contextMenu(tab.item))), DarkMode.darkModeEnabled);
         }
 
         double menuScale => Math.Max(1, NativeWindowApi.GetDpiForWindow(ts.hwnd)) / 96.0;
@@ -312,8 +313,18 @@ namespace Qualerel
 
         // ---- the strip's side of a drag ----
 
-        /// <summary>Lays the strip out again for where the drag point now is.</summary>
-        public void updateTsSlide() { ts.dragScrollAt(dragPtCell.value); ts.refresh(); }
+        /// <summary>
+        /// Lays the dragged tabs (ts.dragGroup, else the drag's tab) out where the drag point now
+        /// is along their edge, which makes that the visual order.
+        /// </summary>
+        public void updateTsSlide()
+        {
+            ts.dragScrollAt(dragPtCell.value);
+            var info = dragInfoCell.value;
+            var moving = !ts.dragGroup.IsEmpty ? ts.dragGroup : info != null ? FSharpList<Tab>.Cons(info.Value.oqk, FSharpList<Tab>.Empty) : FSharpList<Tab>.Empty;
+            if (!moving.IsEmpty && ts.tabs.Contains(moving.Head)) ts.slide(moving, moving.Head, dragPtCell.value);
+            else ts.refresh();
+        }
         public void updateTsPlacement() => ts.refresh();
 
         /// <summary>
