@@ -13,7 +13,7 @@ using Microsoft.FSharp.Collections;
 using System.Runtime.CompilerServices;
 namespace Qualerel
 {
-  internal static class TabGlassNative
+  internal static partial class TabGlassNative
   {
     internal static Guid clsidDesktopWallpaper
     {

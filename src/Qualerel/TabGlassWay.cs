@@ -16,7 +16,7 @@ namespace Qualerel;
 ///   wallpaper  a window with its pixels copied from the desktop wallpaper
 ///   plain      the flat colour
 /// </summary>
-public static class TabGlassWay {
+public static partial class TabGlassWay {
     /// <summary>The route forced from the environment.</summary>
     public sealed class Forced : IEquatable<Forced>, IComparable<Forced>, IComparable {
         readonly int _tag;
@@ -62,7 +62,7 @@ public static class TabGlassWay {
     }
 
     /// <summary>How far the host has got in starting.</summary>
-    public class Start : IEquatable<Start>, IComparable<Start>, IComparable {
+    public partial class Start : IEquatable<Start>, IComparable<Start>, IComparable {
         internal readonly int _tag;
 
         /// <summary>
@@ -142,7 +142,7 @@ public static class TabGlassWay {
     /// <summary>
     /// Windows conditions that decide whether glass effects run.
     /// </summary>
-    public sealed class Conditions : IEquatable<Conditions>, IComparable<Conditions>, IComparable, IStructuralComparable {
+    public sealed partial class Conditions : IEquatable<Conditions>, IComparable<Conditions>, IComparable, IStructuralComparable {
         internal bool TransparencyOn;
         internal bool HighContrastOn;
         internal bool PowerSaverOn;

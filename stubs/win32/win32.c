@@ -73,7 +73,7 @@ typedef struct Win {
 static Win *z[MAXW]; static int nz;          /* table windows, z-order, [0] = top */
 static Win *side[MAXW]; static int nside;    /* records for the program's own X11 windows */
 static H fg, capture, taskbar[MAXW]; static int ntask, curdesk;
-static H taskActive; static char wallpaper[1024]; static uint32_t bgcolor; static int wallpos;
+static H taskActive, thumbsrc; static char wallpaper[1024]; static uint32_t bgcolor; static int wallpos;
 static char dir[1024]; static int loaded;
 static pthread_mutex_t mu = PTHREAD_RECURSIVE_MUTEX_INITIALIZER_NP;
 #define LOCK pthread_mutex_lock(&mu)
@@ -100,11 +100,13 @@ static void to8(const WCHAR *s, char *o, size_t n) {
 }
 static int to16(const char *s, WCHAR *o, int cap) { /* returns length written (without NUL) */
   const unsigned char *p = (const unsigned char *)s; int k = 0;
-  while (*p && k + 2 < cap) {
-    uint32_t c = *p++;
-    if (c >= 0xF0) { c = (c & 7) << 18 | (p[0] & 63) << 12 | (p[1] & 63) << 6 | (p[2] & 63); p += 3; }
-    else if (c >= 0xE0) { c = (c & 15) << 12 | (p[0] & 63) << 6 | (p[1] & 63); p += 2; }
-    else if (c >= 0xC0) { c = (c & 31) << 6 | (p[0] & 63); p += 1; }
+  while (*p) {  /* as many characters as fit before the NUL (a surrogate pair whole or not at all) */
+    uint32_t c = *p; int len = 1;
+    if (c >= 0xF0) { c = (c & 7) << 18 | (p[1] & 63) << 12 | (p[2] & 63) << 6 | (p[3] & 63); len = 4; }
+    else if (c >= 0xE0) { c = (c & 15) << 12 | (p[1] & 63) << 6 | (p[2] & 63); len = 3; }
+    else if (c >= 0xC0) { c = (c & 31) << 6 | (p[1] & 63); len = 2; }
+    if (k + (c >= 0x10000 ? 2 : 1) >= cap) break;
+    p += len;
     if (c >= 0x10000) { c -= 0x10000; o[k++] = 0xD800 + (c >> 10); o[k++] = 0xDC00 + (c & 0x3FF); }
     else o[k++] = c;
   }
@@ -255,7 +257,7 @@ static void writestate(void) {
   }
   fprintf(f, "taskbar");
   for (int i = 0; i < ntask; i++) fprintf(f, "\t0x%llx", (long long)taskbar[i]);
-  fprintf(f, "\ntaskbar-active\t0x%llx\nwallpaper\t%s\n", (long long)taskActive, wallpaper);
+  fprintf(f, "\ntaskbar-active\t0x%llx\nwallpaper\t%s\nthumbnail\t0x%llx\n", (long long)taskActive, wallpaper, (long long)thumbsrc);
   fclose(f); rename(tmp, path);
 }
 
@@ -328,6 +330,7 @@ static void control(char *line) {
   Win *w = find(strtoll(a, NULL, 0));
   if (!w) return;
   if (!strcmp(cmd, "close")) destroy(w);
+  else if (!strcmp(cmd, "todesktop") && p) { w->desk = atoi(p); if (!w->pinned) raise_ev(w->desk == curdesk ? 0x8018 : 0x8017, w); if (!ondesk(w)) leavefg(w); }
   else if (!strcmp(cmd, "title")) { snprintf(w->title, sizeof w->title, "%s", p ? p : ""); raise_ev(0x800C, w); if (onbar(w)) shellmsg(6, w->h); }
   else if (!strcmp(cmd, "activate")) { if (w->min) showcmd(w, 9); else activate(w); }
   else if (!strcmp(cmd, "move") && p) {
@@ -982,6 +985,9 @@ API H OpenProcess(uint32_t access, BOOL inherit, uint32_t pid) { (void)access; (
 API H OpenThread(uint32_t access, BOOL inherit, uint32_t tid) { (void)access; (void)inherit; ensure(); if (!tidowner(tid)) { errno = 87; return 0; } return newkh(2, tid); }
 API uint32_t GetProcessIdOfThread(H h) { KHandle *k = kh(h, 2); return k ? (uint32_t)tidowner(k->id) : 0; }
 API uint32_t GetProcessId(H h) { KHandle *k = kh(h, 1); return k ? k->id : 0; }
+/* No system DLL is there to be loaded (uxtheme's dark menus stay off). */
+API void *LoadLibraryW(const WCHAR *name) { (void)name; errno = 126; return NULL; }
+API void *GetProcAddress(void *module, const char *name) { (void)module; (void)name; errno = 127; return NULL; }
 API BOOL CloseHandle(H h) { KHandle *k = kh(h, 0); if (!k) return 0; k->kind = 0; return 1; }
 static uint64_t seen_at = 0;
 API BOOL GetProcessTimes(H h, int64_t *creation, int64_t *exit, int64_t *kernel, int64_t *user) {
@@ -1032,7 +1038,7 @@ API HRESULT DwmSetWindowAttribute(H h, uint32_t a, const void *v, uint32_t n) { 
 API HRESULT DwmGetWindowAttribute(H h, uint32_t a, void *v, uint32_t n) { (void)h; (void)a; (void)v; (void)n; return DWM_E_COMPOSITIONDISABLED; }
 API HRESULT DwmIsCompositionEnabled(BOOL *on) { *on = 0; return S_OK; }
 API HRESULT DwmExtendFrameIntoClientArea(H h, const void *m) { (void)h; (void)m; return DWM_E_COMPOSITIONDISABLED; }
-API HRESULT DwmRegisterThumbnail(H dst, H src, H *thumb) { (void)dst; (void)src; *thumb = 0; return DWM_E_COMPOSITIONDISABLED; }
+API HRESULT DwmRegisterThumbnail(H dst, H src, H *thumb) { (void)dst; *thumb = 0; LOCK; thumbsrc = src; writestate(); UNLOCK; return DWM_E_COMPOSITIONDISABLED; }
 API HRESULT DwmUnregisterThumbnail(H thumb) { (void)thumb; return E_INVALIDARG; }
 API HRESULT DwmUpdateThumbnailProperties(H thumb, const void *p) { (void)thumb; (void)p; return E_INVALIDARG; }
 API HRESULT DwmQueryThumbnailSourceSize(H thumb, void *size) { (void)thumb; (void)size; return E_INVALIDARG; }

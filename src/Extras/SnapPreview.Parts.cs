@@ -1,0 +1,13 @@
+using System.Diagnostics;
+
+namespace Qualerel
+{
+    public partial class SnapPreview
+    {
+        public SnapPreview()
+        {
+            animationClock = new Stopwatch();
+            pending = new Stopwatch();
+        }
+    }
+}
