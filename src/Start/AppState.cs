@@ -174,13 +174,14 @@ public static partial class Program
             }
             windowPassDeferred = false;
             FSharpList<IntPtr> zorder = ListModule.Map(WindowToHwndMapper.Instance, os.windowsInZorder.listValue);
+            FSharpList<IntPtr> ungrouped = ListModule.Filter(FuncConvert.FromFunc<IntPtr, bool>(h => !isInGroup(h)), zorder);
             // A window refused for good (it is on another desktop) waits for a reading that shows it here.
             FSharpList<IntPtr> targets = ListModule.Filter(FuncConvert.FromFunc<IntPtr, bool>(h =>
             {
                 if (canAddFirstTab(h)) return true;
                 if (!firstTabWaiters.waiting.ContainsKey(h)) waitingDesktopWindows.Add(h);
                 return false;
-            }), ListModule.Filter(new IsTabbableUngrouped(this), zorder));
+            }), ListModule.Filter(new IsTabbableUngrouped(this), ungrouped));
             if (targets.IsEmpty) return;
             FSharpList<IGroup> joinable = joinableGroups;
             FSharpList<Regroup.Move> moves;
@@ -403,7 +404,7 @@ public static partial class Program
             if (needsRestoreOnStartup.value || isRestoringTabGroups.value) return;
             FSharpList<SavedGroup> saved = ListModule.Map(FuncConvert.FromFunc<IGroup, SavedGroup>(g =>
                 new SavedGroup(ListModule.Map(FuncConvert.FromFunc<IntPtr, SavedTabState.SavedTab>(h => savedTabOf(g, h)), GroupOrderTuple.Instance.Invoke(g).Item2),
-                    FSharpOption<string>.Some(g.perGroupTabPositionValue), FSharpOption<bool>.Some(g.snapTabHeightMargin),
+                    g.perGroupTabPositionValue == null ? null : FSharpOption<string>.Some(g.perGroupTabPositionValue), FSharpOption<bool>.Some(g.snapTabHeightMargin),
                     FSharpOption<bool>.Some(g.lockWindowPosition), g.hwnd, g.desktopHome)), groups);
             JArray json = SavedTabState.toJson(ListModule.Filter(FuncConvert.FromFunc<SavedGroup, bool>(g => !g.stu.IsEmpty), saved));
             if (!JToken.DeepEquals(json, settings.getValue(TabGroupsKey) as JToken)) settings.setValue(Tuple.Create(TabGroupsKey, (object)json));
@@ -422,7 +423,8 @@ public static partial class Program
             try
             {
                 FSharpList<SavedGroup> saved = SavedTabState.ofJson(settings.getValue(TabGroupsKey) as JToken);
-                FSharpList<IntPtr> free = ListModule.Filter(new IsTabbableUngrouped(this), ListModule.Map(WindowToHwndMapper.Instance, os.windowsInZorder.listValue));
+                FSharpList<IntPtr> free = ListModule.Filter(new IsTabbableUngrouped(this), ListModule.Filter(FuncConvert.FromFunc<IntPtr, bool>(h => !isInGroup(h)),
+                    ListModule.Map(WindowToHwndMapper.Instance, os.windowsInZorder.listValue)));
                 FSharpFunc<IntPtr, string> pathOf = new WindowProcessPathLookup(this);
                 var identity = free.ToDictionary(h => h, h => pathOf.Invoke(h));
                 var resolved = new Dictionary<Tuple<int, int>, IntPtr>();
@@ -605,7 +607,7 @@ public static partial class Program
         internal ShellHookWindow(FSharpFunc<Tuple<IntPtr, ShellEvent>, Unit> dispatch)
         {
             this.dispatch = dispatch;
-            CreateHandle(new CreateParams());
+            CreateHandle(new CreateParams { Caption = "" });
             message = Win.RegisterWindowMessageW("SHELLHOOK");
             Win.RegisterShellHookWindow(Handle);
         }
@@ -625,7 +627,7 @@ public static partial class Program
         internal HotKeyWindow(AppState state)
         {
             this.state = state;
-            CreateHandle(new CreateParams());
+            CreateHandle(new CreateParams { Caption = "" });
         }
 
         /// <summary>Keys with Alt, Control, Shift as RegisterHotKey's modifiers (MOD_ALT 1, MOD_CONTROL 2, MOD_SHIFT 4).</summary>

@@ -65,7 +65,7 @@ enum { S_OK = 0, S_FALSE = 1 };
 typedef struct { char name[64]; H v; } Prop;
 typedef struct { GUID fmt; uint32_t pid; uint16_t vt; int64_t raw; char *str; } PStore;
 typedef struct Win {
-  H h; uint32_t pid, tid; int x11; char path[512], cls[256], title[512];
+  H h, parent; uint32_t pid, tid; int x11; char path[512], cls[256], title[512];
   RECT r, normal; uint32_t style, exstyle; int vis, min, max, desk, pinned, hung, flash, alpha;
   Prop props[32]; int nprops; PStore ps[16]; int nps;
 } Win;
@@ -79,6 +79,7 @@ static pthread_mutex_t mu = PTHREAD_RECURSIVE_MUTEX_INITIALIZER_NP;
 #define LOCK pthread_mutex_lock(&mu)
 #define UNLOCK pthread_mutex_unlock(&mu)
 static void writestate(void);
+static Win *known(H h);
 static void raise_ev(uint32_t ev, Win *w);
 static void shellmsg(int code, H h);
 
@@ -172,7 +173,7 @@ static Win *sidefor(H h) { /* styles, props, pins and desktop of an own window *
   Win *w = calloc(1, sizeof *w); w->h = h; w->x11 = 1; w->pid = getpid(); w->tid = getpid(); w->desk = curdesk;
   side[nside++] = w; return w;
 }
-static Win *any(H h) { Win *w = find(h); return w ? w : isx(h) ? sidefor(h) : NULL; }
+static Win *any(H h) { Win *w = known(h); return w ? w : isx(h) ? sidefor(h) : NULL; }
 static int screen(RECT *r) {
   if (xopen()) { *r = (RECT){0, 0, DisplayWidth(dpy, DefaultScreen(dpy)), DisplayHeight(dpy, DefaultScreen(dpy))}; return 1; }
   *r = (RECT){0, 0, 1920, 1080}; return 0;
@@ -245,6 +246,36 @@ static const char *appid(Win *w) {
     if (is(&w->ps[i].fmt, "9F4C2855-9F79-4B39-A8D0-E1D42DE1D5F3") && w->ps[i].pid == 5 && w->ps[i].str) return w->ps[i].str;
   return "";
 }
+/* Taskbar buttons, as UI Automation reads them: each taskbar window (class Shell_TrayWnd or
+ * Shell_SecondaryTrayWnd) has a child window per button, one per app id (for a window without one:
+ * its process image) among the taskbar list's visible, non-tool windows on the current desktop, in
+ * list order. Records are kept for good, so the AutomationId strings they point at stay valid. */
+#define BTN0 ((H)0x80000000)
+static Win *btns[256]; static int nbtns;
+static Win *btn(H h) { intptr_t i = h - BTN0; return h >= BTN0 && i < nbtns && btns[i]->vis ? btns[i] : NULL; }
+static Win *known(H h) { Win *w = find(h); return w ? w : btn(h); }
+static int istray(Win *w) { return w && (!strcmp(w->cls, "Shell_TrayWnd") || !strcmp(w->cls, "Shell_SecondaryTrayWnd")); }
+static const char *barid(Win *w) { return *appid(w) ? appid(w) : w->path; }
+static Win *listed(int i) { Win *w = find(taskbar[i]); return w && onbar(w) && ondesk(w) ? w : NULL; }
+static int buttons(Win *tray, H *list) { /* the tray's buttons now, in order */
+  int n = 0;
+  for (int k = 0; k < nbtns; k++) if (btns[k]->parent == tray->h) btns[k]->vis = 0;
+  for (int i = 0; i < ntask; i++) {
+    Win *w = listed(i), *o, *b = NULL; int first = 1, count = 0;
+    for (int j = 0; w && j < ntask; j++) if ((o = listed(j)) && !strcmp(barid(o), barid(w))) { first &= j >= i; count++; }
+    if (!w || !first) continue;
+    for (int k = 0; k < nbtns && !b; k++) if (btns[k]->parent == tray->h && !strcmp(btns[k]->path, barid(w))) b = btns[k];
+    if (!b && nbtns < 256) {
+      char id[600]; b = btns[nbtns] = calloc(1, sizeof *b); b->h = BTN0 + nbtns++; b->parent = tray->h; b->style = WS_CHILD;
+      snprintf(b->path, sizeof b->path, "%s", barid(w)); snprintf(b->cls, sizeof b->cls, "Taskbar.TaskListButtonAutomationPeer");
+      snprintf(id, sizeof id, "Appid: %s", b->path); b->props[0] = (Prop){"AutomationId", (H)(intptr_t)dup16(id)}; b->nprops = 1;
+    }
+    if (!b) continue;
+    b->vis = 1; snprintf(b->title, sizeof b->title, "%.480s - %d running window%s", w->title, count, count == 1 ? "" : "s");
+    list[n++] = b->h;
+  }
+  return n;
+}
 static void writestate(void) {
   if (!*dir) return;
   char tmp[1100], path[1100]; snprintf(tmp, sizeof tmp, "%s/state.tmp", dir); snprintf(path, sizeof path, "%s/state", dir);
@@ -258,6 +289,10 @@ static void writestate(void) {
   fprintf(f, "taskbar");
   for (int i = 0; i < ntask; i++) fprintf(f, "\t0x%llx", (long long)taskbar[i]);
   fprintf(f, "\ntaskbar-active\t0x%llx\nwallpaper\t%s\nthumbnail\t0x%llx\n", (long long)taskActive, wallpaper, (long long)thumbsrc);
+  for (int t = 0; t < nz; t++) {
+    H b[MAXW]; int n = istray(z[t]) ? buttons(z[t], b) : 0;
+    for (int i = 0; i < n; i++) fprintf(f, "button\t0x%llx\t0x%llx\t%s\t%s\n", (long long)z[t]->h, (long long)b[i], btn(b[i])->path, btn(b[i])->title);
+  }
   fclose(f); rename(tmp, path);
 }
 
@@ -541,8 +576,8 @@ API BOOL UnregisterHotKey(H hwnd, int id) {
 
 /* ---- user32: windows ------------------------------------------------------------------------ */
 typedef BOOL (*ENUMPROC)(H h, intptr_t lp);
-API BOOL IsWindow(H h) { ensure(); LOCK; int ok = find(h) || isx(h); UNLOCK; return ok; }
-API BOOL IsWindowVisible(H h) { ensure(); LOCK; Win *w = find(h); int v = w ? w->vis : isx(h) && xviewable(h); UNLOCK; return v; }
+API BOOL IsWindow(H h) { ensure(); LOCK; int ok = known(h) || isx(h); UNLOCK; return ok; }
+API BOOL IsWindowVisible(H h) { ensure(); LOCK; Win *w = known(h); int v = w ? w->vis : isx(h) && xviewable(h); UNLOCK; return v; }
 API BOOL IsIconic(H h) { LOCK; Win *w = find(h); int v = w && w->min; UNLOCK; return v; }
 API BOOL IsZoomed(H h) { LOCK; Win *w = find(h); int v = w && w->max; UNLOCK; return v; }
 API BOOL IsWindowEnabled(H h) { return IsWindow(h); }
@@ -580,6 +615,7 @@ static int xchildren(Window w, H *list, int n) { /* Mono handles below an own wi
 API BOOL EnumChildWindows(H parent, ENUMPROC proc, intptr_t lp) {
   H list[MAXW]; int n = 0; LOCK;
   if (isx(parent)) n = xchildren((Window)parent, list, 0);
+  else if (istray(find(parent))) n = buttons(find(parent), list);
   UNLOCK;
   for (int i = 0; i < n; i++) if (!proc(list[i], lp)) break;
   return n > 0;
@@ -614,21 +650,21 @@ static int mapxy(H h, POINT *p, int sign) {
 API BOOL ClientToScreen(H h, POINT *p) { LOCK; int ok = mapxy(h, p, 1); UNLOCK; return ok; }
 API BOOL ScreenToClient(H h, POINT *p) { LOCK; int ok = mapxy(h, p, -1); UNLOCK; return ok; }
 API int GetWindowTextW(H h, WCHAR *buf, int n) {
-  char t[512] = ""; LOCK; Win *w = find(h);
+  char t[512] = ""; LOCK; Win *w = known(h);
   if (w) snprintf(t, sizeof t, "%s", w->title);
   else if (isx(h)) { char *name = NULL; xbegin(); XFetchName(dpy, xwhole(h), &name); xend(); if (name) { snprintf(t, sizeof t, "%s", name); XFree(name); } }
   UNLOCK; return n > 0 ? to16(t, buf, n) : 0;
 }
 API int GetWindowTextLengthW(H h) { WCHAR b[1024]; return GetWindowTextW(h, b, 1024); }
 API int GetClassNameW(H h, WCHAR *buf, int n) {
-  char t[256] = ""; LOCK; Win *w = find(h);
+  char t[256] = ""; LOCK; Win *w = known(h);
   if (w) snprintf(t, sizeof t, "%s", w->cls);
   else if (isx(h)) { XClassHint c = {0}; xbegin(); XGetClassHint(dpy, xwhole(h), &c); xend(); if (c.res_class) snprintf(t, sizeof t, "%s", c.res_class); if (c.res_name) XFree(c.res_name); if (c.res_class) XFree(c.res_class); }
   UNLOCK; return n > 0 ? to16(t, buf, n) : 0;
 }
 static uint32_t style(Win *w) { return (w->style & ~(WS_VISIBLE | WS_MINIMIZE | WS_MAXIMIZE)) | (w->vis ? WS_VISIBLE : 0) | (w->min ? WS_MINIMIZE : 0) | (w->max ? WS_MAXIMIZE : 0); }
 API intptr_t GetWindowLongPtrW(H h, int idx) {
-  LOCK; intptr_t v = 0; Win *w = find(h);
+  LOCK; intptr_t v = 0; Win *w = known(h);
   if (!w && isx(h)) {
     w = sidefor(h);
     w->vis = xviewable(h); w->style = (w->style & ~WS_CHILD) | (xtop(h) ? 0 : WS_CHILD);
@@ -741,6 +777,7 @@ API H GetDesktopWindow(void) { return xopen() ? (H)DefaultRootWindow(dpy) : 0; }
 API H GetParent(H h) {
   LOCK; H r = 0;
   if (!find(h) && isx(h) && !xtop(h)) r = (H)xparent(xwhole(h));
+  else if (btn(h)) r = btn(h)->parent;
   UNLOCK; return r;
 }
 API H GetAncestor(H h, uint32_t flags) {
@@ -824,6 +861,21 @@ static intptr_t defproc(Win *w, uint32_t msg, intptr_t wp, intptr_t lp) {
         return 2;
       }
       return 1;
+    }
+    case 0x33F: {                                                                               /* WM_GETTITLEBARINFOEX */
+      struct { uint32_t cb; RECT bar; uint32_t state[6]; RECT rc[6]; } *t = (void *)lp;
+      if (!t || t->cb != sizeof *t) return 0;
+      int f = w->style & WS_THICKFRAME ? FRAME : 0, boxes = w->style & (WS_MINIMIZEBOX | WS_MAXIMIZEBOX);
+      memset(&t->bar, 0, sizeof *t - 4);
+      t->bar = (RECT){w->r.l + f, w->r.t + f, w->r.r - f, w->r.t + CAPTION};
+      RECT b = {w->r.r - f - 46, w->r.t + f, w->r.r - f, w->r.t + CAPTION};  /* as WM_NCHITTEST: close, maximize, minimize */
+      for (int i = 5; i >= 2; i--) if (i != 4) { t->rc[i] = b; b.l -= 46; b.r -= 46; }
+      t->state[4] = 0x8000;                                                    /* help: hidden */
+      if (!boxes) t->state[2] = t->state[3] = 0x8000;
+      if (boxes && !(w->style & WS_MINIMIZEBOX)) t->state[2] = 1;              /* shown greyed (unavailable) */
+      if (boxes && !(w->style & WS_MAXIMIZEBOX)) t->state[3] = 1;
+      if ((w->style & WS_CAPTION) != WS_CAPTION || !w->vis) for (int i = 0; i < 6; i++) t->state[i] |= 0x8000;
+      return 0;
     }
   }
   return 0;
@@ -1038,7 +1090,7 @@ API HRESULT DwmSetWindowAttribute(H h, uint32_t a, const void *v, uint32_t n) { 
 API HRESULT DwmGetWindowAttribute(H h, uint32_t a, void *v, uint32_t n) { (void)h; (void)a; (void)v; (void)n; return DWM_E_COMPOSITIONDISABLED; }
 API HRESULT DwmIsCompositionEnabled(BOOL *on) { *on = 0; return S_OK; }
 API HRESULT DwmExtendFrameIntoClientArea(H h, const void *m) { (void)h; (void)m; return DWM_E_COMPOSITIONDISABLED; }
-API HRESULT DwmRegisterThumbnail(H dst, H src, H *thumb) { (void)dst; *thumb = 0; LOCK; thumbsrc = src; writestate(); UNLOCK; return DWM_E_COMPOSITIONDISABLED; }
+API HRESULT DwmRegisterThumbnail(H dst, H src, H *thumb) { (void)dst; *thumb = 0; ensure(); LOCK; thumbsrc = src; writestate(); UNLOCK; return DWM_E_COMPOSITIONDISABLED; }
 API HRESULT DwmUnregisterThumbnail(H thumb) { (void)thumb; return E_INVALIDARG; }
 API HRESULT DwmUpdateThumbnailProperties(H thumb, const void *p) { (void)thumb; (void)p; return E_INVALIDARG; }
 API HRESULT DwmQueryThumbnailSourceSize(H thumb, void *size) { (void)thumb; (void)size; return E_INVALIDARG; }
@@ -1054,7 +1106,8 @@ API HRESULT WindowsDeleteString(HStr *h) { if (h && h->magic == 0x48535452) { h-
 API HRESULT RoActivateInstance(HStr *cls, void **out) { (void)cls; *out = NULL; return CLASS_NOT_REG; }
 API HRESULT RoGetActivationFactory(HStr *cls, const GUID *iid, void **out) { (void)cls; (void)iid; *out = NULL; return CLASS_NOT_REG; }
 API HRESULT RoInitialize(int type) { (void)type; return S_OK; }
-API HRESULT CreateDispatcherQueueController(const void *options, void **out) { (void)options; *out = NULL; return E_NOT_SUPPORTED; }
+typedef struct { int32_t size, threadType, apartmentType; } DispatcherQueueOptions;  /* passed by value */
+API HRESULT CreateDispatcherQueueController(DispatcherQueueOptions options, void **out) { (void)options; *out = NULL; return E_NOT_SUPPORTED; }
 
 /* ---- COM objects ---------------------------------------------------------------------------- */
 enum { K_NONE, K_TASKBAR, K_SHELL, K_PINS, K_VIEWS, K_VIEW, K_LINK, K_WALL, K_VDM, K_STORE };
@@ -1138,7 +1191,7 @@ static void *vt_pins[] = {IUNK, pn_isapp, pn_pinapp, pn_unpinapp, pn_isview, pn_
 
 /* VirtualDesktopManager: IVirtualDesktopManager */
 static HRESULT vd_oncur(Com *o, H h, BOOL *r) { (void)o; ensure(); LOCK; Win *w = any(h); if (w) *r = ondesk(w); UNLOCK; return w ? S_OK : ELEMENT_NOT_FOUND; }
-static HRESULT vd_id(Com *o, H h, GUID *g) { (void)o; ensure(); LOCK; Win *w = any(h); if (w) *g = deskguid(w->desk); UNLOCK; return w ? S_OK : ELEMENT_NOT_FOUND; }
+static HRESULT vd_id(Com *o, H h, GUID *g) { (void)o; ensure(); LOCK; Win *w = any(h); if (w) *g = w->pinned ? (GUID){0xC2DDEA68, 0x66F2, 0x4CF9, {0x82, 0x64, 0x1B, 0xFD, 0x00, 0xFB, 0xBB, 0xAC}} : deskguid(w->desk); UNLOCK; return w ? S_OK : ELEMENT_NOT_FOUND; } /* pinned: on every desktop */
 static HRESULT vd_move(Com *o, H h, const GUID *g) {
   (void)o; LOCK; Win *w = any(h); HRESULT hr = !w ? ELEMENT_NOT_FOUND : !w->x11 ? E_ACCESSDENIED : S_OK; /* only the caller's own windows */
   if (hr == S_OK) w->desk = (int)g->d1 - 1;

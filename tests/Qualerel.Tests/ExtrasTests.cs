@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using Microsoft.Win32;
 using Qualerel;
 using Xunit;
@@ -38,5 +41,101 @@ public class ExtrasTests
             Assert.Equal(@"C:\apps\other.exe", run.GetValue("other-test"));
             run.DeleteValue("other-test");
         }
+    }
+
+    /// <summary>
+    /// The process the watchdog starts is told --watchdog-restart with the old process's id and
+    /// stamp: it waits until that process has ended. Other arguments are no restart, and a
+    /// stamp that is not the process's own (its id reused) is not waited for.
+    /// </summary>
+    [Fact]
+    public void TheRestartHandshakeWaitsForTheOldProcess()
+    {
+        Assert.False(Watchdog.awaitRestartParent(new[] { "--watchdog-restart", "0", "1" }));
+        using (Process old = Process.Start(new ProcessStartInfo("sleep", "1") { UseShellExecute = false }))
+        {
+            Stopwatch waited = Stopwatch.StartNew();
+            Assert.True(Watchdog.awaitRestartParent(new[] { "--watchdog-restart", old.Id.ToString(), "12345" }));
+            Assert.False(old.HasExited);
+            Assert.True(Watchdog.awaitRestartParent(new[] { "--watchdog-restart", old.Id.ToString(), Watchdog.processStamp(old).ToString() }));
+            Assert.True(old.HasExited);
+            Assert.InRange(waited.ElapsedMilliseconds, 500, 20000);
+        }
+    }
+
+
+    /// <summary>
+    /// The program as a user starts it (its Main, under Mono), on a stand-in desktop of its own
+    /// with these windows, and its settings folder holding these files (path, text).
+    /// </summary>
+    static Process startProgram(string dir, string windows, params Tuple<string, string>[] files)
+    {
+        Directory.CreateDirectory(Path.Combine(dir, "desk"));
+        File.WriteAllText(Path.Combine(dir, "desk", "windows"), windows);
+        foreach (Tuple<string, string> file in files)
+        {
+            string path = Path.Combine(dir, "cfg", "WindowTabs", file.Item1);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, file.Item2);
+        }
+        string exe = new Uri(typeof(StartupRegistration).Assembly.CodeBase).LocalPath;
+        var start = new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false };
+        start.EnvironmentVariables["WIN32_STANDIN_DIR"] = Path.Combine(dir, "desk");
+        start.EnvironmentVariables["LD_LIBRARY_PATH"] = Path.GetDirectoryName(exe);
+        start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(dir, "cfg");
+        return Process.Start(start);
+    }
+
+    /// <summary>Waits (at most 20 s) until done holds.</summary>
+    static bool waitFor(Func<bool> done)
+    {
+        for (var clock = Stopwatch.StartNew(); clock.ElapsedMilliseconds < 20000; Thread.Sleep(100))
+            if (done()) return true;
+        return false;
+    }
+
+    /// <summary>The stand-in's state, a line's fields each.</summary>
+    static string[][] state(string dir)
+    {
+        try
+        {
+            return File.ReadAllLines(Path.Combine(dir, "desk", "state")).Select(line => line.Split('\t')).ToArray();
+        }
+        catch (IOException)
+        {
+            return new string[0][];
+        }
+    }
+
+    static bool stateShows(string dir, params string[] parts) => waitFor(() => state(dir).Any(line => parts.All(line.Contains)));
+
+    static void pressKeys(string keys) => Process.Start(new ProcessStartInfo("xdotool", "key " + keys) { UseShellExecute = false }).WaitForExit();
+
+    /// <summary>
+    /// With "Ctrl+1 ... Ctrl+9" on and a Next Tab key set, Ctrl+2 brings the second tab of the
+    /// foreground group forward and the Next Tab key the one after it.
+    /// </summary>
+    [Fact]
+    public void CtrlTwoActivatesTheSecondTabAndTheNextTabKeyTheNextOne()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "hotkeys-" + Guid.NewGuid().ToString("N"));
+        string windows = string.Concat(new[] { "0x10010\tvf\tone", "0x10020\tv\ttwo", "0x10030\tv\tthree" }.Select(w => w.Split('\t')).Select((w, i) =>
+            w[0] + "\t4242\t" + (4243 + i) + "\t" + (100 + 20 * i) + ",100,800,600\t-\t-\t" + w[1] + "\t0\tNotepad\t/usr/bin/notepad\t-\t" + w[2] + "\n"));
+        int nextTab = (int)(System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.N);
+        using (Process program = startProgram(dir, windows, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true, \"enableCtrlNumberHotKey\": true, \"nextTab\": " + nextTab + "}")))
+            try
+            {
+                Assert.True(stateShows(dir, "0x10030", "100,100,800,600"));
+                Assert.True(stateShows(dir, "foreground", "0x10010"));
+                pressKeys("ctrl+2");
+                Assert.True(stateShows(dir, "foreground", "0x10020"));
+                pressKeys("ctrl+shift+n");
+                Assert.True(stateShows(dir, "foreground", "0x10030"));
+            }
+            finally
+            {
+                program.Kill();
+            }
+        Directory.Delete(dir, true);
     }
 }

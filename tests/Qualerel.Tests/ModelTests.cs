@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using Qualerel;
+using Xunit;
+using static Qualerel.VirtualDesktopGroups;
+
+/// <summary>Tab groups on stand-in windows: a group runs on a UI thread of its own here.</summary>
+public class ModelTests : IDisposable
+{
+    static readonly Control ui = StartUi();
+    static int next = 0x10400;
+
+    static Control StartUi()
+    {
+        var ready = new ManualResetEventSlim();
+        Control c = null;
+        var t = new Thread(() => { c = new Control(); var h = c.Handle; ready.Set(); Application.Run(); }) { IsBackground = true };
+        t.SetApartmentState(ApartmentState.STA);
+        t.Start();
+        ready.Wait();
+        return c;
+    }
+
+    static T OnUi<T>(Func<T> f) => (T)ui.Invoke(f);
+    static void OnUi(Action f) => ui.Invoke(f);
+
+    readonly string home = Path.Combine(Path.GetTempPath(), "qualerel-model-" + Guid.NewGuid().ToString("N"));
+    readonly string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+    /// <summary>Each test with the program's services and a settings file of its own.</summary>
+    public ModelTests()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+        GlobalServices.Services.register<ISettings>(new SettingsStore());
+        GlobalServices.Services.register<IProgram>(new TestProgram());
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
+        if (Directory.Exists(home)) Directory.Delete(home, true);
+    }
+
+    /// <summary>Opens stand-in windows on desktop 0, each at its own place, and waits until the desktop lists them.</summary>
+    static IntPtr[] Open(int count)
+    {
+        string dir = DesktopStandInTests.Dir;
+        var hs = Enumerable.Range(0, count).Select(i => new IntPtr(Interlocked.Add(ref next, 0x10))).ToArray();
+        File.AppendAllText(Path.Combine(dir, "control"), string.Concat(hs.Select((h, i) =>
+            $"open\t0x{h.ToInt64():x}\t{6000 + h.ToInt32() % 1000}\t{7000 + h.ToInt32() % 1000}\t{50 + 40 * i},{60 + 30 * i},{600 + 20 * i},{400 + 10 * i}\t-\t-\tv\t0\tApp\t/usr/bin/app\t-\ttab {i}\n")));
+        Assert.True(SpinWait.SpinUntil(() => hs.All(WindowApi.GetWindowsInZOrder().Contains), 5000));
+        return hs;
+    }
+
+    static GroupInfo Group(Desktop desktop, params IntPtr[] hs) => OnUi(() =>
+    {
+        var g = (GroupInfo)desktop.createGroup();
+        foreach (var h in hs) g.addWindow(h);
+        return g;
+    });
+
+    [Fact]
+    public void TwoWindowsGiveTwoTabsInOrderTheLastOneInFrontAndTheOtherBehindItAtTheSameBounds()
+    {
+        var hs = Open(2);
+        var g = Group(new Desktop(new TestProgram()), hs);
+        Assert.Equal(hs, g.windows.listValue);
+        Assert.Equal(hs[1], g.group.topWindow);
+        Assert.Equal(new Window(hs[1]).bounds, new Window(hs[0]).bounds);
+        var z = WindowApi.GetWindowsInZOrder();
+        Assert.True(Array.IndexOf(z, hs[1]) < Array.IndexOf(z, hs[0]));
+        Assert.Equal("tab 1", new Window(hs[1]).text);
+    }
+
+    [Fact]
+    public void RemovingAWindowLeavesAGroupOfOneAndTheLastOneEndsTheGroup()
+    {
+        var hs = Open(2);
+        var desktop = new Desktop(new TestProgram());
+        var g = Group(desktop, hs);
+        OnUi(() => g.removeWindow(hs[1]));
+        Assert.Equal(new[] { hs[0] }, g.windows.listValue);
+        Assert.Equal(hs[0], g.group.topWindow);
+        Assert.False(g.isExited);
+        OnUi(() => g.removeWindow(hs[0]));
+        Assert.True(g.isExited);
+        Assert.Empty(desktop.groups.listValue);
+    }
+
+    [Fact]
+    public void APinnedTabStaysInThePinnedZoneAheadOfTheTabsAddedLater()
+    {
+        var hs = Open(4);
+        var g = Group(new Desktop(new TestProgram()), hs[0], hs[1]);
+        OnUi(() => g.group.addWindow(hs[2], false, null, FSharpOption<bool>.Some(true), null, null));
+        OnUi(() => g.group.addWindow(hs[3], false, null, null, null, null));
+        Assert.Equal(new[] { hs[2], hs[0], hs[1], hs[3] }, g.windows.listValue);
+        Assert.True(g.isPinnedThreadSafe(hs[2]));
+    }
+
+    [Fact]
+    public void AWindowMovedToAnotherDesktopIsAwayFromItsGroupsStripThereAndMayLeaveIt()
+    {
+        var hs = Open(2);
+        var g = Group(new Desktop(new TestProgram()), hs);
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"todesktop\t0x{hs[1].ToInt64():x}\t1\n");
+        Assert.True(SpinWait.SpinUntil(() => new Window(hs[1]).desktopPresence.Equals(Presence.Away), 5000));
+        Assert.True(DesktopProbe.TryReadCurrentDesktopId(out Guid current));
+        var here = FSharpOption<Guid>.Some(current);
+        var reads = MapModule.OfSeq(hs.Select(h => Tuple.Create(h, new WindowRead(h, new Window(h).desktopPresence, new Window(h).desktopIdOrNone))));
+        var none = MapModule.Empty<IntPtr, FSharpOption<int>>();
+        var reading = new VirtualDesktopReader.Reading(new VirtualDesktopReader.Request(new FSharpSet<IntPtr>(hs), ListModule.OfArray(hs)), DateTime.UtcNow, true, null, here, here,
+            reads, MapModule.OfSeq(hs.Select(h => Tuple.Create(h, new Window(h).virtualDesktopIdWithHr))), none, MapModule.Empty<IntPtr, FSharpOption<bool>>());
+        var live = Live.publish(reading);
+        var decision = decide(new Desktops(here, null), reads, live.sharedValue,
+            ListModule.OfArray(new[] { new GroupState(0, g.windows.listValue, here, Display.Shown) })).Head;
+        Assert.Equal(Display.Shown, decision.displayValue);
+        OnUi(() => g.applyStripDesktop(true, new StripView(here, MapModule.Map(FuncConvert.FromFunc<IntPtr, WindowRead, Presence>((h, r) => r.presenceValue), reads), null)));
+        Assert.Equal(Presence.Away, g.group.stripView.snm[hs[1]]);
+        Assert.Equal(Presence.Here, g.group.stripView.snm[hs[0]]);
+        Assert.True(g.isDesktopShown);
+        Assert.True(Live.mayMove(live, here, hs[1]));
+        Assert.False(Live.mayMove(live, here, hs[0]));
+    }
+}

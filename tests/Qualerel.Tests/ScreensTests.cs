@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using Newtonsoft.Json.Linq;
+using Qualerel;
+using Xunit;
+
+/// <summary>The settings screens, each against a fresh settings file ($XDG_CONFIG_HOME under Mono).</summary>
+public class ScreensTests : IDisposable
+{
+    readonly string home = Path.Combine(Path.GetTempPath(), "qualerel-screens-" + Guid.NewGuid().ToString("N"));
+    readonly string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+    public ScreensTests()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+        GlobalServices.Services.register<ISettings>(new SettingsStore());
+        GlobalServices.Services.register<IProgram>(new TestProgram());
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
+        if (Directory.Exists(home)) Directory.Delete(home, true);
+    }
+
+    static JObject root => GlobalServices.Services.get<ISettings>().root;
+
+    [Fact]
+    public void ATabHeightSetInAnEdgesPanelIsStoredForThatEdgeAndUsedByItsStrip()
+    {
+        var left = new EdgeSettingsPanel(TabEdges.Edge.Left, FuncConvert.FromAction(() => { }));
+        left.heightInput.Value = 40;
+        Assert.Equal(40, (int)root["tabEdges"]["left"]["tabHeight"]);
+        Assert.Equal(40, TabStrip.withValues(Program.Appearances.standard, TabEdges.Edge.Left).tabHeight);
+        Assert.Equal(Program.Appearances.standard.tabHeight, TabStrip.withValues(Program.Appearances.standard, TabEdges.Edge.Top).tabHeight);
+    }
+
+    [Fact]
+    public void CopyToTheOppositeEdgeGivesItThePanelsValues()
+    {
+        bool copied = false;
+        var left = new EdgeSettingsPanel(TabEdges.Edge.Left, FuncConvert.FromAction(() => copied = true));
+        left.heightInput.Value = 40;
+        left.overlapInput.Value = 7;
+        left.directionCombo.SelectedIndex = 1;
+        left.copyButton.PerformClick();
+        var right = TabEdgeSettings.valuesOf(root, TabEdges.Edge.Right);
+        Assert.True(copied);
+        Assert.Equal(40, right.tabHeightValue.Value);
+        Assert.Equal(7, right.tabOverlapValue.Value);
+        Assert.Equal(TabEdges.Direction.AlwaysInside, right.tabDirectionValue.Value);
+        Assert.Equal(40, new EdgeSettingsPanel(TabEdges.Edge.Right, null).heightInput.Value);
+    }
+
+    [Fact]
+    public void APickedPresetAppliesItsColoursAndASavedThemeIsListedAfterTheSettingsAreLoadedAgain()
+    {
+        var view = new AppearanceView();
+        view.colorThemeComboBox.SelectedIndex = view.colorThemeComboBox.Items.IndexOf("Dark");
+        var dark = Program.Appearances.darkMode;
+        var stored = TabStrip.withValues(Program.Appearances.standard, TabEdges.Edge.Top);
+        Assert.Equal(dark.ort.ToArgb(), stored.ort.ToArgb());
+        Assert.Equal(dark.oro.ToArgb(), stored.oro.ToArgb());
+
+        view.saveTheme(ColorThemes.make("Mine", view.getCurrentColors().values));
+        GlobalServices.Services.register<ISettings>(new SettingsStore());
+        var again = new AppearanceView();
+        Assert.Contains("Mine", again.colorThemeComboBox.Items.Cast<object>());
+    }
+}
