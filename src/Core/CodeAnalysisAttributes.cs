@@ -16,12 +16,6 @@ namespace System.Diagnostics.CodeAnalysis
   [AttributeUsage(AttributeTargets.Constructor | AttributeTargets.Method | AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true)]
   internal sealed class DynamicDependencyAttribute : Attribute
   {
-    public DynamicDependencyAttribute(DynamicallyAccessedMemberTypes memberTypes, Type type)
-    {
-      MemberTypes = memberTypes;
-      Type = type;
-    }
-    public DynamicallyAccessedMemberTypes MemberTypes { get; }
-    public Type Type { get; }
+    public DynamicDependencyAttribute(DynamicallyAccessedMemberTypes memberTypes, Type type) { }
   }
 }

@@ -62,36 +62,24 @@ namespace Qualerel
   {
     /// <summary>f at most once per interval: calls within the interval after a call are dropped.</summary>
     public static FSharpFunc<Unit, Unit> conflate(TimeSpan interval, FSharpFunc<Unit, Unit> f) => new Conflated(interval, f, false);
-    /// <summary>As conflate, but a call dropped within the interval runs once at its end.</summary>
+    /// <summary>As conflate, but a call dropped within the interval runs once at its end, on the calling thread.</summary>
     public static FSharpFunc<Unit, Unit> conflateWithTrailing(TimeSpan interval, FSharpFunc<Unit, Unit> f) => new Conflated(interval, f, true);
 
     sealed class Conflated : FSharpFunc<Unit, Unit>
     {
       readonly TimeSpan interval; readonly FSharpFunc<Unit, Unit> f; readonly bool trailing;
-      DateTime last = DateTime.MinValue; bool pending; System.Threading.Timer timer;
+      DateTime last = DateTime.MinValue; bool pending;
       internal Conflated(TimeSpan interval, FSharpFunc<Unit, Unit> f, bool trailing) { this.interval = interval; this.f = f; this.trailing = trailing; }
       public override Unit Invoke(Unit unitVar0)
       {
-        lock (this)
+        var now = DateTime.UtcNow;
+        if (now - last >= interval) { last = now; return f.Invoke(null); }
+        if (trailing && !pending)
         {
-          var now = DateTime.UtcNow;
-          if (now - last < interval)
-          {
-            if (trailing && !pending)
-            {
-              pending = true;
-              timer = new System.Threading.Timer(Trail, null, last + interval - now, Timeout.InfiniteTimeSpan);
-            }
-            return null;
-          }
-          last = now;
+          pending = true;
+          ThreadHelper.cancelablePostBack((int)Math.Ceiling((last + interval - now).TotalMilliseconds), FuncConvert.FromFunc<Unit, Unit>(_ => { pending = false; return Invoke(null); }));
         }
-        return f.Invoke(null);
-      }
-      void Trail(object state)
-      {
-        lock (this) { pending = false; last = DateTime.UtcNow; timer.Dispose(); }
-        f.Invoke(null);
+        return null;
       }
     }
   }

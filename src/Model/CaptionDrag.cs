@@ -39,16 +39,10 @@ namespace Qualerel
       public State(bool disable, FSharpOption<CaptionDragTargets.Press> pending) { this.disable = disable; this.pending = pending; }
     }
 
-    /// <summary>
-    /// A caption button is a non-empty rectangle inside the window, in its top third and not
-    /// wider than half the window.
-    /// </summary>
-    public static bool validCaptionButton(CaptionRect window, CaptionRect button)
-    {
-      int w = button.oum - button.ouk, h = button.oun - button.oul;
-      return w > 0 && h > 0 && button.ouk >= window.ouk && button.oum <= window.oum && button.oul >= window.oul
-        && button.oun <= window.oul + (window.oun - window.oul) / 3 && w <= (window.oum - window.ouk) / 2;
-    }
+    /// <summary>A caption button is a non-empty rectangle inside the window.</summary>
+    public static bool validCaptionButton(CaptionRect window, CaptionRect button) =>
+      button.oum > button.ouk && button.oun > button.oul && button.ouk >= window.ouk && button.oul >= window.oul
+        && button.oum <= window.oum && button.oun <= window.oun;
   }
 
   /// <summary>

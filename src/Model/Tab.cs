@@ -90,17 +90,13 @@ namespace Qualerel
     public FSharpMap<IntPtr, Tuple<FSharpOption<Img>, FSharpOption<Img>>> nac => icons;
   }
 
-  /// <summary>The group a closed tab came from: a live group, or the strip handle it was saved under.</summary>
+  /// <summary>The group a closed tab came from: the strip handle it was saved under.</summary>
   [Serializable]
   [CompilationMapping(SourceConstructFlags.SumType)]
   public abstract class GroupRef
   {
     public abstract int Tag { get; }
-    public static GroupRef NewLive(IGroup item) => new Live(item);
     public static GroupRef NewSavedToken(IntPtr item) => new SavedToken(item);
-    public bool IsLive => Tag == 0;
-    public bool IsSavedToken => Tag == 1;
-    public sealed class Live : GroupRef { public IGroup item { get; } internal Live(IGroup item) { this.item = item; } public override int Tag => 0; }
     public sealed class SavedToken : GroupRef { public IntPtr item { get; } internal SavedToken(IntPtr item) { this.item = item; } public override int Tag => 1; }
   }
 

@@ -15,7 +15,7 @@ namespace Qualerel
 
         public static uint GetDpiForRect(int left, int top, int width, int height)
         {
-            var rect = new Native.RECT { left = left, top = top, right = left + width, bottom = top + height };
+            var rect = new NativeRect2 { Left = left, Top = top, Right = left + width, Bottom = top + height };
             return GetDpiForMonitorHandle(Native.MonitorFromRect(ref rect, 2));
         }
 
@@ -40,6 +40,6 @@ namespace Qualerel
     [CompilationMapping(SourceConstructFlags.Module)]
     public static class DpiApi2
     {
-        [System.Runtime.InteropServices.DllImport("user32.dll")] public static extern uint GetDpiForWindow(IntPtr hwnd);
+        public static uint GetDpiForWindow(IntPtr hwnd) => NativeWindowApi.GetDpiForWindow(hwnd);
     }
 }

@@ -53,8 +53,8 @@ namespace Qualerel
         /// <summary>The window as it draws itself (PW_RENDERFULLCONTENT), at its window size.</summary>
         public static Bitmap PrintWindow(IntPtr hwnd)
         {
-            Native.GetWindowRect(hwnd, out Native.RECT r);
-            var bitmap = new Bitmap(Math.Max(1, r.right - r.left), Math.Max(1, r.bottom - r.top));
+            Native.GetWindowRect(hwnd, out NativeRect2 r);
+            var bitmap = new Bitmap(Math.Max(1, r.Right - r.Left), Math.Max(1, r.Bottom - r.Top));
             using (Graphics g = Graphics.FromImage(bitmap))
             {
                 IntPtr hdc = g.GetHdc();
@@ -75,13 +75,12 @@ namespace Qualerel
         /// <summary>As PlaceWorkspaceWindowNoActivate, with bounds in screen coordinates.</summary>
         public static bool SetWindowMaximizedNoActivate(IntPtr hwnd, bool maximized, NativeRect2 bounds, PlacementTiming timing = null, string label = null)
         {
-            var screen = new Native.RECT { left = bounds.Left, top = bounds.Top, right = bounds.Right, bottom = bounds.Bottom };
             var info = new Native.MONITORINFO { cbSize = Marshal.SizeOf(typeof(Native.MONITORINFO)) };
             int dx = 0, dy = 0;
-            if (Native.GetMonitorInfo(Native.MonitorFromRect(ref screen, 2), ref info))
+            if (Native.GetMonitorInfo(Native.MonitorFromRect(ref bounds, 2), ref info))
             {
-                dx = info.work.left - info.monitor.left;
-                dy = info.work.top - info.monitor.top;
+                dx = info.work.Left - info.monitor.Left;
+                dy = info.work.Top - info.monitor.Top;
             }
             return place(hwnd, bounds.Left - dx, bounds.Top - dy, bounds.Right - dx, bounds.Bottom - dy, maximized, timing, label);
         }
@@ -92,7 +91,7 @@ namespace Qualerel
             var placement = new Native.WINDOWPLACEMENT { length = Marshal.SizeOf(typeof(Native.WINDOWPLACEMENT)) };
             if (!Native.GetWindowPlacement(hwnd, ref placement))
                 return false;
-            placement.normalPosition = new Native.RECT { left = left, top = top, right = right, bottom = bottom };
+            placement.normalPosition = new NativeRect2 { Left = left, Top = top, Right = right, Bottom = bottom };
             // SW_SHOWMAXIMIZED, or SW_SHOWNOACTIVATE for the restored state.
             placement.showCmd = maximized ? 3 : 4;
             IntPtr foreground = Native.GetForegroundWindow();

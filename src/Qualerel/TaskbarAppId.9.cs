@@ -51,9 +51,9 @@ namespace Qualerel {
     [Serializable]
     internal sealed class DesiredSlotPresence : OptimizedClosures.FSharpFunc<SlotKey, Check, bool> {
       public FSharpMap<SlotKey, FSharpList<IntPtr>> desired;
-      public FSharpMap<SlotKey, Slot> next;
+      public FSharpMap<SlotKey, TaskbarAppIdPolicy.Slot> next;
       [DebuggerNonUserCode]
-      internal DesiredSlotPresence(FSharpMap<SlotKey, FSharpList<IntPtr>> desired, FSharpMap<SlotKey, Slot> next) {
+      internal DesiredSlotPresence(FSharpMap<SlotKey, FSharpList<IntPtr>> desired, FSharpMap<SlotKey, TaskbarAppIdPolicy.Slot> next) {
         this.desired = desired;
         this.next = next;
       }

@@ -24,24 +24,6 @@ namespace Qualerel
     {
       internal IntPtr slotLeader => leaderHandle;
     }
-
-    internal sealed partial class PendingPhaseBuilder
-    {
-      public string secret;
-      public string Label;
-      public string Origin;
-      public string id;
-      public string FirstText;
-
-      internal PendingPhaseBuilder(string secret, string label, string origin, string id, string firstText)
-      {
-        this.secret = secret;
-        Label = label;
-        Origin = origin;
-        this.id = id;
-        FirstText = firstText;
-      }
-    }
   }
 
   public static partial class TaskbarAppId
@@ -82,8 +64,6 @@ namespace Qualerel
 
     internal sealed partial class Check
     {
-      internal string AppId => checkId;
-      internal FSharpList<IntPtr> Handles => memberList;
       internal bool Pinned => isRebuilt;
       internal int SinceTick => index;
       internal long Token => sequence;

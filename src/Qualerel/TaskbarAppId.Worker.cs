@@ -72,7 +72,7 @@ namespace Qualerel
           if (taken.Item2 || (saved.IsEmpty && held.IsEmpty && File.Exists(recoveryPath)))
             recover();
           if (taken.Item4 != null)
-            pass(taken.Item4.Value);
+            pass(taken.Item4.Value, taken.Item5);
           runOrders(pending);
           updateFlags();
         }
@@ -112,9 +112,10 @@ namespace Qualerel
     /// <summary>
     /// One pass over a snapshot: the slots of its groups are planned; windows that left their slot
     /// get their original id back; the new entries are written to the recovery file before any id
-    /// is set; then each window gets its slot's id and its taskbar button is re-registered.
+    /// is set; then each window gets its slot's id and its taskbar button is re-registered, and
+    /// windows whose retry is due get it again; the result is checked (verify).
     /// </summary>
-    internal static void pass(Snapshot s)
+    internal static void pass(Snapshot s, long seq)
     {
       lock (observationGate)
         ApplySnapshot(s, null);
@@ -141,12 +142,19 @@ namespace Qualerel
       FSharpList<Tuple<IntPtr, Tuple<TaskbarAppIdPolicy.Written, FSharpOption<string>>>> fresh = ListModule.Choose(new ApplyStepFilter(steps), steps);
       FSharpMap<IntPtr, TaskbarAppIdPolicy.Written> rotating = MapModule.OfList(ListModule.Choose(WrittenEntryMapper.Instance, steps));
       FSharpList<TaskbarAppIdPolicy.Written> journal = ListModule.Append(ListModule.Map(new RotatingWrittenReplacer(rotating), listed()), ListModule.Map(WrittenItemSelector.Instance, fresh));
+      var applied = new System.Collections.Generic.HashSet<IntPtr>();
       if (trySaveFile(journal))
       {
         foreach (Tuple<IntPtr, Tuple<TaskbarAppIdPolicy.Written, FSharpOption<string>>> item in fresh)
+        {
           hold(item.Item1, item.Item2.Item1, item.Item2.Item2);
+          applied.Add(item.Item1);
+        }
         foreach (Tuple<IntPtr, TaskbarAppIdPolicy.Written> item in MapModule.ToList(rotating))
+        {
           hold(item.Item1, item.Item2, held[item.Item1].OriginalId);
+          applied.Add(item.Item1);
+        }
         filed = MapModule.OfList(ListModule.Collect(MemberSlotMapper.Instance, MapModule.ToList(desired)));
         slotState = TaskbarAppIdPolicy.retainSharedSlots(s.groupList, s.sharedSet, slotState, planned.Item1);
         lastDesired = desired;
@@ -155,6 +163,20 @@ namespace Qualerel
       {
         replan = true;
       }
+      retryGroups = s.groupList;
+      if (retryReady(Environment.TickCount, retryGroups))
+      {
+        foreach (TaskbarAppIdPolicy.Step step in ListModule.Filter(new StepConflictFilter(desired, slotState), ListModule.Collect(new StepListBuilder(s, slotState), MapModule.ToList(desired))))
+        {
+          TaskbarAppIdPolicy.Step.Apply apply = (TaskbarAppIdPolicy.Step.Apply)step;
+          setId(apply.item1, FSharpOption<string>.Some(apply.item2));
+          lastWrite = Environment.TickCount;
+          rebuild("retry", apply.item1);
+          OptionModule.Iterate(new RetryAction(apply.item1, held[apply.item1].PolicyEntry), retries.TryFind(apply.item1));
+          applied.Add(apply.item1);
+        }
+      }
+      verify(desired, applied, seq);
       foreach (Tuple<IntPtr, Held> item in MapModule.ToList(held))
       {
         if (item.Item2.PinPendingFlag)
@@ -162,6 +184,57 @@ namespace Qualerel
       }
       settleGiven();
       saveIfChanged();
+    }
+
+    /// <summary>
+    /// Checks the taskbar's buttons for the slots whose windows were just given their id, once the
+    /// write has settled and the windows are on this desktop: a merged button ends the check and
+    /// any retry; a short count re-registers the buttons once, then retries the windows (after
+    /// 5 s, growing up to 5 min); windows that refused the id are declined; a count that could not
+    /// be read is read once more.
+    /// </summary>
+    internal static void verify(FSharpMap<TaskbarAppIdPolicy.SlotKey, FSharpList<IntPtr>> desired, System.Collections.Generic.HashSet<IntPtr> applied, long seq)
+    {
+      foreach (Tuple<TaskbarAppIdPolicy.SlotKey, FSharpList<IntPtr>> slot in MapModule.ToList(desired))
+      {
+        if (slotState.ContainsKey(slot.Item1) && ListModule.Exists(FuncConvert.FromFunc<IntPtr, bool>(applied.Contains), slot.Item2))
+          checks = checks.Add(slot.Item1, new Check(slotState[slot.Item1].slotId, slot.Item2, false, lastWrite, seq, false));
+      }
+      checks = MapModule.Map(new FilterDesiredByCheck(desired), MapModule.Filter(new DesiredSlotPresence(desired, slotState), checks));
+      int now = Environment.TickCount;
+      Lazy<TaskbarAppIdPolicy.CountReading> counts = new Lazy<TaskbarAppIdPolicy.CountReading>(readCounts);
+      foreach (Tuple<TaskbarAppIdPolicy.SlotKey, Check> item in MapModule.ToList(checks))
+      {
+        Check c = item.Item2;
+        if (!TaskbarAppIdPolicy.settled(now, c.index) || !TaskbarAppIdPolicy.verificationHere(lastCurrent, item.Item1.desktopId, new AllOnCurrentDesktop(c)))
+          continue;
+        TaskbarAppIdPolicy.Verdict verdict = TaskbarAppIdPolicy.verdict(c.rebuilt, c.members.Length, TaskbarAppIdPolicy.countMap(counts.Value), c.id, new CheckValues(c.members));
+        checks = checks.Remove(item.Item1);
+        switch (verdict.Tag)
+        {
+          case TaskbarAppIdPolicy.Verdict.Tags.Merged:
+            foreach (IntPtr hwnd in c.members)
+              cancelRetry(hwnd);
+            break;
+          case TaskbarAppIdPolicy.Verdict.Tags.Declined:
+            foreach (IntPtr hwnd in ((TaskbarAppIdPolicy.Verdict.Declined)verdict).Item)
+              DeclineWindow(hwnd, "declined");
+            break;
+          case TaskbarAppIdPolicy.Verdict.Tags.RebuildOnce:
+            foreach (IntPtr hwnd in c.members)
+              rebuild("check", hwnd);
+            checks = checks.Add(item.Item1, new Check(c.id, c.members, true, Environment.TickCount, c.sequence, c.retried));
+            break;
+          case TaskbarAppIdPolicy.Verdict.Tags.Short:
+            foreach (IntPtr hwnd in c.members)
+              retries = retries.Add(hwnd, new Retry(held[hwnd].PolicyEntry, held[hwnd].OriginalId, OptionModule.DefaultValue(1, OptionModule.Map(RetryAttemptSelector.Instance, retries.TryFind(hwnd))), now, TaskbarAppIdPolicy.retryMembership(hwnd, retryGroups), true, true, null));
+            break;
+          default:
+            if (TaskbarAppIdPolicy.retryCount(c.retried, counts.Value))
+              checks = checks.Add(item.Item1, new Check(c.id, c.members, c.rebuilt, now, c.sequence, true));
+            break;
+        }
+      }
     }
 
     /// <summary>
@@ -297,6 +370,23 @@ namespace Qualerel
         case TaskbarAppIdPolicy.PinObservation.Tags.PinExpired:
           DeclineWindow(hwnd, "pin-unverified");
           break;
+      }
+    }
+
+    /// <summary>The checked windows with the id each reads now.</summary>
+    [Serializable]
+    internal sealed class CheckValues : FSharpFunc<Unit, FSharpList<Tuple<IntPtr, FSharpOption<FSharpOption<string>>>>>
+    {
+      public FSharpList<IntPtr> members;
+
+      internal CheckValues(FSharpList<IntPtr> members)
+      {
+        this.members = members;
+      }
+
+      public override FSharpList<Tuple<IntPtr, FSharpOption<FSharpOption<string>>>> Invoke(Unit unitVar)
+      {
+        return ListModule.Map(FuncConvert.FromFunc<IntPtr, Tuple<IntPtr, FSharpOption<FSharpOption<string>>>>(hwnd => Tuple.Create(hwnd, readId(hwnd))), members);
       }
     }
 

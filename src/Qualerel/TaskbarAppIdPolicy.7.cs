@@ -13,16 +13,6 @@ namespace Qualerel
 {
     public static partial class TaskbarAppIdPolicy
     {
-        internal sealed partial class PendingPhaseBuilder : FSharpFunc<Phase, FSharpOption<Written>>
-        {
-            public override FSharpOption<Written> Invoke(Phase phase)
-            {
-                // An id of "-" means no group, so the last argument is None. Any other id gets the
-                // group prefix, so "3" becomes Some("WindowTabs.Group.3").
-                return TaskbarAppIdPolicy.ParseWritten(this.FirstText, this.Origin, this.Label, phase, TaskbarAppIdPolicy.ParseOptionalText(this.secret), string.Equals(this.id, "-") ? null : FSharpOption<string>.Some("WindowTabs.Group." + this.id));
-            }
-        }
-
         /// <summary>
         /// Turns a phase into an optional Written entry from the four captured text fields. The
         /// secret field is parsed as optional text on every call.
@@ -41,7 +31,7 @@ namespace Qualerel
 
             public override FSharpOption<Written> Invoke(Phase phase)
             {
-                // Unlike PendingPhaseBuilder, this never passes a group id: the last argument is
+                // Unlike GroupedPhaseBinder, this never passes a group id: the last argument is
                 // always None. The fields are passed first, second, third, which is the reverse of
                 // the constructor's parameter order.
                 return TaskbarAppIdPolicy.ParseWritten(this.FirstText, this.SecondText, this.ThirdText, phase, TaskbarAppIdPolicy.ParseOptionalText(this.secret), null);

@@ -41,7 +41,6 @@ namespace Qualerel
     {
         public static class Tags { public const int Preset = 0, CustomTheme = 1, _UnsavedCustom = 2; }
         public abstract int Tag { get; }
-        public bool IsPreset => Tag == Tags.Preset;
         public bool IsCustomTheme => Tag == Tags.CustomTheme;
         public bool IsUnsavedCustom => Tag == Tags._UnsavedCustom;
         public static ThemeItem NewPreset(string item) => new Preset(item);

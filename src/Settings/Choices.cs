@@ -5,7 +5,7 @@ using Qualerel;
 namespace Qualerel
 {
     /// <summary>
-    /// Whether the tab strip gets room when windows are snapped or moved: "none", "windowTabs" (by
+    /// Whether the tab strip gets room when windows are snapped or moved: "none", "own" (by
     /// this program's own snapping and moving) or "all" (by Windows' snapping too).
     /// </summary>
     public static class SnapTabMarginMode
@@ -14,16 +14,16 @@ namespace Qualerel
         public static FSharpList<Tuple<string, string>> choices { get; } = ListModule.OfArray(new[]
         {
             Tuple.Create("none", "SnapTabMarginNone"),
-            Tuple.Create("windowTabs", "SnapTabMarginWindowTabs"),
+            Tuple.Create("own", "SnapTabMarginWindowTabs"),
             Tuple.Create("all", "SnapTabMarginAll"),
         });
 
-        /// <summary>A mode that is none of the choices, null included, counts as "windowTabs".</summary>
+        /// <summary>A mode that is none of the choices, null included, counts as "own".</summary>
         public static string normalize(string mode)
         {
             foreach (Tuple<string, string> choice in choices)
                 if (string.Equals(choice.Item1, mode)) return mode;
-            return "windowTabs";
+            return "own";
         }
     }
 

@@ -23,23 +23,38 @@ namespace Qualerel
             this.host = host;
         }
 
-        public void Dispose() => host.DestroyHandle();
+        public void Dispose() => host.Dispose();
 
-        internal sealed class Host : NativeWindow
+        /// <summary>A control, not a bare NativeWindow: Mono's WinForms destroys the handles of controls only.</summary>
+        internal sealed class Host : Control
         {
             private FSharpFunc<Win32Message, int> wndProc;
+            private int style, exStyle;
 
             internal static Host create(FSharpFunc<Win32Message, int> wndProc, int style, int exStyle)
             {
-                var host = new Host { wndProc = wndProc };
-                host.CreateHandle(new CreateParams { Style = style, ExStyle = exStyle });
+                var host = new Host { wndProc = wndProc, style = style, exStyle = exStyle };
+                host.CreateHandle();
                 return host;
+            }
+
+            protected override CreateParams CreateParams
+            {
+                get
+                {
+                    CreateParams cp = base.CreateParams;
+                    cp.Style = style;
+                    cp.ExStyle = exStyle;
+                    return cp;
+                }
             }
 
             protected override void WndProc(ref Message m)
             {
                 m.Result = new IntPtr(wndProc.Invoke(new Win32Message(m.HWnd, m.Msg, m.WParam, m.LParam, new DefaultProc(this, m))));
             }
+
+            internal void def(ref Message m) => base.WndProc(ref m);
         }
 
         /// <summary>The default handling of one message, for Win32Message.def.</summary>
@@ -57,7 +72,7 @@ namespace Qualerel
 
             public override int Invoke(Unit unitVar0)
             {
-                host.DefWndProc(ref message);
+                host.def(ref message);
                 return message.Result.ToInt32();
             }
         }

@@ -88,33 +88,12 @@ namespace Qualerel
         private static readonly ConcurrentQueue<FSharpFunc<Unit, Unit>> work = new ConcurrentQueue<FSharpFunc<Unit, Unit>>();
         private static readonly int threadId = start();
 
-        [StructLayout(LayoutKind.Sequential)]
-        internal struct MSG
-        {
-            public IntPtr hwnd;
-            public uint message;
-            public IntPtr wParam;
-            public IntPtr lParam;
-            public uint time;
-            public int x;
-            public int y;
-        }
-
         // The imports sit in a class of their own: the pump thread calls them while the static
         // initializer of WinEventPump still waits for it.
         internal static class User32
         {
             [DllImport("user32.dll")]
-            internal static extern int GetMessage(out MSG msg, IntPtr hwnd, uint filterMin, uint filterMax);
-
-            [DllImport("user32.dll")]
-            internal static extern bool PeekMessage(out MSG msg, IntPtr hwnd, uint filterMin, uint filterMax, uint remove);
-
-            [DllImport("user32.dll")]
-            internal static extern bool TranslateMessage(ref MSG msg);
-
-            [DllImport("user32.dll")]
-            internal static extern IntPtr DispatchMessage(ref MSG msg);
+            internal static extern int GetMessage(ref TabGlassHostNative.Msg msg, IntPtr hwnd, uint filterMin, uint filterMax);
 
             [DllImport("user32.dll")]
             internal static extern bool PostThreadMessage(int threadId, uint msg, IntPtr wParam, IntPtr lParam);
@@ -132,7 +111,8 @@ namespace Qualerel
                 {
                     HookThreadTiming.registerCurrentThread();
                     // Peeking creates the thread's message queue, so posts made from now on land.
-                    User32.PeekMessage(out MSG first, IntPtr.Zero, 0, 0, 0);
+                    var first = new TabGlassHostNative.Msg();
+                    TabGlassHostNative.PeekMessage(ref first, IntPtr.Zero, 0, 0, 0);
                     id = User32.GetCurrentThreadId();
                     ready.Set();
                     loop();
@@ -147,8 +127,8 @@ namespace Qualerel
 
         private static void loop()
         {
-            MSG msg;
-            while (User32.GetMessage(out msg, IntPtr.Zero, 0, 0) > 0)
+            var msg = new TabGlassHostNative.Msg();
+            while (User32.GetMessage(ref msg, IntPtr.Zero, 0, 0) > 0)
             {
                 if (msg.hwnd == IntPtr.Zero && msg.message == WM_APP)
                 {
@@ -158,8 +138,8 @@ namespace Qualerel
                 }
                 else
                 {
-                    User32.TranslateMessage(ref msg);
-                    User32.DispatchMessage(ref msg);
+                    TabGlassHostNative.TranslateMessage(ref msg);
+                    TabGlassHostNative.DispatchMessage(ref msg);
                 }
             }
         }

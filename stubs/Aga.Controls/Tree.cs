@@ -35,10 +35,10 @@ namespace Aga.Controls.Tree
     /// </summary>
     public class TreeViewAdv : ScrollableControl
     {
-        // The column header's height; the program's DPI code reads and writes it by reflection.
+        // The column header's height, shown in column mode only (which the program does not use);
+        // the program's DPI code reads and writes it by reflection.
         private int _columnHeaderHeight = 20;
         private int rowHeight = 16, indent = 19;
-        private bool useColumns;
 
         public TreeViewAdv()
         {
@@ -53,8 +53,6 @@ namespace Aga.Controls.Tree
         public List<TreeNodeInfo> Nodes { get; } = new List<TreeNodeInfo>();
         public int RowHeight { get => rowHeight; set { rowHeight = value; Invalidate(); } }
         public int Indent { get => indent; set { indent = value; Invalidate(); } }
-        public bool UseColumns { get => useColumns; set { useColumns = value; Invalidate(); } }
-        public int ColumnHeaderHeight => useColumns ? _columnHeaderHeight : 0;
 
         private static IEnumerable<KeyValuePair<TreeNodeInfo, int>> Rows(List<TreeNodeInfo> nodes, int level)
         {
@@ -83,11 +81,11 @@ namespace Aga.Controls.Tree
         {
             base.OnPaint(e);
             var rows = Rows(Nodes, 0).ToList();
-            var extent = new Size(0, ColumnHeaderHeight + rows.Count * rowHeight);
+            var extent = new Size(0, rows.Count * rowHeight);
             if (AutoScrollMinSize != extent)
                 AutoScrollMinSize = extent;
             var context = new DrawContext { Graphics = e.Graphics, Font = Font, Enabled = Enabled };
-            int y = ColumnHeaderHeight + AutoScrollPosition.Y;
+            int y = AutoScrollPosition.Y;
             foreach (var row in rows)
             {
                 if (row.Key.Nodes.Count > 0)
@@ -105,19 +103,14 @@ namespace Aga.Controls.Tree
                 }
                 y += rowHeight;
             }
-            if (useColumns)
-            {
-                e.Graphics.FillRectangle(SystemBrushes.Control, 0, 0, Width, _columnHeaderHeight);
-                e.Graphics.DrawLine(SystemPens.ControlDark, 0, _columnHeaderHeight - 1, Width, _columnHeaderHeight - 1);
-            }
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            int offset = e.Y - ColumnHeaderHeight - AutoScrollPosition.Y;
+            int offset = e.Y - AutoScrollPosition.Y;
             var rows = Rows(Nodes, 0).ToList();
-            if (e.Y < ColumnHeaderHeight || offset / rowHeight >= rows.Count)
+            if (offset / rowHeight >= rows.Count)
                 return;
             var row = rows[offset / rowHeight];
             if (row.Key.Nodes.Count > 0 && e.X >= row.Value * indent && e.X < (row.Value + 1) * indent)

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Qualerel;
 using Xunit;
@@ -13,23 +10,18 @@ using Xunit;
 public class CoreTests
 {
     [Fact]
-    public void RectContainsItsLeftAndTopEdgesButNotItsRightAndBottomOnesAndMapsToWin32AndDrawingRects()
+    public void RectContainsItsLeftAndTopEdgesButNotItsRightAndBottomOnes()
     {
-        var r = new Rect(new WindowPoint(10, 20), new Qualerel.Size(100, 50));
+        var r = new Rect(new Pt(10, 20), new Sz(100, 50));
         Assert.True(r.containsPoint(new Pt(10, 20)));
         Assert.True(r.containsPoint(new Pt(109, 69)));
         Assert.False(r.containsPoint(new Pt(110, 40)));
         Assert.False(r.containsPoint(new Pt(50, 70)));
         Assert.False(r.containsPoint(new Pt(9, 40)));
-        Assert.Equal(new Rectangle(10, 20, 100, 50), r.Rectangle);
-        Assert.True(r.Rectangle.IntersectsWith(new Rectangle(109, 69, 5, 5)));
-        Assert.False(r.Rectangle.IntersectsWith(new Rectangle(110, 20, 5, 5)));
-        Assert.Equal(new[] { 10, 20, 110, 70 }, new[] { r.RECT.Left, r.RECT.Top, r.RECT.Right, r.RECT.Bottom });
-        Assert.Equal(new Rect(new Pt(10, 20), new Sz(100, 50)), new Rect(new PixelPoint(10, 20), new PixelSize(100, 50)));
     }
 
     [Fact]
-    public void SetsAndMapsUpdateIntoNewValuesAndSetsTakeItemsThatCannotBeCompared()
+    public void SetsUpdateIntoNewValuesAndTakeItemsThatCannotBeCompared()
     {
         object a = new object(), b = new object();
         var empty = new Set2<object>(new object[0]);
@@ -39,12 +31,6 @@ public class CoreTests
         var removed = new Set2<object>(s.set.Remove(a));
         Assert.False(removed.set.Contains(a));
         Assert.True(removed.set.Contains(b) && s.set.Contains(a));
-
-        var m = new Map2<IntPtr, string>(MapModule.Empty<IntPtr, string>());
-        var m2 = new Map2<IntPtr, string>(new Map2<IntPtr, string>(m.map.Add((IntPtr)1, "a")).map.Add((IntPtr)1, "b"));
-        Assert.Equal("b", m2.map.TryFind((IntPtr)1).Value);
-        Assert.Null(new Map2<IntPtr, string>(m2.map.Remove((IntPtr)1)).map.TryFind((IntPtr)1));
-        Assert.Equal(new[] { "b" }, m2.values.oot);
     }
 
     [Fact]
@@ -52,7 +38,6 @@ public class CoreTests
     {
         var z = new List2<int>(FSharpOption<IEnumerable<int>>.Some(new[] { 1, 2, 3 }));
         Assert.Equal(new[] { 3, 1, 2 }, List2Module.tjs(z, FuncConvert.FromFunc<int, bool>(h => h == 3)).listValue);
-        Assert.Empty(new List2<int>(null).mqk);
 
         var scope = new CellScope();
         var cell = new Cell<int>(1, scope);
@@ -71,14 +56,17 @@ public class CoreTests
     [Fact]
     public void WorkPostedFromAnotherThreadOrAfterADelayRunsOnTheInvokersThreadAndACancelledPostBackNever()
     {
-        int me = Thread.CurrentThread.ManagedThreadId, invokedOn = 0, postedOn = 0;
+        int me = Thread.CurrentThread.ManagedThreadId, invokedOn = 0, postedOn = 0, trailedOn = 0, calls = 0;
         bool cancelledRan = false;
         var invoker = InvokerService.invoker;
         Task.Run(() => invoker.asyncInvoke(FuncConvert.FromAction(() => invokedOn = Thread.CurrentThread.ManagedThreadId))).Wait();
         ThreadHelper.cancelablePostBack(20, FuncConvert.FromAction(() => postedOn = Thread.CurrentThread.ManagedThreadId));
         ThreadHelper.cancelablePostBack(20, FuncConvert.FromAction(() => cancelledRan = true)).Dispose();
-        for (int i = 0; i < 500 && (invokedOn == 0 || postedOn == 0); i++) { Application.DoEvents(); Thread.Sleep(10); }
-        Assert.Equal(new[] { me, me }, new[] { invokedOn, postedOn });
+        // Three calls within the interval: the first runs, the other two as one call at its end.
+        var conflated = Helper.conflateWithTrailing(TimeSpan.FromMilliseconds(30), FuncConvert.FromAction(() => { calls++; trailedOn = Thread.CurrentThread.ManagedThreadId; }));
+        for (int i = 0; i < 3; i++) conflated.Invoke(null);
+        for (int i = 0; i < 500 && (invokedOn == 0 || postedOn == 0 || calls < 2); i++) { Application.DoEvents(); Thread.Sleep(10); }
+        Assert.Equal(new[] { me, me, me, 2 }, new[] { invokedOn, postedOn, trailedOn, calls });
         Assert.False(cancelledRan);
     }
 

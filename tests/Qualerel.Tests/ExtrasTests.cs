@@ -109,7 +109,7 @@ public class ExtrasTests
 
     static bool stateShows(string dir, params string[] parts) => waitFor(() => state(dir).Any(line => parts.All(line.Contains)));
 
-    static void pressKeys(string keys) => Process.Start(new ProcessStartInfo("xdotool", "key " + keys) { UseShellExecute = false }).WaitForExit();
+    static void xdotool(string args) => Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }).WaitForExit();
 
     /// <summary>
     /// With "Ctrl+1 ... Ctrl+9" on and a Next Tab key set, Ctrl+2 brings the second tab of the
@@ -127,9 +127,9 @@ public class ExtrasTests
             {
                 Assert.True(stateShows(dir, "0x10030", "100,100,800,600"));
                 Assert.True(stateShows(dir, "foreground", "0x10010"));
-                pressKeys("ctrl+2");
+                xdotool("key ctrl+2");
                 Assert.True(stateShows(dir, "foreground", "0x10020"));
-                pressKeys("ctrl+shift+n");
+                xdotool("key ctrl+shift+n");
                 Assert.True(stateShows(dir, "foreground", "0x10030"));
             }
             finally

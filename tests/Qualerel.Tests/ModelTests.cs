@@ -2,49 +2,17 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Qualerel;
 using Xunit;
 using static Qualerel.VirtualDesktopGroups;
+using static TestUi;
 
 /// <summary>Tab groups on stand-in windows: a group runs on a UI thread of its own here.</summary>
-public class ModelTests : IDisposable
+public class ModelTests : WithProgramServices
 {
-    static readonly Control ui = StartUi();
     static int next = 0x10400;
-
-    static Control StartUi()
-    {
-        var ready = new ManualResetEventSlim();
-        Control c = null;
-        var t = new Thread(() => { c = new Control(); var h = c.Handle; ready.Set(); Application.Run(); }) { IsBackground = true };
-        t.SetApartmentState(ApartmentState.STA);
-        t.Start();
-        ready.Wait();
-        return c;
-    }
-
-    static T OnUi<T>(Func<T> f) => (T)ui.Invoke(f);
-    static void OnUi(Action f) => ui.Invoke(f);
-
-    readonly string home = Path.Combine(Path.GetTempPath(), "qualerel-model-" + Guid.NewGuid().ToString("N"));
-    readonly string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-
-    /// <summary>Each test with the program's services and a settings file of its own.</summary>
-    public ModelTests()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-        GlobalServices.Services.register<ISettings>(new SettingsStore());
-        GlobalServices.Services.register<IProgram>(new TestProgram());
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
-        if (Directory.Exists(home)) Directory.Delete(home, true);
-    }
 
     /// <summary>Opens stand-in windows on desktop 0, each at its own place, and waits until the desktop lists them.</summary>
     static IntPtr[] Open(int count)

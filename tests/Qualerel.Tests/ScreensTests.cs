@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
@@ -8,24 +7,8 @@ using Qualerel;
 using Xunit;
 
 /// <summary>The settings screens, each against a fresh settings file ($XDG_CONFIG_HOME under Mono).</summary>
-public class ScreensTests : IDisposable
+public class ScreensTests : WithProgramServices
 {
-    readonly string home = Path.Combine(Path.GetTempPath(), "qualerel-screens-" + Guid.NewGuid().ToString("N"));
-    readonly string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-
-    public ScreensTests()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-        GlobalServices.Services.register<ISettings>(new SettingsStore());
-        GlobalServices.Services.register<IProgram>(new TestProgram());
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
-        if (Directory.Exists(home)) Directory.Delete(home, true);
-    }
-
     static JObject root => GlobalServices.Services.get<ISettings>().root;
 
     [Fact]

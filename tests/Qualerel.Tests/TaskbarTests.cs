@@ -44,10 +44,18 @@ public class TaskbarTests
     static void Open(int hwnd, string appId) =>
         File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"open\t0x{hwnd:x}\t{hwnd}\t{hwnd + 1}\t10,10,400,300\t-\t-\tv\t0\tNote\t/usr/bin/note\t{appId}\tw{hwnd:x}\n");
 
-    static void Until(Func<bool> condition)
+    /// <summary>The taskbar window whose buttons TaskbarAppId.readCounts counts (opened once).</summary>
+    static void Tray()
+    {
+        if (Window(0x11f00)[0] != "window")
+            File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), "open\t0x11f00\t1\t2\t0,0,800,40\t0x94000000\t0x88\tv\t0\tShell_TrayWnd\t/explorer\t-\ttaskbar\n");
+        Until(() => Window(0x11f00)[0] == "window");
+    }
+
+    static void Until(Func<bool> condition, [CallerLineNumber] int line = 0)
     {
         for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(50);
-        Assert.True(condition());
+        Assert.True(condition(), "line " + line);
     }
 
     /// <summary>Publishes the groups twice, as the program's title sync does: a changed plan is applied once it holds.</summary>
@@ -64,18 +72,48 @@ public class TaskbarTests
     }
 
     [Fact]
-    public void TwoWindowsOfAGroupShareOneIdAndTheirButtonsAreReAddedAndOneLeavingGetsItsOwnIdBack()
+    public void TwoWindowsOfAGroupShareOneIdAndTheirButtonsAreReAddedAndCountedAndOneLeavingGetsItsOwnIdBack()
     {
+        Tray();
         Open(0x11010, "own.A"); Open(0x11020, "-"); Open(0x11030, "-");
         Until(() => Taskbar().Contains("0x11030"));
         Publish(new[] { 0x11010, 0x11020 });
         Until(() => AppId(0x11010).StartsWith("WindowTabs.Group.") && AppId(0x11010) == AppId(0x11020));
         // Both buttons were deleted and added again, so they now follow the window opened after them.
-        Assert.True(Array.IndexOf(Taskbar(), "0x11030") < Array.IndexOf(Taskbar(), "0x11010"));
-        Assert.True(Array.IndexOf(Taskbar(), "0x11010") < Array.IndexOf(Taskbar(), "0x11020"));
+        Assert.True(Array.IndexOf(Taskbar(), "0x11030") < Array.IndexOf(Taskbar(), "0x11010"), "A " + string.Join(" ", Taskbar()));
+        Assert.True(Array.IndexOf(Taskbar(), "0x11010") < Array.IndexOf(Taskbar(), "0x11020"), "B " + string.Join(" ", Taskbar()));
+        // The taskbar shows one button for both; the worker's check of it, once settled, ends without a retry.
+        Assert.Equal(2, TaskbarAppIdPolicy.countMap(TaskbarAppId.readCounts()).Value[AppId(0x11010)]);
+        Until(() => !TaskbarAppId.checks.IsEmpty);
+        Thread.Sleep(500);
+        Publish(new[] { 0x11010, 0x11020 });
+        Until(() => TaskbarAppId.checks.IsEmpty && !TaskbarAppId.retries.ContainsKey(new IntPtr(0x11010)));
 
         Publish(new[] { 0x11020 });
         Until(() => AppId(0x11010) == "own.A");
+    }
+
+    [Fact]
+    public void AGroupTheTaskbarDoesNotShowAsOneButtonIsReRegisteredOnceThenRetriedAfterFiveSeconds()
+    {
+        Tray();
+        Open(0x13010, "-");
+        // A tool window has no button of its own, so the taskbar counts one window under the group's id.
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), "open\t0x13020\t5\t6\t10,10,400,300\t-\t0x80\tv\t0\tNote\t/usr/bin/note\t-\ttool\n");
+        Until(() => Window(0x13020)[0] == "window");
+        Publish(new[] { 0x13010, 0x13020 });
+        Until(() => AppId(0x13020).StartsWith("WindowTabs.Group.") && !TaskbarAppId.checks.IsEmpty);
+        for (int i = 0; i < 2; i++)
+        {
+            Thread.Sleep(500);
+            Publish(new[] { 0x13010, 0x13020 });
+        }
+        Until(() => TaskbarAppId.retries.ContainsKey(new IntPtr(0x13010)));
+        var retry = TaskbarAppId.retries[new IntPtr(0x13010)];
+        Assert.Equal(1, retry.Attempts);
+        Assert.True(retry.IsActive);
+        Publish();
+        Until(() => TaskbarAppId.retries.IsEmpty);
     }
 
     [Fact]

@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Qualerel;
@@ -27,4 +30,44 @@ internal sealed class TestProgram : IProgram
     public TabAppearanceInfo darkMono3TabAppearanceInfo => Program.Appearances.darkMono3;
     public TabAppearanceInfo nightHorizonTabAppearanceInfo => Program.Appearances.nightHorizon;
     public TabAppearanceInfo darkRedFrameTabAppearanceInfo => Program.Appearances.darkRedFrame;
+}
+
+/// <summary>A test class with the program's services and a settings file of its own per test ($XDG_CONFIG_HOME under Mono).</summary>
+public abstract class WithProgramServices : IDisposable
+{
+    readonly string home = Path.Combine(Path.GetTempPath(), "qualerel-" + Guid.NewGuid().ToString("N"));
+    readonly string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+    protected WithProgramServices()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+        GlobalServices.Services.register<ISettings>(new SettingsStore());
+        GlobalServices.Services.register<IProgram>(new TestProgram());
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
+        if (Directory.Exists(home)) Directory.Delete(home, true);
+    }
+}
+
+/// <summary>A UI thread of the tests (a message loop), on which groups run as on the program's UI thread.</summary>
+internal static class TestUi
+{
+    static readonly Control ui = Start();
+
+    static Control Start()
+    {
+        var ready = new ManualResetEventSlim();
+        Control c = null;
+        var t = new Thread(() => { c = new Control(); var h = c.Handle; ready.Set(); Application.Run(); }) { IsBackground = true };
+        t.SetApartmentState(ApartmentState.STA);
+        t.Start();
+        ready.Wait();
+        return c;
+    }
+
+    internal static T OnUi<T>(Func<T> f) => (T)ui.Invoke(f);
+    internal static void OnUi(Action f) => ui.Invoke(f);
 }
