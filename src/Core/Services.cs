@@ -23,7 +23,7 @@ namespace Qualerel
   /// </summary>
   public sealed class Invoker
   {
-    readonly Control control = new Control();
+    internal readonly Control control = new Control();
     public Invoker() { var handle = control.Handle; }
     public void asyncInvoke(FSharpFunc<Unit, Unit> f) => control.BeginInvoke(new Action(() => f.Invoke(null)));
     /// <summary>As asyncInvoke; false when the work cannot be posted (the control or its thread is gone).</summary>
@@ -31,6 +31,18 @@ namespace Qualerel
     {
       try { asyncInvoke(f); return true; } catch (Exception) { return false; }
     }
+  }
+
+  /// <summary>
+  /// The invoker's thread as a SynchronizationContext. Mono's WindowsFormsSynchronizationContext
+  /// sends all work to the first UI thread, whichever thread made it.
+  /// </summary>
+  public sealed class InvokerContext : SynchronizationContext
+  {
+    readonly Control control;
+    public InvokerContext(Invoker invoker) { control = invoker.control; }
+    public override void Post(SendOrPostCallback d, object state) => control.BeginInvoke(d, state);
+    public override void Send(SendOrPostCallback d, object state) => control.Invoke(d, state);
   }
 
   public static class InvokerService

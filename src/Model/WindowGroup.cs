@@ -113,7 +113,7 @@ namespace Qualerel
     {
       this.os = os;
       invoker = InvokerService.invoker;
-      context = SynchronizationContext.Current ?? new System.Windows.Forms.WindowsFormsSynchronizationContext();
+      context = new InvokerContext(invoker);
       zorderCell = new Cell<List2<IntPtr>>(new List2<IntPtr>(null), Cell);
       selectedTabsCell = new Cell<Set2<IntPtr>>(new Set2<IntPtr>(new IntPtr[0]), Cell);
       desktopHiddenCell = new Cell<bool>(false, Cell);

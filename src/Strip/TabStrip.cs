@@ -320,7 +320,7 @@ namespace Qualerel
                 if (w == null) continue;
                 if (newBands.TryGetValue(edge, out var b))
                 {
-                    w.Bounds = b.bounds;
+                    if (w.Bounds != b.bounds) w.Bounds = b.bounds;
                     if (!w.Visible) w.Show();
                     w.Invalidate();
                 }
@@ -599,7 +599,7 @@ namespace Qualerel
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing) { scrollTimer.Dispose(); foreach (var w in edgeWindows.Values) w.Dispose(); }
+            if (disposing) { scrollTimer.Dispose(); decorator?.groupInfoTimer.Dispose(); foreach (var w in edgeWindows.Values) w.Dispose(); }
             base.Dispose(disposing);
         }
 

@@ -43,7 +43,7 @@ namespace Qualerel
         public readonly TopEdgeGuard topEdgeGuard;
         internal FSharpMap<IntPtr, Tuple<object, object, Tuple<FSharpOption<Img>, FSharpOption<Img>>>> tabIconCache =
             MapModule.Empty<IntPtr, Tuple<object, object, Tuple<FSharpOption<Img>, FSharpOption<Img>>>>();
-        readonly Timer groupInfoTimer = new Timer { Interval = 1000 };
+        internal readonly Timer groupInfoTimer = new Timer { Interval = 1000 };
 
         // The strip's side of a tab drag.
         public readonly Cell<FSharpOption<TabDragInfo>> dragInfoCell = new Cell<FSharpOption<TabDragInfo>>(null);

@@ -457,7 +457,6 @@ API BOOL PeekMessageW(MSG *m, H hwnd, uint32_t lo, uint32_t hi, uint32_t flags) 
 API BOOL PostThreadMessageW(uint32_t tid, uint32_t msg, intptr_t wp, intptr_t lp) { LOCK; postq(tid, 0, msg, wp, lp); UNLOCK; return 1; }
 API BOOL TranslateMessage(const MSG *m) { (void)m; return 0; }
 API intptr_t DispatchMessageW(const MSG *m) { (void)m; return 0; }
-API void PostQuitMessage(int code) { LOCK; postq(tid_self(), 0, 0x12, code, 0); UNLOCK; }
 API uint32_t MsgWaitForMultipleObjects(uint32_t n, H *handles, BOOL all, uint32_t ms, uint32_t mask);
 API H SetWinEventHook(uint32_t min, uint32_t max, H hmod, WINEVENTPROC proc, uint32_t pid, uint32_t tid, uint32_t flags) {
   (void)hmod; ensure(); LOCK;
@@ -485,10 +484,6 @@ API uint32_t RegisterWindowMessageW(const WCHAR *name) {
 }
 static uint32_t shellmsgid(void) { static const WCHAR n[] = {'S','H','E','L','L','H','O','O','K',0}; return RegisterWindowMessageW(n); }
 API BOOL RegisterShellHookWindow(H h) { LOCK; int ok = nshell < 64 && isx(h); if (ok) shellhooks[nshell++] = h; UNLOCK; return ok; }
-API BOOL DeregisterShellHookWindow(H h) {
-  LOCK; for (int i = 0; i < nshell; i++) if (shellhooks[i] == h) { memmove(shellhooks + i, shellhooks + i + 1, (--nshell - i) * sizeof(H)); UNLOCK; return 1; }
-  UNLOCK; return 0;
-}
 
 /* ---- the control watcher and hot keys ------------------------------------------------------- */
 typedef struct { H hwnd; int id; uint32_t mods, vk; KeyCode code; unsigned xmods; } HotKey;
@@ -580,7 +575,6 @@ API BOOL IsWindow(H h) { ensure(); LOCK; int ok = known(h) || isx(h); UNLOCK; re
 API BOOL IsWindowVisible(H h) { ensure(); LOCK; Win *w = known(h); int v = w ? w->vis : isx(h) && xviewable(h); UNLOCK; return v; }
 API BOOL IsIconic(H h) { LOCK; Win *w = find(h); int v = w && w->min; UNLOCK; return v; }
 API BOOL IsZoomed(H h) { LOCK; Win *w = find(h); int v = w && w->max; UNLOCK; return v; }
-API BOOL IsWindowEnabled(H h) { return IsWindow(h); }
 API BOOL IsHungAppWindow(H h) { LOCK; Win *w = find(h); int v = w && w->hung; UNLOCK; return v; }
 API BOOL EnumWindows(ENUMPROC proc, intptr_t lp) {
   ensure(); H list[2 * MAXW]; int n = 0; LOCK;
@@ -632,12 +626,6 @@ static RECT client(Win *w) { /* client area of a table window, in screen coordin
   if (r.b < r.t) r.b = r.t;
   return r;
 }
-API BOOL GetClientRect(H h, RECT *r) {
-  LOCK; Win *w = find(h); int ok = w != NULL;
-  if (w) { RECT c = client(w); *r = (RECT){0, 0, c.r - c.l, c.b - c.t}; }
-  else if ((ok = isx(h))) { XWindowAttributes a; xbegin(); ok = XGetWindowAttributes(dpy, (Window)h, &a); ok = xend() && ok; if (ok) *r = (RECT){0, 0, a.width, a.height}; }
-  UNLOCK; return ok;
-}
 static int mapxy(H h, POINT *p, int sign) {
   Win *w = find(h);
   if (w) { RECT c = client(w); p->x += sign * c.l; p->y += sign * c.t; return 1; }
@@ -648,7 +636,6 @@ static int mapxy(H h, POINT *p, int sign) {
   return ok;
 }
 API BOOL ClientToScreen(H h, POINT *p) { LOCK; int ok = mapxy(h, p, 1); UNLOCK; return ok; }
-API BOOL ScreenToClient(H h, POINT *p) { LOCK; int ok = mapxy(h, p, -1); UNLOCK; return ok; }
 API int GetWindowTextW(H h, WCHAR *buf, int n) {
   char t[512] = ""; LOCK; Win *w = known(h);
   if (w) snprintf(t, sizeof t, "%s", w->title);
@@ -674,14 +661,6 @@ API intptr_t GetWindowLongPtrW(H h, int idx) {
   UNLOCK; return v;
 }
 API int32_t GetWindowLongW(H h, int idx) { return (int32_t)GetWindowLongPtrW(h, idx); }
-API intptr_t SetWindowLongPtrW(H h, int idx, intptr_t v) {
-  LOCK; intptr_t old = 0; Win *w = any(h);
-  if (w && idx == -16) { old = (int32_t)style(w); w->style = (uint32_t)v; if (!w->x11) { w->vis = !!(v & WS_VISIBLE); } }
-  else if (w && idx == -20) { old = (int32_t)w->exstyle; w->exstyle = (uint32_t)v; }
-  if (w && !w->x11) writestate();
-  UNLOCK; return old;
-}
-API int32_t SetWindowLongW(H h, int idx, int32_t v) { return (int32_t)SetWindowLongPtrW(h, idx, v); }
 API intptr_t GetClassLongPtrW(H h, int idx) { (void)h; (void)idx; return 0; } /* no class icons here */
 API uint32_t GetWindowThreadProcessId(H h, uint32_t *pid) {
   ensure(); LOCK; Win *w = find(h); uint32_t tid = 0, p = 0;
@@ -696,7 +675,6 @@ API BOOL SetForegroundWindow(H h) {
   if (w) writestate();
   UNLOCK; return ok;
 }
-API BOOL BringWindowToTop(H h) { return SetForegroundWindow(h); }
 API BOOL AttachThreadInput(uint32_t a, uint32_t b, BOOL on) { (void)a; (void)b; (void)on; return 1; }
 API H GetCapture(void) { return capture; }
 API H SetCapture(H h) { H old = capture; capture = h; return old; }
@@ -750,7 +728,6 @@ API BOOL SetWindowPos(H h, H after, int x, int y, int cx, int cy, uint32_t flags
   }
   UNLOCK; return ok;
 }
-API BOOL MoveWindow(H h, int x, int y, int cx, int cy, BOOL repaint) { (void)repaint; return SetWindowPos(h, 0, x, y, cx, cy, 0x14); }
 typedef struct { uint32_t length, flags, showCmd; POINT minpos, maxpos; RECT normal; } WINDOWPLACEMENT;
 API BOOL GetWindowPlacement(H h, WINDOWPLACEMENT *p) {
   LOCK; Win *w = find(h); RECT r; int ok = 1;
@@ -774,39 +751,12 @@ API H GetWindow(H h, uint32_t cmd) {
   UNLOCK; return r;
 }
 API H GetDesktopWindow(void) { return xopen() ? (H)DefaultRootWindow(dpy) : 0; }
-API H GetParent(H h) {
-  LOCK; H r = 0;
-  if (!find(h) && isx(h) && !xtop(h)) r = (H)xparent(xwhole(h));
-  else if (btn(h)) r = btn(h)->parent;
-  UNLOCK; return r;
-}
-API H GetAncestor(H h, uint32_t flags) {
-  if (flags == 1) { H p = GetParent(h); return p ? p : IsWindow(h) ? GetDesktopWindow() : 0; }
-  H r = h; for (H p; (p = GetParent(r)); r = p) {}
-  return IsWindow(h) ? r : 0;
-}
 static int match(const char *have, const WCHAR *want) { char w8[512]; if (!want) return 1; to8(want, w8, sizeof w8); return !strcmp(have, w8); }
 API H FindWindowExW(H parent, H after, const WCHAR *cls, const WCHAR *title) {
   ensure(); LOCK; H r = 0;
   if (!parent || parent == GetDesktopWindow()) {
     Win *a = find(after); int i = a ? zi(a) + 1 : 0;
     for (; i < nz && !r; i++) if (match(z[i]->cls, cls) && match(z[i]->title, title)) r = z[i]->h;
-  }
-  UNLOCK; return r;
-}
-API H FindWindowW(const WCHAR *cls, const WCHAR *title) { return FindWindowExW(0, 0, cls, title); }
-API H GetShellWindow(void) { static const WCHAR p[] = {'P','r','o','g','m','a','n',0}; return FindWindowW(p, NULL); }
-API H WindowFromPoint(POINT p) {
-  LOCK; H r = 0;
-  if (xopen()) {
-    Window src = DefaultRootWindow(dpy), child; int x, y;
-    xbegin(); /* the deepest own window under the point */
-    while (XTranslateCoordinates(dpy, DefaultRootWindow(dpy), src, p.x, p.y, &x, &y, &child) && child) src = child;
-    if (xend() && src != DefaultRootWindow(dpy)) r = (H)src;
-  }
-  for (int i = 0; i < nz && !r; i++) {
-    Win *w = z[i];
-    if (w->vis && !w->min && ondesk(w) && p.x >= w->r.l && p.x < w->r.r && p.y >= w->r.t && p.y < w->r.b) r = w->h;
   }
   UNLOCK; return r;
 }
@@ -900,7 +850,6 @@ API BOOL FlashWindowEx(const FLASHWINFO *f) {
   if (w) { w->flash = f->flags != 0; writestate(); }
   UNLOCK; return was;
 }
-API BOOL FlashWindow(H h, BOOL invert) { FLASHWINFO f = {sizeof f, h, invert ? 3 : 0, 1, 0}; return FlashWindowEx(&f); }
 API BOOL PrintWindow(H h, void *hdc, uint32_t flags) { (void)hdc; (void)flags; return IsWindow(h); } /* no pixels here */
 API BOOL DestroyIcon(void *icon) { (void)icon; return 1; } /* icons are Mono's own handles */
 API BOOL SetLayeredWindowAttributes(H h, uint32_t key, uint8_t alpha, uint32_t flags) {
@@ -922,7 +871,6 @@ static int pointer(POINT *p, unsigned *mask) {
   return 1;
 }
 API BOOL GetCursorPos(POINT *p) { LOCK; int ok = pointer(p, NULL); UNLOCK; return ok; }
-API BOOL GetPhysicalCursorPos(POINT *p) { return GetCursorPos(p); }
 API int16_t GetAsyncKeyState(int vk) {
   LOCK; int down = 0; unsigned m;
   if (vk >= 1 && vk <= 6 && vk != 3) { if (pointer(NULL, &m)) down = m & (vk == 1 ? Button1Mask : vk == 2 ? Button3Mask : vk == 4 ? Button2Mask : vk == 5 ? Button4Mask : Button5Mask); }
@@ -934,7 +882,6 @@ API int16_t GetAsyncKeyState(int vk) {
   }
   UNLOCK; return down ? (int16_t)0x8000 : 0;
 }
-API int16_t GetKeyState(int vk) { return GetAsyncKeyState(vk); }
 
 /* ---- monitors, metrics, DPI ----------------------------------------------------------------- */
 static int touches(RECT a, RECT b) { return a.l < b.r && b.l < a.r && a.t < b.b && b.t < a.b; }
@@ -947,12 +894,6 @@ API BOOL GetMonitorInfoW(H m, MONITORINFOEXW *i) {
   screen(&i->mon); i->work = i->mon; i->flags = 1;
   if (i->cb >= sizeof *i) to16("\\\\.\\DISPLAY1", i->device, 32);
   return 1;
-}
-typedef BOOL (*MONITORENUMPROC)(H m, void *hdc, RECT *r, intptr_t lp);
-API BOOL EnumDisplayMonitors(void *hdc, const RECT *clip, MONITORENUMPROC proc, intptr_t lp) {
-  RECT s; screen(&s);
-  if (clip && !touches(*clip, s)) return 1;
-  return proc(MONITOR, hdc, &s, lp);
 }
 API int GetSystemMetrics(int i) {
   RECT s; screen(&s);
@@ -976,18 +917,11 @@ API int GetSystemMetrics(int i) {
 }
 API int GetSystemMetricsForDpi(int i, uint32_t dpi) { return (int)(GetSystemMetrics(i) * (int64_t)dpi / 96); }
 API uint32_t GetDpiForWindow(H h) { return IsWindow(h) ? 96 : 0; }
-API uint32_t GetDpiForSystem(void) { return 96; }
 API HRESULT GetDpiForMonitor(H m, int type, uint32_t *x, uint32_t *y) { (void)type; if (m != MONITOR) return E_INVALIDARG; *x = *y = 96; return S_OK; }
 static H processctx = -1; static __thread H threadctx;
 API BOOL SetProcessDpiAwarenessContext(H ctx) { processctx = ctx; return 1; }
-API BOOL SetProcessDPIAware(void) { processctx = -2; return 1; }
 API H GetThreadDpiAwarenessContext(void) { return threadctx ? threadctx : processctx; }
 API H SetThreadDpiAwarenessContext(H ctx) { H old = GetThreadDpiAwarenessContext(); threadctx = ctx; return old; }
-API BOOL SystemParametersInfoW(uint32_t action, uint32_t ui, void *pv, uint32_t win) {
-  (void)ui; (void)win;
-  if (action == 0x30) { screen((RECT *)pv); return 1; } /* SPI_GETWORKAREA */
-  return 0;
-}
 
 /* ---- gdi32: regions ------------------------------------------------------------------------- */
 typedef struct Rgn { int n; RECT r[64]; } Rgn; /* a region is its list of rectangles; handle = 0x80000 + 4 * index */
@@ -1036,7 +970,6 @@ API uint32_t GetCurrentProcessId(void) { return getpid(); }
 API H OpenProcess(uint32_t access, BOOL inherit, uint32_t pid) { (void)access; (void)inherit; ensure(); if (!pid || !pidknown(pid)) { errno = 87; return 0; } return newkh(1, pid); }
 API H OpenThread(uint32_t access, BOOL inherit, uint32_t tid) { (void)access; (void)inherit; ensure(); if (!tidowner(tid)) { errno = 87; return 0; } return newkh(2, tid); }
 API uint32_t GetProcessIdOfThread(H h) { KHandle *k = kh(h, 2); return k ? (uint32_t)tidowner(k->id) : 0; }
-API uint32_t GetProcessId(H h) { KHandle *k = kh(h, 1); return k ? k->id : 0; }
 /* No system DLL is there to be loaded (uxtheme's dark menus stay off). */
 API void *LoadLibraryW(const WCHAR *name) { (void)name; errno = 126; return NULL; }
 API void *GetProcAddress(void *module, const char *name) { (void)module; (void)name; errno = 127; return NULL; }
@@ -1088,13 +1021,10 @@ API BOOL GetSystemPowerStatus(SYSTEM_POWER_STATUS *s) { *s = (SYSTEM_POWER_STATU
 /* ---- dwmapi: composition does not run here -------------------------------------------------- */
 API HRESULT DwmSetWindowAttribute(H h, uint32_t a, const void *v, uint32_t n) { (void)h; (void)a; (void)v; (void)n; return DWM_E_COMPOSITIONDISABLED; }
 API HRESULT DwmGetWindowAttribute(H h, uint32_t a, void *v, uint32_t n) { (void)h; (void)a; (void)v; (void)n; return DWM_E_COMPOSITIONDISABLED; }
-API HRESULT DwmIsCompositionEnabled(BOOL *on) { *on = 0; return S_OK; }
-API HRESULT DwmExtendFrameIntoClientArea(H h, const void *m) { (void)h; (void)m; return DWM_E_COMPOSITIONDISABLED; }
 API HRESULT DwmRegisterThumbnail(H dst, H src, H *thumb) { (void)dst; *thumb = 0; ensure(); LOCK; thumbsrc = src; writestate(); UNLOCK; return DWM_E_COMPOSITIONDISABLED; }
 API HRESULT DwmUnregisterThumbnail(H thumb) { (void)thumb; return E_INVALIDARG; }
 API HRESULT DwmUpdateThumbnailProperties(H thumb, const void *p) { (void)thumb; (void)p; return E_INVALIDARG; }
 API HRESULT DwmQueryThumbnailSourceSize(H thumb, void *size) { (void)thumb; (void)size; return E_INVALIDARG; }
-API HRESULT DwmFlush(void) { return DWM_E_COMPOSITIONDISABLED; }
 
 /* ---- combase / CoreMessaging: no WinRT classes are registered here -------------------------- */
 typedef struct { uint32_t magic; int len; WCHAR s[]; } HStr;
@@ -1105,7 +1035,6 @@ API HRESULT WindowsCreateString(const WCHAR *s, uint32_t n, HStr **out) {
 API HRESULT WindowsDeleteString(HStr *h) { if (h && h->magic == 0x48535452) { h->magic = 0; free(h); } return S_OK; }
 API HRESULT RoActivateInstance(HStr *cls, void **out) { (void)cls; *out = NULL; return CLASS_NOT_REG; }
 API HRESULT RoGetActivationFactory(HStr *cls, const GUID *iid, void **out) { (void)cls; (void)iid; *out = NULL; return CLASS_NOT_REG; }
-API HRESULT RoInitialize(int type) { (void)type; return S_OK; }
 typedef struct { int32_t size, threadType, apartmentType; } DispatcherQueueOptions;  /* passed by value */
 API HRESULT CreateDispatcherQueueController(DispatcherQueueOptions options, void **out) { (void)options; *out = NULL; return E_NOT_SUPPORTED; }
 
@@ -1333,10 +1262,6 @@ ALIAS(PostMessage, PostMessageW)
 ALIAS(SendMessage, SendMessageW)
 ALIAS(SendMessageTimeout, SendMessageTimeoutW)
 ALIAS(GetWindowLong, GetWindowLongW)
-ALIAS(GetWindowLongPtr, GetWindowLongPtrW)
-ALIAS(SetWindowLong, SetWindowLongW)
-ALIAS(SetWindowLongPtr, SetWindowLongPtrW)
 ALIAS(GetClassLongPtr, GetClassLongPtrW)
 ALIAS(GetMonitorInfo, GetMonitorInfoW)
 ALIAS(GetWindowTextLength, GetWindowTextLengthW)
-ALIAS(SystemParametersInfo, SystemParametersInfoW)

@@ -68,7 +68,7 @@ public class ExtrasTests
     /// The program as a user starts it (its Main, under Mono), on a stand-in desktop of its own
     /// with these windows, and its settings folder holding these files (path, text).
     /// </summary>
-    static Process startProgram(string dir, string windows, params Tuple<string, string>[] files)
+    internal static Process startProgram(string dir, string windows, params Tuple<string, string>[] files)
     {
         Directory.CreateDirectory(Path.Combine(dir, "desk"));
         File.WriteAllText(Path.Combine(dir, "desk", "windows"), windows);
@@ -107,7 +107,7 @@ public class ExtrasTests
         }
     }
 
-    static bool stateShows(string dir, params string[] parts) => waitFor(() => state(dir).Any(line => parts.All(line.Contains)));
+    internal static bool stateShows(string dir, params string[] parts) => waitFor(() => state(dir).Any(line => parts.All(line.Contains)));
 
     static void xdotool(string args) => Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }).WaitForExit();
 

@@ -6,20 +6,9 @@ using Newtonsoft.Json.Linq;
 using Qualerel;
 using Xunit;
 
-/// <summary>The store is pointed at a fresh folder: under Mono the user's application data is $XDG_CONFIG_HOME.</summary>
-public class SettingsTests : IDisposable
+/// <summary>The store, each test in a fresh settings folder.</summary>
+public class SettingsTests : WithProgramServices
 {
-    readonly string home = Path.Combine(Path.GetTempPath(), "qualerel-settings-" + Guid.NewGuid().ToString("N"));
-    readonly string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-
-    public SettingsTests() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
-        if (Directory.Exists(home)) Directory.Delete(home, true);
-    }
-
     [Fact]
     public void ASettingWrittenIsReadBackAfterTheStoreIsLoadedAgain()
     {

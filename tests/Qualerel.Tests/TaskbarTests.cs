@@ -52,10 +52,10 @@ public class TaskbarTests
         Until(() => Window(0x11f00)[0] == "window");
     }
 
-    static void Until(Func<bool> condition, [CallerLineNumber] int line = 0)
+    static void Until(Func<bool> condition)
     {
         for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(50);
-        Assert.True(condition(), "line " + line);
+        Assert.True(condition());
     }
 
     /// <summary>Publishes the groups twice, as the program's title sync does: a changed plan is applied once it holds.</summary>
@@ -80,8 +80,8 @@ public class TaskbarTests
         Publish(new[] { 0x11010, 0x11020 });
         Until(() => AppId(0x11010).StartsWith("WindowTabs.Group.") && AppId(0x11010) == AppId(0x11020));
         // Both buttons were deleted and added again, so they now follow the window opened after them.
-        Assert.True(Array.IndexOf(Taskbar(), "0x11030") < Array.IndexOf(Taskbar(), "0x11010"), "A " + string.Join(" ", Taskbar()));
-        Assert.True(Array.IndexOf(Taskbar(), "0x11010") < Array.IndexOf(Taskbar(), "0x11020"), "B " + string.Join(" ", Taskbar()));
+        Assert.True(Array.IndexOf(Taskbar(), "0x11030") < Array.IndexOf(Taskbar(), "0x11010"));
+        Assert.True(Array.IndexOf(Taskbar(), "0x11010") < Array.IndexOf(Taskbar(), "0x11020"));
         // The taskbar shows one button for both; the worker's check of it, once settled, ends without a retry.
         Assert.Equal(2, TaskbarAppIdPolicy.countMap(TaskbarAppId.readCounts()).Value[AppId(0x11010)]);
         Until(() => !TaskbarAppId.checks.IsEmpty);

@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using EventBindings;
+using Qualerel;
+using Xunit;
+using Edge = Qualerel.TabEdges.Edge;
+
+/// <summary>The strip of a group of three stand-in windows (titles One, Two, Three), on the tests' UI thread.</summary>
+public class StripTests : WithProgramServices, IDisposable
+{
+    static int next = 0x10A00;
+    readonly IntPtr[] hs;
+    readonly TabStripDecorator d;
+
+    public StripTests()
+    {
+        hs = Enumerable.Range(0, 3).Select(i => new IntPtr(Interlocked.Add(ref next, 0x10))).ToArray();
+        string[] titles = { "One", "Two", "Three" };
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), string.Concat(hs.Select((h, i) =>
+            $"open\t0x{h.ToInt64():x}\t6200\t6201\t200,200,900,500\t-\t-\tv\t0\tEdit\t/usr/bin/edit\t-\t{titles[i]}\n")));
+        Assert.True(SpinWait.SpinUntil(() => hs.All(WindowApi.GetWindowsInZOrder().Contains), 5000));
+        d = TestUi.OnUi(() =>
+        {
+            var g = (GroupInfo)new Desktop(new TestProgram()).createGroup();
+            foreach (var h in hs) g.addWindow(h);
+            return TabStripDecorator.decorators[g.hwnd];
+        });
+        Assert.True(SpinWait.SpinUntil(() => TestUi.OnUi(() => d.ts.Visible && d.ts.tabs.Count == 3), 5000));
+    }
+
+    void IDisposable.Dispose()
+    {
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), string.Concat(hs.Select(h => $"close\t0x{h.ToInt64():x}\n")));
+        Dispose();
+    }
+
+    /// <summary>The (tab, part) pairs hit along the middle of the top strip, left to right.</summary>
+    List<Tuple<Tab, TabPart>> HitsAlong() => TestUi.OnUi(() =>
+    {
+        var b = d.ts.Bounds;
+        return Enumerable.Range(b.Left, b.Width).Select(x => d.ts.tryHit(new Pt(x, b.Top + b.Height / 2))).Where(h => h != null).Select(h => h.Value).ToList();
+    });
+
+    /// <summary>Runs the item of hwnd's tab menu, in the popup with that title, whose text starts with prefix.</summary>
+    void Click(IntPtr hwnd, string popUp, string prefix) => TestUi.OnUi(() =>
+        d.contextMenu(hwnd).OfType<ContextMenuItem.CmiPopUp>().Single(p => p.item.text == Localization.getString(popUp)).item.items
+            .OfType<ContextMenuItem.CmiRegular>().Single(i => i.item.text.StartsWith(prefix)).item.click.Invoke(null));
+
+    [Fact]
+    public void EachTabAndItsCloseButtonAreHitAndClosingToTheRightClosesTheTabsAfterIt()
+    {
+        TestUi.OnUi(() => { GlobalServices.Services.get<ISettings>().setValue(Tuple.Create("tabCloseButton", (object)"all")); d.ts.refresh(); });
+        var hits = HitsAlong();
+        foreach (var h in hs)
+        {
+            Assert.Contains(hits, p => p.Item1.item == h && p.Item2.Equals(TabPart.TabBackground));
+            Assert.Contains(hits, p => p.Item1.item == h && p.Item2.Equals(TabPart.TabClose));
+        }
+        IntPtr leftmost = hits.First().Item1.item;
+        var right = hs.Where(h => h != leftmost).ToList();
+        Click(leftmost, "CloseTabMenu", string.Format(Localization.getString("CloseTabsToTheRightFormat"), 2));
+        Assert.True(SpinWait.SpinUntil(() => right.All(h => !NativeWindowApi.IsWindow(h)), 5000));
+        Assert.True(NativeWindowApi.IsWindow(leftmost));
+    }
+
+    [Fact]
+    public void ARenameIsShownAndAnEmptyNameGivesBackTheWindowTitle()
+    {
+        var tab = Tab.NewTab(hs[0]);
+        TestUi.OnUi(() => TabStripHelpers.RenameTab(d, tab.item, d.ts.tabText(tab), "Mail"));
+        Assert.Equal("Mail", d.ts.tabText(tab));
+        TestUi.OnUi(() => TabStripHelpers.RenameTab(d, tab.item, "Mail", ""));
+        Assert.Equal(d.ts.tabInfo(tab).text, d.ts.tabText(tab));
+        Assert.NotEqual("Mail", d.ts.tabText(tab));
+    }
+
+    [Fact]
+    public void ATabMovedToTheLeftEdgeIsLaidOutInAStripLeftOfTheWindow()
+    {
+        var tab = Tab.NewTab(hs[1]);
+        Click(tab.item, "TabDirectionMenu", Localization.getString("MoveEdgeLeft"));
+        Assert.Equal(Edge.Left, d.ts.edgeOf(tab));
+        var left = TestUi.OnUi(() => System.Windows.Forms.Control.FromHandle(d.ts.hwndOf(Edge.Left)));
+        Assert.True(SpinWait.SpinUntil(() => TestUi.OnUi(() => left.Visible), 5000));
+        var bounds = TestUi.OnUi(() => left.Bounds);
+        Assert.True(bounds.Right <= 200 && bounds.Top >= 200, bounds.ToString());
+        var hit = TestUi.OnUi(() => d.ts.tryHit(new Pt(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2)));
+        Assert.Equal(tab, hit.Value.Item1);
+        Assert.DoesNotContain(HitsAlong(), p => p.Item1.Equals(tab));
+    }
+}
