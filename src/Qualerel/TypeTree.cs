@@ -135,12 +135,12 @@ namespace Qualerel
         [DebuggerNonUserCode]
         internal object __DebugDisplay()
         {
-            return PrintfModule.PrintFormatToString(new PrintfFormat<FSharpFunc<TypeTree, String>, Unit, String, String, String>("%+0.8A")).Invoke(this);
+            return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<TypeTree, String>, Unit, String, String, String>("%+0.8A")).Invoke(this);
         }
 
         public override String ToString()
         {
-            return PrintfModule.PrintFormatToString(new PrintfFormat<FSharpFunc<TypeTree, String>, Unit, String, String, TypeTree>("%+A")).Invoke(this);
+            return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<TypeTree, String>, Unit, String, String, TypeTree>("%+A")).Invoke(this);
         }
 
         /// <summary>
