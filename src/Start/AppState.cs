@@ -124,14 +124,19 @@ public static partial class Program
         internal bool isInGroup(IntPtr hwnd) => groupOfWindow(hwnd) != null;
 
         /// <summary>
-        /// A window that gets a tab: a visible, captioned top-level window of another program that
-        /// no other window owns and that has a title (not a tool window or a child).
+        /// A window that gets a tab: a visible, captioned top-level window (or a frameless one of a
+        /// program listed in FramelessWindow.json) of another program that no other window owns
+        /// and that has a title (not a tool window or a child).
         /// </summary>
         internal bool isTabbableWindow(Window w)
         {
             IntPtr h = w.hwnd;
             int style = Win.GetWindowLongW(h, -16), exStyle = Win.GetWindowLongW(h, -20);
-            return w.isWindow && w.isVisible && (style & 0x40000000) == 0 && (style & 0x00C00000) == 0x00C00000
+            return w.isWindow && w.isVisible && (style & 0x40000000) == 0 && ((style & 0x00C00000) == 0x00C00000
+                || FramelessWindow.acceptsWindow(style, exStyle, FramelessWindowSettings.load().Count > 0, FuncConvert.FromFunc<Unit, bool>(_ =>
+                {
+                    try { return FramelessWindowSettings.load().Contains(Process.GetProcessById(w.pid.value).ProcessName); } catch (Exception) { return false; }
+                })))
                 && (exStyle & (0x80 | 0x08000000)) == 0 && Win.GetWindow(h, 4) == IntPtr.Zero && Win.GetWindowTextLengthW(h) > 0
                 && w.pid.value != Process.GetCurrentProcess().Id;
         }

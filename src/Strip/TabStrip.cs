@@ -323,8 +323,9 @@ namespace Qualerel
                     if (w.Bounds != b.bounds) w.Bounds = b.bounds;
                     if (!w.Visible) w.Show();
                     w.Invalidate();
+                    TabGlassHost.follow(w.Handle);
                 }
-                else if (w.Visible) w.Hide();
+                else if (w.Visible) { w.Hide(); TabGlassHost.hide(w.Handle); }
             }
         }
 
@@ -541,17 +542,33 @@ namespace Qualerel
             {
                 var tab = pressed.Value.Item1;
                 pressed = null;
+                TabHover.leave();
                 var p = Cursor.Position;
                 dragRequested.Trigger(Tuple.Create(tab, new Pt(p.X, p.Y)));
                 return;
             }
-            if (!Equals(hit, hover) || !hoverEdge.Equals(edge)) { hover = hit; hoverEdge = edge; refresh(); }
+            if (!Equals(hit, hover) || !hoverEdge.Equals(edge))
+            {
+                // The tooltip and preview follow the tab under the pointer (not its parts).
+                if (hit == null) TabHover.leave();
+                else if (hover == null || !hoverEdge.Equals(edge) || !hit.Value.Item1.Equals(hover.Value.Item1))
+                    TabHover.enter(hit.Value.Item1.item, tabText(hit.Value.Item1), tabScreenBounds(bands[edge], hit.Value.Item1), edge);
+                hover = hit; hoverEdge = edge; refresh();
+            }
         }
 
-        internal void mouseLeave() { if (hover != null) { hover = null; refresh(); } }
+        /// <summary>The tab's rectangle on screen; the whole strip where its tabs are turned or in rows.</summary>
+        static Rectangle tabScreenBounds(Band b, Tab tab)
+        {
+            var p = b.rows || b.vertical ? null : b.tabs.FirstOrDefault(t => t.Item1.Equals(tab));
+            return p == null ? b.bounds : new Rectangle(b.bounds.X + p.Item2.X, b.bounds.Y + p.Item2.Y, p.Item2.Width, p.Item2.Height);
+        }
+
+        internal void mouseLeave() { TabHover.leave(); if (hover != null) { hover = null; refresh(); } }
 
         internal void mouseDown(Edge edge, MouseEventArgs e)
         {
+            TabHover.leave();
             var hit = hitAt(edge, e.Location);
             if (hit == null)
             {

@@ -138,4 +138,63 @@ public class ExtrasTests
             }
         Directory.Delete(dir, true);
     }
+
+    /// <summary>
+    /// The pointer resting on a window's tab asks for that window's preview (the stand-in records
+    /// the thumbnail asked for; its DWM refuses it, so nothing is shown).
+    /// </summary>
+    [Fact]
+    public void HoveringATabAsksForItsPreview()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "hover-" + Guid.NewGuid().ToString("N"));
+        using (Process program = startProgram(dir, "0x10010\t4242\t4243\t100,100,800,600\t-\t-\tvf\t0\tNotepad\t/usr/bin/notepad\t-\tnotes\n"))
+            try
+            {
+                Assert.True(stateShows(dir, "taskbar", "0x10010"));
+                // The strip stands on the window's top edge: the pointer goes up from there until it rests on the tab.
+                Assert.True(Enumerable.Range(0, 14).Any(step =>
+                {
+                    xdotool("mousemove 160 " + (99 - 3 * step));
+                    Thread.Sleep(700);
+                    return state(dir).Any(line => line[0] == "thumbnail" && line[1] == "0x10010");
+                }));
+            }
+            finally
+            {
+                program.Kill();
+            }
+        Directory.Delete(dir, true);
+    }
+
+    /// <summary>
+    /// A program named in Settings/FramelessWindow.json gets tabs on its windows that have no
+    /// caption, and its insets count: grouped with another program's window (one category), the
+    /// frameless window stands out from the group's bounds by its insets.
+    /// </summary>
+    [Fact]
+    public void AFramelessEntryGivesThatProgramsWindowsTabsWithItsInsets()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "frameless-" + Guid.NewGuid().ToString("N"));
+        using (Process owner = Process.Start(new ProcessStartInfo("sleep", "60") { UseShellExecute = false }))
+        using (Process program = startProgram(dir,
+            "0x10010\t4242\t4243\t100,100,800,600\t-\t-\tvf\t0\tNotepad\t/usr/bin/notepad\t-\tnotes\n" +
+            "0x10020\t" + owner.Id + "\t4244\t300,300,500,400\t0x90000000\t0\tv\t0\tPlayer\t/usr/bin/sleep\t-\tplayer\n",
+            Tuple.Create("settings.json", "{\"enableAutoGrouping\": true, \"category1\": [\"/usr/bin/notepad\", \"/usr/bin/sleep\"]}"),
+            Tuple.Create(Path.Combine("Settings", "FramelessWindow.json"), "{\"sleep\": {\"left\": 5, \"top\": 30, \"right\": 7, \"bottom\": 9}}")))
+            try
+            {
+                Func<string, int[]> rect = hwnd => state(dir).Where(line => line[0] == "window" && line[1] == hwnd).Select(line => line[4].Split(',').Select(int.Parse).ToArray()).FirstOrDefault();
+                Assert.True(waitFor(() =>
+                {
+                    int[] frameless = rect("0x10020"), other = rect("0x10010");
+                    return frameless != null && other != null && frameless.SequenceEqual(new[] { other[0] - 5, other[1] - 30, other[2] + 12, other[3] + 39 });
+                }));
+            }
+            finally
+            {
+                program.Kill();
+                owner.Kill();
+            }
+        Directory.Delete(dir, true);
+    }
 }
