@@ -387,7 +387,7 @@ public static partial class Program
             Rect r = w.bounds;
             FSharpOption<TabEdges.Edge> edge = windowAlignmentEdge.value.map.TryFind(hwnd);
             return new SavedTabState.SavedTab(hwnd,
-                OptionModule.Flatten(windowNameOverride.value.map.TryFind(hwnd)),
+                ((GroupInfo)g).group.tabName(hwnd),
                 FSharpOption<string>.Some(Win.text(hwnd)),
                 FSharpOption<Tuple<int, int, int, int>>.Some(Tuple.Create(r.pos.x, r.pos.y, r.size.w, r.size.h)),
                 FSharpOption<string>.Some(new WindowProcessPathLookup(this).Invoke(hwnd)),

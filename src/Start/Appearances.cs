@@ -14,7 +14,7 @@ public static partial class Program
         static TabAppearanceInfo make(string text, string fill, string border)
         {
             Color[] c = (text + " " + fill + " " + border).Split(' ').Select(h => ColorTranslator.FromHtml("#" + h)).ToArray();
-            return new TabAppearanceInfo(25, 2, 32, false, 20, 250, 10, 8, 16, 9,
+            return new TabAppearanceInfo(25, 2, 90, false, 20, 250, 10, 8, 16, 9,
                 c[0], c[1], c[2], c[3], c[4], c[5], c[6], c[7], c[8], c[9], c[10], c[11], c[12], c[13], c[14], "S-curve");
         }
 
