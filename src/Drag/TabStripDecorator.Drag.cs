@@ -150,7 +150,7 @@ namespace Qualerel
             return true;
         }
 
-        public bool ownsHoverWindow(IntPtr hwnd) => group.windows.Contains(hwnd) || ts.edgeOfHwnd(hwnd) != null;
+        public bool ownsHoverWindow(IntPtr hwnd) => !ts.IsDisposed && (group.windows.Contains(hwnd) || ts.edgeOfHwnd(hwnd) != null);
 
         public FSharpOption<IntPtr> bodyDragTarget(Pt pt, FSharpOption<IntPtr> current) => new DragHandlerClosures.HoverWindowLookup(this, pt, current).Invoke(null);
 
