@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Microsoft.FSharp.Core;
 using Qualerel;
 using Xunit;
+using static TestUi;
 
 /// <summary>
 /// Tab drags on stand-in windows: started as the strip starts them (its dragRequested), then
@@ -14,21 +15,7 @@ using Xunit;
 /// </summary>
 public class DragTests : IDisposable
 {
-    static readonly Control ui = StartUi();
     static int next = 0x10800;
-
-    static Control StartUi()
-    {
-        var ready = new ManualResetEventSlim();
-        Control c = null;
-        var t = new Thread(() => { c = new Control(); var h = c.Handle; ready.Set(); Application.Run(); }) { IsBackground = true };
-        t.SetApartmentState(ApartmentState.STA);
-        t.Start();
-        ready.Wait();
-        return c;
-    }
-
-    static T OnUi<T>(Func<T> f) => (T)ui.Invoke(f);
 
     readonly string home = Path.Combine(Path.GetTempPath(), "qualerel-drag-" + Guid.NewGuid().ToString("N"));
     readonly Desktop desktop;
