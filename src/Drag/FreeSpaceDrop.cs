@@ -4,6 +4,8 @@ using System.Windows.Forms;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 
+using EventBindings;
+
 namespace Qualerel
 {
     /// <summary>
@@ -46,7 +48,7 @@ namespace Qualerel
             if (!(drop.Item2 is TabDragInfo info)) return;
             Window window = new Window(info.oqk.item);
             Rect target = snapAt(drop.Item1)?.Value ?? new Rect(info.dropOrigin.Invoke(drop.Item1), window.bounds.size);
-            TabStripDecorator holder = TabStripDecorator.decorators.Values.FirstOrDefault(d => d.group.windows.Contains(info.oqk.item));
+            TabStripDecorator holder = TabStripHelpers.FindOtherDecorator(null, info.oqk.item, null)?.Value;
             if (holder != null)
             {
                 holder.detachTabsCommon(ListModule.Filter(FuncConvert.FromFunc<IntPtr, bool>(holder.group.windows.Contains), info.hwnds), new PlaceAt(target));

@@ -34,10 +34,6 @@ namespace Qualerel
             ts.FormClosed += (sender, args) => { foreach (IntPtr h in hwnds) drags.unregisterTarget(h); };
         }
 
-        /// <summary>Another group's decorator that holds the window.</summary>
-        static TabStripDecorator holderOf(TabStripDecorator except, IntPtr hwnd) =>
-            decorators.Values.FirstOrDefault(new DragHandlerClosures.FirstHwndMatchPredicate { @this = except, firstHwnd = hwnd }.Invoke);
-
         /// <summary>Starts a drag of the tab (with the selected tabs next to it) at the screen point.</summary>
         void beginTabDrag(Tab tab, Pt pt)
         {
@@ -45,7 +41,7 @@ namespace Qualerel
             FSharpList<IntPtr> others = ListModule.Map(FuncConvert.FromFunc<Tab, IntPtr>(t => t.item), ListModule.Filter(new DragHandlerClosures.NotEqualTabFilter(tab), block));
             Edge edge = ts.edgeOf(tab);
             Rect bounds = os.windowFromHwnd.Invoke(tab.item).bounds;
-            TabAppearanceInfo look = group.tabAppearanceAt(Math.Max(1, NativeWindowApi.GetDpiForWindow(ts.hwnd)) / 96.0);
+            TabAppearanceInfo look = group.tabAppearanceAt(menuScale);
             int tw = look.tabMaxWidth, th = look.tabHeight;
             var place = TabEdges.dragPreviewPlacement(edge, qat(ts.getTabAlign(tab)), Math.Max(1, bounds.size.w), Math.Max(1, bounds.size.h), tw, th);
             Point tabAt = new Point(place.Item2.Item1, place.Item2.Item2), windowAt = new Point(place.Item3.Item1, place.Item3.Item2);
@@ -101,7 +97,7 @@ namespace Qualerel
         void dragEnded(TabDragInfo info)
         {
             dragSource = false;
-            TabStripDecorator holder = ts.tabs.Contains(info.oqk) ? this : holderOf(this, info.oqk.item);
+            TabStripDecorator holder = ts.tabs.Contains(info.oqk) ? this : TabStripHelpers.FindOtherDecorator(this, info.oqk.item, null)?.Value;
             if (holder != null) holder.group.invokeAsync(new DragHandlerClosures.TabActivateDragGroup(holder, info));
         }
 
@@ -121,7 +117,7 @@ namespace Qualerel
             if (info == null) return false;
             if (!ts.tabs.Contains(info.oqk))
             {
-                holderOf(this, info.oqk.item)?.releaseDragged(info);
+                TabStripHelpers.FindOtherDecorator(this, info.oqk.item, null)?.Value?.releaseDragged(info);
                 if (!enterFromOutside(edge, info, pt))
                 {
                     ListModule.Iterate(info.oqp, info.hwnds);
@@ -144,7 +140,7 @@ namespace Qualerel
         bool dropOnStrip(Edge edge, object data, Pt pt)
         {
             if (!(data is TabDragInfo info)) return false;
-            if (!ts.tabs.Contains(info.oqk)) holderOf(this, info.oqk.item)?.releaseDragged(info);
+            if (!ts.tabs.Contains(info.oqk)) TabStripHelpers.FindOtherDecorator(this, info.oqk.item, null)?.Value?.releaseDragged(info);
             if (!new DragHandlerClosures.TabDropHandler { @this = this, data = data, edge = edge, pt = pt }.Invoke(null)) return false;
             ListModule.Iterate(new DragHandlerClosures.ApplyWindowAlignment(this), ListModule.Filter(FuncConvert.FromFunc<IntPtr, bool>(group.windows.Contains), info.hwnds));
             return true;

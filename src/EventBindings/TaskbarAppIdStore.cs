@@ -13,6 +13,8 @@ namespace EventBindings {
   /// field, so a reader holding an earlier reference keeps seeing that earlier version.
   /// </summary>
   internal static class TaskbarAppIdStore  {
+    /// <summary>The program's folder under the application data folder, shared with the settings.</summary>
+    internal const string FolderName = "WindowTabs";
     [DebuggerBrowsable (DebuggerBrowsableState.Never)]
     internal static readonly System.Random Rng;
     [DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -170,7 +172,7 @@ namespace EventBindings {
       TaskbarAppIdStore.IsSaving = false;
       // Only the path is built here. The folder under the per-user application data directory is
       // not created, and the file may not exist yet.
-      TaskbarAppIdStore.StateFilePath = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData), "WindowTabs", "taskbar_applied.txt");
+      TaskbarAppIdStore.StateFilePath = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData), FolderName, "taskbar_applied.txt");
       // This stays off until other code turns it on.
       TaskbarAppIdStore.IsEnabled = false;
       TaskbarAppIdStore.WrittenRecords = FSharpList<TaskbarAppIdPolicy.Written>.Empty;

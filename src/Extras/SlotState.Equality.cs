@@ -25,8 +25,8 @@ namespace Qualerel
         {
             switch (Tag)
             {
-                case Tags.Made: return -1640531527 + (((Made)this).item.GetHashCode() + ((1 << 6) + (1 >> 2)));
-                case Tags.Broken: return -1640531527 + ((((Broken)this).item?.GetHashCode() ?? 0) + ((2 << 6) + (2 >> 2)));
+                case Tags.Made: return Hash.Combine(1, ((Made)this).item.GetHashCode());
+                case Tags.Broken: return Hash.Combine(2, ((Broken)this).item?.GetHashCode() ?? 0);
                 default: return 0;
             }
         }

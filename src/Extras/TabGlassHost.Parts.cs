@@ -568,11 +568,11 @@ namespace Qualerel
                         uint argb = want.Value.Item2;
                         if (tintColor == null || tintColor.Value != argb)
                         {
-                            IntPtr colorBrush = IntPtr.Zero;
+                            IntPtr colorBrush = IntPtr.Zero, brush = IntPtr.Zero;
                             uint color = (argb >> 24) | ((argb >> 16) & 0xFF) << 8 | ((argb >> 8) & 0xFF) << 16 | (argb & 0xFF) << 24;
                             N.check("preview-tint", N.method<N.CreateWithColorCall>(compositor, N.ICompositor_CreateColorBrushWithColor).Invoke(compositor, color, ref colorBrush));
-                            try { N.putObject("preview-tint-brush", tint, N.ISpriteVisual_put_Brush, N.queryInterface("preview-tint-brush", colorBrush, N.IID_ICompositionBrush)); }
-                            finally { N.release(colorBrush); }
+                            try { brush = N.queryInterface("preview-tint-brush", colorBrush, N.IID_ICompositionBrush); N.putObject("preview-tint-brush", tint, N.ISpriteVisual_put_Brush, brush); }
+                            finally { N.release(brush); N.release(colorBrush); }
                             tintColor = FSharpOption<uint>.Some(argb);
                         }
                     }

@@ -60,7 +60,7 @@ namespace Qualerel
             {
                 int a = 0;
                 foreach (int v in new[] { (int)flags, cy, cx, y, x, insertAfter.GetHashCode(), hwnd.GetHashCode() })
-                    a = -1640531527 + (v + ((a << 6) + (a >> 2)));
+                    a = Hash.Combine(a, v);
                 return a;
             }
 
@@ -91,7 +91,7 @@ namespace Qualerel
             {
                 int a = 0;
                 foreach (int v in new[] { (int)lPrivate, y, x, (int)time, lParam.GetHashCode(), wParam.GetHashCode(), (int)message, hwnd.GetHashCode() })
-                    a = -1640531527 + (v + ((a << 6) + (a >> 2)));
+                    a = Hash.Combine(a, v);
                 return a;
             }
 

@@ -51,7 +51,7 @@ namespace Qualerel
             Tuple<IntPtr, string, Rectangle, TabEdges.Edge> at = pending;
             if (at == null) return;
             JObject settings = GlobalServices.Services.get<ISettings>().root;
-            bool dark = OptionModule.DefaultValue(false, JObjectHelper.tryGetBool(settings, "EnableDarkMode"));
+            bool dark = DarkMode.darkModeEnabled;
             if (tooltip == null)
             {
                 tooltip = new TabTooltipForm { FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, TopMost = true };

@@ -8,14 +8,12 @@ namespace Qualerel
 {
     public partial class TabPreview
     {
-        [DllImport("dwmapi.dll")] static extern int DwmUnregisterThumbnail(IntPtr thumbnail);
-
         /// <summary>Gives the registered thumbnail back, if any; called again it does nothing.</summary>
         internal void release()
         {
             IntPtr registered = thumbnail;
             thumbnail = IntPtr.Zero;
-            if (registered != IntPtr.Zero) DwmUnregisterThumbnail(registered);
+            if (registered != IntPtr.Zero) ThumbnailNative.DwmUnregisterThumbnail(registered);
         }
 
         /// <summary>The thumbnail is drawn by DWM inside the padding; the form draws the border around it.</summary>

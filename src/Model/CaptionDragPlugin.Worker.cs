@@ -64,7 +64,7 @@ namespace Qualerel
     }
   }
 
-  /// <summary>Wakes the worker of plugin; without a plugin there is none to wake.</summary>
+  /// <summary>Wakes the worker of plugin.</summary>
   [Serializable]
   public sealed class WakeCallback : FSharpFunc<Unit, Unit>
   {
@@ -72,7 +72,7 @@ namespace Qualerel
     public WakeCallback(CaptionDragPlugin plugin) { this.plugin = plugin; }
     public override Unit Invoke(Unit unitVar0)
     {
-      plugin?.wake();
+      plugin.wake();
       return null;
     }
   }

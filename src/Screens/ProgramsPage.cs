@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Aga.Controls.Tree;
 using Aga.Controls.Tree.NodeControls;
+using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 
 namespace Qualerel
@@ -16,7 +17,7 @@ namespace Qualerel
     /// </summary>
     public class ProgramsPage
     {
-        internal const int categoryCount = 10;
+        internal static int categoryCount => Program.AppState.categoryKeys.Length;
         internal readonly CheckBox autoGrouping;
         internal readonly TreeControl tree;
         internal readonly TableLayoutPanel panel;
@@ -28,9 +29,8 @@ namespace Qualerel
         public ProgramsPage()
         {
             autoGrouping = new CheckBox { Text = Localization.getString("EnableAutoGrouping"), AutoSize = true, Margin = new Padding(0, EdgeRows.marginPx, 0, EdgeRows.marginPx) };
-            JToken on = settings.getValue("enableAutoGrouping") as JToken;
-            autoGrouping.Checked = on != null && on.Type == JTokenType.Boolean && on.Value<bool>();
-            autoGrouping.CheckedChanged += (sender, e) => settings.setValue(Tuple.Create("enableAutoGrouping", (object)autoGrouping.Checked));
+            autoGrouping.Checked = Operators.DefaultArg(JObjectHelper.tryGetBool(settings.root, Program.AppState.AutoGroupingKey), false);
+            autoGrouping.CheckedChanged += (sender, e) => settings.setValue(Tuple.Create(Program.AppState.AutoGroupingKey, (object)autoGrouping.Checked));
             Tuple<TableLayoutPanel, Button> header = EdgeRows.pageHeader(autoGrouping, "Refresh", Microsoft.FSharp.Core.FuncConvert.FromAction(reload));
             tree = new TreeControl { Dock = DockStyle.Fill, MinimumSize = new System.Drawing.Size(0, 300) };
             CheckBoxNodeBase check = DarkModeFactory.makeNodeCheckBox();
@@ -49,11 +49,7 @@ namespace Qualerel
         }
 
         /// <summary>The program paths the category names.</summary>
-        internal static List<string> category(int n)
-        {
-            JArray paths = settings.getValue("category" + n) as JArray;
-            return paths == null ? new List<string>() : paths.Values<string>().ToList();
-        }
+        internal static List<string> category(int n) => new Program.CategoryKeyLookup(settings.root).Invoke("category" + n).ToList();
 
         /// <summary>The programs of the other programs' visible windows, as the settings keep paths.</summary>
         internal static IEnumerable<string> runningPrograms()

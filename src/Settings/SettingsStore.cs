@@ -31,8 +31,8 @@ namespace Qualerel
     /// </summary>
     public sealed class SettingsStore : ISettings
     {
-        /// <summary>The folder of taskbar_applied.txt by name, under the application data folder as it is now.</summary>
-        public static string folder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Path.GetFileName(Path.GetDirectoryName(EventBindings.TaskbarAppIdStore.StateFilePath)));
+        /// <summary>The folder of taskbar_applied.txt, under the application data folder as it is now.</summary>
+        public static string folder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), EventBindings.TaskbarAppIdStore.FolderName);
 
         internal readonly string path;
         internal JObject json;

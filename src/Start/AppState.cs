@@ -133,7 +133,7 @@ public static partial class Program
             IntPtr h = w.hwnd;
             int style = Win.GetWindowLongW(h, -16), exStyle = Win.GetWindowLongW(h, -20);
             return w.isWindow && w.isVisible && (style & 0x40000000) == 0 && ((style & 0x00C00000) == 0x00C00000
-                || FramelessWindow.acceptsWindow(style, exStyle, FramelessWindowSettings.load().Count > 0, FuncConvert.FromFunc<Unit, bool>(_ =>
+                || FramelessWindow.acceptsWindow(style, exStyle, FramelessWindowSettings.snapshot.Value.Count > 0, FuncConvert.FromFunc<Unit, bool>(_ =>
                 {
                     try { return FramelessWindowSettings.load().Contains(Process.GetProcessById(w.pid.value).ProcessName); } catch (Exception) { return false; }
                 })))

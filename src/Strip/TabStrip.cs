@@ -616,7 +616,7 @@ namespace Qualerel
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing) { scrollTimer.Dispose(); decorator?.groupInfoTimer.Dispose(); foreach (var w in edgeWindows.Values) w.Dispose(); }
+            if (disposing) { scrollTimer.Dispose(); foreach (var w in edgeWindows.Values) w.Dispose(); }
             base.Dispose(disposing);
         }
 

@@ -43,7 +43,7 @@ namespace Qualerel
         public readonly TopEdgeGuard topEdgeGuard;
         internal FSharpMap<IntPtr, Tuple<object, object, Tuple<FSharpOption<Img>, FSharpOption<Img>>>> tabIconCache =
             MapModule.Empty<IntPtr, Tuple<object, object, Tuple<FSharpOption<Img>, FSharpOption<Img>>>>();
-        internal readonly Timer groupInfoTimer = new Timer { Interval = 1000 };
+        readonly Timer groupInfoTimer = new Timer { Interval = 1000 };
 
         // The strip's side of a tab drag.
         public readonly Cell<FSharpOption<TabDragInfo>> dragInfoCell = new Cell<FSharpOption<TabDragInfo>>(null);
@@ -70,6 +70,7 @@ namespace Qualerel
             ObservableModule.Add(new TabStripHelpers.RefreshAfterChange { @this = this },
                 RuntimeHelpers.CreateEvent<EventHandler, EventArgs>(new DragHandlerClosures.GroupInfoTimerHolder(groupInfoTimer), new DragHandlerClosures.GroupInfoTimerUnsubscriber(groupInfoTimer), DragHandlerClosures.CallbackToEventHandler.Instance));
             groupInfoTimer.Start();
+            ts.Disposed += (sender, args) => groupInfoTimer.Dispose();
             updateGroupInfo();
             ts.refresh();
             attachDrag();

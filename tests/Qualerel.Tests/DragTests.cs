@@ -13,11 +13,10 @@ using static TestUi;
 /// moved and ended through the drag's own steps, in one go on the groups' UI thread (its timer,
 /// which follows the real pointer, gets no tick in between).
 /// </summary>
-public class DragTests : IDisposable
+public class DragTests : WithProgramServices, IDisposable
 {
     static int next = 0x10800;
 
-    readonly string home = Path.Combine(Path.GetTempPath(), "qualerel-drag-" + Guid.NewGuid().ToString("N"));
     readonly Desktop desktop;
     /// <summary>Group a: two windows side by side with group b: one window; their handles, a's first.</summary>
     readonly GroupInfo a, b;
@@ -25,11 +24,7 @@ public class DragTests : IDisposable
 
     public DragTests()
     {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-        GlobalServices.Services.register<ISettings>(new SettingsStore());
-        var program = new TestProgram();
-        GlobalServices.Services.register<IProgram>(program);
-        desktop = new Desktop(program);
+        desktop = new Desktop(new TestProgram());
         GlobalServices.Services.register<IDesktop>(desktop);
         hs = Enumerable.Range(0, 3).Select(i => new IntPtr(Interlocked.Add(ref next, 0x10))).ToArray();
         File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), string.Concat(hs.Select((h, i) =>
@@ -40,10 +35,10 @@ public class DragTests : IDisposable
         Assert.True(SpinWait.SpinUntil(() => OnUi(() => a.group.ts.Visible && b.group.ts.Visible), 5000));
     }
 
-    public void Dispose()
+    void IDisposable.Dispose()
     {
         File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), string.Concat(hs.Select(h => $"close\t0x{h.ToInt64():x}\n")));
-        if (Directory.Exists(home)) Directory.Delete(home, true);
+        Dispose();
     }
 
     static Pt Middle(IntPtr hwnd)
