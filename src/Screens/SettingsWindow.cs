@@ -6,13 +6,14 @@ using Microsoft.FSharp.Core;
 namespace Qualerel
 {
     /// <summary>
-    /// The settings window, opened from the tab menu: the programs page, the tab pages of the four
-    /// edges and the colour page. Every control writes its setting as it changes.
+    /// The settings window, opened from the tab menu: the general page, the programs page, the tab
+    /// pages of the four edges and the colour page. Every control writes its setting as it changes.
     /// </summary>
     public sealed class SettingsWindow : DpiAwareDialog
     {
         static SettingsWindow open;
 
+        internal readonly GeneralPage general = new GeneralPage();
         internal readonly ProgramsPage programs = new ProgramsPage();
         internal readonly EdgeSettingsPanel[] edges;
         internal readonly AppearanceView appearance = new AppearanceView();
@@ -46,6 +47,7 @@ namespace Qualerel
             TabControl edgePages = new TabControl { Dock = DockStyle.Fill };
             string[] edgeKeys = { "TopTabs", "LeftTabs", "RightTabs", "BottomTabs" };
             for (int i = 0; i < edges.Length; i++) edgePages.TabPages.Add(page(edgeKeys[i], edges[i].control));
+            pages.TabPages.Add(page("General", general.control));
             pages.TabPages.Add(page("Programs", programs.control));
             TabPage tabsPage = page("Appearance", edgePages);
             tabsPage.AutoScroll = false;

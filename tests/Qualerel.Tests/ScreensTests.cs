@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
@@ -52,5 +54,37 @@ public class ScreensTests : WithProgramServices
         GlobalServices.Services.register<ISettings>(new SettingsStore());
         var again = new AppearanceView();
         Assert.Contains("Mine", again.colorThemeComboBox.Items.Cast<object>());
+    }
+
+    /// <summary>
+    /// Each control of the general page writes the setting that the program reads, to the file at
+    /// once, and hands the change to the program's change handlers; opened again, the page shows it.
+    /// </summary>
+    [Fact]
+    public void EachControlOfTheGeneralPageWritesTheSettingTheProgramReadsAndAnnouncesTheChange()
+    {
+        var changed = new List<string>();
+        GlobalServices.Services.get<ISettings>().notifyValue.AddHandler((sender, change) => changed.Add(change.Item1));
+        var page = new GeneralPage();
+        Assert.True(page.tabPreview.Checked);
+        page.runAtStartup.Checked = true;
+        page.groupTaskbarButtons.Checked = true;
+        page.darkMode.Checked = true;
+        page.tabPreview.Checked = false;
+        page.previewSize.Value = 450;
+        page.ctrlNumber.Checked = true;
+        page.altNumber.Checked = true;
+        page.nextTab.HotKey = Keys.Control | Keys.Shift | Keys.N;
+        page.prevTab.HotKey = Keys.Control | Keys.Shift | Keys.P;
+        Assert.Equal(new[] { "runAtStartup", "groupTaskbarButtons", "EnableDarkMode", "EnableTabPreview", "TabPreviewSize",
+            "enableCtrlNumberHotKey", "enableAltNumberHotKey", "nextTab", "prevTab" }, changed);
+        JObject saved = new SettingsStore().root;
+        Assert.True((bool)saved["groupTaskbarButtons"] && (bool)saved["enableCtrlNumberHotKey"] && (bool)saved["enableAltNumberHotKey"] && !(bool)saved["EnableTabPreview"]);
+        Assert.Equal(450, (int)saved["TabPreviewSize"]);
+        Assert.Equal((int)(Keys.Control | Keys.Shift | Keys.P), (int)saved["prevTab"]);
+        Assert.True(DarkMode.darkModeEnabled);
+        var again = new GeneralPage();
+        Assert.Equal(Keys.Control | Keys.Shift | Keys.N, again.nextTab.HotKey);
+        Assert.False(again.tabPreview.Checked);
     }
 }
