@@ -41,6 +41,16 @@ namespace Qualerel {
       }
     }
 
+    // WM_DPICHANGED: the new DPI in the low word of wParam, the suggested bounds at lParam.
+    protected override void WndProc(ref Message m) {
+      if (m.Msg == 0x02E0) {
+        NativeRect2 r = System.Runtime.InteropServices.Marshal.PtrToStructure<NativeRect2>(m.LParam);
+        ApplyDpi((m.WParam.ToInt64() & 0xFFFF) / 96.0, Rectangle.FromLTRB(r.Left, r.Top, r.Right, r.Bottom));
+        m.Result = IntPtr.Zero;
+      }
+      else base.WndProc(ref m);
+    }
+
     // Make this dialog's scale the current one, then reassert it once the
     // dialog has been shown.
     protected override void OnShown(EventArgs e) {

@@ -111,7 +111,7 @@ namespace Qualerel
 
         static System.Drawing.Size scaleLimit(double scale, System.Drawing.Size s) => new System.Drawing.Size(scaleConstraint(scale, s.Width), scaleConstraint(scale, s.Height));
 
-        /// <summary>Sets every recorded design at the scale: margins, size limits, tree rows, strip images, combo items.</summary>
+        /// <summary>Sets every recorded design at the scale: margins, size limits, tree rows, strip images, plain combos' fonts, combo items.</summary>
         internal static void applyControlLayout(Control root, double scale)
         {
             foreach (Control c in tree(root))
@@ -136,7 +136,10 @@ namespace Qualerel
                 else if (c is ToolStrip s && stripDesigns.TryGetValue(s, out sd))
                     s.ImageScalingSize = new System.Drawing.Size(Dpi.px(scale, sd.imageScalingSize.Width), Dpi.px(scale, sd.imageScalingSize.Height));
                 else if (c is ComboBox cb && comboDesigns.TryGetValue(cb, out cd))
+                {
+                    if (cb.DrawMode == DrawMode.Normal) SettingsField.apply(cb);
                     cb.ItemHeight = Math.Max(1, Dpi.px(scale, cd.itemHeight));
+                }
             }
         }
 

@@ -20,6 +20,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
+#include <sys/mman.h>
 #include <sys/stat.h>
 #include <sys/syscall.h>
 #include <time.h>
@@ -160,6 +161,18 @@ static int xrect(H h, RECT *r) {
   return 1;
 }
 static int xviewable(H h) { XWindowAttributes a; xbegin(); int ok = XGetWindowAttributes(dpy, (Window)h, &a); return xend() && ok && a.map_state == IsViewable; }
+static int xtops(H *list) { /* the program's own shown top-level windows, front first */
+  Window root, parent, *kids = NULL; unsigned k = 0; int n = 0;
+  xbegin(); XQueryTree(dpy, DefaultRootWindow(dpy), &root, &parent, &kids, &k); xend();
+  for (int i = (int)k - 1; i >= 0 && n < MAXW; i--) {
+    Window r2, p2, *kids2 = NULL; unsigned k2 = 0;
+    xbegin(); int ok = XQueryTree(dpy, kids[i], &r2, &p2, &kids2, &k2); ok = xend() && ok;
+    if (ok && k2 == 1 && xviewable(kids[i])) list[n++] = kids2[0];
+    if (kids2) XFree(kids2);
+  }
+  if (kids) XFree(kids);
+  return n;
+}
 static void xpost(H h, uint32_t msg, intptr_t wp, intptr_t lp) {
   XEvent e; memset(&e, 0, sizeof e);
   e.xclient.type = ClientMessage; e.xclient.window = (Window)h; e.xclient.format = 32;
@@ -356,12 +369,31 @@ static void opened(Win *w, int wantfg) {
   if (w->vis) { raise_ev(0x8002, w); if (onbar(w)) { baradd(w->h); shellmsg(1, w->h); } }
   if (wantfg && w->vis && !w->min) activate(w);
 }
+/* The monitor's DPI. A change gives each of the program's top-level windows WM_DPICHANGED: the DPI
+   in both words of wParam, lParam the window's rectangle with its size scaled to the new DPI (kept
+   below 2 GB, as a ClientMessage carries 32 bits a field). */
+static uint32_t dpi = 96;
+static RECT *dpirects;
+static void setdpi(int to) {
+  if (to <= 0 || (uint32_t)to == dpi) return;
+  uint32_t from = dpi; dpi = to;
+  if (!xopen()) return;
+  if (!dpirects) dpirects = mmap(NULL, MAXW * sizeof *dpirects, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, 0);
+  H list[MAXW]; int n = dpirects == MAP_FAILED ? 0 : xtops(list);
+  for (int i = 0; i < n; i++) {
+    RECT r; if (!xrect(list[i], &r)) continue;
+    dpirects[i] = (RECT){r.l, r.t, r.l + (r.r - r.l) * to / (int)from, r.t + (r.b - r.t) * to / (int)from};
+    xpost(list[i], 0x02E0, to | to << 16, (intptr_t)&dpirects[i]);
+  }
+  XFlush(dpy);
+}
 static void control(char *line) {
   char *p = line, *cmd = field(&p), *a;
   if (!cmd || !*cmd || *cmd == '#' || !p) return;
   if (!strcmp(cmd, "open")) { int f; Win *w = parsewin(p, &f); if (w) opened(w, f); return; }
   a = field(&p);
   if (!strcmp(cmd, "desktop")) { switchdesk(atoi(a)); return; }
+  if (!strcmp(cmd, "dpi")) { setdpi(atoi(a)); return; }
   Win *w = find(strtoll(a, NULL, 0));
   if (!w) return;
   if (!strcmp(cmd, "close")) destroy(w);
@@ -578,17 +610,7 @@ API BOOL IsZoomed(H h) { LOCK; Win *w = find(h); int v = w && w->max; UNLOCK; re
 API BOOL IsHungAppWindow(H h) { LOCK; Win *w = find(h); int v = w && w->hung; UNLOCK; return v; }
 API BOOL EnumWindows(ENUMPROC proc, intptr_t lp) {
   ensure(); H list[2 * MAXW]; int n = 0; LOCK;
-  if (xopen()) { /* the program's own top-level windows first, front first */
-    Window root, parent, *kids = NULL; unsigned k = 0;
-    xbegin(); XQueryTree(dpy, DefaultRootWindow(dpy), &root, &parent, &kids, &k); xend();
-    for (int i = (int)k - 1; i >= 0 && n < MAXW; i--) {
-      Window r2, p2, *kids2 = NULL; unsigned k2 = 0;
-      xbegin(); int ok = XQueryTree(dpy, kids[i], &r2, &p2, &kids2, &k2); ok = xend() && ok;
-      if (ok && k2 == 1 && xviewable(kids[i])) list[n++] = kids2[0];
-      if (kids2) XFree(kids2);
-    }
-    if (kids) XFree(kids);
-  }
+  if (xopen()) n = xtops(list); /* the program's own top-level windows first */
   for (int i = 0; i < nz; i++) list[n++] = z[i]->h;
   UNLOCK;
   for (int i = 0; i < n; i++) if (!proc(list[i], lp)) return 0;
@@ -916,8 +938,8 @@ API int GetSystemMetrics(int i) {
   return 0;
 }
 API int GetSystemMetricsForDpi(int i, uint32_t dpi) { return (int)(GetSystemMetrics(i) * (int64_t)dpi / 96); }
-API uint32_t GetDpiForWindow(H h) { return IsWindow(h) ? 96 : 0; }
-API HRESULT GetDpiForMonitor(H m, int type, uint32_t *x, uint32_t *y) { (void)type; if (m != MONITOR) return E_INVALIDARG; *x = *y = 96; return S_OK; }
+API uint32_t GetDpiForWindow(H h) { return IsWindow(h) ? dpi : 0; }
+API HRESULT GetDpiForMonitor(H m, int type, uint32_t *x, uint32_t *y) { (void)type; if (m != MONITOR) return E_INVALIDARG; *x = *y = dpi; return S_OK; }
 static H processctx = -1; static __thread H threadctx;
 API BOOL SetProcessDpiAwarenessContext(H ctx) { processctx = ctx; return 1; }
 API H GetThreadDpiAwarenessContext(void) { return threadctx ? threadctx : processctx; }

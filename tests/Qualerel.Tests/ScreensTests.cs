@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 using Qualerel;
 using Xunit;
+using static TestUi;
 
 /// <summary>The settings screens, each against a fresh settings file ($XDG_CONFIG_HOME under Mono).</summary>
 public class ScreensTests : WithProgramServices
@@ -86,5 +89,35 @@ public class ScreensTests : WithProgramServices
         var again = new GeneralPage();
         Assert.Equal(Keys.Control | Keys.Shift | Keys.N, again.nextTab.HotKey);
         Assert.False(again.tabPreview.Checked);
+    }
+
+    /// <summary>
+    /// The settings window at another DPI: opened at 96 and then told 144 (the stand-in's WM_DPICHANGED),
+    /// it is 1.5 times as wide; then, as in one opened at 144, the plain choice lists have the captions' font.
+    /// </summary>
+    [Fact]
+    public void TheSettingsWindowFollowsADpiChangeAndItsChoiceListsHaveTheCaptionsFontAtEveryDpi()
+    {
+        string control = Path.Combine(DesktopStandInTests.Dir, "control");
+        void choiceListsHaveTheCaptionsFont(SettingsWindow window) => OnUi(() =>
+        {
+            Assert.All(SettingsDpi.tree(window).OfType<ComboBox>().Where(list => list.DrawMode == DrawMode.Normal), list => Assert.Equal(window.Font.Size, list.Font.Size));
+            window.Close();
+        });
+        SettingsWindow opened = OnUi(() => { var w = new SettingsWindow(); w.Show(); return w; });
+        try
+        {
+            int width = OnUi(() => opened.Width);
+            File.AppendAllText(control, "dpi\t144\n");
+            // The stand-in scales the window's X11 rectangle, a few pixels narrower than the form's bounds.
+            Assert.True(SpinWait.SpinUntil(() => OnUi(() => opened.Width) >= width * 1.45, 5000));
+            choiceListsHaveTheCaptionsFont(opened);
+            choiceListsHaveTheCaptionsFont(OnUi(() => new SettingsWindow()));
+        }
+        finally
+        {
+            File.AppendAllText(control, "dpi\t96\n");
+            Assert.True(SpinWait.SpinUntil(() => DpiNative.GetDpiForPoint(0, 0) == 96, 5000));
+        }
     }
 }
