@@ -409,6 +409,8 @@ namespace Qualerel
     }
 
     const int E_NOTIMPL = unchecked((int)0x80004001);
+    /// <summary>The registry key where Windows keeps the virtual desktops.</summary>
+    const string KeyPath = @"Software\Microsoft\Windows\CurrentVersion\Explorer\VirtualDesktops";
 
     [ThreadStatic] static IVirtualDesktopManager manager;
     [ThreadStatic] static bool tried;
@@ -463,7 +465,7 @@ namespace Qualerel
       desktop = Guid.Empty;
       try
       {
-        using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\VirtualDesktops"))
+        using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(KeyPath))
           if (key?.GetValue("CurrentVirtualDesktop") is byte[] bytes && bytes.Length == 16)
           {
             desktop = new Guid(bytes);
@@ -481,6 +483,23 @@ namespace Qualerel
         }
       return false;
     }
+
+    /// <summary>The registry's VirtualDesktopIDs: the desktops that exist, in Windows' order.</summary>
+    public static bool TryReadDesktopIds(out FSharpList<Guid> desktops)
+    {
+      desktops = FSharpList<Guid>.Empty;
+      try
+      {
+        using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(KeyPath))
+          if (key?.GetValue("VirtualDesktopIDs") is byte[] bytes && bytes.Length > 0 && bytes.Length % 16 == 0)
+          {
+            desktops = ListModule.OfSeq(Enumerable.Range(0, bytes.Length / 16).Select(i => new Guid(bytes.Skip(16 * i).Take(16).ToArray())));
+            return true;
+          }
+      }
+      catch (Exception) { }
+      return false;
+    }
   }
 
   /// <summary>The desktop reads the program makes on its own threads (the desktop reader's and the UI's).</summary>
@@ -489,6 +508,7 @@ namespace Qualerel
     public static bool IsSupported => DesktopProbe.IsSupported;
     public static int TryGetWindowDesktopId(IntPtr hwnd, out Guid desktop) => DesktopProbe.TryGetWindowDesktopId(hwnd, out desktop);
     public static bool TryReadCurrentDesktopId(out Guid desktop) => DesktopProbe.TryReadCurrentDesktopId(out desktop);
+    public static bool TryReadDesktopIds(out FSharpList<Guid> desktops) => DesktopProbe.TryReadDesktopIds(out desktops);
     public static void ReleaseCurrentThread() => DesktopProbe.Release();
   }
 }

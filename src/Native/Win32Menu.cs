@@ -22,7 +22,9 @@ namespace Qualerel
             var menu = new ContextMenuStrip();
             Font font = SystemFonts.MenuFont;
             menu.Font = new Font(font.FontFamily, (float)(font.SizeInPoints * scale), font.Style, GraphicsUnit.Point);
-            var preview = new Lazy<SnapPreview>(() => new SnapPreview());
+            // The frame takes no input; disabled, its moves (native, under Mono a system move of the
+            // form) do not count as a click on the program, which would close the menu.
+            var preview = new Lazy<SnapPreview>(() => new SnapPreview { Enabled = false });
             menu.Items.AddRange(build(items, darkMode, preview));
             if (darkMode)
                 paint(menu.Items);

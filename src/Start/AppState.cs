@@ -270,7 +270,7 @@ public static partial class Program
             scheduleDesktopPass(15);
         }
 
-        /// <summary>Runs on the reader thread: reads each requested window's desktop, between two reads of the current desktop.</summary>
+        /// <summary>Runs on the reader thread: reads each requested window's desktop, between two reads of the current desktop, and the desktops that exist.</summary>
         internal VirtualDesktopReader.Reading readDesktops(VirtualDesktopReader.Request request)
         {
             DateTime readAt = DateTime.UtcNow;
@@ -278,7 +278,9 @@ public static partial class Program
             FSharpOption<Guid> before = DesktopIdReader.TryReadCurrentDesktopId(out id) ? FSharpOption<Guid>.Some(id) : null;
             var rows = ListModule.Map(new WindowReadFactory(this), request.windows);
             FSharpOption<Guid> after = DesktopIdReader.TryReadCurrentDesktopId(out id) ? FSharpOption<Guid>.Some(id) : null;
-            return new VirtualDesktopReader.Reading(request, readAt, DesktopIdReader.IsSupported, null, before, after,
+            FSharpList<Guid> desktops;
+            return new VirtualDesktopReader.Reading(request, readAt, DesktopIdReader.IsSupported,
+                DesktopIdReader.TryReadDesktopIds(out desktops) ? FSharpOption<FSharpList<Guid>>.Some(desktops) : null, before, after,
                 MapModule.OfList(ListModule.Map(WindowToPix.WindowPixSelector, rows)),
                 MapModule.OfList(ListModule.Map(WindowToDesktopId.DesktopIdSelector, rows)),
                 MapModule.OfList(ListModule.Map(WindowToCloakedValue.CloakedValueSelector, rows)),

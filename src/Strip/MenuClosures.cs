@@ -180,11 +180,11 @@ namespace EventBindings
             FSharpFunc<TabGroupInfo, bool> filter, FSharpFunc<TabStripDecorator, Unit> click)
         {
             var infos = ListModule.Filter(filter, TabStripHelpers.GetAllGroupInfos(null));
-            var here = ListModule.Choose(new TabStripHelpers.UsableGroupMenuBuilder { @this = owner, menuScale = menuScale, state = state, usable = usable, linkScreens = linkScreens, linkDisplays = linkDisplays, linkBounds = linkBounds, click = click },
-                ListModule.SortBy(new TabStripHelpers.OrderKeySelector(linkBounds), ListModule.Filter(new TabStripHelpers.LinkedWindowTest(linkBounds), infos)));
+            var here = ListModule.Choose(new CurrentDesktopGroupMenu { @this = owner, menuScale = menuScale, state = state, usable = usable, linkScreens = linkScreens, linkDisplays = linkDisplays, linkBounds = linkBounds, click = click },
+                ListModule.SortBy(new GroupOrderKey(linkBounds), ListModule.Filter(new HasLinkBoundsCheck(linkBounds), infos)));
             if (!usable || state.pmg == null) return here;
-            var others = new TabStripHelpers.OtherDesktopMenuBuilder { @this = owner, menuScale = menuScale, state = state, linkScreens = linkScreens, linkDisplays = linkDisplays, linkBounds = linkBounds, click = click,
-                views = ListModule.Map(new TabStripHelpers.TabGroupViewFactory(state), infos) };
+            var others = new OtherDesktopGroupMenu { @this = owner, menuScale = menuScale, state = state, linkScreens = linkScreens, linkDisplays = linkDisplays, linkBounds = linkBounds, click = click,
+                views = ListModule.Map(new GroupInfoWithTabs(state), infos) };
             return ListModule.Append(here, ListModule.OfSeq(state.pmg.Value.Select((d, i) => others.Invoke(i, d)).Where(o => o != null).Select(o => o.Value)));
         }
 

@@ -163,7 +163,7 @@ namespace Qualerel
             var failed = new FSharpRef<FSharpOption<Exception>>(null);
             targetGroup.invokeSync(new TabStripHelpers.MoveWindowJob
             {
-                WindowHandle = hwnd, away = false, linked = false, moveCompleted = completed, moveException = failed,
+                WindowHandle = hwnd, away = !targetGroup.isDesktopShownThreadSafe, linked = false, moveCompleted = completed, moveException = failed,
                 targetGroup = targetGroup, window = os.windowFromHwnd.Invoke(hwnd)
             });
             if (failed.contents != null) throw failed.contents.Value;
@@ -188,7 +188,9 @@ namespace Qualerel
             foreach (var h in hwnds) new TabStripHelpers.TabDetachHandler { @this = this, margins = margins, targetDecorator = target }.Invoke(h);
             var screen = screenOf(bounds);
             FSharpFunc<Rect, FSharpFunc<FSharpFunc<Rect, Unit>, Unit>> withScreen = placer.Invoke(screen);
-            withScreen.Invoke(bounds).Invoke(new TabStripHelpers.FramePlacementPlacer(first, margins[hwnds.Head]));
+            // The new group's top window is placed; the others follow it.
+            var top = OptionModule.DefaultValue(hwnds.Head, created.group.tryTopWindow);
+            withScreen.Invoke(bounds).Invoke(new TabStripHelpers.FramePlacementPlacer(os.windowFromHwnd.Invoke(top), margins[top]));
         }
 
         internal static MonitorScreen screenOf(Rect r)

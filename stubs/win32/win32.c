@@ -289,6 +289,36 @@ static int buttons(Win *tray, H *list) { /* the tray's buttons now, in order */
   }
   return n;
 }
+/* The registry's VirtualDesktops key, as Windows keeps it (CurrentVirtualDesktop and VirtualDesktopIDs,
+   16-byte desktop ids), in the file where Mono's registry reads it for HKEY_CURRENT_USER. A desktop
+   exists once a window or a switch has named it. */
+static void base64(const unsigned char *in, int n, char *out) {
+  static const char *digits = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789+/";
+  for (int i = 0; i < n; i += 3) {
+    unsigned v = in[i] << 16 | (i + 1 < n ? in[i + 1] << 8 : 0) | (i + 2 < n ? in[i + 2] : 0);
+    *out++ = digits[v >> 18 & 63]; *out++ = digits[v >> 12 & 63];
+    *out++ = i + 1 < n ? digits[v >> 6 & 63] : '='; *out++ = i + 2 < n ? digits[v & 63] : '=';
+  }
+  *out = 0;
+}
+static void writedesktops(void) {
+  static int ndesks, lastcur = -1;
+  int n = ndesks > curdesk ? ndesks : curdesk + 1;
+  for (int i = 0; i < nz; i++) if (z[i]->desk >= n && z[i]->desk < 64) n = z[i]->desk + 1;
+  const char *home = getenv("HOME");
+  if ((n == ndesks && curdesk == lastcur) || curdesk >= 64 || !home || !*home) return;
+  ndesks = n; lastcur = curdesk;
+  char path[1200], tmp[1300], cur[32], ids[4 * 16 * 64 / 3 + 8];
+  int len = snprintf(path, sizeof path, "%s/.mono/registry/CurrentUser/software/microsoft/windows/currentversion/explorer/virtualdesktops", home);
+  for (int i = 1; i <= len; i++) if (path[i] == '/' || !path[i]) { char c = path[i]; path[i] = 0; mkdir(path, 0755); path[i] = c; }
+  GUID all[64]; for (int i = 0; i < n; i++) all[i] = deskguid(i);
+  base64((unsigned char *)&all[curdesk], 16, cur); base64((unsigned char *)all, 16 * n, ids);
+  snprintf(tmp, sizeof tmp, "%s/values.xml.tmp", path);
+  FILE *f = fopen(tmp, "w"); if (!f) return;
+  fprintf(f, "<values>\n<value name=\"CurrentVirtualDesktop\"\ntype=\"bytearray\">%s</value>\n"
+             "<value name=\"VirtualDesktopIDs\"\ntype=\"bytearray\">%s</value>\n</values>\n", cur, ids);
+  fclose(f); snprintf(path + len, sizeof path - len, "/values.xml"); rename(tmp, path);
+}
 static void writestate(void) {
   if (!*dir) return;
   char tmp[1100], path[1100]; snprintf(tmp, sizeof tmp, "%s/state.tmp", dir); snprintf(path, sizeof path, "%s/state", dir);
@@ -307,6 +337,7 @@ static void writestate(void) {
     for (int i = 0; i < n; i++) fprintf(f, "button\t0x%llx\t0x%llx\t%s\t%s\n", (long long)z[t]->h, (long long)b[i], btn(b[i])->path, btn(b[i])->title);
   }
   fclose(f); rename(tmp, path);
+  writedesktops();
 }
 
 /* ---- the desktop's own behaviour ------------------------------------------------------------ */
@@ -342,7 +373,7 @@ static void showcmd(Win *w, int cmd) {
   if (wasmin && !w->min) raise_ev(0x17, w);
   if (rectchg(before, w->r)) raise_ev(0x800B, w);
   if (!w->vis || w->min) leavefg(w);
-  else if (cmd == 1 || cmd == 3 || cmd == 5 || cmd == 9) activate(w);
+  else if (cmd == 1 || cmd == 3 || cmd == 9 || (cmd == 5 && ondesk(w))) activate(w);  /* SW_SHOW switches no desktop */
 }
 static void destroy(Win *w) {
   if (w->vis) raise_ev(0x8003, w);

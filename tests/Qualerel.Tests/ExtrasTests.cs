@@ -83,6 +83,7 @@ public class ExtrasTests
         start.EnvironmentVariables["WIN32_STANDIN_DIR"] = Path.Combine(dir, "desk");
         start.EnvironmentVariables["LD_LIBRARY_PATH"] = Path.GetDirectoryName(exe);
         start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(dir, "cfg");
+        start.EnvironmentVariables["HOME"] = dir;
         return Process.Start(start);
     }
 

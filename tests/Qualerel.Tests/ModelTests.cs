@@ -95,4 +95,37 @@ public class ModelTests : WithProgramServices
         Assert.True(Live.mayMove(live, here, hs[1]));
         Assert.False(Live.mayMove(live, here, hs[0]));
     }
+
+    /// <summary>
+    /// The desktops come from the registry as Windows keeps them (the stand-in writes them): with a
+    /// group on another desktop, the tab menu's link list has a submenu for that desktop holding
+    /// the group, and choosing it moves this group's windows into that group.
+    /// </summary>
+    [Fact]
+    public void TheLinkMenuListsTheGroupsOfAnotherDesktopAndChoosingOneLinksIntoIt()
+    {
+        var hs = Open(3);
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"todesktop\t0x{hs[2].ToInt64():x}\t1\n");
+        Assert.True(SpinWait.SpinUntil(() => new Window(hs[2]).desktopPresence.Equals(Presence.Away), 5000));
+        FSharpList<Guid> listed = null;
+        Assert.True(SpinWait.SpinUntil(() => DesktopIdReader.TryReadDesktopIds(out listed) && listed.Length >= 2, 5000));
+        Assert.True(DesktopIdReader.TryReadCurrentDesktopId(out Guid current));
+        var desktop = new Desktop(new TestProgram());
+        GlobalServices.Services.register<IDesktop>(desktop);
+        GroupInfo here = Group(desktop, hs[0], hs[1]), there = Group(desktop, hs[2]);
+        var now = FSharpOption<Guid>.Some(current);
+        var reads = MapModule.OfSeq(hs.Select(h => Tuple.Create(h, new WindowRead(h, new Window(h).desktopPresence, new Window(h).desktopIdOrNone))));
+        Live.publish(new VirtualDesktopReader.Reading(new VirtualDesktopReader.Request(new FSharpSet<IntPtr>(hs), ListModule.OfArray(hs)), DateTime.UtcNow, true,
+            FSharpOption<FSharpList<Guid>>.Some(listed), now, now, reads, MapModule.OfSeq(hs.Select(h => Tuple.Create(h, new Window(h).virtualDesktopIdWithHr))),
+            MapModule.Empty<IntPtr, FSharpOption<int>>(), MapModule.Empty<IntPtr, FSharpOption<bool>>()));
+        // The strips publish their groups on their own timers.
+        ContextMenuItem.CmiPopUp other = null;
+        Assert.True(SpinWait.SpinUntil(() => (other = OnUi(() => TabStripDecorator.decorators[here.hwnd].contextMenu(hs[0]))
+            .OfType<ContextMenuItem.CmiPopUp>().Single(m => m.item.text == Localization.getString("DockingTabGroupToGroup")).item.items
+            .OfType<ContextMenuItem.CmiPopUp>().SingleOrDefault(m => m.item.text == string.Format(Localization.getString("OtherDesktopGroupsMenu"), 2))) != null, 5000));
+        var choice = (ContextMenuItem.CmiPreviewFrom)other.item.items.Single();
+        OnUi(() => choice.item1.click.Invoke(null));
+        Assert.Contains(hs[0], there.windows.listValue);
+        Assert.Contains(hs[1], there.windows.listValue);
+    }
 }
