@@ -168,6 +168,9 @@ namespace Qualerel
     public bool isTop(IntPtr h) => h != IntPtr.Zero && topWindow == h;
     public bool isMinimized(IntPtr h) => os.windowFromHwnd.Invoke(h).isMinimized;
 
+    /// <summary>The process of the window when it joined; None for a window not in the group.</summary>
+    public FSharpOption<int> processOf(IntPtr h) => identities.TryGetValue(h, out Tuple<int, int> id) ? FSharpOption<int>.Some(id.Item1) : null;
+
     /// <summary>The handle still names the window that joined: it exists, in the same process and thread.</summary>
     public bool isSameWindow(IntPtr h) =>
       identities.TryGetValue(h, out Tuple<int, int> id) && NativeWindowApi.IsWindow(h)

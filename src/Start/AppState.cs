@@ -187,6 +187,7 @@ public static partial class Program
                 if (!firstTabWaiters.waiting.ContainsKey(h)) waitingDesktopWindows.Add(h);
                 return false;
             }), ListModule.Filter(new IsTabbableUngrouped(this), ungrouped));
+            targets = ListModule.Filter(FuncConvert.FromFunc<IntPtr, bool>(h => !returnClosedTab(h)), targets);
             if (targets.IsEmpty) return;
             FSharpList<IGroup> joinable = joinableGroups;
             FSharpList<Regroup.Move> moves;
@@ -248,11 +249,18 @@ public static partial class Program
             }
         }
 
-        /// <summary>Forgets a closed window: its group drops its tab, and what was kept for the tab goes.</summary>
+        /// <summary>
+        /// Forgets a closed window: its tab is kept among the closed tabs, its group drops it, and
+        /// what was kept for the tab goes.
+        /// </summary>
         void windowClosed(IntPtr hwnd)
         {
             FSharpOption<IGroup> g = groupOfWindow(hwnd);
-            if (g != null && g.Value.hwnd != hwnd) g.Value.removeWindow(hwnd);
+            if (g != null && g.Value.hwnd != hwnd)
+            {
+                closedTabCache.map(new ClosedTabCacheTruncator(this, closedTabOf(g.Value, hwnd)));
+                g.Value.removeWindow(hwnd);
+            }
             firstTabWaiters.Remove(hwnd);
             pendingDesktopWindows.Remove(hwnd);
             windowPinned.set(windowPinned.value.Remove(hwnd));
@@ -502,6 +510,51 @@ public static partial class Program
             foreach (Tuple<TabColorType, Cell<Map2<IntPtr, Color>>> color in new[] { Tuple.Create(TabColorType.Fill, windowFillColor),
                 Tuple.Create(TabColorType.Underline, windowUnderlineColor), Tuple.Create(TabColorType.Border, windowBorderColor) })
                 if (color.Item2.value.map.ContainsKey(hwnd)) wg.ts.setTabColor(Tab.NewTab(hwnd), color.Item1, color.Item2.value.map.TryFind(hwnd));
+        }
+
+        /// <summary>
+        /// A closing tab as it can come back: its name, title, program, pin, colours, alignment,
+        /// its group (the group's strip stands for it) and its place there, the group's bounds and
+        /// desktop, and the programs of the group's tabs.
+        /// </summary>
+        ClosedTabInfo closedTabOf(IGroup g, IntPtr hwnd)
+        {
+            WindowGroup wg = ((GroupInfo)g).group;
+            FSharpOption<int> pid = wg.processOf(hwnd);
+            string path = pid == null ? "" : new ProcessId(pid.Value).processPath;
+            Rect r = wg.placementBounds;
+            int index = ListModule.FindIndex(new HandleEqualityMatcher(hwnd), ListModule.Append(g.visualOrder.listValue, FSharpList<IntPtr>.Cons(hwnd, FSharpList<IntPtr>.Empty)));
+            return new ClosedTabInfo(OptionModule.DefaultValue("", wg.tabName(hwnd)), wg.ts.tabInfo(Tab.NewTab(hwnd)).text,
+                path == "" ? null : FSharpOption<string>.Some(path), g.isPinnedThreadSafe(hwnd),
+                g.getTabFillColorThreadSafe(hwnd), g.getTabUnderlineColorThreadSafe(hwnd), g.getTabBorderColorThreadSafe(hwnd), g.explicitTabAlign(hwnd),
+                GroupRef.NewSavedToken(g.hwnd), index, g.hwnd, DateTime.Now, false, false, FSharpOption<Tuple<int, int, int, int>>.Some(Tuple.Create(r.pos.x, r.pos.y, r.size.w, r.size.h)),
+                g.desktopHome, null, FSharpOption<DateTime>.Some(DateTime.Now),
+                ListModule.Map(new WindowProcessPathLookup(this), ListModule.Filter(new EventBindings.StripCallbacks.HwndPredicate2(hwnd), g.windows.listValue)), index);
+        }
+
+        /// <summary>
+        /// A new window of the program and title of a closed tab whose group is still tabbed goes
+        /// back into that group at its place, with the tab's name, pin, colours and alignment, and
+        /// the closed tab is forgotten. False when no closed tab takes the window.
+        /// </summary>
+        internal bool returnClosedTab(IntPtr hwnd)
+        {
+            FSharpOption<string> program = FSharpOption<string>.Some(new WindowProcessPathLookup(this).Invoke(hwnd));
+            string title = Win.text(hwnd);
+            FSharpOption<ClosedTabInfo> found = ListModule.TryFind(FuncConvert.FromFunc<ClosedTabInfo, bool>(c =>
+                c.nej == title && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(c.nek, program)), new FilterClosedTabs(ClosedTabIsTabbed.Instance).Invoke(closedTabCache.value));
+            FSharpOption<IGroup> g = found == null ? null : closedInfoGroupForReturn(hwnd, found.Value);
+            if (g == null) return false;
+            ClosedTabInfo info = found.Value;
+            closedTabCache.set(ListModule.Filter(FuncConvert.FromFunc<ClosedTabInfo, bool>(c => !ReferenceEquals(c, info)), closedTabCache.value));
+            WindowGroup wg = ((GroupInfo)g.Value).group;
+            FSharpList<IntPtr> order = g.Value.visualOrder.listValue;
+            wg.addWindow(hwnd, false, info.nep, FSharpOption<bool>.Some(info.nel), info.ner > 0 && info.ner <= order.Length ? FSharpOption<IntPtr>.Some(order[info.ner - 1]) : null, null);
+            if (info.nei != "") wg.setTabName(hwnd, FSharpOption<string>.Some(info.nei));
+            foreach (Tuple<TabColorType, FSharpOption<Color>> color in new[] { Tuple.Create(TabColorType.Fill, info.nem), Tuple.Create(TabColorType.Underline, info.nen), Tuple.Create(TabColorType.Border, info.neo) })
+                if (color.Item2 != null) wg.ts.setTabColor(Tab.NewTab(hwnd), color.Item1, color.Item2);
+            publishTabState(g.Value, hwnd);
+            return true;
         }
 
         /// <summary>The group a closed tab goes back to: the group of the window that stood for its group, if it is still tabbed.</summary>

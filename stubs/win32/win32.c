@@ -420,6 +420,11 @@ static void setdpi(int to) {
 }
 static void control(char *line) {
   char *p = line, *cmd = field(&p), *a;
+  if (cmd && !strcmp(cmd, "quit") && xopen()) { /* WM_QUIT to the program's windows: its message loop ends */
+    H list[MAXW]; int n = xtops(list);
+    for (int i = 0; i < n; i++) xpost(list[i], 0x0012, 0, 0);
+    XFlush(dpy); return;
+  }
   if (!cmd || !*cmd || *cmd == '#' || !p) return;
   if (!strcmp(cmd, "open")) { int f; Win *w = parsewin(p, &f); if (w) opened(w, f); return; }
   a = field(&p);

@@ -198,4 +198,46 @@ public class ExtrasTests
             }
         Directory.Delete(dir, true);
     }
+
+    /// <summary>
+    /// A closed tab comes back: the renamed, pinned tab of a group of three (from the saved
+    /// session) is closed; a window of another program with its title stays where it opens, and a
+    /// window of its program with its title takes its place in the group, pinned and named, as
+    /// the session saved when the program is told to quit shows.
+    /// </summary>
+    [Fact]
+    public void AWindowOfAClosedTabsProgramAndTitleReturnsToItsGroupPinnedAndNamed()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "closed-" + Guid.NewGuid().ToString("N"));
+        Func<int, int, string, string, string, string> window = (hwnd, pid, bounds, path, title) => $"0x{hwnd:x}\t{pid}\t{pid + 1}\t{bounds}\t-\t-\tv\t0\tFrame\t{path}\t-\t{title}\n";
+        Func<int, string, string, string> tab = (hwnd, title, extra) => $"{{\"hwnd\": {hwnd}, \"title\": \"{title}\", \"program\": \"/opt/edit/edit.exe\"{extra}}}";
+        string session = "{\"tabGroups\": [{\"tabs\": [" + tab(0x10020, "todo.txt", ", \"name\": \"Shopping\", \"pinned\": true") + ", " + tab(0x10010, "My list", "") + ", " + tab(0x10030, "notes.txt", "") + "], \"hwnd\": 1}]}";
+        Func<string, string> rect = hwnd => state(dir).Where(line => line[0] == "window" && line[1] == hwnd).Select(line => line[4]).FirstOrDefault();
+        using (Process program = startProgram(dir, window(0x10010, 4242, "100,100,800,600", "/opt/edit/edit.exe", "My list")
+            + window(0x10020, 4242, "150,150,800,600", "/opt/edit/edit.exe", "todo.txt") + window(0x10030, 4242, "200,200,800,600", "/opt/edit/edit.exe", "notes.txt"),
+            Tuple.Create("settings.json", session)))
+            try
+            {
+                Assert.True(waitFor(() => rect("0x10010") != null && rect("0x10010") == rect("0x10020") && rect("0x10020") == rect("0x10030")));
+                string control = Path.Combine(dir, "desk", "control"), bounds = rect("0x10010");
+                File.AppendAllText(control, "close\t0x10020\n");
+                Assert.True(waitFor(() => rect("0x10020") == null));
+                File.AppendAllText(control, "open\t" + window(0x10050, 5000, "600,500,500,400", "/opt/view/view.exe", "todo.txt"));
+                File.AppendAllText(control, "open\t" + window(0x10060, 4242, "400,400,600,400", "/opt/edit/edit.exe", "todo.txt"));
+                Assert.True(waitFor(() => rect("0x10060") == bounds));
+                Assert.Equal("600,500,500,400", rect("0x10050"));
+                File.AppendAllText(control, "quit\n");
+                Assert.True(program.WaitForExit(20000));
+            }
+            finally
+            {
+                if (!program.HasExited) program.Kill();
+            }
+        var saved = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(dir, "cfg", "WindowTabs", "settings.json")))["tabGroups"]
+            .Single(g => g["tabs"].Any(t => (int)t["hwnd"] == 0x10010))["tabs"];
+        Assert.Equal(new[] { 0x10060, 0x10010, 0x10030 }, saved.Select(t => (int)t["hwnd"]));
+        Assert.Equal("Shopping", (string)saved[0]["name"]);
+        Assert.True((bool)saved[0]["pinned"]);
+        Directory.Delete(dir, true);
+    }
 }
