@@ -149,6 +149,7 @@ namespace Qualerel
                 Tuple.Create("tabPosition", some(g.tabPosition, v => v)),
                 Tuple.Create("snapTabHeightMargin", some(g.snapTabHeightMargin, v => v)),
                 Tuple.Create("lockWindowPosition", some(g.lockWindowPosition, v => v)),
+                Tuple.Create("snapTabMarginMode", some(g.snapTabMarginMode, v => v)),
                 Tuple.Create("hwnd", (JToken)g.hwnd.ToInt64()),
                 Tuple.Create("desktop", some(g.desktop, v => (JToken)v.ToString("D"))))));
         }
@@ -165,7 +166,7 @@ namespace Qualerel
                     ListModule.OfSeq((g["tabs"] as JArray ?? new JArray()).OfType<JObject>().Select(tabOfJson)),
                     JObjectHelper.qsu(g, "tabPosition"), JObjectHelper.bool_(g, "snapTabHeightMargin"), JObjectHelper.bool_(g, "lockWindowPosition"),
                     new IntPtr(g["hwnd"]?.Value<long>() ?? 0L),
-                    desktop == null ? null : FSharpOption<Guid>.Some(Guid.Parse(desktop.Value)));
+                    desktop == null ? null : FSharpOption<Guid>.Some(Guid.Parse(desktop.Value)), JObjectHelper.qsu(g, "snapTabMarginMode"));
             }));
         }
     }
@@ -184,12 +185,14 @@ namespace Qualerel
         public FSharpOption<bool> lockWindowPosition { get; }
         public IntPtr hwnd { get; }
         public FSharpOption<Guid> desktop { get; }
+        /// <summary>The group's tab room when snapping or moving (its snapTabMarginMode).</summary>
+        public FSharpOption<string> snapTabMarginMode { get; }
 
         public SavedGroup(FSharpList<SavedTabState.SavedTab> stu, FSharpOption<string> tabPosition, FSharpOption<bool> snapTabHeightMargin,
-            FSharpOption<bool> lockWindowPosition, IntPtr hwnd, FSharpOption<Guid> desktop)
+            FSharpOption<bool> lockWindowPosition, IntPtr hwnd, FSharpOption<Guid> desktop, FSharpOption<string> snapTabMarginMode = null)
         {
             this.stu = stu; this.tabPosition = tabPosition; this.snapTabHeightMargin = snapTabHeightMargin;
-            this.lockWindowPosition = lockWindowPosition; this.hwnd = hwnd; this.desktop = desktop;
+            this.lockWindowPosition = lockWindowPosition; this.hwnd = hwnd; this.desktop = desktop; this.snapTabMarginMode = snapTabMarginMode;
         }
     }
 }

@@ -420,7 +420,7 @@ public static partial class Program
             FSharpList<SavedGroup> saved = ListModule.Map(FuncConvert.FromFunc<IGroup, SavedGroup>(g =>
                 new SavedGroup(ListModule.Map(FuncConvert.FromFunc<IntPtr, SavedTabState.SavedTab>(h => savedTabOf(g, h)), GroupOrderTuple.Instance.Invoke(g).Item2),
                     g.perGroupTabPositionValue == null ? null : FSharpOption<string>.Some(g.perGroupTabPositionValue), FSharpOption<bool>.Some(g.snapTabHeightMargin),
-                    FSharpOption<bool>.Some(g.lockWindowPosition), g.hwnd, g.desktopHome)), groups);
+                    FSharpOption<bool>.Some(g.lockWindowPosition), g.hwnd, g.desktopHome, OptionModule.OfObj(((GroupInfo)g).group.snapTabMarginMode))), groups);
             JArray json = SavedTabState.toJson(ListModule.Filter(FuncConvert.FromFunc<SavedGroup, bool>(g => !g.stu.IsEmpty), saved));
             if (!JToken.DeepEquals(json, settings.getValue(TabGroupsKey) as JToken)) settings.setValue(Tuple.Create(TabGroupsKey, (object)json));
         }
@@ -483,6 +483,7 @@ public static partial class Program
                         OptionModule.Iterate(new SnapTabHeightMarginSetter(g), pg.prs);
                         OptionModule.Iterate(new LockWindowPositionSetter(g), pg.prt);
                         g.desktopHome = pg.prw;
+                        ((GroupInfo)g).group.snapTabMarginMode = OptionModule.ToObj(sg.snapTabMarginMode);
                         OptionModule.Iterate(new SeedGroupDesktopSetter(this, pg), pg.prw);
                         foreach (SavedSession.PlannedTab t in here) restoreTab(g, t.prl.Value, t.prj);
                     }

@@ -293,6 +293,8 @@ namespace Qualerel
         sealed class Band
         {
             public Edge edge; public Rectangle bounds; public bool inside, rows, vertical;
+            /// <summary>A side edge's spec, as the snap room reads it.</summary>
+            public TabEdgeLayout.EdgeSpec spec;
             public AcrossLayout across;
             /// <summary>The lengths the tabs are laid out with along the strip.</summary>
             public TabEdges.StripLengths lengths;
@@ -328,6 +330,12 @@ namespace Qualerel
                 else if (w.Visible) { w.Hide(); TabGlassHost.hide(w.Handle); }
             }
         }
+
+        /// <summary>The height of the top edge's band, when tabs stand there (the room a snapped window leaves above it).</summary>
+        internal FSharpOption<int> topBandHeight => bands.TryGetValue(Edge.Top, out var b) ? FSharpOption<int>.Some(b.bounds.Height) : null;
+
+        /// <summary>The side edges' specs, whose outside bands need room beside a snapped window.</summary>
+        internal FSharpList<TabEdgeLayout.EdgeSpec> edgeSpecs => ListModule.OfSeq(bands.Values.Where(b => b.spec != null).Select(b => b.spec));
 
         EdgeWindow windowOf(Edge edge, bool create)
         {
@@ -371,6 +379,7 @@ namespace Qualerel
                 var monitors = ListModule.OfSeq(Screen.AllScreens.Select(m => Tuple.Create(m.Bounds.X, m.Bounds.Y, m.Bounds.Width, m.Bounds.Height)));
                 var place = TabEdgeLayout.place(spec, fx, fy, fw, fh, monitors, FSharpList<Tuple<int, int, int, int>>.Empty);
                 band.inside = place.inside;
+                band.spec = spec;
                 band.bounds = new Rectangle(place.rect.Item1, place.rect.Item2, place.rect.Item3, place.rect.Item4);
                 if (horizontalText) placeRows(band, mine, a, rows, s, bandGap);
                 else { band.vertical = true; placeAlong(band, mine, a, band.bounds.Height, band.bounds.Width, !band.inside); }

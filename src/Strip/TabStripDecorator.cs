@@ -74,6 +74,7 @@ namespace Qualerel
             updateGroupInfo();
             ts.refresh();
             attachDrag();
+            attachSnapRoom();
         }
 
         /// <summary>Runs f on the group's thread and waits for its result.</summary>
@@ -229,9 +230,14 @@ namespace Qualerel
                 ? calculateSnapBoundsWithPercent(direction, 50, work)
                 : Tuple.Create(work.Left + (work.Width - w) / 2, work.Top + (work.Height - h) / 2, w, h);
 
-        /// <summary>The part of the work area a snap fills: percent of its width, height or both, at the side, corner or centre.</summary>
+        /// <summary>
+        /// The part of the work area a snap fills: percent of its width, height or both, at the side,
+        /// corner or centre; the strip's room is kept free unless the group's snap room is off.
+        /// </summary>
         public Tuple<int, int, int, int> calculateSnapBoundsWithPercent(string direction, int percent, Rectangle work)
         {
+            var area = snapRoomArea(work, SnapTabMarginMode.normalize(group.snapTabMarginMode) != "none");
+            work = new Rectangle(area.Item1, area.Item2, area.Item3, area.Item4);
             string d = direction.StartsWith("snap") ? direction.Substring(4) : direction;
             int pw = work.Width * percent / 100, ph = work.Height * percent / 100;
             bool left = d.EndsWith("left"), right = d.EndsWith("right"), top = d.StartsWith("top"), bottom = d.StartsWith("bottom");

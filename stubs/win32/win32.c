@@ -929,6 +929,7 @@ static int pointer(POINT *p, unsigned *mask) {
   return 1;
 }
 API BOOL GetCursorPos(POINT *p) { LOCK; int ok = pointer(p, NULL); UNLOCK; return ok; }
+API BOOL IsWindowArranged(H h) { (void)h; return 0; } /* no snap layout arranges windows here */
 API int16_t GetAsyncKeyState(int vk) {
   LOCK; int down = 0; unsigned m;
   if (vk >= 1 && vk <= 6 && vk != 3) { if (pointer(NULL, &m)) down = m & (vk == 1 ? Button1Mask : vk == 2 ? Button3Mask : vk == 4 ? Button2Mask : vk == 5 ? Button4Mask : Button5Mask); }

@@ -240,4 +240,45 @@ public class ExtrasTests
         Assert.True((bool)saved[0]["pinned"]);
         Directory.Delete(dir, true);
     }
+
+    /// <summary>
+    /// Tab room when snapping, as saved with each group: a window Windows snaps to the left half
+    /// is moved down by its strip's height where its group takes Windows' snapping too, and stays
+    /// where it was snapped where its group takes no room; both choices are saved again at quit.
+    /// </summary>
+    [Fact]
+    public void AWindowSnappedByWindowsGetsRoomForItsStripOnlyWhereItsGroupTakesWindowsSnapping()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "snaproom-" + Guid.NewGuid().ToString("N"));
+        Func<int, string, string, string> group = (hwnd, path, mode) =>
+            $"{{\"tabs\": [{{\"hwnd\": {hwnd}, \"title\": \"t{hwnd}\", \"program\": \"{path}\"}}], \"hwnd\": {hwnd + 1}, \"snapTabMarginMode\": \"{mode}\"}}";
+        Func<string, string> rect = hwnd => state(dir).Where(line => line[0] == "window" && line[1] == hwnd).Select(line => line[4]).FirstOrDefault();
+        using (Process program = startProgram(dir, "0x10010\t4242\t4243\t100,100,800,600\t-\t-\tvf\t0\tFrame\t/opt/edit/edit.exe\t-\tt65552\n"
+            + "0x10020\t5252\t5253\t300,300,500,400\t-\t-\tv\t0\tFrame\t/opt/view/view.exe\t-\tt65568\n",
+            Tuple.Create("settings.json", "{\"tabGroups\": [" + group(0x10010, "/opt/edit/edit.exe", "all") + ", " + group(0x10020, "/opt/view/view.exe", "none") + "]}")))
+            try
+            {
+                string control = Path.Combine(dir, "desk", "control");
+                // Snapped again until the group, restored at start, answers.
+                Assert.True(waitFor(() =>
+                {
+                    File.AppendAllText(control, "move\t0x10010\t10,10,700,700\nmove\t0x10010\t0,0,640,1024\n");
+                    Thread.Sleep(900);
+                    string r = rect("0x10010");
+                    return r != null && r != "0,0,640,1024" && r != "10,10,700,700" && r.EndsWith(",640," + (1024 - int.Parse(r.Split(',')[1])));
+                }));
+                File.AppendAllText(control, "move\t0x10020\t640,0,640,1024\n");
+                Thread.Sleep(1500);
+                Assert.Equal("640,0,640,1024", rect("0x10020"));
+                File.AppendAllText(control, "quit\n");
+                Assert.True(program.WaitForExit(20000));
+            }
+            finally
+            {
+                if (!program.HasExited) program.Kill();
+            }
+        var saved = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(dir, "cfg", "WindowTabs", "settings.json")))["tabGroups"];
+        Assert.Equal(new[] { "all", "none" }, saved.OrderBy(g => (int)g["tabs"][0]["hwnd"]).Select(g => (string)g["snapTabMarginMode"]));
+        Directory.Delete(dir, true);
+    }
 }

@@ -91,4 +91,27 @@ public class StripTests : WithProgramServices, IDisposable
         Assert.Equal(tab, hit.Value.Item1);
         Assert.DoesNotContain(HitsAlong(), p => p.Item1.Equals(tab));
     }
+
+    /// <summary>
+    /// Detached with Snap Left (the tab menu's Detach > Position), a tab's window fills the left
+    /// half of the work area below its strip's room; with its group's tab room off, all of it.
+    /// </summary>
+    [Fact]
+    public void SnapLeftLeavesRoomForTheStripUnlessTheGroupTakesNoRoom()
+    {
+        Func<IntPtr, Rect> snapLeft = h => TestUi.OnUi(() =>
+        {
+            d.detachTabsCommon(Microsoft.FSharp.Collections.FSharpList<IntPtr>.Cons(h, Microsoft.FSharp.Collections.FSharpList<IntPtr>.Empty),
+                new TabStripHelpers.SnapPlacer { @this = d, snapDirection = "snapleft" });
+            return new Window(h).bounds;
+        });
+        GlobalServices.Services.register<IDesktop>(new Desktop(new TestProgram()));
+        Rect room = snapLeft(hs[0]);
+        d.group.snapTabMarginMode = "none";
+        Rect none = snapLeft(hs[1]);
+        var work = TabStripDecorator.screenOf(none).mon.workRect;
+        Assert.Equal(new Rect(work.pos, new Sz(work.size.w / 2, work.size.h)), none);
+        Assert.Equal(none.pos.y + d.ts.topBandHeight.Value - 1, room.pos.y);
+        Assert.Equal(none.pos.y + none.size.h, room.pos.y + room.size.h);
+    }
 }
