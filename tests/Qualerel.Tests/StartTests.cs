@@ -34,4 +34,26 @@ public class StartTests
             }
         Directory.Delete(dir, true);
     }
+
+    /// <summary>
+    /// A program in a version folder (Settings/VersionFolder.json) is in the category that names it
+    /// as the Programs page saves it, without that folder: it joins the other program of its category.
+    /// </summary>
+    [Fact]
+    public void AProgramInAVersionFolderJoinsTheCategoryThatNamesItsPathWithoutTheFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "version-" + Guid.NewGuid().ToString("N"));
+        string windows = window(0x10010, 3001, "100,100,800,600", "vf", "/opt/view/view.exe", "one") + window(0x10020, 3003, "300,300,500,400", "v", "/opt/edit/edit-1.2/edit.exe", "two");
+        using (Process program = ExtrasTests.startProgram(dir, windows, Tuple.Create(Path.Combine("Settings", "VersionFolder.json"), "{\"edit\": \"edit.exe\"}"),
+            Tuple.Create("settings.json", "{\"enableAutoGrouping\": true, \"category1\": [\"/opt/edit/edit.exe\", \"/opt/view/view.exe\"]}")))
+            try
+            {
+                Assert.True(ExtrasTests.stateShows(dir, "0x10020", "100,100,800,600"));
+            }
+            finally
+            {
+                program.Kill();
+            }
+        Directory.Delete(dir, true);
+    }
 }
