@@ -14,6 +14,9 @@ namespace Qualerel
   /// </summary>
   public static partial class TaskbarAppId
   {
+    /// <summary>The last order asked for each group's windows (one naming a window replaces the older ones naming it).</summary>
+    internal static readonly System.Collections.Generic.List<Tuple<CancellationToken, FSharpList<IntPtr>, FSharpFunc<Unit, Unit>>> asked = new System.Collections.Generic.List<Tuple<CancellationToken, FSharpList<IntPtr>, FSharpFunc<Unit, Unit>>>();
+
     /// <summary>Queues a request into the inbox under the gate; the worker then takes it.</summary>
     [CompilationArgumentCounts(new int[] { 1, 1 })]
     internal static void post(bool consumeRecovery, FSharpFunc<Inbox, Unit> fill)
@@ -66,13 +69,25 @@ namespace Qualerel
           lock (gate)
             taken = TakeInbox(null);
           foreach (Tuple<CancellationToken, FSharpList<IntPtr>, FSharpFunc<Unit, Unit>> order in taken.Item1)
+          {
             pending.contents = ListModule.Append(pending.contents, FSharpList<Tuple<CancellationToken, FSharpList<IntPtr>, FSharpFunc<Unit, Unit>, FSharpOption<FSharpFunc<Unit, FSharpOption<bool>>>>>.Cons(Tuple.Create(order.Item1, order.Item2, order.Item3, prepareActiveOrder(order.Item1, order.Item2)), FSharpList<Tuple<CancellationToken, FSharpList<IntPtr>, FSharpFunc<Unit, Unit>, FSharpOption<FSharpFunc<Unit, FSharpOption<bool>>>>>.Empty));
+            asked.RemoveAll(a => a.Item1.IsCancellationRequested || ListModule.Exists(FuncConvert.FromFunc<IntPtr, bool>(h => ListModule.Contains(h, order.Item2)), a.Item2));
+            asked.Add(order);
+          }
           if (taken.Item3 != null)
             releaseAll(taken.Item3.Value);
           if (taken.Item2 || (saved.IsEmpty && held.IsEmpty && File.Exists(recoveryPath)))
             recover();
           if (taken.Item4 != null)
+          {
+            FSharpOption<int> rebuilt = lastRebuild;
             pass(taken.Item4.Value, taken.Item5);
+            // Each re-registration stamps a new lastRebuild (a new Some) and moves its button to the end,
+            // so the orders last asked for are asked again after the pass's.
+            if (taken.Item4.Value.enabledFlag && !ReferenceEquals(rebuilt, lastRebuild))
+              foreach (Tuple<CancellationToken, FSharpList<IntPtr>, FSharpFunc<Unit, Unit>> order in asked)
+                orderActive(order.Item1, order.Item2, order.Item3);
+          }
           runOrders(pending);
           updateFlags();
         }

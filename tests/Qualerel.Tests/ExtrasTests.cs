@@ -88,7 +88,7 @@ public class ExtrasTests
     }
 
     /// <summary>Waits (at most 20 s) until done holds.</summary>
-    static bool waitFor(Func<bool> done)
+    internal static bool waitFor(Func<bool> done)
     {
         for (var clock = Stopwatch.StartNew(); clock.ElapsedMilliseconds < 20000; Thread.Sleep(100))
             if (done()) return true;
