@@ -169,7 +169,12 @@ namespace Qualerel
         ContextMenuItem systemMenu(IntPtr hwnd, string tabName) => PopUp(L("SystemMenu"), new[]
         {
             Item(string.Format(L("SystemCopyWindowTitle"), tabName), () => Clipboard.SetText(ts.tabInfo(tabOf(hwnd)).text ?? "")),
-            Item(L("SystemKillProcess"), () => Process.GetProcessById(os.windowFromHwnd.Invoke(hwnd).pid.value).Kill()),
+            Item(L("SystemKillProcess"), () =>
+            {
+                // A process that has already gone, or that may not be ended, is left as it is.
+                try { Process.GetProcessById(os.windowFromHwnd.Invoke(hwnd).pid.value).Kill(); }
+                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is System.ComponentModel.Win32Exception) { }
+            }),
         });
 
         /// <summary>

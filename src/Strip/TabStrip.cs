@@ -83,7 +83,10 @@ namespace Qualerel
             get { var p = base.CreateParams; p.ExStyle |= 0x80 | 0x08000000; return p; } // WS_EX_TOOLWINDOW | WS_EX_NOACTIVATE
         }
 
-        public IntPtr hwnd => Handle;
+        /// <summary>The strip's window; a disposed strip (the program ending) gives the handle it had.</summary>
+        public IntPtr hwnd => IsDisposed ? lastHandle : Handle;
+        IntPtr lastHandle;
+        protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); lastHandle = Handle; }
         public FSharpList<IntPtr> edgeHwnds => ListModule.OfSeq(edgeWindows.Values.Select(w => w.Handle));
 
         // ---- the tabs and their state, as the group sets them ----

@@ -114,4 +114,17 @@ public class StripTests : WithProgramServices, IDisposable
         Assert.Equal(none.pos.y + d.ts.topBandHeight.Value - 1, room.pos.y);
         Assert.Equal(none.pos.y + none.size.h, room.pos.y + room.size.h);
     }
+
+    /// <summary>Force kill on a tab whose process has already gone leaves the program and the group as they were.</summary>
+    [Fact]
+    public void ForceKillOfAProcessThatIsGoneChangesNothing()
+    {
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"open\t0x{next + 0x100:x}\t99999999\t6201\t200,200,900,500\t-\t-\tv\t0\tEdit\t/usr/bin/edit\t-\tGone\n");
+        var gone = new IntPtr(next + 0x100);
+        Assert.True(SpinWait.SpinUntil(() => WindowApi.GetWindowsInZOrder().Contains(gone), 5000));
+        TestUi.OnUi(() => d.group.addWindow(gone, false, null, null, null, null));
+        Click(gone, "SystemMenu", Localization.getString("SystemKillProcess"));
+        Assert.Contains(gone, d.group.tabOrder);
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"close\t0x{gone.ToInt64():x}\n");
+    }
 }
