@@ -24,7 +24,7 @@ public static partial class Program {
                 FSharpOption<IGroup> c = b;
                 return FSharpOption<IGroup>.Some(c.Value);
             }
-            return ListModule.TryFind<IGroup>(new Program.FallbackGroupMatcher(hwnd), a.listValue);
+            return ListModule.TryFind<IGroup>(new Program.GroupHwndPredicate(hwnd), a.listValue);
         }
 
         public FSharpList<IGroup> joinableGroups {

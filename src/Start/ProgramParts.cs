@@ -107,15 +107,6 @@ public static partial class Program
         public override bool Invoke(IGroup g) => nct(hwnd, g.windows.listValue);
     }
 
-    /// <summary>A group's own window (its tab strip) stands for the group too.</summary>
-    [Serializable]
-    internal sealed class FallbackGroupMatcher : FSharpFunc<IGroup, bool>
-    {
-        public IntPtr hwnd;
-        internal FallbackGroupMatcher(IntPtr hwnd) { this.hwnd = hwnd; }
-        public override bool Invoke(IGroup g) => g.hwnd == hwnd;
-    }
-
     [Serializable]
     internal sealed class JoinableGroupProjection : FSharpFunc<IGroup, Tuple<IGroup, Display>>
     {
