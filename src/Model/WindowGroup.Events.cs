@@ -278,9 +278,5 @@ namespace Qualerel
       taskbarOrderObserved = null;
       taskbarOrderCompleted = null;
     }
-
-    /// <summary>Carries the maximized group from one monitor's work area to another's (targetDisplay: that monitor).</summary>
-    public void moveMaximized(Rect sourceArea, Rect targetArea, Rect targetDisplay) =>
-      withUpdate<Unit>(new StripCallbacks.MaximizedMoveAction(this, sourceArea, targetArea, targetDisplay));
   }
 }

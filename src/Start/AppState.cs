@@ -525,7 +525,7 @@ public static partial class Program
             string path = pid == null ? "" : new ProcessId(pid.Value).processPath;
             Rect r = wg.placementBounds;
             int index = ListModule.FindIndex(new HandleEqualityMatcher(hwnd), ListModule.Append(g.visualOrder.listValue, FSharpList<IntPtr>.Cons(hwnd, FSharpList<IntPtr>.Empty)));
-            return new ClosedTabInfo(OptionModule.DefaultValue("", wg.tabName(hwnd)), wg.ts.tabInfo(Tab.NewTab(hwnd)).text,
+            return new ClosedTabInfo(OptionModule.DefaultValue("", wg.tabName(hwnd)), wg.ts.titleInfo(Tab.NewTab(hwnd)).text,
                 path == "" ? null : FSharpOption<string>.Some(path), g.isPinnedThreadSafe(hwnd),
                 g.getTabFillColorThreadSafe(hwnd), g.getTabUnderlineColorThreadSafe(hwnd), g.getTabBorderColorThreadSafe(hwnd), g.explicitTabAlign(hwnd),
                 GroupRef.NewSavedToken(g.hwnd), index, g.hwnd, DateTime.Now, false, false, FSharpOption<Tuple<int, int, int, int>>.Some(Tuple.Create(r.pos.x, r.pos.y, r.size.w, r.size.h)),

@@ -168,7 +168,7 @@ namespace Qualerel
 
         ContextMenuItem systemMenu(IntPtr hwnd, string tabName) => PopUp(L("SystemMenu"), new[]
         {
-            Item(string.Format(L("SystemCopyWindowTitle"), tabName), () => Clipboard.SetText(ts.tabInfo(tabOf(hwnd)).text ?? "")),
+            Item(string.Format(L("SystemCopyWindowTitle"), tabName), () => Clipboard.SetText(ts.titleInfo(tabOf(hwnd)).text ?? "")),
             Item(L("SystemKillProcess"), () =>
             {
                 // A process that has already gone, or that may not be ended, is left as it is.
@@ -178,7 +178,7 @@ namespace Qualerel
         });
 
         /// <summary>
-        /// Opens a text box over the strip with the tab's title: Enter or leaving it renames the
+        /// Opens a text box over the tab with the tab's title: Enter or leaving it renames the
         /// tab (an empty name gives back the window's title), Escape cancels.
         /// </summary>
         public void beginRename(IntPtr hwnd)
@@ -188,8 +188,8 @@ namespace Qualerel
             var form = new Win32.Forms.AppForm { FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual };
             var box = new TextBox { Text = shown, Dock = DockStyle.Fill };
             form.Controls.Add(box);
-            var at = ts.RectangleToScreen(ts.ClientRectangle);
-            form.Bounds = new Rectangle(at.X, at.Y, Math.Max(at.Width / 3, 120), box.PreferredHeight);
+            var at = ts.tabScreenBounds(tab);
+            form.Bounds = new Rectangle(at.X, at.Y, Math.Max(at.Width, 120), box.PreferredHeight);
             bool done = false;
             void finish(bool commit)
             {

@@ -129,10 +129,12 @@ namespace Qualerel
             refresh();
         }
 
-        public TabInfo tabInfo(Tab tab) { lock (gate) return infos.TryGetValue(tab, out var i) ? i : new TabInfo("", null, null); }
+        /// <summary>What the tab shows: its name, when it has one, else its window's title; and its icons.</summary>
+        public TabInfo tabInfo(Tab tab) { lock (gate) { var i = titleInfo(tab); return names.TryGetValue(tab, out var n) ? new TabInfo(n, i.mrv, i.mrw) : i; } }
+        /// <summary>The window's title and icons, as the group last set them.</summary>
+        public TabInfo titleInfo(Tab tab) { lock (gate) return infos.TryGetValue(tab, out var i) ? i : new TabInfo("", null, null); }
         public void setTabInfo(Tab tab, TabInfo info) { lock (gate) infos[tab] = info; refresh(); }
-        /// <summary>The title the tab shows: its name, when it has one, else its window's title.</summary>
-        public string tabText(Tab tab) { lock (gate) return names.TryGetValue(tab, out var n) ? n : tabInfo(tab).text; }
+        public string tabText(Tab tab) => tabInfo(tab).text;
         public void setTabName(Tab tab, FSharpOption<string> name)
         {
             lock (gate) { if (name == null) names.Remove(tab); else names[tab] = name.Value; }
@@ -354,7 +356,7 @@ namespace Qualerel
             double s = scale;
             var a = Dpi.scaleAppearance(s, withValues(GlobalServices.Services.get<IProgram>().defaultTabAppearanceInfo, edge));
             var values = layoutOf(edge);
-            var frame = group.placementBounds;
+            var frame = group.maximizedFrameBounds?.Value ?? group.placementBounds;
             int fx = frame.pos.x, fy = frame.pos.y, fw = Math.Max(frame.size.w, 1), fh = Math.Max(frame.size.h, 1);
             var band = new Band { edge = edge };
             bool horizontalText = values.Label != null && values.Label.Value.Tag == TabEdges.SideText.Tags.Horizontal;
@@ -570,6 +572,7 @@ namespace Qualerel
         }
 
         /// <summary>The tab's rectangle on screen; the whole strip where its tabs are turned or in rows.</summary>
+        public Rectangle tabScreenBounds(Tab tab) => tabScreenBounds(bands[edgeOf(tab)], tab);
         static Rectangle tabScreenBounds(Band b, Tab tab)
         {
             var p = b.rows || b.vertical ? null : b.tabs.FirstOrDefault(t => t.Item1.Equals(tab));

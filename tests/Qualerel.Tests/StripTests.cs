@@ -77,6 +77,34 @@ public class StripTests : WithProgramServices, IDisposable
         Assert.NotEqual("Mail", d.ts.tabText(tab));
     }
 
+    /// <summary>The first commit's menu labels name a renamed tab by its name; its rename box opens over it.</summary>
+    [Fact]
+    public void ARenamedTabsMenuLabelsShowItsNameAndItsRenameBoxOpensOverIt()
+    {
+        var tab = HitsAlong().Last().Item1;
+        TestUi.OnUi(() => TabStripHelpers.RenameTab(d, tab.item, d.ts.tabText(tab), "Mail"));
+        var titles = TestUi.OnUi(() => d.contextMenu(tab.item).OfType<ContextMenuItem.CmiPopUp>().Select(p => p.item.text).ToList());
+        Assert.Contains(Localization.getString("TabDetachThisFormat").Replace("{0}", "Mail"), titles);
+        int left = TestUi.OnUi(() =>
+        {
+            d.beginRename(tab.item);
+            var box = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Last();
+            box.Close();
+            return box.Left;
+        });
+        Assert.Equal(tab, TestUi.OnUi(() => d.ts.tryHit(new Pt(left + 1, d.ts.Bounds.Top + d.ts.Bounds.Height / 2)).Value.Item1));
+    }
+
+    [Fact]
+    public void AMaximizedGroupsStripStandsOnTheMaximizedWindowsTopAndGoesBackWhenRestored()
+    {
+        string control = Path.Combine(DesktopStandInTests.Dir, "control"), top = $"0x{TestUi.OnUi(() => d.group.topWindow).ToInt64():x}";
+        File.AppendAllText(control, $"maximize\t{top}\n");
+        Assert.True(SpinWait.SpinUntil(() => TestUi.OnUi(() => d.ts.Bounds.Top) == 0, 5000));
+        File.AppendAllText(control, $"restore\t{top}\n");
+        Assert.True(SpinWait.SpinUntil(() => TestUi.OnUi(() => d.ts.Bounds.Bottom) == 200, 5000));
+    }
+
     [Fact]
     public void ATabMovedToTheLeftEdgeIsLaidOutInAStripLeftOfTheWindow()
     {
