@@ -164,7 +164,7 @@ namespace Qualerel
 
         /// <summary>
         /// Lists the themes again from the settings and selects the first that has the colours in use,
-        /// else "Custom" with those colours (select names a saved theme to pick instead).
+        /// else "Custom" with those colours (select names a saved theme to pick instead if it has them).
         /// </summary>
         internal void reload(string select = null)
         {
@@ -178,7 +178,7 @@ namespace Qualerel
                 ListModule.Iterate(new AppearanceClosures.PresetThemeAdder(items), presetThemes);
                 ListModule.Iterate(new AppearanceClosures.CustomThemeAdder(items), customThemes);
                 FSharpRef<int> found = new FSharpRef<int>(-1);
-                if (select != null) found.contents = items.FindIndex(item => item.IsCustomTheme && ((ThemeItem.CustomTheme)item).item == select);
+                if (select != null && customThemes.Any(t => t.pda == select && colorsMatch(t, current))) found.contents = items.FindIndex(item => item.IsCustomTheme && ((ThemeItem.CustomTheme)item).item == select);
                 if (found.contents < 0) ArrayModule.IterateIndexed(new AppearanceClosures.ThemeMatchFinder(this, current, found), items.ToArray());
                 if (found.contents < 0)
                 {

@@ -59,6 +59,16 @@ public class ScreensTests : WithProgramServices
         Assert.Contains("Mine", again.colorThemeComboBox.Items.Cast<object>());
     }
 
+    [Fact]
+    public void AfterAPastedThemeIsSavedTheListStillShowsTheThemeWhoseColoursAreInUse()
+    {
+        var view = new AppearanceView();
+        view.colorThemeComboBox.SelectedIndex = view.colorThemeComboBox.Items.IndexOf("Dark");
+        view.saveTheme(ColorThemes.make("Pasted", view.getPresetColors("Light").values));
+        Assert.Equal("Dark", view.colorThemeComboBox.SelectedItem);
+        Assert.Equal(Program.Appearances.darkMode.ort.ToArgb(), TabStrip.withValues(Program.Appearances.standard, TabEdges.Edge.Top).ort.ToArgb());
+    }
+
     /// <summary>
     /// Each control of the general page writes the setting that the program reads, to the file at
     /// once, and hands the change to the program's change handlers; opened again, the page shows it.
