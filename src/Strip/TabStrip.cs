@@ -513,8 +513,10 @@ namespace Qualerel
             return null;
         }
 
+        /// <summary>The edge whose window h is; none for a strip that has closed (a drag may still hover it).</summary>
         public FSharpOption<Edge> edgeOfHwnd(IntPtr h)
         {
+            if (IsDisposed) return null;
             if (h == Handle) return FSharpOption<Edge>.Some(Edge.Top);
             foreach (var kv in edgeWindows) if (kv.Value.Handle == h) return FSharpOption<Edge>.Some(kv.Key);
             return null;
