@@ -46,7 +46,7 @@ namespace EventBindings
             /// handler to unsubscribe later, because a second call gives a different instance that
             /// will not match.
             /// </summary>
-            public override EventHandler Invoke(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) { return new EventHandler(new DragHandlerClosures.EventCallbackInvoker(callback).Invoke); }
+            public override EventHandler Invoke(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) { return new EventHandler(new TabStripHelpers.EventCallbackWrapper(callback).Invoke); }
             /// <summary>
             /// The converter captures nothing, so one shared instance is enough.
             /// </summary>
@@ -83,7 +83,7 @@ namespace EventBindings
             /// Each call makes a new handler. Keep the one that was subscribed so it can be removed
             /// later.
             /// </summary>
-            public override EventHandler Invoke(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) { return new EventHandler(new DragHandlerClosures.TickCallbackInvoker(callback).Invoke); }
+            public override EventHandler Invoke(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) { return new EventHandler(new TabStripHelpers.EventCallbackWrapper(callback).Invoke); }
             static CallbackToEventHandlerFactory() { Instance = new DragHandlerClosures.CallbackToEventHandlerFactory(); }
         }
         [Serializable]
@@ -122,7 +122,7 @@ namespace EventBindings
             /// Each call returns a new handler, so the instance that was subscribed must be the one
             /// removed.
             /// </summary>
-            public override EventHandler Invoke(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) { return new EventHandler(new DragHandlerClosures.LostFocusCallbackInvoker(callback).Invoke); }
+            public override EventHandler Invoke(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) { return new EventHandler(new TabStripHelpers.CallbackEventHandler(callback).Invoke); }
             static CallbackToLostFocusHandler() { Instance = new DragHandlerClosures.CallbackToLostFocusHandler(); }
         }
         [Serializable]
@@ -161,7 +161,7 @@ namespace EventBindings
             /// Each call returns a new handler, so the one that was subscribed must be kept for
             /// removal.
             /// </summary>
-            public override EventHandler Invoke(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) { return new EventHandler(new DragHandlerClosures.ClosedCallbackInvoker(callback).Invoke); }
+            public override EventHandler Invoke(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) { return new EventHandler(new TabStripHelpers.CallbackEventHandler(callback).Invoke); }
             static CallbackToClosedHandler() { Instance = new DragHandlerClosures.CallbackToClosedHandler(); }
         }
         [Serializable,System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto,CharSet=System.Runtime.InteropServices.CharSet.Auto),CompilationMapping(SourceConstructFlags.Closure),System.Runtime.CompilerServices.SpecialName]
@@ -480,7 +480,7 @@ namespace EventBindings
                             : FSharpList<FSharpOption<Qualerel.ContextMenuItem>>.Empty;
                         // Choose removes the None left by a missing attach popup. The order stays:
                         // position items, then separator, then attach popup.
-                        FSharpList<Qualerel.ContextMenuItem> detachItems = ListModule.Choose<FSharpOption<Qualerel.ContextMenuItem>, Qualerel.ContextMenuItem>(DragHandlerClosures.OptionPassThrough.Instance, Operators.op_Append<FSharpOption<Qualerel.ContextMenuItem>>(positionItems, Operators.op_Append<FSharpOption<Qualerel.ContextMenuItem>>(separatorItems, FSharpList<FSharpOption<Qualerel.ContextMenuItem>>.Cons(attachMenu, FSharpList<FSharpOption<Qualerel.ContextMenuItem>>.Empty))));
+                        FSharpList<Qualerel.ContextMenuItem> detachItems = ListModule.Choose<FSharpOption<Qualerel.ContextMenuItem>, Qualerel.ContextMenuItem>(DragHandlerClosures.OptionIdentity.Instance, Operators.op_Append<FSharpOption<Qualerel.ContextMenuItem>>(positionItems, Operators.op_Append<FSharpOption<Qualerel.ContextMenuItem>>(separatorItems, FSharpList<FSharpOption<Qualerel.ContextMenuItem>>.Cons(attachMenu, FSharpList<FSharpOption<Qualerel.ContextMenuItem>>.Empty))));
                         FSharpOption<Qualerel.ContextMenuItem> detachMenu = null;
                         // If no position items and no attach popup remain, the slot yields None
                         // instead of an empty popup.

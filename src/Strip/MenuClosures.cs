@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
 using System.Windows.Forms;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
@@ -32,19 +31,6 @@ namespace EventBindings
         internal sealed partial class FormClosedSubscriber { public Win32.Forms.AppForm form; }
         internal sealed partial class FormClosedUnsubscriber { public Win32.Forms.AppForm form; }
         internal sealed partial class CallbackToClosedHandler { internal static readonly CallbackToClosedHandler Instance; }
-
-        /// <summary>Calls a curried F# handler with an event's sender and arguments.</summary>
-        [Serializable]
-        internal abstract class CallbackInvoker
-        {
-            public FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback;
-            protected CallbackInvoker(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) { this.callback = callback; }
-            internal void Invoke(object sender, EventArgs e) => FSharpFunc<object, EventArgs>.InvokeFast(callback, sender, e);
-        }
-        internal sealed class EventCallbackInvoker : CallbackInvoker { internal EventCallbackInvoker(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) : base(callback) { } }
-        internal sealed class TickCallbackInvoker : CallbackInvoker { internal TickCallbackInvoker(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) : base(callback) { } }
-        internal sealed class LostFocusCallbackInvoker : CallbackInvoker { internal LostFocusCallbackInvoker(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) : base(callback) { } }
-        internal sealed class ClosedCallbackInvoker : CallbackInvoker { internal ClosedCallbackInvoker(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) : base(callback) { } }
 
         sealed partial class OffScreenDirectionLabels
         {
@@ -113,7 +99,7 @@ namespace EventBindings
             internal AttachTabToGroupAction(TabStripDecorator owner, IntPtr hwnd) { Owner = owner; this.hwnd = hwnd; }
             public override Unit Invoke(TabStripDecorator target)
             {
-                foreach (var h in Owner.actionTargets(hwnd)) Owner.moveTabToGroup(h, target.group);
+                ListModule.Iterate(new TabStripHelpers.MoveTabToGroupHandler { @this = Owner, targetGroup = target.group }, Owner.actionTargets(hwnd));
                 return null;
             }
         }
@@ -148,13 +134,6 @@ namespace EventBindings
             internal static readonly MenuItemToOption Instance = new MenuItemToOption();
         }
 
-        [Serializable]
-        internal sealed class OptionPassThrough : FSharpFunc<FSharpOption<Qualerel.ContextMenuItem>, FSharpOption<Qualerel.ContextMenuItem>>
-        {
-            public override FSharpOption<Qualerel.ContextMenuItem> Invoke(FSharpOption<Qualerel.ContextMenuItem> item) => item;
-            internal static readonly OptionPassThrough Instance = new OptionPassThrough();
-        }
-
         /// <summary>One choice of the group's tab room when snapping: checked when it is the group's, choosing it makes it so.</summary>
         [Serializable]
         internal sealed class SnapTabMarginModeItem : FSharpFunc<Tuple<string, string>, Qualerel.ContextMenuItem>
@@ -185,7 +164,7 @@ namespace EventBindings
             if (!usable || state.pmg == null) return here;
             var others = new OtherDesktopGroupMenu { @this = owner, menuScale = menuScale, state = state, linkScreens = linkScreens, linkDisplays = linkDisplays, linkBounds = linkBounds, click = click,
                 views = ListModule.Map(new GroupInfoWithTabs(state), infos) };
-            return ListModule.Append(here, ListModule.OfSeq(state.pmg.Value.Select((d, i) => others.Invoke(i, d)).Where(o => o != null).Select(o => o.Value)));
+            return ListModule.Append(here, ListModule.Choose(OptionIdentity.Instance, ListModule.MapIndexed(others, state.pmg.Value)));
         }
 
         // The strip's helpers that the menus and group closures call.

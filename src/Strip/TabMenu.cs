@@ -25,7 +25,7 @@ namespace Qualerel
 
         static string L(string key) => Localization.getString(key);
 
-        FSharpList<IntPtr> hwndsOf(IEnumerable<Tab> tabs) => ListModule.OfSeq(tabs.Select(t => t.item));
+        FSharpList<IntPtr> hwndsOf(FSharpList<Tab> tabs) => ListModule.Map(TabStripHelpers.ExtractTabHandle.Instance, tabs);
 
         /// <summary>"top tabs", "left tabs"... for an edge, as the menus name a band.</summary>
         static string edgeTabs(Edge edge) => L(new[] { "TopTabsInMenu", "LeftTabsInMenu", "RightTabsInMenu", "BottomTabsInMenu" }[edge.Tag]);
@@ -67,13 +67,10 @@ namespace Qualerel
                 Item(L("SettingsMenu"), () => SettingsWindow.show()),
                 detachPositionItems(targets),
                 PopUp(L("DockingTabGroupToGroup"), DragHandlerClosures.BuildGroupTargetMenu(this, menuScale, state, usable, link.Item1, link.Item2, linkBounds,
-                    new DragHandlerClosures.HwndGroupFilter(hwnd), FuncConvert.FromFunc<TabStripDecorator, Unit>(target =>
-                    {
-                        foreach (var h in ts.visualOrder.listValue.Select(t => t.item).ToList()) moveTabToGroup(h, target.group);
-                        return null;
-                    }))),
+                    new DragHandlerClosures.HwndGroupFilter(hwnd), FuncConvert.FromAction<TabStripDecorator>(target =>
+                        ListModule.Iterate(new TabStripHelpers.MoveTabToGroupHandler { @this = this, targetGroup = target.group }, hwndsOf(ts.visualOrder.listValue))))),
                 0, null);
-            return ListModule.Choose(DragHandlerClosures.OptionPassThrough.Instance, ListModule.OfSeq(seq));
+            return ListModule.Choose(DragHandlerClosures.OptionIdentity.Instance, ListModule.OfSeq(seq));
         }
 
         /// <summary>Detach to a group of its own: where it is, or snapped to a side or a part of its display.</summary>
@@ -101,7 +98,7 @@ namespace Qualerel
             var items = ts.allowedEdges.edgeList.Select(e => Item(L(new[] { "MoveEdgeTop", "MoveEdgeLeft", "MoveEdgeRight", "MoveEdgeBottom" }[e.Tag]), () =>
             {
                 ts.setTabsEdge(ListModule.OfSeq(targets.Select(tabOf)), e);
-                foreach (var h in targets) GlobalServices.Services.get<IProgram>().setWindowAlignmentEdge(h, e);
+                ListModule.Iterate(new DragHandlerClosures.ApplyWindowAlignment(this), targets);
             }, check: targets.All(h => ts.edgeOf(tabOf(h)).Equals(e))));
             return PopUp(targets.Length > 1 ? formatSelectedTabs(hwnd, targets, "MoveTabEdgeSelectedFormat") : L("TabDirectionMenu"), items);
         }
@@ -114,8 +111,7 @@ namespace Qualerel
             var setAlign = new TabStripHelpers.SetTabsAlignAction { @this = this };
             var band = hwndsOf(ts.bandOf(edge).listValue);
             ContextMenuItem align(string text, FSharpList<IntPtr> hs, TabAlign a) =>
-                Item(text, () => { setAlign.Invoke(hs, a); foreach (var h in hs) GlobalServices.Services.get<IProgram>().setWindowAlignment(h, FSharpOption<TabAlign>.Some(a)); },
-                    check: hs.All(h => ts.getTabAlign(tabOf(h)).Equals(a)));
+                Item(text, () => setAlign.Invoke(hs, a), check: hs.All(h => ts.getTabAlign(tabOf(h)).Equals(a)));
             return PopUp(L("TabAlignMenu"), new[]
             {
                 align(L(vertical ? "AlignThisTabTop" : "AlignThisTabLeft"), targets, TabAlign.Left),

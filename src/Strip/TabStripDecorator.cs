@@ -109,15 +109,18 @@ namespace Qualerel
         /// <summary>Closes the tab's window (the window may ask first, as on its own close button).</summary>
         internal void closeTab(Tab tab) => os.windowFromHwnd.Invoke(tab.item).close();
 
-        internal void togglePin(Tab tab) => setPinned(FSharpList<IntPtr>.Cons(tab.item, FSharpList<IntPtr>.Empty), !ts.isPinned(tab));
+        /// <summary>The tab's pin flips; the program takes the strip's pin state.</summary>
+        internal void togglePin(Tab tab)
+        {
+            if (ts.isPinned(tab)) ts.unpinTab(tab); else ts.pinTab(tab);
+            new StripCallbacks.PinStateSyncAction(group).Invoke(tab);
+        }
 
         internal void setPinned(FSharpList<IntPtr> hwnds, bool pin)
         {
-            foreach (var h in hwnds)
-            {
-                if (pin) ts.pinTab(tabOf(h)); else ts.unpinTab(tabOf(h));
-                GlobalServices.Services.get<IProgram>().setWindowPinned(h, pin);
-            }
+            var tabs = ListModule.Map(StripCallbacks.NewTabFactory.Instance, hwnds);
+            foreach (var t in tabs) if (pin) ts.pinTab(t); else ts.unpinTab(t);
+            ListModule.Iterate(pin ? StripCallbacks.PinWindowAction.Instance : (FSharpFunc<Tab, Unit>)StripCallbacks.UnpinWindowAction.Instance, tabs);
         }
 
         /// <summary>Shows the tab menu for the tab at a screen point.</summary>
@@ -131,9 +134,9 @@ namespace Qualerel
         /// <summary>The windows a menu action on hwnd acts on: the selected tabs with it, or it alone.</summary>
         public FSharpList<IntPtr> actionTargets(IntPtr hwnd)
         {
-            var selected = ts.selectedTabs;
-            if (!selected.Contains(tabOf(hwnd))) return FSharpList<IntPtr>.Cons(hwnd, FSharpList<IntPtr>.Empty);
-            return ListModule.Map(FuncConvert.FromFunc<Tab, IntPtr>(t => t.item), ListModule.Filter(FuncConvert.FromFunc<Tab, bool>(t => selected.Contains(t)), ts.visualOrder.listValue));
+            var selected = SetModule.OfSeq(group.selectedTabsCell.value);
+            if (!selected.Contains(hwnd)) return FSharpList<IntPtr>.Cons(hwnd, FSharpList<IntPtr>.Empty);
+            return ListModule.Choose(new TabStripHelpers.TabHandleFilter(selected), ts.visualOrder.listValue);
         }
 
         /// <summary>A menu title naming the targets: "{0} selected tabs" (hwnd among them).</summary>
@@ -269,7 +272,7 @@ namespace Qualerel
         /// <summary>Refreshes this group's entry (titles, count, icons) in groupInfos.</summary>
         public void updateGroupInfo()
         {
-            var hwnds = ListModule.Map(FuncConvert.FromFunc<Tab, IntPtr>(t => t.item), ts.visualOrder.listValue);
+            var hwnds = ListModule.Map(TabStripHelpers.ExtractTabHandle.Instance, ts.visualOrder.listValue);
             if (hwnds.IsEmpty) { TabStripHelpers.RemoveGroupInfo(this, null); return; }
             var loaded = ListModule.Map(new TabStripHelpers.TabIconLoader { @this = this },
                 ListModule.Map(FuncConvert.FromFunc<IntPtr, Tuple<IntPtr, TabInfo>>(h => Tuple.Create(h, ts.tabInfo(tabOf(h)))), hwnds));
@@ -305,7 +308,7 @@ namespace Qualerel
             if (top == null || !VirtualDesktopGroups.Live.isFresh(state)) return;
             var baseDesktop = VirtualDesktopGroups.Live.read(state, top.Value).piz;
             if (baseDesktop == null) return;
-            var hwnds = ListModule.Map(FuncConvert.FromFunc<Tab, IntPtr>(t => t.item), ts.visualOrder.listValue);
+            var hwnds = ListModule.Map(TabStripHelpers.ExtractTabHandle.Instance, ts.visualOrder.listValue);
             var fresh = ListModule.Choose(FuncConvert.FromFunc<IntPtr, FSharpOption<VirtualDesktopIntegrity.WindowDesktop>>(h =>
             {
                 var d = VirtualDesktopGroups.Live.read(state, h).piz;
