@@ -23,7 +23,6 @@ namespace Qualerel
         [DllImport("user32.dll")] static extern IntPtr SetCapture(IntPtr hwnd);
 
         public readonly DragActionInfo info;
-        public readonly int dragId;
         public readonly WindowSystem os = new WindowSystem();
         public readonly Cell<Pt> ptScreenCell;
         public readonly Cell<FSharpOption<IDragState>> dragStateCell = new Cell<FSharpOption<IDragState>>(null);
@@ -48,7 +47,6 @@ namespace Qualerel
         public DragAction(DragActionInfo info, int dragId)
         {
             this.info = info;
-            this.dragId = dragId;
             ptScreenCell = new Cell<Pt>(info.oxi);
             hoverGroups = ListModule.DistinctBy(DragHelpers.TupleObjectSelector.Instance, ListModule.Choose(DragHelpers.GroupTargetSelector.Instance, info.oxd.values.oot));
         }
@@ -113,7 +111,7 @@ namespace Qualerel
             if (hasEnded || !began) return;
             IntPtr visible = windowAt(pt);
             FSharpOption<IntPtr> target = targetAt(pt, visible);
-            bool own = target != null && isOwnTarget(target.Value);
+            bool own = OptionModule.Exists(new DragHelpers.OwnTargetCheck { @this = this }, target);
             if (ownSession != null && own != overOwn)
             {
                 if (own) ownSession.Value.prepareReturn();
@@ -123,11 +121,8 @@ namespace Qualerel
             if (target == null || activeTarget == null || target.Value != activeTarget.Value)
             {
                 // An own strip is not left: the tabs stay there unless another strip takes them.
-                if (activeTarget != null && !isOwnTarget(activeTarget.Value))
-                {
-                    if (target == null) new DragHelpers.ExitPreviousTargetAction { @this = this }.Invoke(activeTarget.Value);
-                    else new DragHelpers.StripChangeExitAction { @this = this, Window = target.Value }.Invoke(activeTarget.Value);
-                }
+                if (target == null) OptionModule.Iterate(new DragHelpers.ExitPreviousTargetAction { @this = this }, activeTarget);
+                else if (OptionModule.Exists(new DragHelpers.NotOwnTargetTest { @this = this }, activeTarget)) new DragHelpers.StripChangeExitAction { @this = this, Window = target.Value }.Invoke(activeTarget.Value);
                 activeTarget = null;
                 if (target != null) dragEnter(target.Value, pt, false);
             }
@@ -139,7 +134,7 @@ namespace Qualerel
         {
             FSharpOption<IDragDropTarget> target = targetOf(hwnd);
             activeTarget = target != null && target.Value.dragEnter(info.oxj, pt) ? FSharpOption<IntPtr>.Some(hwnd) : null;
-            if (initial) overOwn = activeTarget != null && isOwnTarget(hwnd);
+            if (initial) overOwn = OptionModule.Exists(new DragHelpers.OwnTargetSkip { @this = this }, activeTarget);
         }
 
         public void exitTarget(IntPtr hwnd)
@@ -222,8 +217,8 @@ namespace Qualerel
             {
                 case 0x0200: moveDrag(DragHelpers.UpdateScreenPoint(this, msg, null)); return 0;
                 case 0x0202: captureEnded(DragHelpers.UpdateScreenPoint(this, msg, null)); return 0;
-                case 0x0215: if (captureWindowCell.value != null && msg.lParam != captureWindow.hwnd) finish(ptScreenCell.value, false); return 0;
-                case 0x0100: if (msg.wParam.ToInt32() == 27) { finish(ptScreenCell.value, false); return 0; } break;
+                case 0x0215: if (captureWindowCell.value != null && msg.lParam != captureWindow.hwnd) new DragHelpers.FinishAtCellAction { @this = this }.Invoke(null); return 0;
+                case 0x0100: if (msg.wParam.ToInt32() == 27) { new DragHelpers.FinishAtCellAction { @this = this }.Invoke(null); return 0; } break;
             }
             return msg.def();
         }

@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using System.Windows.Forms;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 
@@ -17,30 +15,26 @@ namespace Qualerel
     public sealed class FreeSpaceDrop : IDragDropParent
     {
         SnapPreview preview;
-        FSharpList<Rect> workAreas = FSharpList<Rect>.Empty;
 
-        public void dragBegin() =>
-            workAreas = ListModule.OfSeq(Screen.AllScreens.Select(s => new Rect(new Pt(s.WorkingArea.X, s.WorkingArea.Y), new Sz(s.WorkingArea.Width, s.WorkingArea.Height))));
+        public void dragBegin() { }
 
         /// <summary>The area a drop at the point snaps into, if it is on a screen's left, right or top edge.</summary>
         FSharpOption<Rect> snapAt(Pt pt)
         {
-            foreach (Rect work in workAreas)
-            {
-                if (!work.containsPoint(pt)) continue;
-                int half = work.size.w / 2;
-                if (pt.x <= work.pos.x + 1) return FSharpOption<Rect>.Some(new Rect(work.pos, new Sz(half, work.size.h)));
-                if (pt.x >= work.pos.x + work.size.w - 2) return FSharpOption<Rect>.Some(new Rect(new Pt(work.pos.x + work.size.w - half, work.pos.y), new Sz(half, work.size.h)));
-                if (pt.y <= work.pos.y + 1) return FSharpOption<Rect>.Some(work);
-            }
-            return null;
+            FSharpOption<DisplayMonitor> mon = DisplayMonitor.fromHMonitor(NativeWindowApi.MonitorFromPoint(new NativePoint(pt.x, pt.y), 2));
+            if (mon == null || new DragHelpers.OutsideWorkAreaTest(pt).Invoke(mon.Value)) return null;
+            Rect work = mon.Value.workRect;
+            int half = work.size.w / 2;
+            if (pt.x <= work.pos.x + 1) return FSharpOption<Rect>.Some(new Rect(work.pos, new Sz(half, work.size.h)));
+            if (pt.x >= work.pos.x + work.size.w - 2) return FSharpOption<Rect>.Some(new Rect(new Pt(work.pos.x + work.size.w - half, work.pos.y), new Sz(half, work.size.h)));
+            return pt.y <= work.pos.y + 1 ? FSharpOption<Rect>.Some(work) : null;
         }
 
         public void dragPreview(Tuple<FSharpOption<Pt>, object, IntPtr> at)
         {
             FSharpOption<Rect> snap = at.Item1 != null && at.Item2 is TabDragInfo ? snapAt(at.Item1.Value) : null;
             if (snap == null && preview == null) return;
-            (preview ?? (preview = new SnapPreview())).UpdateBounds(snap, false, FSharpList<IntPtr>.Empty, null);
+            (preview ?? (preview = new SnapPreview())).UpdateBounds(OptionModule.Bind(SnapPreviewHelpers.NonEmptyRectToPreview.Instance, snap), false, FSharpList<IntPtr>.Empty, null);
         }
 
         public void dragDrop(Tuple<Pt, object> drop)

@@ -1,5 +1,6 @@
 using System;
 using Microsoft.FSharp.Core;
+using static EventBindings.SnapPreviewHelpers;
 
 namespace Qualerel
 {
@@ -18,7 +19,7 @@ namespace Qualerel
                 if (Visible && !animationClock.IsRunning)
                 {
                     animationClock.Start();
-                    if (animationTimer != null) animationTimer.Value.Start();
+                    OptionModule.Iterate(StartTimerAlternate.Instance, animationTimer);
                 }
                 Rect from = motion.Value.Item1, to = motion.Value.Item2;
                 double duration = motion.Value.Item3;
@@ -30,7 +31,7 @@ namespace Qualerel
                 {
                     motion = null;
                     animationClock.Stop();
-                    if (animationTimer != null) animationTimer.Value.Stop();
+                    OptionModule.Iterate(StopTimerQuinary.Instance, animationTimer);
                     if (shownBounds == null)
                     {
                         HideImmediately();

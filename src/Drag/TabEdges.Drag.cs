@@ -23,7 +23,7 @@ namespace Qualerel
                 int d = DistanceToEdge(y, x, w, h, py, px, edge);
                 if (d < best) { best = d; nearest = FSharpOption<Edge>.Some(edge); }
             }
-            return nearest ?? OptionModule.Filter(FuncConvert.FromFunc<Edge, bool>(e => isAllowed(allowed, e)), current);
+            return nearest ?? OptionModule.Filter(new AllowedFilter(allowed.edgeList), current);
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ namespace Qualerel
         public SnapPreview()
         {
             animationClock = new Stopwatch();
-            pending = new Stopwatch();
         }
     }
 }
