@@ -178,7 +178,7 @@ namespace Qualerel
                 ListModule.Iterate(new AppearanceClosures.PresetThemeAdder(items), presetThemes);
                 ListModule.Iterate(new AppearanceClosures.CustomThemeAdder(items), customThemes);
                 FSharpRef<int> found = new FSharpRef<int>(-1);
-                if (select != null && customThemes.Any(t => t.pda == select && colorsMatch(t, current))) found.contents = items.FindIndex(item => item.IsCustomTheme && ((ThemeItem.CustomTheme)item).item == select);
+                if (customThemes.FirstOrDefault(t => t.pda == select && colorsMatch(t, current)) is ColorThemeData named) found.contents = items.FindIndex(new AppearanceClosures.ThemeItemNameMatcher(named).Invoke);
                 if (found.contents < 0) ArrayModule.IterateIndexed(new AppearanceClosures.ThemeMatchFinder(this, current, found), items.ToArray());
                 if (found.contents < 0)
                 {
@@ -252,7 +252,6 @@ namespace Qualerel
             form.Controls.Add(flow);
             form.AcceptButton = ok;
             form.CancelButton = cancel;
-            if (DarkMode.darkModeEnabled) form.Load += new AppearanceClosures.CallbackEventForwarderB(curried(new AppearanceClosures.ApplyDarkModeToForm(form))).Invoke;
             form.InitializeDpi(SettingsDpi.current());
             return form;
         }
@@ -265,6 +264,7 @@ namespace Qualerel
             using (DpiAwareDialog form = prompt("SaveThemeTitle", "EnterThemeName", names, null, out ok))
             {
                 names.TextChanged += new AppearanceClosures.CallbackEventForwarderC(curried(new AppearanceClosures.ApplyPresetSelection(this, names, ok))).Invoke;
+                if (DarkMode.darkModeEnabled) form.Load += new AppearanceClosures.CallbackEventForwarderD(curried(new AppearanceClosures.ApplyDarkModeToForm(form))).Invoke;
                 AppearanceClosures.pst(this, names, ok, null);
                 if (form.ShowDialog(panel.FindForm()) == DialogResult.OK) saveTheme(ColorThemes.make(names.Text.Trim(), getCurrentColors().values));
             }
@@ -280,6 +280,7 @@ namespace Qualerel
             using (DpiAwareDialog form = prompt("EditThemeTitle", "EditThemePrompt", box, "DeleteThemeHint", out ok))
             {
                 box.TextChanged += new AppearanceClosures.CallbackEventForwarder(curried(new AppearanceClosures.EnableOkOnNameChange(name, box, ok))).Invoke;
+                if (DarkMode.darkModeEnabled) form.Load += new AppearanceClosures.CallbackEventForwarderB(curried(new AppearanceClosures.ApplyDarkModeToForm(form))).Invoke;
                 ok.Enabled = false;
                 if (form.ShowDialog(panel.FindForm()) == DialogResult.OK) renameTheme(name, box.Text.Trim());
             }
