@@ -132,11 +132,9 @@ namespace EventBindings
       public override Unit Invoke(Unit unitVar0)
       {
         if (!@this.isSameWindow(Handle)) return null;
-        Window w = @this.os.windowFromHwnd.Invoke(Handle);
-        Rect bounds = @this.applyWindowMarginForWrite(Handle, @this.placementBounds);
-        bool maximized = @this.maximizedFrameBounds != null;
-        @this.withoutTransitions(Handle, new SetMaximizedPlacementStep(@this, Handle, w, new OSWindowPlacement(0, maximized ? SW_MAXIMIZE : SW_SHOWNOACTIVATE, bounds), maximized, bounds));
-        w.bringToTop();
+        var placement = new OSWindowPlacement(0, @this.maximizedFrameBounds != null ? SW_MAXIMIZE : SW_SHOWNOACTIVATE, @this.placementBounds);
+        new FollowerPlacementWriter(@this, Handle).Invoke(new MaximizedFrameResolver(@this).Invoke(Tuple.Create(@this.placementBounds, placement)));
+        @this.os.windowFromHwnd.Invoke(Handle).bringToTop();
         @this.bringToTop(Handle);
         return null;
       }

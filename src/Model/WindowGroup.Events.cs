@@ -190,9 +190,10 @@ namespace Qualerel
     {
       Window w = os.windowFromHwnd.Invoke(h);
       if (OptionModule.DefaultValue(false, async)) { w.moveAsync(bounds); return; }
-      uint dpi = NativeWindowApi.GetDpiForWindow(h);
+      var dpi = new StripCallbacks.DpiQuery(h);
+      uint before = dpi.Invoke(null);
       w.move(bounds);
-      if (NativeWindowApi.GetDpiForWindow(h) != dpi && !w.bounds.Equals(bounds)) w.move(bounds);
+      if (dpi.Invoke(null) != before && !w.bounds.Equals(bounds)) w.move(bounds);
     }
 
     /// <summary>Runs f with the window's DWM transitions off; they come back a moment later.</summary>

@@ -341,7 +341,7 @@ namespace Qualerel
     public void saveZorder()
     {
       var members = zorderCell.value.oot;
-      var seen = ArrayModule.ToList(KeyboardNative.GetWindowsInZOrder()).Where(windowSet.Contains).ToList();
+      var seen = ListModule.Filter(new StripCallbacks.ManagedWindowIsWindow(this), ArrayModule.ToList(KeyboardNative.GetWindowsInZOrder())).ToList();
       var order = seen.Concat(members.Where(h => !seen.Contains(h)));
       zorderCell.set(new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(order.ToList())));
       new StripCallbacks.ZOrderTabRefresh(this).Invoke(null);
@@ -355,11 +355,10 @@ namespace Qualerel
       IntPtr front = topWindow;
       var guards = ts.edgeHwnds;
       if (new StripCallbacks.StripFrontGuardPairs(this, strip, front, guards).Invoke(null)) return;
-      // The strip goes right below the window above front (to the top when front is the top one),
-      // then its edge windows and front follow it.
-      var order = KeyboardNative.GetWindowsInZOrder().Where(h => h != strip.hwnd && !ListModule.Contains(h, guards)).ToList();
-      int i = order.IndexOf(front);
-      if (i > 0) strip.insertAfter(order[i - 1]); else strip.bringToTop();
+      // The strip goes right below the nearest shown window above front that is not the group's
+      // (to the top when there is none), then its edge windows and front follow it.
+      var above = new StripCallbacks.FrontZOrderSplit(this, FSharpList<IntPtr>.Empty).Invoke(front).Item2;
+      if (above.IsEmpty) strip.bringToTop(); else new StripCallbacks.StripInsertAfterAction(strip).Invoke(above.Head);
       new StripCallbacks.StripLowerFrontAction(this, strip, front, guards).Invoke(null);
     }
 
@@ -418,10 +417,11 @@ namespace Qualerel
       var presence = new StripCallbacks.PresenceResolver(this, state, Live.isFresh(state));
       var focus = new StripCallbacks.ActiveStripMemberFocus(this);
       var stack = stripPreview == null ? FSharpList<IntPtr>.Empty : stripPreview.Value.stack;
+      var visible = new StripCallbacks.WindowVisibleCheck(this);
       return ListModule.Map(FuncConvert.FromFunc<IntPtr, VirtualDesktopGroups.StripMember>(h =>
       {
         Window w = os.windowFromHwnd.Invoke(h);
-        return focus.Invoke(new VirtualDesktopGroups.StripMember(h, w.isWindow, w.isWindow && w.isVisible, w.isMinimized,
+        return focus.Invoke(new VirtualDesktopGroups.StripMember(h, w.isWindow, visible.Invoke(h), w.isMinimized,
           ListModule.TryFindIndex(new StripCallbacks.HwndEqualityPredicate(h), stack), presence.Invoke(h)));
       }), zorderCell.value.oot);
     }

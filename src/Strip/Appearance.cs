@@ -41,8 +41,7 @@ namespace Qualerel
         public Color mth => C(15); public Color mti => C(16); public Color mtj => C(17); public Color mtk => C(18); public Color mtl => C(19);
         public Color mtm => C(20); public Color mtn => C(21); public Color mto => C(22); public Color mtp => C(23); public Color mtq => C(24);
         public string mtr => tabShape;
-        public int ore => I(0); public int orf => I(1); public int org => I(2); public bool orh => (bool)v[3]; public int ori => I(4);
-        public int orj => I(5); public int ork => I(6); public int orl => I(7); public int orm => I(8); public int orn => I(9);
+        public int ore => I(0); public int orf => I(1); public int org => I(2);
         public Color oro => C(10); public Color orp => C(11); public Color orq => C(12); public Color orr => C(13); public Color ors => C(14);
         public Color ort => C(15); public Color oru => C(16); public Color orv => C(17); public Color orw => C(18); public Color orx => C(19);
         public Color ory => C(20); public Color orz => C(21); public Color osa => C(22); public Color osb => C(23); public Color osc => C(24);

@@ -40,8 +40,6 @@ namespace Qualerel
         /// <summary>The four rectangle shapes, which keep a band of space between tabs.</summary>
         public static bool isBox(string shape) => normalize(shape).EndsWith("rectangle", StringComparison.OrdinalIgnoreCase);
 
-        static bool isLine(string shape) => normalize(shape).EndsWith("vertical line", StringComparison.Ordinal);
-
         /// <summary>
         /// Space before and after a side tab's body: the margin, plus half the band each side for
         /// the box shapes (the strip passes band 0 for the others).
