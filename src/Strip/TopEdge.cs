@@ -100,7 +100,8 @@ namespace Qualerel
 
         internal TopEdgeGuard(TabStripDecorator owner) { this.owner = owner; }
 
-        public bool followsStrip => window != null;
+        /// <summary>The guard follows the strip while the lock is on (a restored lock too) and until it is gone.</summary>
+        public bool followsStrip => window != null || owner.group.lockWindowPosition;
 
         /// <summary>Whether the strip moved or the z-order changed since the last check.</summary>
         public bool stripChanged(IntPtr strip)
