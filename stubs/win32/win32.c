@@ -136,7 +136,8 @@ static int xopen(void) {
   if (!xtried) { xtried = 1; dpy = XOpenDisplay(NULL); }
   return dpy != NULL;
 }
-static void xbegin(void) { if (!xdepth++) { xerr = 0; prevh = XSetErrorHandler(onerr); } }
+/* The error handler is the process's, Mono's too: prevh is never onerr (put back by another), which would loop on Mono's errors. */
+static void xbegin(void) { if (!xdepth++) { xerr = 0; XErrorHandler h = XSetErrorHandler(onerr); if (h != onerr) prevh = h; } }
 static int xend(void) { XSync(dpy, False); int ok = !xerr; if (!--xdepth) XSetErrorHandler(prevh); return ok; }
 static Window xparent(Window w) {
   Window root, parent, *kids = NULL; unsigned n;
@@ -418,11 +419,11 @@ static void setdpi(int to) {
   }
   XFlush(dpy);
 }
+static H shellhooks[64]; static int nshell;
 static void control(char *line) {
   char *p = line, *cmd = field(&p), *a;
-  if (cmd && !strcmp(cmd, "quit") && xopen()) { /* WM_QUIT to the program's windows: its message loop ends */
-    H list[MAXW]; int n = xtops(list);
-    for (int i = 0; i < n; i++) xpost(list[i], 0x0012, 0, 0);
+  if (cmd && !strcmp(cmd, "quit") && xopen()) { /* WM_QUIT to the program's shell hook window (not to other programs' windows): its message loop ends */
+    for (int i = 0; i < nshell; i++) xpost(shellhooks[i], 0x0012, 0, 0);
     XFlush(dpy); return;
   }
   if (!cmd || !*cmd || *cmd == '#' || !p) return;
@@ -455,7 +456,6 @@ static Hook hooks[256];
 typedef struct Item { struct Item *next; int isev; MSG m; WINEVENTPROC proc; H hook; uint32_t ev, etid; } Item;
 typedef struct Q { struct Q *next; uint32_t tid; Item *head, *tail; pthread_cond_t cv; } Q;
 static Q *queues;
-static H shellhooks[64]; static int nshell;
 static Q *queue(uint32_t tid) {
   for (Q *q = queues; q; q = q->next) if (q->tid == tid) return q;
   Q *q = calloc(1, sizeof *q); q->tid = tid; pthread_cond_init(&q->cv, NULL); q->next = queues; queues = q;

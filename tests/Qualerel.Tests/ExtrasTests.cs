@@ -96,7 +96,7 @@ public class ExtrasTests
     }
 
     /// <summary>The stand-in's state, a line's fields each.</summary>
-    static string[][] state(string dir)
+    internal static string[][] state(string dir)
     {
         try
         {
@@ -110,7 +110,7 @@ public class ExtrasTests
 
     internal static bool stateShows(string dir, params string[] parts) => waitFor(() => state(dir).Any(line => parts.All(line.Contains)));
 
-    static void xdotool(string args) => Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }).WaitForExit();
+    internal static void xdotool(string args) => Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }).WaitForExit();
 
     /// <summary>
     /// With "Ctrl+1 ... Ctrl+9" on and a Next Tab key set, Ctrl+2 brings the second tab of the

@@ -130,4 +130,34 @@ public class ScreensTests : WithProgramServices
             Assert.True(SpinWait.SpinUntil(() => DpiNative.GetDpiForPoint(0, 0) == 96, 5000));
         }
     }
+
+    /// <summary>
+    /// On the programs page, with auto-grouping ticked, a program with a window now (the desktop's
+    /// notepad) ticked in a category joins it: the program started with these settings puts that
+    /// program's next window into the group of the category's other program.
+    /// </summary>
+    [Fact]
+    public void AProgramTickedInACategoryJoinsItAndItsNextWindowJoinsThatCategorysGroup()
+    {
+        Assert.NotNull(DesktopStandInTests.Dir);
+        GlobalServices.Services.get<ISettings>().setValue(Tuple.Create("category1", (object)new JArray("/opt/edit/edit.exe")));
+        var page = new ProgramsPage();
+        page.autoGrouping.Checked = true;
+        var notepad = page.tree.Nodes[0].Nodes.Single(p => (string)p.Tag == "/usr/bin/notepad");
+        notepad.CheckState = CheckState.Checked;
+        page.toggled(notepad);
+        string dir = Path.Combine(Path.GetTempPath(), "programs-" + Guid.NewGuid().ToString("N"));
+        string settings = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "WindowTabs", "settings.json"));
+        using (var program = ExtrasTests.startProgram(dir, "0x10010\t4242\t4243\t720,120,500,300\t-\t-\tvf\t0\tFrame\t/opt/edit/edit.exe\t-\tedit\n", Tuple.Create("settings.json", settings)))
+            try
+            {
+                File.AppendAllText(Path.Combine(dir, "desk", "control"), "open\t0x10020\t5252\t5253\t300,300,500,400\t-\t-\tv\t0\tNotepad\t/usr/bin/notepad\t-\tnotes\n");
+                Assert.True(ExtrasTests.waitFor(() => StartTests.rect(dir, "0x10020") != null && StartTests.rect(dir, "0x10020") == StartTests.rect(dir, "0x10010")));
+            }
+            finally
+            {
+                program.Kill();
+            }
+        Directory.Delete(dir, true);
+    }
 }
