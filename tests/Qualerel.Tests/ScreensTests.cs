@@ -140,15 +140,15 @@ public class ScreensTests : WithProgramServices
     public void AProgramTickedInACategoryJoinsItAndItsNextWindowJoinsThatCategorysGroup()
     {
         Assert.NotNull(DesktopStandInTests.Dir);
-        GlobalServices.Services.get<ISettings>().setValue(Tuple.Create("category1", (object)new JArray("/opt/edit/edit.exe")));
+        ISettings settings = GlobalServices.Services.get<ISettings>();
+        settings.setValue(Tuple.Create("category1", (object)new JArray("/opt/edit/edit.exe")));
         var page = new ProgramsPage();
         page.autoGrouping.Checked = true;
         var notepad = page.tree.Nodes[0].Nodes.Single(p => (string)p.Tag == "/usr/bin/notepad");
         notepad.CheckState = CheckState.Checked;
         page.toggled(notepad);
         string dir = Path.Combine(Path.GetTempPath(), "programs-" + Guid.NewGuid().ToString("N"));
-        string settings = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "WindowTabs", "settings.json"));
-        using (var program = ExtrasTests.startProgram(dir, "0x10010\t4242\t4243\t720,120,500,300\t-\t-\tvf\t0\tFrame\t/opt/edit/edit.exe\t-\tedit\n", Tuple.Create("settings.json", settings)))
+        using (var program = ExtrasTests.startProgram(dir, "0x10010\t4242\t4243\t720,120,500,300\t-\t-\tvf\t0\tFrame\t/opt/edit/edit.exe\t-\tedit\n", Tuple.Create("settings.json", settings.root.ToString())))
             try
             {
                 File.AppendAllText(Path.Combine(dir, "desk", "control"), "open\t0x10020\t5252\t5253\t300,300,500,400\t-\t-\tv\t0\tNotepad\t/usr/bin/notepad\t-\tnotes\n");
