@@ -65,6 +65,38 @@ public class ExtrasTests
 
 
     /// <summary>
+    /// The UI thread hangs (Settings/FramelessWindow.json, read for a window without a caption, is
+    /// a pipe nobody writes): the watchdog starts the program again with --watchdog-restart and the
+    /// hung process's id, and the hung process ends.
+    /// </summary>
+    [Fact]
+    public void AProgramWhoseUiThreadHangsIsStartedAgainByItsWatchdog()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "watchdog-" + Guid.NewGuid().ToString("N")), settings = Path.Combine(dir, "cfg", "WindowTabs", "Settings");
+        Directory.CreateDirectory(settings);
+        Process.Start("mkfifo", Path.Combine(settings, "FramelessWindow.json")).WaitForExit();
+        using (Process program = startProgram(dir, "0x10020\t4244\t4245\t300,300,500,400\t0x90000000\t0\tvf\t0\tPlayer\t/usr/bin/player\t-\tplayer\n"))
+        {
+            string restart = "--watchdog-restart\0" + program.Id + "\0";
+            Func<Process> restarted = () => Process.GetProcesses().FirstOrDefault(p =>
+            {
+                try { return File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains(restart); } catch (Exception) { return false; }
+            });
+            try
+            {
+                Assert.True(program.WaitForExit(60000));
+                Assert.NotNull(restarted());
+            }
+            finally
+            {
+                if (!program.HasExited) program.Kill();
+                restarted()?.Kill();
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+
+    /// <summary>
     /// The program as a user starts it (its Main, under Mono), on a stand-in desktop of its own
     /// with these windows, and its settings folder holding these files (path, text).
     /// </summary>

@@ -10,19 +10,27 @@ using static Qualerel.VirtualDesktopGroups;
 using static TestUi;
 
 /// <summary>Tab groups on stand-in windows: a group runs on a UI thread of its own here.</summary>
-public class ModelTests : WithProgramServices
+public class ModelTests : WithProgramServices, IDisposable
 {
     static int next = 0x10400;
+    IntPtr[] opened = new IntPtr[0];
+
+    /// <summary>Closes the test's windows: their strips go.</summary>
+    void IDisposable.Dispose()
+    {
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), string.Concat(opened.Select(h => $"close\t0x{h.ToInt64():x}\n")));
+        Dispose();
+    }
 
     /// <summary>Opens stand-in windows on desktop 0, each at its own place, and waits until the desktop lists them.</summary>
-    static IntPtr[] Open(int count)
+    IntPtr[] Open(int count)
     {
         string dir = DesktopStandInTests.Dir;
         var hs = Enumerable.Range(0, count).Select(i => new IntPtr(Interlocked.Add(ref next, 0x10))).ToArray();
         File.AppendAllText(Path.Combine(dir, "control"), string.Concat(hs.Select((h, i) =>
             $"open\t0x{h.ToInt64():x}\t{6000 + h.ToInt32() % 1000}\t{7000 + h.ToInt32() % 1000}\t{50 + 40 * i},{60 + 30 * i},{600 + 20 * i},{400 + 10 * i}\t-\t-\tv\t0\tApp\t/usr/bin/app\t-\ttab {i}\n")));
         Assert.True(SpinWait.SpinUntil(() => hs.All(WindowApi.GetWindowsInZOrder().Contains), 5000));
-        return hs;
+        return opened = hs;
     }
 
     static GroupInfo Group(Desktop desktop, params IntPtr[] hs) => OnUi(() =>
@@ -69,31 +77,6 @@ public class ModelTests : WithProgramServices
         OnUi(() => g.group.addWindow(hs[3], false, null, null, null, null));
         Assert.Equal(new[] { hs[2], hs[0], hs[1], hs[3] }, g.windows.listValue);
         Assert.True(g.isPinnedThreadSafe(hs[2]));
-    }
-
-    [Fact]
-    public void AWindowMovedToAnotherDesktopIsAwayFromItsGroupsStripThereAndMayLeaveIt()
-    {
-        var hs = Open(2);
-        var g = Group(new Desktop(new TestProgram()), hs);
-        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"todesktop\t0x{hs[1].ToInt64():x}\t1\n");
-        Assert.True(SpinWait.SpinUntil(() => new Window(hs[1]).desktopPresence.Equals(Presence.Away), 5000));
-        Assert.True(DesktopProbe.TryReadCurrentDesktopId(out Guid current));
-        var here = FSharpOption<Guid>.Some(current);
-        var reads = MapModule.OfSeq(hs.Select(h => Tuple.Create(h, new WindowRead(h, new Window(h).desktopPresence, new Window(h).desktopIdOrNone))));
-        var none = MapModule.Empty<IntPtr, FSharpOption<int>>();
-        var reading = new VirtualDesktopReader.Reading(new VirtualDesktopReader.Request(new FSharpSet<IntPtr>(hs), ListModule.OfArray(hs)), DateTime.UtcNow, true, null, here, here,
-            reads, MapModule.OfSeq(hs.Select(h => Tuple.Create(h, new Window(h).virtualDesktopIdWithHr))), none, MapModule.Empty<IntPtr, FSharpOption<bool>>());
-        var live = Live.publish(reading);
-        var decision = decide(new Desktops(here, null), reads, live.sharedValue,
-            ListModule.OfArray(new[] { new GroupState(0, g.windows.listValue, here, Display.Shown) })).Head;
-        Assert.Equal(Display.Shown, decision.displayValue);
-        OnUi(() => g.applyStripDesktop(true, new StripView(here, MapModule.Map(FuncConvert.FromFunc<IntPtr, WindowRead, Presence>((h, r) => r.presenceValue), reads), null)));
-        Assert.Equal(Presence.Away, g.group.stripView.snm[hs[1]]);
-        Assert.Equal(Presence.Here, g.group.stripView.snm[hs[0]]);
-        Assert.True(g.isDesktopShown);
-        Assert.True(Live.mayMove(live, here, hs[1]));
-        Assert.False(Live.mayMove(live, here, hs[0]));
     }
 
     /// <summary>

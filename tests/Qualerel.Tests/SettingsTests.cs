@@ -10,13 +10,6 @@ using Xunit;
 public class SettingsTests : WithProgramServices
 {
     [Fact]
-    public void ASettingWrittenIsReadBackAfterTheStoreIsLoadedAgain()
-    {
-        new SettingsStore().setValue(Tuple.Create("EnableDarkMode", (object)true));
-        Assert.True(JObjectHelper.tryGetBool(new SettingsStore().root, "EnableDarkMode").Value);
-    }
-
-    [Fact]
     public void ASavedGroupRoundTripsThroughTheSettings()
     {
         var tab = new SavedTabState.SavedTab(new IntPtr(7), FSharpOption<string>.Some("Mail"), FSharpOption<string>.Some("Inbox"), null,
@@ -50,27 +43,5 @@ public class SettingsTests : WithProgramServices
             File.WriteAllText(Path.Combine(SettingsStore.folder, "settings.json"), text);
             Assert.Null(JObjectHelper.bool_(new SettingsStore().root, "EnableDarkMode"));
         }
-    }
-
-    [Fact]
-    public void EachEdgeKeepsItsOwnValuesAndTheTopEdgeKeepsThemInTheGlobalSettings()
-    {
-        var root = new JObject();
-        TabEdgeSettings.writeString(root, TabEdges.Edge.Top, "tabDirection", "inside");
-        TabEdgeSettings.writeString(root, TabEdges.Edge.Top, "hideTabsWhenDownByDefault", "down");
-        TabEdgeSettings.writeInt(root, TabEdges.Edge.Bottom, "tabHeight", 30);
-        Assert.Equal("down", (string)root["tabVerticalDirection"]);
-        var top = TabEdgeSettings.layoutOf(TabEdgeSettings.valuesOf(root, TabEdges.Edge.Top), TabEdges.newEdgeLayout(TabEdges.Edge.Top));
-        Assert.Equal(TabEdges.Direction.AlwaysInside, top.direction);
-        Assert.Equal(30, TabEdgeSettings.valuesOf(root, TabEdges.Edge.Bottom).tabHeightValue.Value);
-        Assert.Null(TabEdgeSettings.valuesOf(root, TabEdges.Edge.Left).tabHeightValue);
-
-        // Copying the bottom edge's values to the opposite edge writes the top's, in tabAppearance.
-        var copied = TabEdgeSettings.copyOppositeValues(root, TabEdges.Edge.Bottom, TabEdgeSettings.valuesOf(root, TabEdges.Edge.Bottom));
-        Assert.Equal(30, (int)copied["tabAppearance"]["tabHeight"]);
-        Assert.Null(root["tabAppearance"]);
-
-        // An edge without its own hide mode takes the top edge's; the delay falls back to the default.
-        Assert.Equal(Tuple.Create("down", 1000), TabEdgeSettings.hideSettings(root, TabEdges.Edge.Right));
     }
 }

@@ -155,4 +155,54 @@ public class StripTests : WithProgramServices, IDisposable
         Assert.Contains(gone, d.group.tabOrder);
         File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"close\t0x{gone.ToInt64():x}\n");
     }
+
+    /// <summary>
+    /// A file dropped (no key held) on the tab of a folder window (Explorer's class, its title the
+    /// folder) is moved into that folder.
+    /// </summary>
+    [Fact]
+    public void AFileDroppedOnAFolderWindowsTabMovesIntoItsFolder()
+    {
+        string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "drop-" + Guid.NewGuid().ToString("N"))).FullName, file = folder + ".txt";
+        File.WriteAllText(file, "x");
+        var explorer = new IntPtr(next + 0x200);
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"open\t0x{explorer.ToInt64():x}\t6300\t6301\t200,200,900,500\t-\t-\tv\t0\tCabinetWClass\t/explorer\t-\t{folder}\n");
+        Assert.True(SpinWait.SpinUntil(() => WindowApi.GetWindowsInZOrder().Contains(explorer), 5000));
+        TestUi.OnUi(() => d.group.addWindow(explorer, false, null, null, null, null));
+        Assert.True(SpinWait.SpinUntil(() => HitsAlong().Any(h => h.Item1.item == explorer), 5000));
+        TestUi.OnUi(() =>
+        {
+            var tab = d.ts.tabScreenBounds(Tab.NewTab(explorer));
+            var drop = new System.Windows.Forms.DragEventArgs(new System.Windows.Forms.DataObject(System.Windows.Forms.DataFormats.FileDrop, new[] { file }), 0,
+                tab.X + tab.Width / 2, tab.Y + tab.Height / 2, System.Windows.Forms.DragDropEffects.All, System.Windows.Forms.DragDropEffects.Move);
+            typeof(System.Windows.Forms.Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(d.ts, new object[] { drop });
+        });
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"close\t0x{explorer.ToInt64():x}\n");
+        Assert.True(File.Exists(Path.Combine(folder, Path.GetFileName(file))) && !File.Exists(file));
+        Directory.Delete(folder, true);
+    }
+
+    /// <summary>The pointer resting on a tab shows a tooltip with the tab's text just below the tab.</summary>
+    [Fact]
+    public void ThePointerRestingOnATabShowsItsTextInATooltipBelowIt()
+    {
+        var tab = HitsAlong().First().Item1;
+        var bounds = TestUi.OnUi(() => d.ts.tabScreenBounds(tab));
+        ExtrasTests.xdotool($"mousemove {bounds.X + bounds.Width / 2} {bounds.Y + bounds.Height / 2}");
+        Func<TabTooltipForm> shown = () => TestUi.OnUi(() => System.Windows.Forms.Application.OpenForms.OfType<TabTooltipForm>().FirstOrDefault(f => f.Visible));
+        Assert.True(SpinWait.SpinUntil(() => shown() != null, 5000));
+        Assert.Equal(d.ts.tabText(tab), TestUi.OnUi(() => shown().Controls[0].Text));
+        Assert.Equal(new System.Drawing.Point(bounds.Left, bounds.Bottom + 2), TestUi.OnUi(() => shown().Location));
+        ExtrasTests.xdotool("mousemove 0 0");
+        Assert.True(SpinWait.SpinUntil(() => shown() == null, 5000));
+    }
+
+    /// <summary>With composition off (the stand-in's DWM), the glass host fails to start and the shown strip gets no backdrop: it keeps its plain fill.</summary>
+    [Fact]
+    public void WithCompositionOffTheShownStripGetsNoGlassBackdrop()
+    {
+        Assert.True(SpinWait.SpinUntil(() => TabGlassHost.startState.IsFailed, 5000));
+        Assert.False(TabGlassHost.slots.ContainsKey(TestUi.OnUi(() => d.ts.hwnd)));
+        Assert.Empty(TabGlassBackdrops.windows);
+    }
 }

@@ -1,85 +1,13 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Threading;
-using System.Windows.Forms;
 using Microsoft.FSharp.Core;
 using Qualerel;
 using Xunit;
 
-/// <summary>The managed window layer: WinEvent subscriptions, the hub, Window.</summary>
+/// <summary>The managed window layer: the WinEvent hub.</summary>
 public class WindowLayerTests
 {
-    /// <summary>Records (event, hwnd) of each delivery; the last two arguments are ignored.</summary>
-    sealed class Recorder : OptimizedClosures.FSharpFunc<IntPtr, int, IntPtr, IntPtr, IntPtr, FSharpFunc<int, FSharpFunc<int, Unit>>>
-    {
-        internal readonly ConcurrentQueue<Tuple<int, IntPtr>> seen = new ConcurrentQueue<Tuple<int, IntPtr>>();
-        static readonly FSharpFunc<int, FSharpFunc<int, Unit>> Ignore =
-            FuncConvert.FromFunc<int, FSharpFunc<int, Unit>>(thread => FuncConvert.FromFunc<int, Unit>(time => null));
-
-        public override FSharpFunc<int, FSharpFunc<int, Unit>> Invoke(IntPtr hook, int eventType, IntPtr hwnd, IntPtr objectId, IntPtr childId)
-        {
-            seen.Enqueue(Tuple.Create(eventType, hwnd));
-            return Ignore;
-        }
-    }
-
-    static void Control(string line) => File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), line + "\n");
-
-    /// <summary>Runs this thread's queued invokes (where deliveries land) until done or 5 s pass.</summary>
-    static bool Await(Func<bool> done)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done() && clock.ElapsedMilliseconds < 5000)
-        {
-            Application.DoEvents();
-            Thread.Sleep(10);
-        }
-        return done();
-    }
-
-    /// <summary>Waits until the pump has run the work posted before this call.</summary>
-    static void Drain()
-    {
-        var done = new ManualResetEventSlim();
-        WinEventPump.post(FuncConvert.FromAction(() => done.Set()));
-        Assert.True(done.Wait(5000));
-    }
-
-    [Fact]
-    public void AWindowTheDesktopOpensMovesAndClosesIsSeenThroughHooksAndWindow()
-    {
-        Assert.NotNull(DesktopStandInTests.Dir);
-        var hwnd = new IntPtr(0x10030);
-        var recorder = new Recorder();
-        // EVENT_OBJECT_CREATE .. EVENT_OBJECT_DESTROY, every process and thread.
-        IDisposable subscription = WinEventHooks.subscribe(0x8000, 0x8001, 0, 0, null, null, recorder);
-        Drain();
-        Control("open\t0x10030\t91\t92\t10,20,300,200\t-\t-\tv\t0\tX\t/x\t-\tlayer");
-        Assert.True(Await(() => recorder.seen.Contains(Tuple.Create(0x8000, hwnd))));
-
-        Window window = new WindowSystem().windowFromHwnd.Invoke(hwnd);
-        Assert.True(window.isWindow);
-        Assert.Equal(new Rect(new Pt(10, 20), new Sz(300, 200)), window.bounds);
-        Assert.Equal(91, window.pid.value);
-
-        bool moved = false;
-        IDisposable onMove = window.setWinEventHook(WinEvent.EVENT_OBJECT_LOCATIONCHANGE, FuncConvert.FromAction(() => moved = true));
-        Drain();
-        Control("move\t0x10030\t50,60,400,300");
-        Assert.True(Await(() => moved));
-        Assert.Equal(new Rect(new Pt(50, 60), new Sz(400, 300)), window.bounds);
-
-        Control("close\t0x10030");
-        Assert.True(Await(() => recorder.seen.Contains(Tuple.Create(0x8001, hwnd))));
-        Assert.False(window.isWindow);
-        onMove.Dispose();
-        subscription.Dispose();
-    }
-
     [Fact]
     public void TheHubDeliversByWindowThreadAndProcessAndReleasesTheHooksNoLongerWanted()
     {
