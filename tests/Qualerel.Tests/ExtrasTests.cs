@@ -119,6 +119,25 @@ public class ExtrasTests
         return Process.Start(start);
     }
 
+    /// <summary>
+    /// Starts the program as startProgram does, in a fresh folder named from name, runs check on
+    /// that folder, then ends the program and removes the folder.
+    /// </summary>
+    internal static void withProgram(string name, string windows, Action<string> check, params Tuple<string, string>[] files)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
+        using (Process program = startProgram(dir, windows, files))
+            try
+            {
+                check(dir);
+            }
+            finally
+            {
+                program.Kill();
+            }
+        Directory.Delete(dir, true);
+    }
+
     /// <summary>Waits (at most 20 s) until done holds.</summary>
     internal static bool waitFor(Func<bool> done)
     {
@@ -151,25 +170,18 @@ public class ExtrasTests
     [Fact]
     public void CtrlTwoActivatesTheSecondTabAndTheNextTabKeyTheNextOne()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "hotkeys-" + Guid.NewGuid().ToString("N"));
         string windows = string.Concat(new[] { "0x10010\tvf\tone", "0x10020\tv\ttwo", "0x10030\tv\tthree" }.Select(w => w.Split('\t')).Select((w, i) =>
             w[0] + "\t4242\t" + (4243 + i) + "\t" + (100 + 20 * i) + ",100,800,600\t-\t-\t" + w[1] + "\t0\tNotepad\t/usr/bin/notepad\t-\t" + w[2] + "\n"));
         int nextTab = (int)(System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.N);
-        using (Process program = startProgram(dir, windows, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true, \"enableCtrlNumberHotKey\": true, \"nextTab\": " + nextTab + "}")))
-            try
-            {
-                Assert.True(stateShows(dir, "0x10030", "100,100,800,600"));
-                Assert.True(stateShows(dir, "foreground", "0x10010"));
-                xdotool("key ctrl+2");
-                Assert.True(stateShows(dir, "foreground", "0x10020"));
-                xdotool("key ctrl+shift+n");
-                Assert.True(stateShows(dir, "foreground", "0x10030"));
-            }
-            finally
-            {
-                program.Kill();
-            }
-        Directory.Delete(dir, true);
+        withProgram("hotkeys", windows, dir =>
+        {
+            Assert.True(stateShows(dir, "0x10030", "100,100,800,600"));
+            Assert.True(stateShows(dir, "foreground", "0x10010"));
+            xdotool("key ctrl+2");
+            Assert.True(stateShows(dir, "foreground", "0x10020"));
+            xdotool("key ctrl+shift+n");
+            Assert.True(stateShows(dir, "foreground", "0x10030"));
+        }, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true, \"enableCtrlNumberHotKey\": true, \"nextTab\": " + nextTab + "}"));
     }
 
     /// <summary>
@@ -179,24 +191,17 @@ public class ExtrasTests
     [Fact]
     public void HoveringATabAsksForItsPreview()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "hover-" + Guid.NewGuid().ToString("N"));
-        using (Process program = startProgram(dir, "0x10010\t4242\t4243\t100,100,800,600\t-\t-\tvf\t0\tNotepad\t/usr/bin/notepad\t-\tnotes\n"))
-            try
+        withProgram("hover", "0x10010\t4242\t4243\t100,100,800,600\t-\t-\tvf\t0\tNotepad\t/usr/bin/notepad\t-\tnotes\n", dir =>
+        {
+            Assert.True(stateShows(dir, "taskbar", "0x10010"));
+            // The strip stands on the window's top edge: the pointer goes up from there until it rests on the tab.
+            Assert.True(Enumerable.Range(0, 14).Any(step =>
             {
-                Assert.True(stateShows(dir, "taskbar", "0x10010"));
-                // The strip stands on the window's top edge: the pointer goes up from there until it rests on the tab.
-                Assert.True(Enumerable.Range(0, 14).Any(step =>
-                {
-                    xdotool("mousemove 160 " + (99 - 3 * step));
-                    Thread.Sleep(700);
-                    return state(dir).Any(line => line[0] == "thumbnail" && line[1] == "0x10010");
-                }));
-            }
-            finally
-            {
-                program.Kill();
-            }
-        Directory.Delete(dir, true);
+                xdotool("mousemove 160 " + (99 - 3 * step));
+                Thread.Sleep(700);
+                return state(dir).Any(line => line[0] == "thumbnail" && line[1] == "0x10010");
+            }));
+        });
     }
 
     /// <summary>

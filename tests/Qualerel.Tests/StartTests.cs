@@ -18,22 +18,15 @@ public class StartTests
     [Fact]
     public void StartTabsTheWindowsGroupedByProgramAsTheSettingsSayAndAWindowOpenedLaterGetsItsTab()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
         string windows = window(0x10010, 3001, "100,100,800,600", "vf", "/opt/edit/edit.exe", "one") + window(0x10020, 3003, "150,150,800,600", "v", "/opt/edit/edit.exe", "two")
             + window(0x10030, 3005, "300,300,500,400", "v", "/opt/view/view.exe", "three");
-        using (Process program = ExtrasTests.startProgram(dir, windows, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true}")))
-            try
-            {
-                Assert.True(ExtrasTests.stateShows(dir, "0x10020", "100,100,800,600"));
-                Assert.True(ExtrasTests.stateShows(dir, "0x10030", "300,300,500,400"));
-                File.AppendAllText(Path.Combine(dir, "desk", "control"), "open\t" + window(0x10040, 3007, "400,400,600,500", "v", "/opt/edit/edit.exe", "four"));
-                Assert.True(ExtrasTests.stateShows(dir, "0x10040", "100,100,800,600"));
-            }
-            finally
-            {
-                program.Kill();
-            }
-        Directory.Delete(dir, true);
+        ExtrasTests.withProgram("start", windows, dir =>
+        {
+            Assert.True(ExtrasTests.stateShows(dir, "0x10020", "100,100,800,600"));
+            Assert.True(ExtrasTests.stateShows(dir, "0x10030", "300,300,500,400"));
+            File.AppendAllText(Path.Combine(dir, "desk", "control"), "open\t" + window(0x10040, 3007, "400,400,600,500", "v", "/opt/edit/edit.exe", "four"));
+            Assert.True(ExtrasTests.stateShows(dir, "0x10040", "100,100,800,600"));
+        }, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true}"));
     }
 
     /// <summary>
@@ -43,19 +36,12 @@ public class StartTests
     [Fact]
     public void AProgramInAVersionFolderJoinsTheCategoryThatNamesItsPathWithoutTheFolder()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "version-" + Guid.NewGuid().ToString("N"));
         string windows = window(0x10010, 3001, "100,100,800,600", "vf", "/opt/view/view.exe", "one") + window(0x10020, 3003, "300,300,500,400", "v", "/opt/edit/edit-1.2/edit.exe", "two");
-        using (Process program = ExtrasTests.startProgram(dir, windows, Tuple.Create(Path.Combine("Settings", "VersionFolder.json"), "{\"edit\": \"edit.exe\"}"),
-            Tuple.Create("settings.json", "{\"enableAutoGrouping\": true, \"category1\": [\"/opt/edit/edit.exe\", \"/opt/view/view.exe\"]}")))
-            try
-            {
-                Assert.True(ExtrasTests.stateShows(dir, "0x10020", "100,100,800,600"));
-            }
-            finally
-            {
-                program.Kill();
-            }
-        Directory.Delete(dir, true);
+        ExtrasTests.withProgram("version", windows, dir =>
+        {
+            Assert.True(ExtrasTests.stateShows(dir, "0x10020", "100,100,800,600"));
+        }, Tuple.Create(Path.Combine("Settings", "VersionFolder.json"), "{\"edit\": \"edit.exe\"}"),
+            Tuple.Create("settings.json", "{\"enableAutoGrouping\": true, \"category1\": [\"/opt/edit/edit.exe\", \"/opt/view/view.exe\"]}"));
     }
 
     /// <summary>The window's rectangle as the stand-in's state shows it, null while it has none.</summary>
@@ -67,52 +53,38 @@ public class StartTests
     [Fact]
     public void ClickingATabActivatesItsWindow()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "click-" + Guid.NewGuid().ToString("N"));
         string windows = window(0x10010, 3001, "500,700,600,250", "vf", "/opt/edit/edit.exe", "one") + window(0x10020, 3003, "550,650,600,250", "v", "/opt/edit/edit.exe", "two");
-        Func<string, string, bool> click = (x, hwnd) => ExtrasTests.waitFor(() =>
+        ExtrasTests.withProgram("click", windows, dir =>
         {
-            ExtrasTests.xdotool("mousemove " + x + " 688 click 1");
-            return ExtrasTests.state(dir).Any(line => line[0] == "foreground" && line[1] == hwnd);
-        });
-        using (Process program = ExtrasTests.startProgram(dir, windows, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true}")))
-            try
+            Func<string, string, bool> click = (x, hwnd) => ExtrasTests.waitFor(() =>
             {
-                Assert.True(ExtrasTests.stateShows(dir, "0x10020", "500,700,600,250"));
-                // The strip stands on the group's top edge (y 673 to 700), its tabs from x 512: one's to 750, two's to 985.
-                Assert.True(click("850", "0x10020"));
-                Assert.True(click("600", "0x10010"));
-            }
-            finally
-            {
-                program.Kill();
-            }
-        Directory.Delete(dir, true);
+                ExtrasTests.xdotool("mousemove " + x + " 688 click 1");
+                return ExtrasTests.state(dir).Any(line => line[0] == "foreground" && line[1] == hwnd);
+            });
+            Assert.True(ExtrasTests.stateShows(dir, "0x10020", "500,700,600,250"));
+            // The strip stands on the group's top edge (y 673 to 700), its tabs from x 512: one's to 750, two's to 985.
+            Assert.True(click("850", "0x10020"));
+            Assert.True(click("600", "0x10010"));
+        }, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true}"));
     }
 
     /// <summary>The group follows its active window: moved, minimized, restored and maximized, the other tab's window does the same.</summary>
     [Fact]
     public void TheGroupFollowsItsActiveWindowMovedMinimizedRestoredAndMaximized()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "follow-" + Guid.NewGuid().ToString("N"));
         string windows = window(0x10010, 3001, "300,650,600,300", "vf", "/opt/edit/edit.exe", "one") + window(0x10020, 3003, "350,600,600,300", "v", "/opt/edit/edit.exe", "two");
-        using (Process program = ExtrasTests.startProgram(dir, windows, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true}")))
-            try
-            {
-                Assert.True(ExtrasTests.stateShows(dir, "0x10020", "300,650,600,300"));
-                control(dir, "move\t0x10020\t320,660,500,250");
-                Assert.True(ExtrasTests.stateShows(dir, "0x10010", "320,660,500,250"));
-                control(dir, "minimize\t0x10020");
-                Assert.True(ExtrasTests.stateShows(dir, "0x10010", "vi"));
-                control(dir, "restore\t0x10020");
-                Assert.True(ExtrasTests.stateShows(dir, "0x10010", "320,660,500,250", "v"));
-                control(dir, "maximize\t0x10020");
-                Assert.True(ExtrasTests.stateShows(dir, "0x10010", "vz"));
-            }
-            finally
-            {
-                program.Kill();
-            }
-        Directory.Delete(dir, true);
+        ExtrasTests.withProgram("follow", windows, dir =>
+        {
+            Assert.True(ExtrasTests.stateShows(dir, "0x10020", "300,650,600,300"));
+            control(dir, "move\t0x10020\t320,660,500,250");
+            Assert.True(ExtrasTests.stateShows(dir, "0x10010", "320,660,500,250"));
+            control(dir, "minimize\t0x10020");
+            Assert.True(ExtrasTests.stateShows(dir, "0x10010", "vi"));
+            control(dir, "restore\t0x10020");
+            Assert.True(ExtrasTests.stateShows(dir, "0x10010", "320,660,500,250", "v"));
+            control(dir, "maximize\t0x10020");
+            Assert.True(ExtrasTests.stateShows(dir, "0x10010", "vz"));
+        }, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true}"));
     }
 
     /// <summary>
@@ -149,7 +121,6 @@ public class StartTests
     [Fact]
     public void SwitchingDesktopsShowsTheStripsOfThatDesktopOnly()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "desktops-" + Guid.NewGuid().ToString("N"));
         string windows = window(0x10010, 3001, "700,750,400,200", "vf", "/opt/edit/edit.exe", "here") + "0x10020\t3003\t3004\t200,750,400,200\t-\t-\tv\t1\tFrame\t/opt/view/view.exe\t-\tthere\n";
         // The strips shown: the visible X windows at a strip's place above each window.
         Func<string, bool> shown = at =>
@@ -157,19 +128,13 @@ public class StartTests
             using (Process search = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"\" getwindowgeometry %@") { UseShellExecute = false, RedirectStandardOutput = true }))
                 return search.StandardOutput.ReadToEnd().Contains("Position: " + at + " ");
         };
-        using (Process program = ExtrasTests.startProgram(dir, windows))
-            try
-            {
-                Assert.True(ExtrasTests.waitFor(() => shown("710,723") && !shown("210,723")));
-                control(dir, "desktop\t1");
-                Assert.True(ExtrasTests.waitFor(() => shown("210,723") && !shown("710,723")));
-                control(dir, "desktop\t0");
-                Assert.True(ExtrasTests.waitFor(() => shown("710,723") && !shown("210,723")));
-            }
-            finally
-            {
-                program.Kill();
-            }
-        Directory.Delete(dir, true);
+        ExtrasTests.withProgram("desktops", windows, dir =>
+        {
+            Assert.True(ExtrasTests.waitFor(() => shown("710,723") && !shown("210,723")));
+            control(dir, "desktop\t1");
+            Assert.True(ExtrasTests.waitFor(() => shown("210,723") && !shown("710,723")));
+            control(dir, "desktop\t0");
+            Assert.True(ExtrasTests.waitFor(() => shown("710,723") && !shown("210,723")));
+        });
     }
 }

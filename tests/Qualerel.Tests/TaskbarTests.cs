@@ -101,21 +101,14 @@ public class TaskbarTests
     [Fact]
     public void TheOrderAskedForAtStartHoldsOnceTheGroupsIdsAreApplied()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "order-" + Guid.NewGuid().ToString("N"));
         string windows = "0x10010\t100\t101\t100,100,800,600\t-\t-\tvf\t0\tEditor\t/opt/edit/edit.exe\t-\tone\n0x10020\t100\t103\t150,150,800,600\t-\t-\tv\t0\tEditor\t/opt/edit/edit.exe\t-\ttwo\n";
-        using (Process program = ExtrasTests.startProgram(dir, windows, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true, \"groupTaskbarButtons\": true}")))
-            try
-            {
-                string state = Path.Combine(dir, "desk", "state");
-                Assert.True(ExtrasTests.waitFor(() => File.Exists(state) && File.ReadAllLines(state).Count(l => l.Contains("\tWindowTabs.Group.")) == 2));
-                Thread.Sleep(1000);
-                Assert.Contains("\ntaskbar\t0x10020\t0x10010\n", File.ReadAllText(state));
-            }
-            finally
-            {
-                program.Kill();
-            }
-        Directory.Delete(dir, true);
+        ExtrasTests.withProgram("order", windows, dir =>
+        {
+            string state = Path.Combine(dir, "desk", "state");
+            Assert.True(ExtrasTests.waitFor(() => File.Exists(state) && File.ReadAllLines(state).Count(l => l.Contains("\tWindowTabs.Group.")) == 2));
+            Thread.Sleep(1000);
+            Assert.Contains("\ntaskbar\t0x10020\t0x10010\n", File.ReadAllText(state));
+        }, Tuple.Create("settings.json", "{\"enableAutoGrouping\": true, \"groupTaskbarButtons\": true}"));
     }
 
     [Fact]
