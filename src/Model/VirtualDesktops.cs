@@ -484,6 +484,55 @@ namespace Qualerel
       return false;
     }
 
+    /// <summary>IVirtualDesktopManagerInternal of the immersive shell (Windows 10), up to FindDesktop.</summary>
+    [ComImport, Guid("F31574D6-B682-4CDC-BD56-1827860ABEC6"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    internal interface IDesktopMover
+    {
+      [PreserveSig] int GetCount(out int count);
+      [PreserveSig] int MoveViewToDesktop(IntPtr view, IntPtr desktop);
+      [PreserveSig] int CanViewMoveDesktops(IntPtr view, out int can);
+      [PreserveSig] int GetCurrentDesktop(out IntPtr desktop);
+      [PreserveSig] int GetDesktops(out IntPtr desktops);
+      [PreserveSig] int GetAdjacentDesktop(IntPtr from, int direction, out IntPtr desktop);
+      [PreserveSig] int SwitchDesktop(IntPtr desktop);
+      [PreserveSig] int CreateDesktopW(out IntPtr desktop);
+      [PreserveSig] int RemoveDesktop(IntPtr desktop, IntPtr fallback);
+      [PreserveSig] int FindDesktop(ref Guid id, out IntPtr desktop);
+    }
+
+    /// <summary>
+    /// Takes another program's window to the desktop through the shell's view of it (the
+    /// manager's MoveWindowToDesktop refuses windows the caller does not own); the HRESULT.
+    /// </summary>
+    public static int TryMoveWindowToDesktop(IntPtr hwnd, Guid desktop)
+    {
+      try
+      {
+        var shell = (TaskbarAppId.IShellServices)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("C2F03A33-21F5-47FA-B4BB-156362A2F239")));
+        try
+        {
+          return TaskbarAppId.withService(shell, typeof(TaskbarAppId.IViews).GUID, typeof(TaskbarAppId.IViews).GUID, FuncConvert.FromFunc<object, int>(views =>
+          {
+            int hr = ((TaskbarAppId.IViews)views).GetViewForHwnd(hwnd, out IntPtr view);
+            if (hr < 0) return hr;
+            try
+            {
+              return TaskbarAppId.withService(shell, new Guid("C5E0CDCA-7B6E-41B2-9FC4-D93975CC467B"), typeof(IDesktopMover).GUID, FuncConvert.FromFunc<object, int>(mover =>
+              {
+                hr = ((IDesktopMover)mover).FindDesktop(ref desktop, out IntPtr target);
+                if (hr < 0) return hr;
+                try { return ((IDesktopMover)mover).MoveViewToDesktop(view, target); }
+                finally { Marshal.Release(target); }
+              }));
+            }
+            finally { Marshal.Release(view); }
+          }));
+        }
+        finally { Marshal.ReleaseComObject(shell); }
+      }
+      catch (Exception e) { return e.HResult; }
+    }
+
     /// <summary>The registry's VirtualDesktopIDs: the desktops that exist, in Windows' order.</summary>
     public static bool TryReadDesktopIds(out FSharpList<Guid> desktops)
     {

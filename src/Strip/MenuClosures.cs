@@ -99,7 +99,9 @@ namespace EventBindings
             internal AttachTabToGroupAction(TabStripDecorator owner, IntPtr hwnd) { Owner = owner; this.hwnd = hwnd; }
             public override Unit Invoke(TabStripDecorator target)
             {
-                ListModule.Iterate(new TabStripHelpers.MoveTabToGroupHandler { @this = Owner, targetGroup = target.group }, Owner.actionTargets(hwnd));
+                var hwnds = Owner.actionTargets(hwnd);
+                TabStripDecorator.takeToDesktopOf(hwnds, target.group);
+                ListModule.Iterate(new TabStripHelpers.MoveTabToGroupHandler { @this = Owner, targetGroup = target.group }, hwnds);
                 return null;
             }
         }

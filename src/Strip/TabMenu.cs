@@ -68,7 +68,11 @@ namespace Qualerel
                 detachPositionItems(targets),
                 PopUp(L("DockingTabGroupToGroup"), DragHandlerClosures.BuildGroupTargetMenu(this, menuScale, state, usable, link.Item1, link.Item2, linkBounds,
                     new DragHandlerClosures.HwndGroupFilter(hwnd), FuncConvert.FromAction<TabStripDecorator>(target =>
-                        ListModule.Iterate(new TabStripHelpers.MoveTabToGroupHandler { @this = this, targetGroup = target.group }, hwndsOf(ts.visualOrder.listValue))))),
+                    {
+                        var hwnds = hwndsOf(ts.visualOrder.listValue);
+                        takeToDesktopOf(hwnds, target.group);
+                        ListModule.Iterate(new TabStripHelpers.MoveTabToGroupHandler { @this = this, targetGroup = target.group }, hwnds);
+                    }))),
                 0, null);
             return ListModule.Choose(DragHandlerClosures.OptionIdentity.Instance, ListModule.OfSeq(seq));
         }

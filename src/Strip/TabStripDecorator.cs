@@ -158,6 +158,19 @@ namespace Qualerel
 
         // ---- moving tabs between groups ----
 
+        /// <summary>
+        /// Takes the windows to the desktop of a target group shown on another one: its home,
+        /// else where its windows were last read.
+        /// </summary>
+        public static void takeToDesktopOf(FSharpList<IntPtr> hwnds, WindowGroup targetGroup)
+        {
+            if (targetGroup.isDesktopShownThreadSafe) return;
+            var state = VirtualDesktopGroups.Live.snapshot();
+            var there = targetGroup.desktopHome ?? targetGroup.windows.Where(h => !state.sharedValue.Contains(h))
+                .Select(h => VirtualDesktopGroups.Live.read(state, h).piz).FirstOrDefault(d => d != null);
+            if (there != null) foreach (var h in hwnds) DesktopProbe.TryMoveWindowToDesktop(h, there.Value);
+        }
+
         /// <summary>Moves the window out of this group into target (on target's thread).</summary>
         public void moveTabToGroup(IntPtr hwnd, WindowGroup targetGroup)
         {

@@ -357,6 +357,8 @@ static void activate(Win *w) {
   totop(w); setfg(w->h);
 }
 static void leavefg(Win *w) { if (fg == w->h) { Win *n = nextactive(w); fg = 0; if (n) setfg(n->h); } }
+/* The window goes to desktop d, as in Task View: cloaked there, or uncloaked when d is the current desktop; the foreground moves on. */
+static void todesk(Win *w, int d) { w->desk = d; if (!w->pinned) raise_ev(w->desk == curdesk ? 0x8018 : 0x8017, w); if (!ondesk(w)) leavefg(w); }
 static void showcmd(Win *w, int cmd) {
   RECT before = w->r; int wasmin = w->min, wasvis = w->vis;
   switch (cmd) {
@@ -434,7 +436,7 @@ static void control(char *line) {
   Win *w = find(strtoll(a, NULL, 0));
   if (!w) return;
   if (!strcmp(cmd, "close")) destroy(w);
-  else if (!strcmp(cmd, "todesktop") && p) { w->desk = atoi(p); if (!w->pinned) raise_ev(w->desk == curdesk ? 0x8018 : 0x8017, w); if (!ondesk(w)) leavefg(w); }
+  else if (!strcmp(cmd, "todesktop") && p) todesk(w, atoi(p));
   else if (!strcmp(cmd, "title")) { snprintf(w->title, sizeof w->title, "%s", p ? p : ""); raise_ev(0x800C, w); if (onbar(w)) shellmsg(6, w->h); }
   else if (!strcmp(cmd, "activate")) { if (w->min) showcmd(w, 9); else activate(w); }
   else if (!strcmp(cmd, "move") && p) {
@@ -1098,7 +1100,7 @@ typedef struct { int32_t size, threadType, apartmentType; } DispatcherQueueOptio
 API HRESULT CreateDispatcherQueueController(DispatcherQueueOptions options, void **out) { (void)options; *out = NULL; return E_NOT_SUPPORTED; }
 
 /* ---- COM objects ---------------------------------------------------------------------------- */
-enum { K_NONE, K_TASKBAR, K_SHELL, K_PINS, K_VIEWS, K_VIEW, K_LINK, K_WALL, K_VDM, K_STORE };
+enum { K_NONE, K_TASKBAR, K_SHELL, K_PINS, K_VIEWS, K_VIEW, K_LINK, K_WALL, K_VDM, K_STORE, K_DESKS, K_DESK };
 typedef struct Link { char path[1024], args[1024], dir[1024], desc[1024], icon[1024], file[1024]; int iconidx, show; uint16_t hotkey; } Link;
 typedef struct Com { void **vt, **vt2; int ref, kind, init; H h; char iid[40]; Link *link; } Com;
 static const char *ids[][4] = {
@@ -1110,6 +1112,8 @@ static const char *ids[][4] = {
   [K_WALL] = {"B92B56A9-8B55-4E14-9A89-0199BBB6F93B"},
   [K_VDM] = {"A5CD92FF-29BE-454C-8D04-D82879FB3F1B"},
   [K_STORE] = {"886D8EEB-8CF2-4446-8D02-CDBA1DBDCF99"},
+  [K_DESKS] = {"F31574D6-B682-4CDC-BD56-1827860ABEC6"},
+  [K_DESK] = {"FF72FFDD-BE7E-43FC-9C03-AD81681E88E4"},
 };
 #define OF2(p) ((Com *)((char *)(p) - offsetof(Com, vt2)))
 static HRESULT qi(Com *o, const GUID *iid, void **pp) {
@@ -1139,11 +1143,12 @@ static HRESULT tb_full(Com *o, H h, BOOL on) { (void)h; (void)on; return o->init
 static void *vt_taskbar[] = {IUNK, tb_init, tb_add, tb_del, tb_act, tb_act, tb_full};
 
 /* ImmersiveShell: IServiceProvider giving the pinned-apps service and the view collection */
-static void *vt_pins[], *vt_views[];
+static void *vt_pins[], *vt_views[], *vt_desks[];
 static HRESULT sh_query(Com *o, const GUID *service, const GUID *riid, void **pp) {
   (void)o; Com *s;
   if (is(service, "B5A399E7-1C87-46B8-88E9-FC5747B171BD")) s = newcom(K_PINS, vt_pins);
   else if (is(service, "1841C6D7-4F9D-42C0-AF41-8747538F10E5")) s = newcom(K_VIEWS, vt_views);
+  else if (is(service, "C5E0CDCA-7B6E-41B2-9FC4-D93975CC467B")) s = newcom(K_DESKS, vt_desks);
   else { *pp = NULL; return E_NOINTERFACE; }
   guidstr(riid, s->iid); *pp = s; return S_OK;
 }
@@ -1176,6 +1181,19 @@ static HRESULT pin(Com *v, int on) {
 static HRESULT pn_pinview(Com *o, Com *v) { (void)o; return pin(v, 1); }
 static HRESULT pn_unpinview(Com *o, Com *v) { (void)o; return pin(v, 0); }
 static void *vt_pins[] = {IUNK, pn_isapp, pn_pinapp, pn_unpinapp, pn_isview, pn_pinview, pn_unpinview};
+/* IVirtualDesktopManagerInternal (Windows 10): FindDesktop gives a desktop object (its number in h), MoveViewToDesktop takes any program's window there */
+static void *vt_desk[] = {IUNK};
+static HRESULT ds_find(Com *o, const GUID *id, Com **out) {
+  (void)o; GUID g = *id; int d = (int)g.d1 - 1; GUID want = deskguid(d < 0 ? 0 : d);
+  if (d < 0 || d >= 64 || memcmp(&g, &want, sizeof g)) { *out = NULL; return ELEMENT_NOT_FOUND; }
+  *out = newcom(K_DESK, vt_desk); (*out)->h = (H)(intptr_t)d; return S_OK;
+}
+static HRESULT ds_move(Com *o, Com *v, Com *d) {
+  (void)o; if (!d || d->vt != vt_desk) return E_INVALIDARG;
+  LOCK; Win *w = viewwin(v); if (w && w->desk != (int)(intptr_t)d->h) { todesk(w, (int)(intptr_t)d->h); writestate(); } UNLOCK;
+  return w ? S_OK : E_INVALIDARG;
+}
+static void *vt_desks[] = {IUNK, N, ds_move, N, N, N, N, N, N, N, ds_find};
 
 /* VirtualDesktopManager: IVirtualDesktopManager */
 static HRESULT vd_oncur(Com *o, H h, BOOL *r) { (void)o; ensure(); LOCK; Win *w = any(h); if (w) *r = ondesk(w); UNLOCK; return w ? S_OK : ELEMENT_NOT_FOUND; }

@@ -82,10 +82,10 @@ public class ModelTests : WithProgramServices, IDisposable
     /// <summary>
     /// The desktops come from the registry as Windows keeps them (the stand-in writes them): with a
     /// group on another desktop, the tab menu's link list has a submenu for that desktop holding
-    /// the group, and choosing it moves this group's windows into that group.
+    /// the group, and choosing it takes this group's windows to that desktop and into that group.
     /// </summary>
     [Fact]
-    public void TheLinkMenuListsTheGroupsOfAnotherDesktopAndChoosingOneLinksIntoIt()
+    public void TheLinkMenuListsTheGroupsOfAnotherDesktopAndChoosingOneTakesTheWindowsThere()
     {
         var hs = Open(3);
         File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"todesktop\t0x{hs[2].ToInt64():x}\t1\n");
@@ -101,6 +101,8 @@ public class ModelTests : WithProgramServices, IDisposable
         Live.publish(new VirtualDesktopReader.Reading(new VirtualDesktopReader.Request(new FSharpSet<IntPtr>(hs), ListModule.OfArray(hs)), DateTime.UtcNow, true,
             FSharpOption<FSharpList<Guid>>.Some(listed), now, now, reads, MapModule.OfSeq(hs.Select(h => Tuple.Create(h, new Window(h).virtualDesktopIdWithHr))),
             MapModule.Empty<IntPtr, FSharpOption<int>>(), MapModule.Empty<IntPtr, FSharpOption<bool>>()));
+        // As the program's desktop pass does for a group whose windows are all away.
+        OnUi(() => there.applyStripDesktop(false, new StripView(now, MapModule.Map(FuncConvert.FromFunc<IntPtr, WindowRead, Presence>((h, r) => r.presenceValue), reads), null)));
         // The strips publish their groups on their own timers.
         ContextMenuItem.CmiPopUp other = null;
         Assert.True(SpinWait.SpinUntil(() => (other = OnUi(() => TabStripDecorator.decorators[here.hwnd].contextMenu(hs[0]))
@@ -110,5 +112,6 @@ public class ModelTests : WithProgramServices, IDisposable
         OnUi(() => choice.item1.click.Invoke(null));
         Assert.Contains(hs[0], there.windows.listValue);
         Assert.Contains(hs[1], there.windows.listValue);
+        Assert.All(hs.Take(2), h => Assert.Equal(new Window(hs[2]).desktopIdOrNone.Value, new Window(h).desktopIdOrNone.Value));
     }
 }
