@@ -61,10 +61,17 @@ internal static class TestUi
     {
         var ready = new ManualResetEventSlim();
         Control c = null;
-        var t = new Thread(() => { c = new Control(); var h = c.Handle; ready.Set(); Application.Run(); }) { IsBackground = true };
+        Exception failed = null;
+        var t = new Thread(() =>
+        {
+            try { c = new Control(); var h = c.Handle; } catch (Exception e) { failed = e; }
+            ready.Set();
+            if (failed == null) Application.Run();
+        }) { IsBackground = true };
         t.SetApartmentState(ApartmentState.STA);
         t.Start();
         ready.Wait();
+        if (failed != null) throw failed;
         return c;
     }
 
