@@ -39,7 +39,7 @@ namespace Qualerel
 
     Set2<IntPtr> windowSet = new Set2<IntPtr>(new IntPtr[0]);
     public Set2<IntPtr> windows => windowSet;
-    readonly Dictionary<IntPtr, Tuple<int, int>> identities = new Dictionary<IntPtr, Tuple<int, int>>();
+    readonly Dictionary<IntPtr, Tuple<int, int, string>> identities = new Dictionary<IntPtr, Tuple<int, int, string>>();
     readonly Dictionary<IntPtr, List<IDisposable>> hooks = new Dictionary<IntPtr, List<IDisposable>>();
     IDisposable foregroundHook;
     readonly FSharpHandler<Live.PredictionRequest> predictionHandler;
@@ -168,12 +168,12 @@ namespace Qualerel
     public bool isTop(IntPtr h) => h != IntPtr.Zero && topWindow == h;
     public bool isMinimized(IntPtr h) => os.windowFromHwnd.Invoke(h).isMinimized;
 
-    /// <summary>The process of the window when it joined; None for a window not in the group.</summary>
-    public FSharpOption<int> processOf(IntPtr h) => identities.TryGetValue(h, out Tuple<int, int> id) ? FSharpOption<int>.Some(id.Item1) : null;
+    /// <summary>The program of the window, read when it joined (its process may have ended since); "" when not known.</summary>
+    public string processPathOf(IntPtr h) => identities.TryGetValue(h, out Tuple<int, int, string> id) ? id.Item3 : "";
 
     /// <summary>The handle still names the window that joined: it exists, in the same process and thread.</summary>
     public bool isSameWindow(IntPtr h) =>
-      identities.TryGetValue(h, out Tuple<int, int> id) && NativeWindowApi.IsWindow(h)
+      identities.TryGetValue(h, out Tuple<int, int, string> id) && NativeWindowApi.IsWindow(h)
       && WindowProcessInfo.GetWindowProcessId(h) == id.Item1 && WindowProcessInfo.GetWindowThreadId(h) == id.Item2;
 
     /// <summary>The windows in tab order.</summary>
@@ -212,7 +212,7 @@ namespace Qualerel
     {
       Window w = os.windowFromHwnd.Invoke(h);
       windowSet = windowSet.Add(h);
-      identities[h] = Tuple.Create(w.pid.value, w.tid);
+      identities[h] = Tuple.Create(w.pid.value, w.tid, w.pid.processPath);
       var conflate = MapModule.OfList(ListModule.OfArray(new[] {
         Tuple.Create(WinEvent.EVENT_OBJECT_LOCATIONCHANGE, TimeSpan.FromMilliseconds(15)), Tuple.Create(WinEvent.EVENT_OBJECT_NAMECHANGE, TimeSpan.FromMilliseconds(100)) }));
       var factory = new StripCallbacks.WinEventHookFactory(this, h, conflate, w);

@@ -521,8 +521,7 @@ public static partial class Program
         ClosedTabInfo closedTabOf(IGroup g, IntPtr hwnd)
         {
             WindowGroup wg = ((GroupInfo)g).group;
-            FSharpOption<int> pid = wg.processOf(hwnd);
-            string path = pid == null ? "" : new ProcessId(pid.Value).processPath;
+            string path = wg.processPathOf(hwnd);
             Rect r = wg.placementBounds;
             int index = ListModule.FindIndex(new HandleEqualityMatcher(hwnd), ListModule.Append(g.visualOrder.listValue, FSharpList<IntPtr>.Cons(hwnd, FSharpList<IntPtr>.Empty)));
             return new ClosedTabInfo(OptionModule.DefaultValue("", wg.tabName(hwnd)), wg.ts.titleInfo(Tab.NewTab(hwnd)).text,

@@ -238,9 +238,9 @@ public class ExtrasTests
 
     /// <summary>
     /// A closed tab comes back: the renamed, pinned tab of a group of three (from the saved
-    /// session) is closed; a window of another program with its title stays where it opens, and a
-    /// window of its program with its title takes its place in the group, pinned and named, as
-    /// the session saved when the program is told to quit shows.
+    /// session), the only window of its process, is closed; a window of another program with its
+    /// title stays where it opens, and a window of its program with its title takes its place in
+    /// the group, pinned and named, as the session saved when the program is told to quit shows.
     /// </summary>
     [Fact]
     public void AWindowOfAClosedTabsProgramAndTitleReturnsToItsGroupPinnedAndNamed()
@@ -251,7 +251,7 @@ public class ExtrasTests
         string session = "{\"tabGroups\": [{\"tabs\": [" + tab(0x10020, "todo.txt", ", \"name\": \"Shopping\", \"pinned\": true") + ", " + tab(0x10010, "My list", "") + ", " + tab(0x10030, "notes.txt", "") + "], \"hwnd\": 1}]}";
         Func<string, string> rect = hwnd => state(dir).Where(line => line[0] == "window" && line[1] == hwnd).Select(line => line[4]).FirstOrDefault();
         using (Process program = startProgram(dir, window(0x10010, 4242, "100,100,800,600", "/opt/edit/edit.exe", "My list")
-            + window(0x10020, 4242, "150,150,800,600", "/opt/edit/edit.exe", "todo.txt") + window(0x10030, 4242, "200,200,800,600", "/opt/edit/edit.exe", "notes.txt"),
+            + window(0x10020, 4300, "150,150,800,600", "/opt/edit/edit.exe", "todo.txt") + window(0x10030, 4242, "200,200,800,600", "/opt/edit/edit.exe", "notes.txt"),
             Tuple.Create("settings.json", session)))
             try
             {
