@@ -1039,9 +1039,10 @@ static uint64_t seen_at = 0;
 API BOOL GetProcessTimes(H h, int64_t *creation, int64_t *exit, int64_t *kernel, int64_t *user) {
   KHandle *k = kh(h, 1); if (!k || !pidknown(k->id)) return 0;
   /* FILETIME: 100 ns since 1601. A real process: its start from /proc; a table process: when the stand-in started. */
-  struct timespec rt, mt; clock_gettime(CLOCK_REALTIME, &rt); clock_gettime(CLOCK_MONOTONIC, &mt);
-  int64_t boot = (int64_t)rt.tv_sec - mt.tv_sec, start = seen_at;
-  char p[64], buf[1024]; snprintf(p, sizeof p, "/proc/%u/stat", k->id); FILE *f = fopen(p, "r");
+  /* The boot time as the kernel keeps it (/proc/stat's btime), so that one process has one start on every call. */
+  long long boot = 0; char p[64], buf[1024]; FILE *f = fopen("/proc/stat", "r");
+  if (f) { while (fgets(buf, sizeof buf, f)) if (sscanf(buf, "btime %lld", &boot) == 1) break; fclose(f); }
+  int64_t start = seen_at; snprintf(p, sizeof p, "/proc/%u/stat", k->id); f = fopen(p, "r");
   if (f) {
     size_t n = fread(buf, 1, sizeof buf - 1, f); buf[n] = 0; fclose(f);
     char *s = strrchr(buf, ')'); unsigned long long ticks = 0; int field = 2;
