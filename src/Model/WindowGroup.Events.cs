@@ -25,12 +25,14 @@ namespace Qualerel
       new StripCallbacks.CaptionDragState(this, h, evt, press).Invoke(null);
 
     /// <summary>
-    /// An event while the group's desktop is hidden: a member that moves there is brought back
-    /// to the group's bounds once the desktop is shown again (a ticket per move, the last wins).
+    /// An event while the group's desktop is hidden: the top window that moves there gives the
+    /// group its bounds still (the strip stands above it when the desktop is shown); another
+    /// member is brought back to the group's bounds (a ticket per move, the last wins).
     /// </summary>
     public void backgroundEvent(IntPtr h, WinEvent evt)
     {
-      if (evt != WinEvent.EVENT_OBJECT_LOCATIONCHANGE || !windowSet.Contains(h) || isTop(h)) return;
+      if (evt != WinEvent.EVENT_OBJECT_LOCATIONCHANGE || !windowSet.Contains(h)) return;
+      if (isTop(h)) { saveTopWindowPlacement(); return; }
       long ticket = ++backgroundTicket;
       pendingBackgroundMoves[h] = ticket;
       Window w = os.windowFromHwnd.Invoke(h);

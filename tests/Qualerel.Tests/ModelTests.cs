@@ -80,6 +80,25 @@ public class ModelTests : WithProgramServices, IDisposable
     }
 
     /// <summary>
+    /// A group whose desktop is hidden still takes the bounds its top window moves to there (as a
+    /// window split off to a group of its own is put back in place), so its strip stands above
+    /// the window when the desktop is shown again.
+    /// </summary>
+    [Fact]
+    public void TheTopWindowsMoveWhileTheGroupsDesktopIsHiddenGivesTheGroupItsBounds()
+    {
+        var hs = Open(1);
+        var g = Group(new Desktop(new TestProgram()), hs);
+        var view = new StripView(null, MapModule.Empty<IntPtr, Presence>(), null);
+        OnUi(() => g.applyStripDesktop(false, view));
+        File.AppendAllText(Path.Combine(DesktopStandInTests.Dir, "control"), $"move\t0x{hs[0].ToInt64():x}\t300,200,640,480\n");
+        var moved = new Rect(new Pt(300, 200), new Sz(640, 480));
+        Assert.True(SpinWait.SpinUntil(() => g.group.placementBounds.Equals(moved), 5000));
+        OnUi(() => g.applyStripDesktop(true, view));
+        Assert.Equal(moved, g.group.placementBounds);
+    }
+
+    /// <summary>
     /// The desktops come from the registry as Windows keeps them (the stand-in writes them): with a
     /// group on another desktop, the tab menu's link list has a submenu for that desktop holding
     /// the group, and choosing it takes this group's windows to that desktop and into that group.
