@@ -255,7 +255,7 @@ namespace Qualerel {
   /// that it is rebuilt under the calling thread's current DPI awareness context.
   /// </summary>
   public static class ScreenCache {
-    internal static readonly FieldInfo screensField = typeof(SystemInformation).GetField("screens",
+    internal static readonly FieldInfo screensField = typeof(Screen).GetField("screens",
       System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
     public static void refresh() {
       try {
