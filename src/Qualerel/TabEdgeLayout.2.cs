@@ -181,7 +181,7 @@ public static partial class TabEdgeLayout
 
   internal static int CompareEdgeSpansThen(TabEdgeLayout.EdgeSpec spec, TabEdgeLayout.EdgeSpec objTemp, int n, Unit unitVar)
   {
-    if (n > 0)
+    if (n != 0)
       return n;
     int result = spec.acrossValue.CompareTo(objTemp.acrossValue);
     if (result != 0)
