@@ -368,9 +368,9 @@ namespace Qualerel
 		public static Tuple<int, int, int, int> receiverHitRect(Qualerel.TabEdges.Edge edge, int tabHeight, int x, int y, int w, int h)
 		{
 			int span = runsHorizontally(edge) ? h : w;
-			// The thickness is never below 1 or below tabHeight.
+			// The thickness is tabHeight, never below 1, and never more than the window span.
 			int minimum = (1 < tabHeight) ? tabHeight : 1;
-			int thickness = (span < minimum) ? minimum : span;
+			int thickness = (span < minimum) ? span : minimum;
 			switch (edge.Tag)
 			{
 				// Results are (x, y, width, height). Tag 1 hugs the right side, 2 the left, 3 the
