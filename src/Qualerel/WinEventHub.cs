@@ -236,6 +236,10 @@ namespace Qualerel
                             byPid.Add(pid, entries);
                         }
                         entries.Add(e);
+                        if (pid == last)
+                        {
+                            break;
+                        }
                         pid += 1;
                     }
                 }
