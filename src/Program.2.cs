@@ -324,7 +324,7 @@ public static partial class Program
             // Only lists whose key is in categoryKeys are de-duplicated against the shared claimed
             // set. Other lists pass through unchanged, so the same path may still appear under
             // several non-category keys.
-            return Program.nct<string>(key, this.categoryKeys) ? ListModule.Filter<string>(new Program.ClaimOnceFilter(this.claimed), listB) : listB;
+            return Program.listContains<string>(key, this.categoryKeys) ? ListModule.Filter<string>(new Program.ClaimOnceFilter(this.claimed), listB) : listB;
         }
     }
 

@@ -48,7 +48,7 @@ public static partial class Program
     public FSharpMap<IntPtr, Tuple<FSharpList<int>, bool>> verdicts;
 
     /// <summary>
-    /// Keeps index i for handle h only when ndl accepts i against h's saved list. A handle with no
+    /// Keeps index i for handle h only when listContains accepts i against h's saved list. A handle with no
     /// verdict is always kept.
     /// </summary>
     public override bool Invoke(int i, IntPtr h)
@@ -59,7 +59,7 @@ public static partial class Program
         FSharpOption<Tuple<FSharpList<int>, bool>> verdict_ = verdict;
         Tuple<FSharpList<int>, bool> _verdict = verdict_.Value;
         FSharpList<int> items = _verdict.Item1;
-        return Program.ndl(i, items);
+        return Program.listContains(i, items);
       }
       return true;
     }
@@ -737,11 +737,11 @@ public static partial class Program
     }
 
     /// <summary>
-    /// Reduces a read to the pair that placeOf expects: ndo's result and the read's desktop.
+    /// Reduces a read to the pair that placeOf expects: onCurrentDesktopOrNone's result and the read's desktop.
     /// </summary>
     public override Tuple<FSharpOption<bool>, FSharpOption<Guid>> Invoke(VirtualDesktopGroups.WindowRead r)
     {
-      return new Tuple<FSharpOption<bool>, FSharpOption<Guid>>(Program.ndo(r), r.piz);
+      return new Tuple<FSharpOption<bool>, FSharpOption<Guid>>(Program.onCurrentDesktopOrNone(r), r.piz);
     }
   }
 

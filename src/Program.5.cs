@@ -128,12 +128,12 @@ public static partial class Program
     public override VirtualDesktopGroups.GroupState Invoke(
       Tuple<int, IGroup> tupledArg)
     {
-      // Unpacks the pair produced by IndexedGroup before handing both parts to ndp.
+      // Unpacks the pair produced by IndexedGroup before handing both parts to groupStateOf.
       int index =
         tupledArg.Item1;
       IGroup group =
         tupledArg.Item2;
-      return Program.ndp(index, group);
+      return Program.groupStateOf(index, group);
     }
 
     internal static readonly Program.ToGroupState Instance =
@@ -176,7 +176,7 @@ public static partial class Program
         new Tuple<int, IntPtr>(index, h);
       // The key is the (state index, handle) pair, so the same handle in another group state is
       // judged separately and is kept there.
-      return !Program.ndq<Tuple<int, IntPtr>>(entry, this.leaving);
+      return !Program.listContains<Tuple<int, IntPtr>>(entry, this.leaving);
     }
   }
   [Serializable]
@@ -214,7 +214,7 @@ public static partial class Program
       Tuple<int, IntPtr> entry =
         new Tuple<int, IntPtr>(index, h);
       // Same pairing as NotLeaving: a handle is checked only together with this state's index.
-      return !Program.ndr<Tuple<int, IntPtr>>(entry, this.surplus);
+      return !Program.listContains<Tuple<int, IntPtr>>(entry, this.surplus);
     }
   }
   [Serializable]
@@ -259,12 +259,12 @@ public static partial class Program
     internal ApplyDecisions(FSharpList<VirtualDesktopGroups.GroupDecision> decisions) => this.decisions = decisions;
 
     /// <summary>
-    /// Each state is paired with the Display that nds derives from the decisions for that state's
+    /// Each state is paired with the Display that decidedDisplay derives from the decisions for that state's
     /// index.
     /// </summary>
     public override Tuple<VirtualDesktopGroups.GroupState, VirtualDesktopGroups.Display> Invoke(
       VirtualDesktopGroups.GroupState s) =>
-      new Tuple<VirtualDesktopGroups.GroupState, VirtualDesktopGroups.Display>(s, Program.nds(this.decisions, s.pjp));
+      new Tuple<VirtualDesktopGroups.GroupState, VirtualDesktopGroups.Display>(s, Program.decidedDisplay(this.decisions, s.pjp));
   }
   [Serializable]
   internal sealed class IsTabbableUngrouped :
@@ -502,7 +502,7 @@ public static partial class Program
     }
 
     public override bool Invoke(Program.ClosedTabInfo info) =>
-      Program.ndt(info);
+      Program.closedTabIsTabbed(info);
 
     internal static readonly Program.ClosedTabIsTabbed Instance =
       new Program.ClosedTabIsTabbed();
@@ -517,10 +517,10 @@ public static partial class Program
     }
 
     /// <summary>
-    /// Exact negation of ClosedTabIsTabbed, both resting on ndt.
+    /// Exact negation of ClosedTabIsTabbed, both resting on closedTabIsTabbed.
     /// </summary>
     public override bool Invoke(Program.ClosedTabInfo x) =>
-      !Program.ndt(x);
+      !Program.closedTabIsTabbed(x);
 
     internal static readonly Program.ClosedTabNotTabbed Instance =
       new Program.ClosedTabNotTabbed();
@@ -535,7 +535,7 @@ public static partial class Program
     }
 
     public override bool Invoke(Program.ClosedTabInfo x) =>
-      !Program.ndt(x);
+      !Program.closedTabIsTabbed(x);
 
     internal static readonly Program.ClosedTabNotTabbedCopy Instance =
       new Program.ClosedTabNotTabbedCopy();

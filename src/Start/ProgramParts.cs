@@ -67,26 +67,23 @@ public static partial class Program
         align.Tag == SavedTabState.SavedAlign.Tags.AlignEnd ? TabAlign.Right : TabAlign.Left;
 
     /// <summary>List membership, as the decompiled callers name it at each use (List.contains).</summary>
-    internal static bool nct<T>(T x, FSharpList<T> list) => ListModule.Contains(x, list);
-    internal static bool ndl(int x, FSharpList<int> list) => nct(x, list);
-    internal static bool ndq<T>(T x, FSharpList<T> list) => nct(x, list);
-    internal static bool ndr<T>(T x, FSharpList<T> list) => nct(x, list);
+    internal static bool listContains<T>(T x, FSharpList<T> list) => ListModule.Contains(x, list);
 
     /// <summary>A read's presence as an on-current-desktop answer: unsure gives none.</summary>
-    internal static FSharpOption<bool> ndo(WindowRead r) =>
+    internal static FSharpOption<bool> onCurrentDesktopOrNone(WindowRead r) =>
         r.presenceValue.Equals(Presence.Unsure) ? null : FSharpOption<bool>.Some(r.presenceValue.Equals(Presence.Here));
 
-    internal static GroupState ndp(int index, IGroup g) => GroupStateBuilder.Instance.Invoke(index, g);
+    internal static GroupState groupStateOf(int index, IGroup g) => GroupStateBuilder.Instance.Invoke(index, g);
 
     /// <summary>The display decided for the group at index; a group without a decision stays shown.</summary>
-    internal static Display nds(FSharpList<GroupDecision> decisions, int index)
+    internal static Display decidedDisplay(FSharpList<GroupDecision> decisions, int index)
     {
         FSharpOption<GroupDecision> d = ListModule.TryFind(new DecisionForIndex(index), decisions);
         return d == null ? Display.Shown : d.Value.displayValue;
     }
 
     /// <summary>True while the group the closed tab was in (its standing window nes) is still tabbed.</summary>
-    internal static bool ndt(ClosedTabInfo info) =>
+    internal static bool closedTabIsTabbed(ClosedTabInfo info) =>
         GlobalServices.Services.get<IProgram>().groupOfWindow(info.nes) != null;
 
     /// <summary>
@@ -96,7 +93,7 @@ public static partial class Program
     internal static bool ndx(AppState state, FSharpMap<IntPtr, Tuple<FSharpList<int>, DateTime>> restoreTargets, int groupIndex, IntPtr hwnd)
     {
         FSharpOption<Tuple<FSharpList<int>, DateTime>> targets = restoreTargets.TryFind(hwnd);
-        return targets == null || ndl(groupIndex, targets.Value.Item1);
+        return targets == null || listContains(groupIndex, targets.Value.Item1);
     }
 
     [Serializable]
@@ -104,7 +101,7 @@ public static partial class Program
     {
         public IntPtr hwnd;
         internal WindowGroupMatcher(IntPtr hwnd) { this.hwnd = hwnd; }
-        public override bool Invoke(IGroup g) => nct(hwnd, g.windows.listValue);
+        public override bool Invoke(IGroup g) => listContains(hwnd, g.windows.listValue);
     }
 
     [Serializable]
