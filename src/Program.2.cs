@@ -267,9 +267,9 @@ public static partial class Program
 
         /// <summary>
         /// Copies every settings field unchanged except the sixth, which is replaced with the
-        /// AppState's current nfg value.
+        /// AppState's current programVersion value.
         /// </summary>
-        public override Qualerel.SettingsRec Invoke(Qualerel.SettingsRec s) => new Qualerel.SettingsRec(s.muo, s.mup, s.muq, s.mur, s.mus, this.@this.nfg, s.muu, s.muv, s.muw, s.mux, s.muy, s.muz, s.mva, s.mvb, s.mvc, s.mvd, s.mve, s.mvf, s.mvg, s.mvh, s.mvi, s.mvj, s.mvk, s.mvl, s.mvm, s.mvn);
+        public override Qualerel.SettingsRec Invoke(Qualerel.SettingsRec s) => new Qualerel.SettingsRec(s.muo, s.mup, s.muq, s.mur, s.mus, this.@this.programVersion, s.tabAppearance, s.muv, s.muw, s.mux, s.muy, s.muz, s.mva, s.mvb, s.mvc, s.mvd, s.mve, s.mvf, s.mvg, s.mvh, s.mvi, s.mvj, s.mvk, s.mvl, s.mvm, s.mvn);
     }
 
     [Serializable]

@@ -477,11 +477,11 @@ public static partial class Program {
         }
 
         public override bool Invoke(ExplicitLaunch.Request<ExplicitDestination> r) {
-            var pvc = r.pvc;
-            var wrappedId_0 = request.pvc;
+            var id = r.id;
+            var wrappedId_0 = request.id;
             // Requests are told apart by their Guid alone, so filtering with this predicate
             // removes every request sharing that Guid, including duplicates.
-            return !LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<Guid>(pvc, wrappedId_0);
+            return !LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<Guid>(id, wrappedId_0);
         }
     }
 

@@ -39,8 +39,8 @@ internal static class SettingsComparer {
         num = -1640531527 + (@this.muv ? 1 : 0) + ((num << 6) + (num >> 2));
         // This field hashes through the comparer it is handed, so structural and reference hashing
         // follow the caller's choice.
-        num = -1640531527 + @this.muu.GetHashCode(comp) + ((num << 6) + (num >> 2));
-        num = -1640531527 + (@this.mut?.GetHashCode() ?? 0) + ((num << 6) + (num >> 2));
+        num = -1640531527 + @this.tabAppearance.GetHashCode(comp) + ((num << 6) + (num >> 2));
+        num = -1640531527 + (@this.version?.GetHashCode() ?? 0) + ((num << 6) + (num >> 2));
         // Generic fields hash through the F# intrinsic with the same comparer, keeping hash and
         // AreTabFieldsEqual consistent.
         num = -1640531527 + HashCompare.GenericHashWithComparerIntrinsic(comp, @this.mus) + ((num << 6) + (num >> 2));
@@ -151,10 +151,10 @@ internal static class SettingsComparer {
                     {
                         if (HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.mus, obj.mus))
                         {
-                            if (string.Equals(@this.mut, obj.mut))
+                            if (string.Equals(@this.version, obj.version))
                             {
-                                Qualerel.TabAppearanceInfo tabAppearanceInfo = @this.muu;
-                                Qualerel.TabAppearanceInfo other = obj.muu;
+                                Qualerel.TabAppearanceInfo tabAppearanceInfo = @this.tabAppearance;
+                                Qualerel.TabAppearanceInfo other = obj.tabAppearance;
                                 if (tabAppearanceInfo.Equals(other, comp))
                                 {
                                     if (@this.muv == obj.muv)
@@ -220,7 +220,7 @@ internal static class SettingsComparer {
     }
 
     /// <summary>
-    /// A second chain covering muv..mvn without the comparer-based fields, so it ignores muo..muu
+    /// A second chain covering muv..mvn without the comparer-based fields, so it ignores muo..tabAppearance
     /// entirely.
     /// </summary>
     internal static bool AreFlagFieldsEqual(Qualerel.SettingsRec @this, Qualerel.SettingsRec obj, Unit unitVar)

@@ -6,17 +6,17 @@ namespace Qualerel
     /// <summary>Programs the user started from a tab, whose new window goes to a chosen place.</summary>
     public static class ExplicitLaunch
     {
-        /// <summary>One launch: pvc tells it apart, destination is where its window goes.</summary>
+        /// <summary>One launch: id tells it apart, destination is where its window goes.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class Request<T>
         {
-            public Guid pvc { get; }
+            public Guid id { get; }
             public T destination { get; }
 
-            public Request(Guid pvc, T destination)
+            public Request(Guid id, T destination)
             {
-                this.pvc = pvc; this.destination = destination;
+                this.id = id; this.destination = destination;
             }
         }
     }

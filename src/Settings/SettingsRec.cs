@@ -18,8 +18,8 @@ namespace Qualerel
         public FSharpOption<string> muq { get; }
         public FSharpOption<string> mur { get; }
         public FSharpOption<string> mus { get; }
-        public string mut { get; }
-        public TabAppearanceInfo muu { get; }
+        public string version { get; }
+        public TabAppearanceInfo tabAppearance { get; }
         public bool muv { get; }
         public bool muw { get; }
         public bool mux { get; }
@@ -40,11 +40,11 @@ namespace Qualerel
         public string mvm { get; }
         public bool mvn { get; }
 
-        public SettingsRec(string muo, FSharpOption<string> mup, FSharpOption<string> muq, FSharpOption<string> mur, FSharpOption<string> mus, string mut, TabAppearanceInfo muu,
+        public SettingsRec(string muo, FSharpOption<string> mup, FSharpOption<string> muq, FSharpOption<string> mur, FSharpOption<string> mus, string version, TabAppearanceInfo tabAppearance,
             bool muv, bool muw, bool mux, bool muy, bool muz, bool mva, bool mvb, string mvc, string mvd, string mve, string mvf, string mvg, int mvh,
             bool mvi, bool mvj, bool mvk, bool mvl, string mvm, bool mvn)
         {
-            this.muo = muo; this.mup = mup; this.muq = muq; this.mur = mur; this.mus = mus; this.mut = mut; this.muu = muu;
+            this.muo = muo; this.mup = mup; this.muq = muq; this.mur = mur; this.mus = mus; this.version = version; this.tabAppearance = tabAppearance;
             this.muv = muv; this.muw = muw; this.mux = mux; this.muy = muy; this.muz = muz; this.mva = mva; this.mvb = mvb;
             this.mvc = mvc; this.mvd = mvd; this.mve = mve; this.mvf = mvf; this.mvg = mvg; this.mvh = mvh;
             this.mvi = mvi; this.mvj = mvj; this.mvk = mvk; this.mvl = mvl; this.mvm = mvm; this.mvn = mvn;
@@ -61,8 +61,8 @@ namespace Qualerel
         {
             IEqualityComparer er = LanguagePrimitives.GenericEqualityERComparer;
             return obj != null && string.Equals(muo, obj.muo) && er.Equals(mup, obj.mup) && er.Equals(muq, obj.muq)
-                && er.Equals(mur, obj.mur) && er.Equals(mus, obj.mus) && string.Equals(mut, obj.mut)
-                && muu.Equals(obj.muu) && SettingsComparer.AreFlagFieldsEqual(this, obj, null);
+                && er.Equals(mur, obj.mur) && er.Equals(mus, obj.mus) && string.Equals(version, obj.version)
+                && tabAppearance.Equals(obj.tabAppearance) && SettingsComparer.AreFlagFieldsEqual(this, obj, null);
         }
 
         public override bool Equals(object obj) => Equals(obj as SettingsRec);

@@ -69,7 +69,7 @@ public static partial class Program
         /// <summary>The desktop each restored group was saved on, by the group's saved window.</summary>
         internal readonly Cell<Map2<IntPtr, string>> seededGroupDesktops = mapCell<string>();
         /// <summary>The program's version, as the settings record it.</summary>
-        internal readonly string nfg = Application.ProductVersion;
+        internal readonly string programVersion = Application.ProductVersion;
         readonly ShellHookWindow shellHook;
         readonly HotKeyWindow hotKeys;
         readonly Dictionary<int, Keys> hotKeysWanted = new Dictionary<int, Keys>();
