@@ -112,7 +112,7 @@ namespace EventBindings {
                     // The name comes from the combo box selection, not from getCurrentColors. Only
                     // the fifteen colour fields are carried over, so any name the current colours
                     // hold is dropped.
-                    var newTheme = new global::Qualerel.ColorThemeData(name, theme.pdb, theme.pdc, theme.pdd, theme.pde, theme.pdf, theme.pdg, theme.pdh, theme.pdi, theme.pdj, theme.pdk, theme.pdl, theme.pdm, theme.pdn, theme.pdo, theme.pdp);
+                    var newTheme = new global::Qualerel.ColorThemeData(name, theme.inactiveTextColor, theme.selectedTextColor, theme.mouseOverTextColor, theme.activeTextColor, theme.flashTextColor, theme.inactiveTabColor, theme.selectedTabColor, theme.mouseOverTabColor, theme.activeTabColor, theme.flashTabColor, theme.inactiveBorderColor, theme.selectedBorderColor, theme.mouseOverBorderColor, theme.activeBorderColor, theme.flashBorderColor);
                     // themesToJson takes a list, so the single theme is wrapped as a one-element
                     // list and goes through the same serializer as the preset and custom exports.
                     var json = this.@this.themesToJson(global::Microsoft.FSharp.Collections.FSharpList<global::Qualerel.ColorThemeData>.Cons(newTheme, global::Microsoft.FSharp.Collections.FSharpList<global::Qualerel.ColorThemeData>.Empty));
@@ -199,7 +199,7 @@ namespace EventBindings {
             public override bool Invoke(global::Qualerel.ColorThemeData t) {
                 // Ordinal and case-sensitive, so "Dark" does not match "dark". Two null names
                 // compare equal.
-                return string.Equals(t.pda, this.themeName);
+                return string.Equals(t.themeName, this.themeName);
             }
         }
 
@@ -238,13 +238,13 @@ namespace EventBindings {
                 var matchValue = item;
                 if (matchValue.IsCustomTheme) {
                     var t = (global::Qualerel.ThemeItem.CustomTheme)item;
-                    return string.Equals(t.item, this.theme.pda);
+                    return string.Equals(t.item, this.theme.themeName);
                 }
                 if (matchValue.IsUnsavedCustom) {
                     // An unsaved custom entry matches only a theme named exactly "Custom".
                     // CopyCurrentThemeToClipboard uses the same literal for that entry, so the two
                     // must stay in step.
-                    return string.Equals(this.theme.pda, "Custom");
+                    return string.Equals(this.theme.themeName, "Custom");
                 }
                 return false;
             }
@@ -349,7 +349,7 @@ namespace EventBindings {
                 // There is no duplicate check, so the box gets one entry per theme in the order
                 // they arrive. ComboBox.Items.Add throws ArgumentNullException if the name is
                 // null.
-                this.comboBox.Items.Add(t.pda);
+                this.comboBox.Items.Add(t.themeName);
                 return null;
             }
         }

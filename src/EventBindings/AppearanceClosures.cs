@@ -32,7 +32,7 @@ internal sealed class ColorThemeSerializer : FSharpFunc<Qualerel.ColorThemeData,
 internal ColorThemeSerializer()
  {}
 public override JObject Invoke(Qualerel.ColorThemeData t)
-{var jObject = new JObject();Qualerel.JObjectHelper.qti(jObject, "name", t.pda);Qualerel.JObjectHelper.qti(jObject, "inactiveTextColor", (object)t.pdb);Qualerel.JObjectHelper.qti(jObject, "selectedTextColor", (object)t.pdc);Qualerel.JObjectHelper.qti(jObject, "mouseOverTextColor", (object)t.pdd);Qualerel.JObjectHelper.qti(jObject, "activeTextColor", (object)t.pde);Qualerel.JObjectHelper.qti(jObject, "flashTextColor", (object)t.pdf);Qualerel.JObjectHelper.qti(jObject, "inactiveTabColor", (object)t.pdg);Qualerel.JObjectHelper.qti(jObject, "selectedTabColor", (object)t.pdh);Qualerel.JObjectHelper.qti(jObject, "mouseOverTabColor", (object)t.pdi);Qualerel.JObjectHelper.qti(jObject, "activeTabColor", (object)t.pdj);Qualerel.JObjectHelper.qti(jObject, "flashTabColor", (object)t.pdk);Qualerel.JObjectHelper.qti(jObject, "inactiveBorderColor", (object)t.pdl);Qualerel.JObjectHelper.qti(jObject, "selectedBorderColor", (object)t.pdm);Qualerel.JObjectHelper.qti(jObject, "mouseOverBorderColor", (object)t.pdn);Qualerel.JObjectHelper.qti(jObject, "activeBorderColor", (object)t.pdo);Qualerel.JObjectHelper.qti(jObject, "flashBorderColor", (object)t.pdp);return jObject;}
+{var jObject = new JObject();Qualerel.JObjectHelper.qti(jObject, "name", t.themeName);Qualerel.JObjectHelper.qti(jObject, "inactiveTextColor", (object)t.inactiveTextColor);Qualerel.JObjectHelper.qti(jObject, "selectedTextColor", (object)t.selectedTextColor);Qualerel.JObjectHelper.qti(jObject, "mouseOverTextColor", (object)t.mouseOverTextColor);Qualerel.JObjectHelper.qti(jObject, "activeTextColor", (object)t.activeTextColor);Qualerel.JObjectHelper.qti(jObject, "flashTextColor", (object)t.flashTextColor);Qualerel.JObjectHelper.qti(jObject, "inactiveTabColor", (object)t.inactiveTabColor);Qualerel.JObjectHelper.qti(jObject, "selectedTabColor", (object)t.selectedTabColor);Qualerel.JObjectHelper.qti(jObject, "mouseOverTabColor", (object)t.mouseOverTabColor);Qualerel.JObjectHelper.qti(jObject, "activeTabColor", (object)t.activeTabColor);Qualerel.JObjectHelper.qti(jObject, "flashTabColor", (object)t.flashTabColor);Qualerel.JObjectHelper.qti(jObject, "inactiveBorderColor", (object)t.inactiveBorderColor);Qualerel.JObjectHelper.qti(jObject, "selectedBorderColor", (object)t.selectedBorderColor);Qualerel.JObjectHelper.qti(jObject, "mouseOverBorderColor", (object)t.mouseOverBorderColor);Qualerel.JObjectHelper.qti(jObject, "activeBorderColor", (object)t.activeBorderColor);Qualerel.JObjectHelper.qti(jObject, "flashBorderColor", (object)t.flashBorderColor);return jObject;}
 internal static readonly ColorThemeSerializer Instance = new ColorThemeSerializer();}
 [Serializable]
 internal sealed class PresetThemeAdder : FSharpFunc<string, Unit> 
@@ -53,7 +53,7 @@ internal sealed class CustomThemeAdder : FSharpFunc<Qualerel.ColorThemeData, Uni
 internal CustomThemeAdder(List<Qualerel.ThemeItem> items)
  {this.items = items;}
 public override Unit Invoke(Qualerel.ColorThemeData t)
-{this.items.Add(Qualerel.ThemeItem.NewCustomTheme(t.pda));return null;}
+{this.items.Add(Qualerel.ThemeItem.NewCustomTheme(t.themeName));return null;}
 public List<Qualerel.ThemeItem> items;}
 /// <summary>
 /// Bridges a curried callback to a plain .NET event signature. InvokeFast passes both arguments in
@@ -134,7 +134,7 @@ internal sealed class ColorThemeNameMatch : FSharpFunc<Qualerel.ColorThemeData, 
 internal ColorThemeNameMatch(string name)
  {this.name = name;}
 public override bool Invoke(Qualerel.ColorThemeData t)
-{return string.Equals(t.pda, this.name);}
+{return string.Equals(t.themeName, this.name);}
 public string name;}
 [Serializable]
 internal sealed class ColorThemeNameFilter : FSharpFunc<Qualerel.ColorThemeData, bool> 
@@ -142,7 +142,7 @@ internal sealed class ColorThemeNameFilter : FSharpFunc<Qualerel.ColorThemeData,
 internal ColorThemeNameFilter(string name)
  {this.name = name;}
 public override bool Invoke(Qualerel.ColorThemeData t)
-{return string.Equals(t.pda, this.name);}
+{return string.Equals(t.themeName, this.name);}
 public string name;}
 /// <summary>
 /// Removal works only with the same delegate instance that was added, so keep the delegate passed
@@ -288,7 +288,7 @@ internal sealed class ColorThemeNameLookup : FSharpFunc<Qualerel.ColorThemeData,
 internal ColorThemeNameLookup(string name)
  {this.name = name;}
 public override bool Invoke(Qualerel.ColorThemeData t)
-{return string.Equals(t.pda, this.name);}
+{return string.Equals(t.themeName, this.name);}
 public string name;}
 /// <summary>
 /// Forwards to the inner function unchanged. It exists only to carry the (int, int) -&gt; string

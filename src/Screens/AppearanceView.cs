@@ -178,7 +178,7 @@ namespace Qualerel
                 ListModule.Iterate(new AppearanceClosures.PresetThemeAdder(items), presetThemes);
                 ListModule.Iterate(new AppearanceClosures.CustomThemeAdder(items), customThemes);
                 FSharpRef<int> found = new FSharpRef<int>(-1);
-                if (customThemes.FirstOrDefault(t => t.pda == select && colorsMatch(t, current)) is ColorThemeData named) found.contents = items.FindIndex(new AppearanceClosures.ThemeItemNameMatcher(named).Invoke);
+                if (customThemes.FirstOrDefault(t => t.themeName == select && colorsMatch(t, current)) is ColorThemeData named) found.contents = items.FindIndex(new AppearanceClosures.ThemeItemNameMatcher(named).Invoke);
                 if (found.contents < 0) ArrayModule.IterateIndexed(new AppearanceClosures.ThemeMatchFinder(this, current, found), items.ToArray());
                 if (found.contents < 0)
                 {
@@ -220,9 +220,9 @@ namespace Qualerel
         /// <summary>Adds the theme, or replaces the saved theme of that name.</summary>
         internal void saveTheme(ColorThemeData theme)
         {
-            int i = ListModule.TryFindIndex(new AppearanceClosures.ThemeNameMatcher(theme.pda), customThemes) is FSharpOption<int> at ? at.Value : -1;
+            int i = ListModule.TryFindIndex(new AppearanceClosures.ThemeNameMatcher(theme.themeName), customThemes) is FSharpOption<int> at ? at.Value : -1;
             saveThemes(i >= 0 ? ListModule.MapIndexed(new AppearanceClosures.ReplaceThemeAtIndex(theme, i), customThemes)
-                : ListModule.Append(customThemes, FSharpList<ColorThemeData>.Cons(theme, FSharpList<ColorThemeData>.Empty)), theme.pda);
+                : ListModule.Append(customThemes, FSharpList<ColorThemeData>.Cons(theme, FSharpList<ColorThemeData>.Empty)), theme.themeName);
         }
 
         /// <summary>Renames the saved theme; an empty name deletes it.</summary>
@@ -295,7 +295,7 @@ namespace Qualerel
                 foreach (JObject item in token is JArray list ? list.OfType<JObject>() : new[] { (JObject)token })
                 {
                     FSharpOption<ColorThemeData> theme = AppearanceClosures.ColorThemeParser.Instance.Invoke(item);
-                    if (theme != null && theme.Value.pda.Length > 0) saveTheme(theme.Value);
+                    if (theme != null && theme.Value.themeName.Length > 0) saveTheme(theme.Value);
                 }
             }
             catch (Exception)

@@ -17,21 +17,21 @@ namespace Qualerel
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ColorThemeData
     {
-        public string pda { get; }
+        public string themeName { get; }
         readonly int[] colors;
         public ColorThemeData(string name, int inactiveText, int selectedText, int mouseOverText, int activeText, int flashText,
             int inactiveTab, int selectedTab, int mouseOverTab, int activeTab, int flashTab,
             int inactiveBorder, int selectedBorder, int mouseOverBorder, int activeBorder, int flashBorder)
         {
-            pda = name;
+            themeName = name;
             colors = new[] { inactiveText, selectedText, mouseOverText, activeText, flashText, inactiveTab, selectedTab, mouseOverTab, activeTab, flashTab,
                 inactiveBorder, selectedBorder, mouseOverBorder, activeBorder, flashBorder };
         }
         /// <summary>The fifteen colours in order.</summary>
         public int[] values => (int[])colors.Clone();
-        public int pdb => colors[0]; public int pdc => colors[1]; public int pdd => colors[2]; public int pde => colors[3]; public int pdf => colors[4];
-        public int pdg => colors[5]; public int pdh => colors[6]; public int pdi => colors[7]; public int pdj => colors[8]; public int pdk => colors[9];
-        public int pdl => colors[10]; public int pdm => colors[11]; public int pdn => colors[12]; public int pdo => colors[13]; public int pdp => colors[14];
+        public int inactiveTextColor => colors[0]; public int selectedTextColor => colors[1]; public int mouseOverTextColor => colors[2]; public int activeTextColor => colors[3]; public int flashTextColor => colors[4];
+        public int inactiveTabColor => colors[5]; public int selectedTabColor => colors[6]; public int mouseOverTabColor => colors[7]; public int activeTabColor => colors[8]; public int flashTabColor => colors[9];
+        public int inactiveBorderColor => colors[10]; public int selectedBorderColor => colors[11]; public int mouseOverBorderColor => colors[12]; public int activeBorderColor => colors[13]; public int flashBorderColor => colors[14];
     }
 
     /// <summary>An entry of the theme list (an F# union): a preset, a saved custom theme, or the unsaved custom colours.</summary>
