@@ -397,7 +397,7 @@ namespace EventBindings {
             public global::System.Windows.Forms.Button okBtn;
 
             public override global::Microsoft.FSharp.Core.Unit Invoke(global::System.EventArgs e) {
-                AppearanceClosures.pst(this.@this, this.comboBox, this.okBtn, null);
+                AppearanceClosures.updateSaveOkButton(this.@this, this.comboBox, this.okBtn, null);
                 return null;
             }
         }

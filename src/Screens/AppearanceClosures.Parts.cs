@@ -8,11 +8,11 @@ namespace EventBindings
     internal static partial class AppearanceClosures
     {
         /// <summary>The colour between two (0xRRGGBB): a selected tab's fill when a theme gives none.</summary>
-        internal static int psp(int inactiveTab, int mouseOverTab) =>
+        internal static int defaultSelectedTabColor(int inactiveTab, int mouseOverTab) =>
             Qualerel.ColorThemes.toInt(Qualerel.ColorMix.midpoint(Qualerel.ColorThemes.toColor(inactiveTab), Qualerel.ColorThemes.toColor(mouseOverTab)));
 
         /// <summary>The save dialog's OK: only for a name that is not empty and not a preset's (in any case).</summary>
-        internal static void pst(Qualerel.AppearanceView view, ComboBox comboBox, Button okBtn, Unit unitVar)
+        internal static void updateSaveOkButton(Qualerel.AppearanceView view, ComboBox comboBox, Button okBtn, Unit unitVar)
         {
             string name = comboBox.Text.Trim();
             okBtn.Enabled = name.Length > 0 && !ListModule.Exists(new NameMatchesIgnoreCase(name), view.presetThemes);

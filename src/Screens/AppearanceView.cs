@@ -265,7 +265,7 @@ namespace Qualerel
             {
                 names.TextChanged += new AppearanceClosures.CallbackEventForwarderC(curried(new AppearanceClosures.ApplyPresetSelection(this, names, ok))).Invoke;
                 if (DarkMode.darkModeEnabled) form.Load += new AppearanceClosures.CallbackEventForwarderD(curried(new AppearanceClosures.ApplyDarkModeToForm(form))).Invoke;
-                AppearanceClosures.pst(this, names, ok, null);
+                AppearanceClosures.updateSaveOkButton(this, names, ok, null);
                 if (form.ShowDialog(panel.FindForm()) == DialogResult.OK) saveTheme(ColorThemes.make(names.Text.Trim(), getCurrentColors().values));
             }
         }
