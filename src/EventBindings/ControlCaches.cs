@@ -29,7 +29,7 @@ namespace EventBindings {
       EventBindings.ControlCaches.ControlHandlers = new System.Runtime.CompilerServices.ConditionalWeakTable<System.Windows.Forms.Control, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>>();
       // Computed once, on the first read of Value, and shared by all threads. If the factory
       // throws, later reads rethrow that same exception.
-      EventBindings.ControlCaches.ScaleFactor = Microsoft.FSharp.Control.LazyExtensions.Create<double>(Qualerel.SettingsField.ScaleSettings.rae);
+      EventBindings.ControlCaches.ScaleFactor = Microsoft.FSharp.Control.LazyExtensions.Create<double>(Qualerel.SettingsField.ScaleSettings.Instance);
       EventBindings.ControlCaches.FontMetrics = new System.Runtime.CompilerServices.ConditionalWeakTable<System.Drawing.Font, System.Tuple<int, int>>();
       EventBindings.ControlCaches.SpinnerHandlers = new System.Runtime.CompilerServices.ConditionalWeakTable<System.Windows.Forms.NumericUpDown, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>>();
       EventBindings.ControlCaches.SpinnerStates = new System.Runtime.CompilerServices.ConditionalWeakTable<System.Windows.Forms.NumericUpDown, object>();

@@ -31,7 +31,7 @@ namespace EventBindings
         {
             ControlHandlers = new ConditionalWeakTable<Control, FSharpFunc<Unit, Unit>>();
             // The factory runs on first read of Value, not here.
-            LazySettingValue = LazyExtensions.Create<double>(Qualerel.SettingsField.cyr.oms);
+            LazySettingValue = LazyExtensions.Create<double>(Qualerel.SettingsField.ScaleSettings.Instance);
             FontMetrics = new ConditionalWeakTable<Font, Tuple<int, int>>();
             NumericUpDownHandlers = new ConditionalWeakTable<NumericUpDown, FSharpFunc<Unit, Unit>>();
             NumericUpDownTags = new ConditionalWeakTable<NumericUpDown, object>();

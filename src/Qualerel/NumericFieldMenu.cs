@@ -18,7 +18,7 @@ namespace Qualerel
 
 			// Ties the item's Click to the action. The click's EventArgs are discarded, because
 			// the action takes only unit.
-			CommonExtensions.AddToObservable<System.EventArgs>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<EventHandler, EventArgs>(new NumericFieldMenu.ClickSubscriber(control), new NumericFieldMenu.ClickUnsubscriber(control), NumericFieldMenu.ClickHandlerFactory.qqj), new NumericFieldMenu.EventArgsAction(action));
+			CommonExtensions.AddToObservable<System.EventArgs>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<EventHandler, EventArgs>(new NumericFieldMenu.ClickSubscriber(control), new NumericFieldMenu.ClickUnsubscriber(control), NumericFieldMenu.ClickHandlerFactory.Instance), new NumericFieldMenu.EventArgsAction(action));
 			int index = menu.Items.Add(control);
 			return control;
 		}
@@ -96,7 +96,7 @@ namespace Qualerel
 			{
 				// Iterate runs the text-and-commit step only when the option holds a value. On
 				// None the box keeps its text and commit is never called.
-				Microsoft.FSharp.Core.OptionModule.Iterate(new NumericFieldMenu.ControlTextCommit(control, commit), NumericFieldMenu.qqi(accepts, null));
+				Microsoft.FSharp.Core.OptionModule.Iterate(new NumericFieldMenu.ControlTextCommit(control, commit), NumericFieldMenu.acceptedClipboardText(accepts, null));
 				return null;
 			}
 		}

@@ -59,7 +59,7 @@ namespace Qualerel
         }
 
         /// <summary>The clipboard's text, trimmed, when accepts takes it.</summary>
-        internal static FSharpOption<string> qqi(FSharpFunc<string, bool> accepts, Unit unitVar)
+        internal static FSharpOption<string> acceptedClipboardText(FSharpFunc<string, bool> accepts, Unit unitVar)
         {
             string text;
             try
@@ -88,7 +88,7 @@ namespace Qualerel
             /// <summary>As the menu opens: Paste only with an accepted clipboard text, the dialog's font, the dark look when on.</summary>
             public override Unit Invoke(CancelEventArgs e)
             {
-                paste.Enabled = qqi(accepts, null) != null;
+                paste.Enabled = acceptedClipboardText(accepts, null) != null;
                 if (menuFont != null) menu.Font = menuFont;
                 if (DarkMode.darkModeEnabled) menu.Renderer = EventBindings.DarkModeTheme.MenuRenderer;
                 return null;
@@ -115,7 +115,7 @@ namespace Qualerel
         internal sealed class ClickHandlerFactory : FSharpFunc<FSharpFunc<object, FSharpFunc<EventArgs, Unit>>, EventHandler>
         {
             public override EventHandler Invoke(FSharpFunc<object, FSharpFunc<EventArgs, Unit>> callback) => new ClickCallbackTarget(callback).Invoke;
-            internal static readonly ClickHandlerFactory qqj = new ClickHandlerFactory();
+            internal static readonly ClickHandlerFactory Instance = new ClickHandlerFactory();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Qualerel
         {
             public override double Invoke(Unit unitVar0) => SettingsDpi.forCursor();
 
-            internal static readonly ScaleSettings rae = new ScaleSettings();
+            internal static readonly ScaleSettings Instance = new ScaleSettings();
         }
     }
 }
