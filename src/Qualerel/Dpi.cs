@@ -69,7 +69,7 @@ namespace Qualerel {
       if (scale == 1.0) return value;
       else return (int)Math.Round(value * scale, MidpointRounding.AwayFromZero);
     }
-    public static float pxf(double scale, float value) {
+    public static float pxFloat(double scale, float value) {
       if (scale == 1.0) return value;
       else return (float)(value * scale);
     }
@@ -123,7 +123,7 @@ namespace Qualerel {
       try {
         // Points become pixels at 96 DPI before scaling: 12 pt is 16 px, and at scale 1.5 the
         // cached font is 24 px.
-        result = makeFont(font.FontFamily.Name, Dpi.pxf(scale, (float)(font.SizeInPoints * 96f / 72f)), font.Style);
+        result = makeFont(font.FontFamily.Name, Dpi.pxFloat(scale, (float)(font.SizeInPoints * 96f / 72f)), font.Style);
       }
       catch (Exception aFail) {
         result = font;
@@ -134,7 +134,7 @@ namespace Qualerel {
     public static FSharpOption<Font> scaledFontFamily(string family, float basePixelSize, FontStyle style, double scale) {
       FSharpOption<Font> none;
       try {
-        Font font = makeFont(family, Dpi.pxf(scale, basePixelSize), style);
+        Font font = makeFont(family, Dpi.pxFloat(scale, basePixelSize), style);
         // The comparison is ordinal and case-sensitive. A font whose family name differs from the
         // request, as when a substitute family was used, yields none.
         none = string.Equals(font.FontFamily.Name, family)

@@ -39,9 +39,9 @@ namespace Qualerel
             return Dpi.px(currentScale, value);
         }
 
-        public static float pxf(float value)
+        public static float pxFloat(float value)
         {
-            return Dpi.pxf(currentScale, value);
+            return Dpi.pxFloat(currentScale, value);
         }
 
         // Scale for the monitor under the mouse cursor, falling back to 1.0 on failure.
@@ -77,7 +77,7 @@ namespace Qualerel
             {
                 // The size is taken as a pixel em, so fonts authored in points are converted
                 // before scaling.
-                return pixelFont(font.FontFamily.Name, Dpi.pxf(scale, Dpi.pixelEmSize(font)), font.Style, font.GdiCharSet);
+                return pixelFont(font.FontFamily.Name, Dpi.pxFloat(scale, Dpi.pixelEmSize(font)), font.Style, font.GdiCharSet);
             }
             catch
             {
@@ -147,10 +147,10 @@ namespace Qualerel
         }
 
         // The tree's column header height at the current scale: 24 logical pixels, at least the font height plus 8 scaled pixels.
-        public static int treeHeaderHeight(Aga.Controls.Tree.TreeControl tva)
+        public static int treeHeaderHeight(Aga.Controls.Tree.TreeControl tree)
         {
             int d1 = px(24);
-            int d2 = tva.Font.Height + px(8);
+            int d2 = tree.Font.Height + px(8);
             // At 1.5 with a 20-pixel font, px(24) is 36 and 20 + 12 is 32, so the header is 36.
             return d1 < d2 ? d2 : d1;
         }

@@ -45,7 +45,7 @@ namespace Qualerel
                     {
                         var marginObj = entry.Value as Newtonsoft.Json.Linq.JObject;
                         if (marginObj != null)
-                            margins[entry.Name] = new System.Tuple<int, int, int, int>(mch(marginObj, "left"), mch(marginObj, "top"), mch(marginObj, "right"), mch(marginObj, "bottom"));
+                            margins[entry.Name] = new System.Tuple<int, int, int, int>(readMargin(marginObj, "left"), readMargin(marginObj, "top"), readMargin(marginObj, "right"), readMargin(marginObj, "bottom"));
                     }
                 }
             }
@@ -56,7 +56,7 @@ namespace Qualerel
             return margins;
         }
 
-        internal static int mch(Newtonsoft.Json.Linq.JObject marginObj, string key)
+        internal static int readMargin(Newtonsoft.Json.Linq.JObject marginObj, string key)
         {
             Microsoft.FSharp.Core.FSharpOption<int> optionalInt32 = JObjectHelper.getIntOption(marginObj, key);
             // None from getIntOption makes the margin default to 0.

@@ -15,16 +15,16 @@ namespace Qualerel
         /// <summary>The left margins of the tree's node controls, in order (moved here from TabGlassApp.cs).</summary>
         internal sealed class LeftMarginSequence : IEnumerable<int>
         {
-            private readonly TreeViewAdv tva;
+            private readonly TreeViewAdv tree;
 
-            public LeftMarginSequence(TreeViewAdv tva)
+            public LeftMarginSequence(TreeViewAdv tree)
             {
-                this.tva = tva;
+                this.tree = tree;
             }
 
             public IEnumerator<int> GetEnumerator()
             {
-                foreach (NodeControl control in tva.NodeControls)
+                foreach (NodeControl control in tree.NodeControls)
                     yield return control.LeftMargin;
             }
 
