@@ -71,10 +71,10 @@ namespace Qualerel
             g.FillRectangle(SystemBrushes.Window, window);
             using (Bitmap shot = KeyboardNative.PrintWindow(tab.item)) g.DrawImage(shot, window);
             g.DrawRectangle(SystemPens.ControlDark, window.X, window.Y, window.Width - 1, window.Height - 1);
-            using (var fill = new SolidBrush(look.orw)) g.FillRectangle(fill, tabRect);
-            using (var border = new Pen(look.osb)) g.DrawRectangle(border, tabRect.X, tabRect.Y, tabRect.Width - 1, tabRect.Height - 1);
+            using (var fill = new SolidBrush(look.fillTop)) g.FillRectangle(fill, tabRect);
+            using (var border = new Pen(look.borderTop)) g.DrawRectangle(border, tabRect.X, tabRect.Y, tabRect.Width - 1, tabRect.Height - 1);
             using (var font = new Font(SystemFonts.DefaultFont.FontFamily, Math.Max(1, look.tabFontSize)))
-                TextRenderer.DrawText(g, ts.tabText(tab), font, tabRect, look.orr, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.HorizontalCenter);
+                TextRenderer.DrawText(g, ts.tabText(tab), font, tabRect, look.textTop, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.HorizontalCenter);
             return img;
         }
 

@@ -343,8 +343,8 @@ object plainItem = boxedItem;
 			public Qualerel.TabAppearanceInfo Appearance;
 
 			public override Unit Invoke (Unit unitVar0) {
-				// Appearance.org must fall within the range of original, or the assignment throws.
-				this.@this.pinned.original.Value = Convert.ToDecimal (Appearance.org);
+				// Appearance.tabPinnedTabWidth must fall within the range of original, or the assignment throws.
+				this.@this.pinned.original.Value = Convert.ToDecimal (Appearance.tabPinnedTabWidth);
 				return null;
 			}
 		}

@@ -163,8 +163,8 @@ namespace Qualerel
         /// <summary>
         /// Never below 1, even when the appearance gives a body height of 1 or less.
         /// </summary>
-        public int bodyHeight => Math.Max(appearance.ore - 1, 1);
-        public int bodyOffset => TabShape.sideMargins(appearance.orf, band).Item1;
+        public int bodyHeight => Math.Max(appearance.tabHeight - 1, 1);
+        public int bodyOffset => TabShape.sideMargins(appearance.tabMargin, band).Item1;
         public PixelSize iconSize => new PixelSize(iconSide, iconSide);
         public PixelPoint iconLocation => new PixelPoint(padding, bodyOffset + (bodyHeight - iconSize.opw) / 2);
         /// <summary>
@@ -221,15 +221,15 @@ namespace Qualerel
         /// and text in state 0 still come from the appearance.
         /// </summary>
         internal Color tabBgColor => displayInfo.oyb != null ? displayInfo.oyb.Value
-            : state switch { 1 => appearance.orw, 2 => appearance.orv, 3 => appearance.oru, _ => appearance.ort };
-        internal Color borderColor => state switch { 0 => appearance.osc, 1 => appearance.osb, 2 => appearance.osa, 3 => appearance.orz, _ => appearance.ory };
-        internal Color textColor => state switch { 0 => appearance.ors, 1 => appearance.orr, 2 => appearance.orq, 3 => appearance.orp, _ => appearance.oro };
+            : state switch { 1 => appearance.fillTop, 2 => appearance.fillHover, 3 => appearance.fillSelected, _ => appearance.fillNormal };
+        internal Color borderColor => state switch { 0 => appearance.borderCustom, 1 => appearance.borderTop, 2 => appearance.borderHover, 3 => appearance.borderSelected, _ => appearance.borderNormal };
+        internal Color textColor => state switch { 0 => appearance.textCustom, 1 => appearance.textTop, 2 => appearance.textHover, 3 => appearance.textSelected, _ => appearance.textNormal };
         public GraphicsPath borderPath
         {
             get
             {
                 var path = new GraphicsPath();
-                TabShape.addToPath(path, TabShape.sideOutline(appearance.osd, size.opv, size.opw, standsOnRight, band));
+                TabShape.addToPath(path, TabShape.sideOutline(appearance.tabShape, size.opv, size.opw, standsOnRight, band));
                 return path;
             }
         }

@@ -68,7 +68,7 @@ namespace Qualerel
         public static int toInt(Color c) => c.ToArgb() & 0xFFFFFF;
         public static Color toColor(int rgb) => Color.FromArgb(255, Color.FromArgb(rgb));
 
-        static Color[] colorsOf(TabAppearanceInfo a) => new[] { a.oro, a.orp, a.orq, a.orr, a.ors, a.ort, a.oru, a.orv, a.orw, a.orx, a.ory, a.orz, a.osa, a.osb, a.osc };
+        static Color[] colorsOf(TabAppearanceInfo a) => new[] { a.textNormal, a.textSelected, a.textHover, a.textTop, a.textCustom, a.fillNormal, a.fillSelected, a.fillHover, a.fillTop, a.fillFlash, a.borderNormal, a.borderSelected, a.borderHover, a.borderTop, a.borderCustom };
 
         public static ColorThemeData make(string name, int[] c) =>
             new ColorThemeData(name, c[0], c[1], c[2], c[3], c[4], c[5], c[6], c[7], c[8], c[9], c[10], c[11], c[12], c[13], c[14]);

@@ -11,8 +11,7 @@ namespace Qualerel
     /// How tabs look (an F# record): ten sizes (scaled together by Dpi.scaleAppearance; the font
     /// size in points), the pinned-width icon flag, fifteen colours (text, fill and border for an
     /// inactive, selected, hovered and active tab, the text and border of a tab with a colour of
-    /// its own, the fill of a flashing tab) and the shape name. The decompiled files read the
-    /// fields by position as mss..mtr or ore..osd; those are one-line aliases.
+    /// its own, the fill of a flashing tab) and the shape name.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -35,17 +34,9 @@ namespace Qualerel
         public bool tabPinnedTabWidthIcon => (bool)v[3]; public int tabOverlap => I(4); public int tabMaxWidth => I(5);
         public int tabIndent => I(6); public int tabTextPadding => I(7); public int tabIconSize => I(8); public int tabFontSize => I(9);
         public string tabShape => (string)v[25]; public string shape => tabShape;
-        public int mss => I(0); public int mst => I(1); public int msu => I(2); public bool msv => (bool)v[3]; public int msw => I(4);
-        public int msx => I(5); public int msy => I(6); public int msz => I(7); public int mta => I(8); public int mtb => I(9);
-        public Color mtc => C(10); public Color mtd => C(11); public Color mte => C(12); public Color mtf => C(13); public Color mtg => C(14);
-        public Color mth => C(15); public Color mti => C(16); public Color mtj => C(17); public Color mtk => C(18); public Color mtl => C(19);
-        public Color mtm => C(20); public Color mtn => C(21); public Color mto => C(22); public Color mtp => C(23); public Color mtq => C(24);
-        public string mtr => tabShape;
-        public int ore => I(0); public int orf => I(1); public int org => I(2);
-        public Color oro => C(10); public Color orp => C(11); public Color orq => C(12); public Color orr => C(13); public Color ors => C(14);
-        public Color ort => C(15); public Color oru => C(16); public Color orv => C(17); public Color orw => C(18); public Color orx => C(19);
-        public Color ory => C(20); public Color orz => C(21); public Color osa => C(22); public Color osb => C(23); public Color osc => C(24);
-        public string osd => tabShape;
+        public Color textNormal => C(10); public Color textSelected => C(11); public Color textHover => C(12); public Color textTop => C(13); public Color textCustom => C(14);
+        public Color fillNormal => C(15); public Color fillSelected => C(16); public Color fillHover => C(17); public Color fillTop => C(18); public Color fillFlash => C(19);
+        public Color borderNormal => C(20); public Color borderSelected => C(21); public Color borderHover => C(22); public Color borderTop => C(23); public Color borderCustom => C(24);
 
         public bool Equals(TabAppearanceInfo obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public bool Equals(TabAppearanceInfo obj, IEqualityComparer comp)

@@ -117,7 +117,7 @@ namespace Qualerel
             var img = new Img(new Sz(Math.Max(size.opv, 1), Math.Max(size.opw, 1)));
             var g = img.graphics;
             g.SmoothingMode = SmoothingMode.AntiAlias;
-            Color fill = displayInfo.flashing ? appearance.orx : tabBgColor;
+            Color fill = displayInfo.flashing ? appearance.fillFlash : tabBgColor;
             using (path)
             {
                 using (var b = new SolidBrush(fill)) g.FillPath(b, path);

@@ -266,7 +266,7 @@ namespace Qualerel
             return new TabAppearanceInfo(I(v.tabHeightValue, a.tabHeight), a.tabMargin, I(v.tabPinnedTabWidthValue, a.tabPinnedTabWidth),
                 v.tabPinnedTabWidthIconValue == null ? a.tabPinnedTabWidthIcon : v.tabPinnedTabWidthIconValue.Value, I(v.tabOverlapValue, a.tabOverlap),
                 I(v.tabMaxWidthValue, a.tabMaxWidth), a.tabIndent, a.tabTextPadding, a.tabIconSize, a.tabFontSize,
-                a.oro, a.orp, a.orq, a.orr, a.ors, a.ort, a.oru, a.orv, a.orw, a.orx, a.ory, a.orz, a.osa, a.osb, a.osc,
+                a.textNormal, a.textSelected, a.textHover, a.textTop, a.textCustom, a.fillNormal, a.fillSelected, a.fillHover, a.fillTop, a.fillFlash, a.borderNormal, a.borderSelected, a.borderHover, a.borderTop, a.borderCustom,
                 TabEdgeSettings.edgeShape(edge, v, a.tabShape));
         }
 

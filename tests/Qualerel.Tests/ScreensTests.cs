@@ -50,8 +50,8 @@ public class ScreensTests : WithProgramServices
         view.colorThemeComboBox.SelectedIndex = view.colorThemeComboBox.Items.IndexOf("Dark");
         var dark = Program.Appearances.darkMode;
         var stored = TabStrip.withValues(Program.Appearances.standard, TabEdges.Edge.Top);
-        Assert.Equal(dark.ort.ToArgb(), stored.ort.ToArgb());
-        Assert.Equal(dark.oro.ToArgb(), stored.oro.ToArgb());
+        Assert.Equal(dark.fillNormal.ToArgb(), stored.fillNormal.ToArgb());
+        Assert.Equal(dark.textNormal.ToArgb(), stored.textNormal.ToArgb());
 
         view.saveTheme(ColorThemes.make("Mine", view.getCurrentColors().values));
         GlobalServices.Services.register<ISettings>(new SettingsStore());
@@ -66,7 +66,7 @@ public class ScreensTests : WithProgramServices
         view.colorThemeComboBox.SelectedIndex = view.colorThemeComboBox.Items.IndexOf("Dark");
         view.saveTheme(ColorThemes.make("Pasted", view.getPresetColors("Light").values));
         Assert.Equal("Dark", view.colorThemeComboBox.SelectedItem);
-        Assert.Equal(Program.Appearances.darkMode.ort.ToArgb(), TabStrip.withValues(Program.Appearances.standard, TabEdges.Edge.Top).ort.ToArgb());
+        Assert.Equal(Program.Appearances.darkMode.fillNormal.ToArgb(), TabStrip.withValues(Program.Appearances.standard, TabEdges.Edge.Top).fillNormal.ToArgb());
     }
 
     /// <summary>
