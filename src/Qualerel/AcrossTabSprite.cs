@@ -211,7 +211,7 @@ namespace Qualerel
         /// 0 when the display info carries its own colour, 1 top, 2 hovered or
         /// captured, 3 selected, else 4.
         internal int state =>
-            displayInfo.oyb != null ? 0
+            displayInfo.fill != null ? 0
             : isTop                    ? 1
             : hover != null || captured != null ? 2
             : isSelected               ? 3
@@ -220,7 +220,7 @@ namespace Qualerel
         /// A colour from the display info overrides every state colour for the background. Border
         /// and text in state 0 still come from the appearance.
         /// </summary>
-        internal Color tabBgColor => displayInfo.oyb != null ? displayInfo.oyb.Value
+        internal Color tabBgColor => displayInfo.fill != null ? displayInfo.fill.Value
             : state switch { 1 => appearance.fillTop, 2 => appearance.fillHover, 3 => appearance.fillSelected, _ => appearance.fillNormal };
         internal Color borderColor => state switch { 0 => appearance.borderCustom, 1 => appearance.borderTop, 2 => appearance.borderHover, 3 => appearance.borderSelected, _ => appearance.borderNormal };
         internal Color textColor => state switch { 0 => appearance.textCustom, 1 => appearance.textTop, 2 => appearance.textHover, 3 => appearance.textSelected, _ => appearance.textNormal };
@@ -237,7 +237,7 @@ namespace Qualerel
         {
             get
             {
-                var icon = Tuple.Create(iconLocation, (ISprite)new IconSprite(displayInfo.oyi, new PixelSize(iconSide, iconSide), scale));
+                var icon = Tuple.Create(iconLocation, (ISprite)new IconSprite(displayInfo.icon, new PixelSize(iconSide, iconSide), scale));
                 var decision = buttonDecision(hover != null || captured != null);
                 FSharpOption<Tuple<PixelPoint, ISprite>> button;
                 // When the policy allows both, the pin button wins over the close button.

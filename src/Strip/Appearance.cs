@@ -58,7 +58,7 @@ namespace Qualerel
 
     /// <summary>
     /// What one tab shows besides the appearance: its title and icon, the colours the user gave
-    /// it (fill oyb, underline, border), and whether it is dimmed or flashing.
+    /// it (fill, underline, border), and whether it is dimmed or flashing.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -73,8 +73,6 @@ namespace Qualerel
         public bool flashing { get; }
         public TabDisplayInfo(string text, Icon icon, FSharpOption<Color> fill, FSharpOption<Color> underline, FSharpOption<Color> border, bool dimmed, bool flashing)
         { this.text = text; this.icon = icon; this.fill = fill; this.underline = underline; this.border = border; this.dimmed = dimmed; this.flashing = flashing; }
-        public FSharpOption<Color> oyb => fill;
-        public Icon oyi => icon;
         public bool Equals(TabDisplayInfo obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public bool Equals(TabDisplayInfo obj, IEqualityComparer comp) =>
             obj != null && string.Equals(text, obj.text) && ReferenceEquals(icon, obj.icon) && Equals(fill, obj.fill) && Equals(underline, obj.underline)
