@@ -280,7 +280,7 @@ namespace Qualerel
                     var p = child.Item1;
                     var sprite = child.Item2;
                     // Each child is drawn at its native pixel size at its own location.
-                    graphics.DrawImageUnscaled((Image)Sprite.tgk(sprite).oqc, new Point(p.opu, p.opt));
+                    graphics.DrawImageUnscaled((Image)Sprite.render(sprite).image, new Point(p.opu, p.opt));
                 }
                 return result;
             }
@@ -291,25 +291,25 @@ namespace Qualerel
             var decision = buttonDecision(true);
             // Close is tested before pin. Both share the same rectangle, so only the policy's
             // choice separates them.
-            if (decision.showClose && HitTest.qoe(local, closeButtonLocation, buttonSize)) return TabPart.TabClose;
-            if (decision.pinClickable && HitTest.qoe(local, closeButtonLocation, buttonSize)) return TabPart.TabPin;
+            if (decision.showClose && HitTest.isInside(local, closeButtonLocation, buttonSize)) return TabPart.TabClose;
+            if (decision.pinClickable && HitTest.isInside(local, closeButtonLocation, buttonSize)) return TabPart.TabPin;
             // Anything outside the button and the icon, including the title area, counts as
             // background.
-            if (HitTest.qoe(local, iconLocation, new PixelSize(iconSide, iconSide))) return TabPart.TabIcon;
+            if (HitTest.isInside(local, iconLocation, new PixelSize(iconSide, iconSide))) return TabPart.TabIcon;
             return TabPart.TabBackground;
         }
 
         public bool Equals(AcrossTabSprite<T> obj) {
             if (obj == null) return false;
             // Compares id and buttonModes with ER equality. The fields after displayInfo are
-            // handed to HitTest.qof.
+            // handed to HitTest.equalsAfterDisplayInfo.
             return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(id, obj.id)
                 && isTop == obj.isTop
                 && isSelected == obj.isSelected
                 && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(buttonModes, obj.buttonModes)
                 && appearance.Equals(obj.appearance)
                 && displayInfo.Equals(obj.displayInfo)
-                && HitTest.qof<T>(this, obj, null);
+                && HitTest.equalsAfterDisplayInfo<T>(this, obj, null);
         }
 
         public override bool Equals(object obj) => obj is AcrossTabSprite<T> o && Equals(o);

@@ -14,17 +14,17 @@ namespace Qualerel
         Img render { get; }
     }
 
-    /// <summary>A sprite's rendered bitmap (oqc).</summary>
+    /// <summary>A sprite's rendered bitmap (image).</summary>
     public struct SpriteBitmap
     {
-        public readonly Bitmap oqc;
-        public SpriteBitmap(Bitmap bitmap) { oqc = bitmap; }
+        public readonly Bitmap image;
+        public SpriteBitmap(Bitmap bitmap) { image = bitmap; }
     }
 
     public static class Sprite
     {
         /// <summary>Renders the sprite.</summary>
-        public static SpriteBitmap tgk(ISprite sprite) => new SpriteBitmap(sprite.render.mrs);
+        public static SpriteBitmap render(ISprite sprite) => new SpriteBitmap(sprite.render.mrs);
     }
 
     /// <summary>The tab's window icon at size, from the per-thread icon cache.</summary>
@@ -95,11 +95,11 @@ namespace Qualerel
     public static class HitTest
     {
         /// <summary>Whether p lies in the rectangle at location of that size (right and bottom edges outside).</summary>
-        public static bool qoe(PixelPoint p, PixelPoint location, PixelSize size) =>
+        public static bool isInside(PixelPoint p, PixelPoint location, PixelSize size) =>
             p.x >= location.x && p.y >= location.y && p.x < location.x + size.opv && p.y < location.y + size.opw;
 
         /// <summary>The sprites' fields after displayInfo, compared as AcrossTabSprite.Equals needs.</summary>
-        public static bool qof<T>(AcrossTabSprite<T> a, AcrossTabSprite<T> b, Unit unitVar) =>
+        public static bool equalsAfterDisplayInfo<T>(AcrossTabSprite<T> a, AcrossTabSprite<T> b, Unit unitVar) =>
             a.size.opv == b.size.opv && a.size.opw == b.size.opw && a.isPinned == b.isPinned && a.standsOnRight == b.standsOnRight
             && a.band == b.band && a.iconSide == b.iconSide
             && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(a.hover, b.hover)

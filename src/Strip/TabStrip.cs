@@ -486,7 +486,7 @@ namespace Qualerel
             TabShape.addToPath(path, TabShape.outline(s.appearance.tabShape, s.size.opv, openBelow ? h : -1, openBelow ? 0 : h - 1, Math.Max(1, s.appearance.tabOverlap)));
             var img = s.paint(path);
             foreach (var child in ListModule.Reverse(s.children))
-                img.graphics.DrawImageUnscaled(Sprite.tgk(child.Item2).oqc, new Point(child.Item1.x, child.Item1.y));
+                img.graphics.DrawImageUnscaled(Sprite.render(child.Item2).image, new Point(child.Item1.x, child.Item1.y));
             return img;
         }
 
