@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace Qualerel
 {
   // The geometry records. The decompiled files read one record under several names (its corner as
-  // pos / l / opy / mro / location / origin / Position, a coordinate as x / opu / mrk / X ...):
+  // pos / l / location / origin / Position, a coordinate as x / X ...):
   // each type has one field per value and one-line aliases for the other spellings. They are
   // structs, so equality and hashing compare the fields, as F# records do.
 
@@ -13,8 +13,7 @@ namespace Qualerel
   {
     public readonly int x, y;
     public Pt(int x, int y) { this.x = x; this.y = y; }
-    public int opu => x; public int opt => y;
-    public int mrk => x; public int mrj => y;
+    public int opt => y;
     public int X => x; public int Y => y;
   }
 
@@ -23,7 +22,7 @@ namespace Qualerel
   {
     public readonly int x, y;
     public PixelPoint(int x, int y) { this.x = x; this.y = y; }
-    public int opu => x; public int opt => y;
+    public int opt => y;
     public static implicit operator Pt(PixelPoint p) => new Pt(p.x, p.y);
   }
 
@@ -32,7 +31,6 @@ namespace Qualerel
   {
     public readonly int x, y;
     public WindowPoint(int x, int y) { this.x = x; this.y = y; }
-    public int mrk => x; public int mrj => y;
     public static implicit operator Pt(WindowPoint p) => new Pt(p.x, p.y);
   }
 
@@ -43,8 +41,6 @@ namespace Qualerel
     public Sz(int width, int height) { this.width = width; this.height = height; }
     public int x => width; public int y => height;
     public int w => width; public int h => height;
-    public int opv => width; public int opw => height;
-    public int mrl => width; public int mrm => height;
     public int Width => width; public int Height => height;
     /// <summary>No area: a zero or negative width or height.</summary>
     public bool isEmptyArea => width <= 0 || height <= 0;
@@ -55,9 +51,9 @@ namespace Qualerel
   /// <summary>A size in device pixels (sprites, previews).</summary>
   public struct PixelSize
   {
-    public readonly int opv, opw;
-    public PixelSize(int width, int height) { opv = width; opw = height; }
-    public static implicit operator Sz(PixelSize s) => new Sz(s.opv, s.opw);
+    public readonly int width, height;
+    public PixelSize(int width, int height) { this.width = width; this.height = height; }
+    public static implicit operator Sz(PixelSize s) => new Sz(s.width, s.height);
   }
 
   /// <summary>A size in window coordinates.</summary>
@@ -65,7 +61,6 @@ namespace Qualerel
   {
     public readonly int width, height;
     public Size(int width, int height) { this.width = width; this.height = height; }
-    public int mrl => width; public int mrm => height;
     public static implicit operator Sz(Size s) => new Sz(s.width, s.height);
   }
 
@@ -75,9 +70,9 @@ namespace Qualerel
     public readonly Pt pos;
     public readonly Sz size;
     public Rect(Pt pos, Sz size) { this.pos = pos; this.size = size; }
-    public Pt l => pos; public Pt opy => pos; public Pt mro => pos;
+    public Pt l => pos;
     public Pt location => pos; public Pt origin => pos; public Pt Position => pos;
-    public Sz sz => size; public Sz opx => size; public Sz mrn => size; public Sz Size => size;
+    public Sz sz => size; public Sz Size => size;
     public System.Drawing.Rectangle Rectangle => new System.Drawing.Rectangle(pos.x, pos.y, size.width, size.height);
     /// <summary>The Win32 RECT (left, top, right, bottom) for the native calls.</summary>
     public NativeRect2 RECT => new NativeRect2 { Left = pos.x, Top = pos.y, Right = pos.x + size.width, Bottom = pos.y + size.height };

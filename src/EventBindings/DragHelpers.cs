@@ -27,7 +27,7 @@ namespace EventBindings
         // off-screen cannot overwrite the real position. A zero or negative width or height, or
         // bounds not on screen, are not recorded; such a window is still hidden but is never moved
         // back.
-        if (!@this.homes.ContainsKey(hwnd) && bounds.opx.opv > 0 && bounds.opx.opw > 0 && @this.os.isOnScreen(bounds))
+        if (!@this.homes.ContainsKey(hwnd) && bounds.size.width > 0 && bounds.size.height > 0 && @this.os.isOnScreen(bounds))
         {
           // Process and thread ids are stored with the bounds so restore can tell whether the
           // handle still belongs to the same window.

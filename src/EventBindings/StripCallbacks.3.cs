@@ -123,16 +123,16 @@ namespace EventBindings
                 // Each side is how far the maximized window reaches past the source work area. A
                 // window at left -8 on a work area at left 0 gives 8. qhk is given both dpis along
                 // with that amount.
-                int left = qhk(sourceDpi, targetDpi, sourceArea.opy.opu - bounds.opy.opu);
-                int top = qhk(sourceDpi, targetDpi, sourceArea.opy.opt - bounds.opy.opt);
-                int right = qhk(sourceDpi, targetDpi, bounds.opy.opu + bounds.opx.opv - (sourceArea.opy.opu + sourceArea.opx.opv));
-                int bottom = qhk(sourceDpi, targetDpi, bounds.opy.opt + bounds.opx.opw - (sourceArea.opy.opt + sourceArea.opx.opw));
+                int left = qhk(sourceDpi, targetDpi, sourceArea.pos.x - bounds.pos.x);
+                int top = qhk(sourceDpi, targetDpi, sourceArea.pos.opt - bounds.pos.opt);
+                int right = qhk(sourceDpi, targetDpi, bounds.pos.x + bounds.size.width - (sourceArea.pos.x + sourceArea.size.width));
+                int bottom = qhk(sourceDpi, targetDpi, bounds.pos.opt + bounds.size.height - (sourceArea.pos.opt + sourceArea.size.height));
                 // The target work area is grown by the four amounts. With 8 on every side, the
                 // window starts 8 left of and 8 above the target area and is 16 wider and 16
                 // taller.
                 Rect finalMaximized = new Rect(
-                    new Pt(targetArea.opy.opu - left, targetArea.opy.opt - top),
-                    new Sz(targetArea.opx.opv + left + right, targetArea.opx.opw + top + bottom));
+                    new Pt(targetArea.pos.x - left, targetArea.pos.opt - top),
+                    new Sz(targetArea.size.width + left + right, targetArea.size.height + top + bottom));
 
                 Tuple<int, int, int, int> source = qhl(sourceArea);
                 Tuple<int, int, int, int> target = qhl(targetArea);
@@ -145,7 +145,7 @@ namespace EventBindings
                         target.Item1, target.Item2, target.Item3, target.Item4,
                         margin.Item1, margin.Item2, margin.Item3, margin.Item4,
                         0, 0, 0, 0,
-                        new WindowFrameMargin.Bounds(restoredBounds.opy.opu, restoredBounds.opy.opt, restoredBounds.opx.opv, restoredBounds.opx.opw));
+                        new WindowFrameMargin.Bounds(restoredBounds.pos.x, restoredBounds.pos.opt, restoredBounds.size.width, restoredBounds.size.height));
                 // Only the second of the three mapped bounds is used, and every step receives it
                 // as the visible area.
                 WindowFrameMargin.Bounds visibleBounds = mapped.Item2;

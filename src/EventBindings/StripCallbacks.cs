@@ -427,9 +427,9 @@ namespace EventBindings
         // A minimized window's current bounds are not its restored size, so the placement bounds
         // are used instead.
         if (window.isMinimized)
-          size = (@this).placementBounds.opx;
+          size = (@this).placementBounds.size;
         else
-          size = window.bounds.opx;
+          size = window.bounds.size;
         // An empty area becomes 1x1 so the preview size is never zero; for example 0x0 gives 1x1.
         if (size.isEmptyArea)
           return new Qualerel.Sz(1, 1);
@@ -460,7 +460,7 @@ namespace EventBindings
           // the placement size with its big icon in the middle.
           if (window.isMinimized)
           {
-            Qualerel.Sz area = (@this).placementBounds.opx;
+            Qualerel.Sz area = (@this).placementBounds.size;
             System.Drawing.Icon icon = window.iconBig;
             System.Drawing.Size iconSize = icon.Size;
             Qualerel.Sz iconArea = new Qualerel.Sz(iconSize.Width, iconSize.Height);
@@ -469,7 +469,7 @@ namespace EventBindings
             graphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.LightGray), new Qualerel.Rect(new Qualerel.Pt(), area).Rectangle);
             // The icon is centred on the canvas. An 800x600 area with a 32x32 icon draws at (384,
             // 284). An icon larger than the area gets a negative offset and is clipped.
-            graphics.DrawIcon(icon, (int)((area.opv - iconArea.opv) / 2d), (int)((area.opw - iconArea.opw) / 2d));
+            graphics.DrawIcon(icon, (int)((area.width - iconArea.width) / 2d), (int)((area.height - iconArea.height) / 2d));
             result = img;
           }
           else

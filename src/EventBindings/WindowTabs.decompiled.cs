@@ -303,7 +303,7 @@ namespace EventBindings
 						{
 							// The size written to a window that has a margin is recorded in
 							// marginShrunkSizes.
-							@this.marginShrunkSizes.set(@this.marginShrunkSizes.value.Add(hwnd, new Tuple<int, int>(target.opx.opv, target.opx.opw)));
+							@this.marginShrunkSizes.set(@this.marginShrunkSizes.value.Add(hwnd, new Tuple<int, int>(target.size.width, target.size.height)));
 						}
 					}
 				}
@@ -340,7 +340,7 @@ namespace EventBindings
 				bool maximized = tupledArg.Item2;
 				_ = tupledArg.Item3;
 				// A rect with zero or negative width or height is not written.
-				if (rect.opx.opv <= 0 || rect.opx.opw <= 0)
+				if (rect.size.width <= 0 || rect.size.height <= 0)
 				{
 					return null;
 				}
@@ -351,7 +351,7 @@ namespace EventBindings
 				@this.followerPlacements.Synchronous(hwnd, new TransitionlessPlacement(@this, hwnd, maximized, window, target));
 				if (@this.hasWindowMargin(hwnd) && !maximized)
 				{
-					@this.marginShrunkSizes.set(@this.marginShrunkSizes.value.Add(hwnd, new Tuple<int, int>(target.opx.opv, target.opx.opw)));
+					@this.marginShrunkSizes.set(@this.marginShrunkSizes.value.Add(hwnd, new Tuple<int, int>(target.size.width, target.size.height)));
 				}
 				return null;
 			}

@@ -165,12 +165,12 @@ namespace EventBindings {
       // The window is placed at its current bounds before the position check. The check then works
       // from the same bounds, and a second placement happens only if it moves the window.
       place.Invoke(bounds);
-      Tuple<int,int> adjusted = this.@this.calculatePositionInWorkArea(position, screen.mon.workRect.Rectangle, bounds.mro.mrk, bounds.mro.mrj, bounds.mrn.mrl, bounds.mrn.mrm);
+      Tuple<int,int> adjusted = this.@this.calculatePositionInWorkArea(position, screen.mon.workRect.Rectangle, bounds.pos.x, bounds.pos.y, bounds.size.width, bounds.size.height);
       int adjustedY = adjusted.Item2;
       int adjustedX = adjusted.Item1;
       // Only the location can change here; the size is kept from the original bounds.
-      if (((adjustedX != bounds.mro.mrk) || (adjustedY != bounds.mro.mrj))) {
-      return place.Invoke(new global::Qualerel.Rect(new global::Qualerel.WindowPoint(adjustedX, adjustedY), bounds.mrn));
+      if (((adjustedX != bounds.pos.x) || (adjustedY != bounds.pos.y))) {
+      return place.Invoke(new global::Qualerel.Rect(new global::Qualerel.WindowPoint(adjustedX, adjustedY), bounds.size));
       } else {
       return null;
       }
@@ -184,7 +184,7 @@ namespace EventBindings {
     public override global::Microsoft.FSharp.Core.Unit Invoke(global::Qualerel.MonitorScreen screen, global::Qualerel.Rect bounds, global::Microsoft.FSharp.Core.FSharpFunc<global::Qualerel.Rect,global::Microsoft.FSharp.Core.Unit> place) {
       // Snapping receives the current width and height, so the snap result can depend on the
       // window's present size.
-      Tuple<int,int,int,int> snapBounds = this.@this.calculateSnapBounds(snapDirection, screen.mon.workRect.Rectangle, bounds.mrn.mrl, bounds.mrn.mrm);
+      Tuple<int,int,int,int> snapBounds = this.@this.calculateSnapBounds(snapDirection, screen.mon.workRect.Rectangle, bounds.size.width, bounds.size.height);
       int y = snapBounds.Item2;
       int x = snapBounds.Item1;
       int width = snapBounds.Item3;
@@ -221,17 +221,17 @@ namespace EventBindings {
       // keep the same proportions on the target screen. For example, with a 1920-wide source at X
       // 0 and a window 960 wide at x 480, the width ratio is 0.5 and the x ratio is 0.25. On a
       // 2560-wide target at X 1920 this gives width 1280 and x 1920 + 640 = 2560.
-      double widthRatio = (((double)bounds.mrn.mrl) / ((double)sourceArea.Width));
+      double widthRatio = (((double)bounds.size.width) / ((double)sourceArea.Width));
       // A zero source width or height makes these ratios infinite or NaN, and the int casts below
       // then give no meaningful size or position.
-      double heightRatio = (((double)bounds.mrn.mrm) / ((double)sourceArea.Height));
+      double heightRatio = (((double)bounds.size.height) / ((double)sourceArea.Height));
       global::System.Drawing.Rectangle targetArea = targetScreen.mon.workRect.Rectangle;
       // Casting to int truncates toward zero, so a scaled size can come out up to one pixel
       // smaller than the exact product.
       int width = ((int)(targetArea.Width * widthRatio));
       int height = ((int)(targetArea.Height * heightRatio));
-      double xRatio = (((double)(bounds.mro.mrk - sourceArea.X)) / ((double)sourceArea.Width));
-      double yRatio = (((double)(bounds.mro.mrj - sourceArea.Y)) / ((double)sourceArea.Height));
+      double xRatio = (((double)(bounds.pos.x - sourceArea.X)) / ((double)sourceArea.Width));
+      double yRatio = (((double)(bounds.pos.y - sourceArea.Y)) / ((double)sourceArea.Height));
       int x = targetArea.X + (((int)(targetArea.Width * xRatio)));
       int y = targetArea.Y + (((int)(targetArea.Height * yRatio)));
       // The window is placed at the scaled rectangle first; the position check below runs on that
@@ -257,8 +257,8 @@ namespace EventBindings {
     public string snapDirection;
     public override global::Microsoft.FSharp.Core.Unit Invoke(global::Qualerel.MonitorScreen sourceScreen, global::Qualerel.Rect bounds, global::Microsoft.FSharp.Core.FSharpFunc<global::Qualerel.Rect,global::Microsoft.FSharp.Core.Unit> place) {
       global::System.Drawing.Rectangle sourceArea = sourceScreen.mon.workRect.Rectangle;
-      double widthRatio = (((double)bounds.mrn.mrl) / ((double)sourceArea.Width));
-      double heightRatio = (((double)bounds.mrn.mrm) / ((double)sourceArea.Height));
+      double widthRatio = (((double)bounds.size.width) / ((double)sourceArea.Width));
+      double heightRatio = (((double)bounds.size.height) / ((double)sourceArea.Height));
       global::System.Drawing.Rectangle targetArea = targetScreen.mon.workRect.Rectangle;
       int width = ((int)(targetArea.Width * widthRatio));
       int height = ((int)(targetArea.Height * heightRatio));

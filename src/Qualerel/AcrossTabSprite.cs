@@ -166,20 +166,20 @@ namespace Qualerel
         public int bodyHeight => Math.Max(appearance.tabHeight - 1, 1);
         public int bodyOffset => TabShape.sideMargins(appearance.tabMargin, band).Item1;
         public PixelSize iconSize => new PixelSize(iconSide, iconSide);
-        public PixelPoint iconLocation => new PixelPoint(padding, bodyOffset + (bodyHeight - iconSize.opw) / 2);
+        public PixelPoint iconLocation => new PixelPoint(padding, bodyOffset + (bodyHeight - iconSize.height) / 2);
         /// <summary>
         /// Sits padding plus the button width in from the right edge, then moves px(3) back toward
         /// it. It is centred vertically in the body. At scale 1 on a 200px tab with an 18px button,
         /// x = 200 - 9 - 18 + 3 = 176.
         /// </summary>
-        public PixelPoint closeButtonLocation => new PixelPoint(size.opv - padding - buttonSize.opv + ScaleToPixels(3), bodyOffset + (bodyHeight - buttonSize.opw) / 2);
+        public PixelPoint closeButtonLocation => new PixelPoint(size.width - padding - buttonSize.width + ScaleToPixels(3), bodyOffset + (bodyHeight - buttonSize.height) / 2);
 
         /// The button's square side: px(18), capped two pixels short of the
         /// body's height, floored at 1px.
         internal PixelSize buttonSize => new PixelSize(Math.Max(Math.Min(ScaleToPixels(18), Math.Max(bodyHeight - 2, 1)), 1), Math.Max(Math.Min(ScaleToPixels(18), Math.Max(bodyHeight - 2, 1)), 1));
-        internal int iconRight => iconLocation.opu + iconSize.opv;
+        internal int iconRight => iconLocation.x + iconSize.width;
         /// A button is shown only when the title keeps px(2) of room before it.
-        internal bool canShowButton => closeButtonLocation.opu >= iconRight + ScaleToPixels(2);
+        internal bool canShowButton => closeButtonLocation.x >= iconRight + ScaleToPixels(2);
 
         internal TabButtonPolicy.Decision buttonDecision(bool hover) =>
             TabButtonPolicy.decide(buttonModes.Item1, buttonModes.Item2, isTop, hover, isPinned, false,
@@ -199,10 +199,10 @@ namespace Qualerel
                 // while the mouse is held down.
                 var decision = buttonDecision(hover != null || captured != null);
                 int right = decision.showPin || decision.showClose
-                    ? closeButtonLocation.opu
-                    : size.opv - padding;
+                    ? closeButtonLocation.x
+                    : size.width - padding;
                 // Clamped at 0 when the button or right padding reaches past the title's start.
-                return new PixelSize(Math.Max(right - textLocation.opu, 0), bodyHeight);
+                return new PixelSize(Math.Max(right - textLocation.x, 0), bodyHeight);
             }
         }
     }
@@ -229,7 +229,7 @@ namespace Qualerel
             get
             {
                 var path = new GraphicsPath();
-                TabShape.addToPath(path, TabShape.sideOutline(appearance.tabShape, size.opv, size.opw, standsOnRight, band));
+                TabShape.addToPath(path, TabShape.sideOutline(appearance.tabShape, size.width, size.height, standsOnRight, band));
                 return path;
             }
         }
@@ -280,7 +280,7 @@ namespace Qualerel
                     var p = child.Item1;
                     var sprite = child.Item2;
                     // Each child is drawn at its native pixel size at its own location.
-                    graphics.DrawImageUnscaled((Image)Sprite.render(sprite).image, new Point(p.opu, p.opt));
+                    graphics.DrawImageUnscaled((Image)Sprite.render(sprite).image, new Point(p.x, p.opt));
                 }
                 return result;
             }

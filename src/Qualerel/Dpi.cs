@@ -19,15 +19,15 @@ namespace Qualerel {
       return DpiNative.GetDpiForMonitorHandle(hMonitor) / BaseDpi;
     }
     public static double scaleForRect(Rect r) {
-      int left = r.mro.mrk;
-      int top = r.mro.mrj;
-      int width = r.mrn.mrl;
+      int left = r.pos.x;
+      int top = r.pos.y;
+      int width = r.size.width;
       int width2;
       // Width and height below 1 are raised to 1 so the rect passed on is never empty.
       if (1 >= width) width2 = 1;
       else width2 = width;
 
-      int height = r.mrn.mrm;
+      int height = r.size.height;
       int height2;
       if (1 >= height) height2 = 1;
       else height2 = height;
@@ -35,7 +35,7 @@ namespace Qualerel {
       return DpiNative.GetDpiForRect(left, top, width2, height2) / BaseDpi;
     }
     public static double scaleForPoint(WindowPoint pt) {
-      return DpiNative.GetDpiForPoint(pt.mrk, pt.mrj) / BaseDpi;
+      return DpiNative.GetDpiForPoint(pt.x, pt.y) / BaseDpi;
     }
     public static double scaleForHwnd(IntPtr hwnd) {
       // Flag 0 asks for no monitor when the window touches none. Without monitor info the scale
@@ -54,8 +54,8 @@ namespace Qualerel {
     /// the whole window rect.
     /// </summary>
     public static double scaleForStripAnchor(Rect windowRect) {
-      WindowPoint pt = new WindowPoint(windowRect.mro.mrk, windowRect.mro.mrj);
-      int width = windowRect.mrn.mrl;
+      WindowPoint pt = new WindowPoint(windowRect.pos.x, windowRect.pos.y);
+      int width = windowRect.size.width;
       int width2;
       if (1 >= width) width2 = 1;
       else width2 = width;

@@ -22,7 +22,7 @@ public static class IconBitmapCache {
     IntPtr handle;
     // A failing Handle falls back to zero, so every such icon shares one key per size and scale.
     try { handle = icon.Handle; } catch (Exception) { handle = IntPtr.Zero; }
-    var key = new Tuple<IntPtr, int, int, double>(handle, size.mrl, size.mrm, scale);
+    var key = new Tuple<IntPtr, int, int, double>(handle, size.width, size.height, scale);
     var cache = images.Value;
     if (cache.TryGetValue(key, out Img img)) return img;
     img = render.Invoke(null);

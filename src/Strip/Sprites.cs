@@ -33,9 +33,9 @@ namespace Qualerel
         readonly Icon icon; readonly PixelSize size; readonly double scale;
         public IconSprite(Icon icon, PixelSize size, double scale) { this.icon = icon; this.size = size; this.scale = scale; }
         public Img render =>
-            icon == null ? new Img(new Sz(Math.Max(size.opv, 1), Math.Max(size.opw, 1)))
-            : IconBitmapCache.GetOrRender(icon, new Size(size.opv, size.opw), scale,
-                FuncConvert.FromFunc<Unit, Img>(_ => new Img(ScaledIcon.at(icon, size.opv).ToBitmap()).resize(new Sz(Math.Max(size.opv, 1), Math.Max(size.opw, 1)))));
+            icon == null ? new Img(new Sz(Math.Max(size.width, 1), Math.Max(size.height, 1)))
+            : IconBitmapCache.GetOrRender(icon, new Size(size.width, size.height), scale,
+                FuncConvert.FromFunc<Unit, Img>(_ => new Img(ScaledIcon.at(icon, size.width).ToBitmap()).resize(new Sz(Math.Max(size.width, 1), Math.Max(size.height, 1)))));
     }
 
     /// <summary>A round button face: shaded when hovered, darker while held.</summary>
@@ -48,10 +48,10 @@ namespace Qualerel
         {
             get
             {
-                var img = new Img(new Sz(Math.Max(size.opv, 1), Math.Max(size.opw, 1)));
+                var img = new Img(new Sz(Math.Max(size.width, 1), Math.Max(size.height, 1)));
                 var g = img.graphics;
                 g.SmoothingMode = SmoothingMode.AntiAlias;
-                var r = new RectangleF(0, 0, size.opv - 1, size.opw - 1);
+                var r = new RectangleF(0, 0, size.width - 1, size.height - 1);
                 if (hover || captured)
                     using (var b = new SolidBrush(Color.FromArgb(captured ? 96 : 48, Color.Black))) g.FillEllipse(b, r);
                 float inset = Math.Max(r.Width * 0.3f, 1f);
@@ -79,12 +79,12 @@ namespace Qualerel
         public PinButtonSprite(bool hover, bool captured, PixelSize size, double scale) : base(hover, captured, size, scale) { }
         protected override void glyph(Graphics g, RectangleF r, Pen pen)
         {
-            var font = PinIcon.font(size.opw * 0.7 / PinIcon.basePixelSize);
+            var font = PinIcon.font(size.height * 0.7 / PinIcon.basePixelSize);
             if (font != null)
                 using (var b = new SolidBrush(pen.Color)) using (var f = font.Value)
                 {
                     var sf = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
-                    g.DrawString("\uE718", f, b, new RectangleF(0, 0, size.opv, size.opw), sf);
+                    g.DrawString("\uE718", f, b, new RectangleF(0, 0, size.width, size.height), sf);
                     return;
                 }
             g.DrawEllipse(pen, r.Left + r.Width / 4, r.Top, r.Width / 2, r.Height / 2);
@@ -96,11 +96,11 @@ namespace Qualerel
     {
         /// <summary>Whether p lies in the rectangle at location of that size (right and bottom edges outside).</summary>
         public static bool isInside(PixelPoint p, PixelPoint location, PixelSize size) =>
-            p.x >= location.x && p.y >= location.y && p.x < location.x + size.opv && p.y < location.y + size.opw;
+            p.x >= location.x && p.y >= location.y && p.x < location.x + size.width && p.y < location.y + size.height;
 
         /// <summary>The sprites' fields after displayInfo, compared as AcrossTabSprite.Equals needs.</summary>
         public static bool equalsAfterDisplayInfo<T>(AcrossTabSprite<T> a, AcrossTabSprite<T> b, Unit unitVar) =>
-            a.size.opv == b.size.opv && a.size.opw == b.size.opw && a.isPinned == b.isPinned && a.standsOnRight == b.standsOnRight
+            a.size.width == b.size.width && a.size.height == b.size.height && a.isPinned == b.isPinned && a.standsOnRight == b.standsOnRight
             && a.band == b.band && a.iconSide == b.iconSide
             && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(a.hover, b.hover)
             && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(a.captured, b.captured) && a.scale == b.scale;
@@ -114,7 +114,7 @@ namespace Qualerel
         /// <summary>The tab with the outline path: background, border, underline and title.</summary>
         internal Img paint(GraphicsPath path)
         {
-            var img = new Img(new Sz(Math.Max(size.opv, 1), Math.Max(size.opw, 1)));
+            var img = new Img(new Sz(Math.Max(size.width, 1), Math.Max(size.height, 1)));
             var g = img.graphics;
             g.SmoothingMode = SmoothingMode.AntiAlias;
             Color fill = displayInfo.flashing ? appearance.fillFlash : tabBgColor;
@@ -125,15 +125,15 @@ namespace Qualerel
             }
             if (displayInfo.underline != null)
                 using (var b = new SolidBrush(displayInfo.underline.Value))
-                    g.FillRectangle(b, 0, bodyOffset + bodyHeight - ScaleToPixels(3), size.opv, ScaleToPixels(3));
+                    g.FillRectangle(b, 0, bodyOffset + bodyHeight - ScaleToPixels(3), size.width, ScaleToPixels(3));
             var ts = textSize;
-            if (ts.opv > 0 && !string.IsNullOrEmpty(displayInfo.text))
+            if (ts.width > 0 && !string.IsNullOrEmpty(displayInfo.text))
             {
                 Color tc = displayInfo.dimmed ? Color.FromArgb(128, textColor) : textColor;
                 using (var font = new Font(SystemFonts.DefaultFont.FontFamily, Math.Max(appearance.tabFontSize, 1), GraphicsUnit.Point))
                 using (var b = new SolidBrush(tc))
                 using (var sf = new StringFormat(StringFormatFlags.NoWrap) { LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter })
-                    g.DrawString(displayInfo.text, font, b, new RectangleF(textLocation.x, textLocation.y, ts.opv, ts.opw), sf);
+                    g.DrawString(displayInfo.text, font, b, new RectangleF(textLocation.x, textLocation.y, ts.width, ts.height), sf);
             }
             return img;
         }

@@ -482,8 +482,8 @@ namespace Qualerel
         static Img renderAlong(AcrossTabSprite<Tab> s, bool openBelow)
         {
             var path = new GraphicsPath();
-            float h = s.size.opw;
-            TabShape.addToPath(path, TabShape.outline(s.appearance.tabShape, s.size.opv, openBelow ? h : -1, openBelow ? 0 : h - 1, Math.Max(1, s.appearance.tabOverlap)));
+            float h = s.size.height;
+            TabShape.addToPath(path, TabShape.outline(s.appearance.tabShape, s.size.width, openBelow ? h : -1, openBelow ? 0 : h - 1, Math.Max(1, s.appearance.tabOverlap)));
             var img = s.paint(path);
             foreach (var child in ListModule.Reverse(s.children))
                 img.graphics.DrawImageUnscaled(Sprite.render(child.Item2).image, new Point(child.Item1.x, child.Item1.y));
