@@ -189,7 +189,7 @@ public static partial class Program {
         public override FSharpList<IntPtr> Invoke(Unit unitVar0) {
             // The output keeps the order of windowsInZorder, so the first hwnd belongs to the
             // first window in that list.
-            return ListModule.Map<Window, IntPtr>(WindowToHwnd.Instance, @this.os.windowsInZorder.mqk);
+            return ListModule.Map<Window, IntPtr>(WindowToHwnd.Instance, @this.os.windowsInZorder.listValue);
         }
     }
 
@@ -270,7 +270,7 @@ public static partial class Program {
             var hwnd_ = hwnd;
             // Only windows already in one of the desktop's groups trigger a refresh; desktop
             // changes for ungrouped windows are ignored entirely.
-            if (ListModule.Exists<IGroup>(new GroupContainsHwndPredicate(hwnd_), LanguagePrimitives.IntrinsicFunctions.CheckThis<AppState>(_this_.@this.@this.contents).desktop.groups.mqk)) {
+            if (ListModule.Exists<IGroup>(new GroupContainsHwndPredicate(hwnd_), LanguagePrimitives.IntrinsicFunctions.CheckThis<AppState>(_this_.@this.@this.contents).desktop.groups.listValue)) {
                 // The cached desktop-to-group view is invalidated first, so the strip refresh and
                 // the scheduled pass below read fresh desktop membership rather than the stale
                 // cache.
@@ -302,7 +302,7 @@ public static partial class Program {
             var p = new HwndMatchPredicate(hwnd);
             // A group matches when any of its window handles satisfies the hwnd predicate; an
             // empty group never matches.
-            return ListModule.TryFind<IntPtr>(p, w.mqk) != null;
+            return ListModule.TryFind<IntPtr>(p, w.listValue) != null;
         }
     }
 
@@ -519,18 +519,18 @@ public static partial class Program {
         public Map2<IntPtr, int> hwndZorders;
 
         public override R.GroupView<IGroup> Invoke(IGroup g) {
-            var pids = ListModule.Map<IntPtr, string>(new WindowProcessPathLookup(@this), g.windows.mqk);
+            var pids = ListModule.Map<IntPtr, string>(new WindowProcessPathLookup(@this), g.windows.listValue);
             var g_ = g;
             var procPaths = pids;
             // Categories are derived from the same path list, so categories, procPaths and the
             // group's window list stay index-aligned.
             var categories = ListModule.Map<string, int>(categoryOf, pids);
             var w = g.windows;
-            var liveCount = w.mqk.Length;
+            var liveCount = w.listValue.Length;
             // The fold starts at int.MaxValue, so a group with no windows, or whose windows all
             // lack a z-order entry, reports int.MaxValue. For example, with z-orders 7 and 3 the
             // result is 3.
-            var firstZ = ListModule.Fold<IntPtr, int>(new MinZorderFolder(hwndZorders), int.MaxValue, g.windows.mqk);
+            var firstZ = ListModule.Fold<IntPtr, int>(new MinZorderFolder(hwndZorders), int.MaxValue, g.windows.listValue);
             // liveCount is the number of window handles in the group at the time this view is
             // built.
             return new R.GroupView<IGroup>(g_, procPaths, categories, liveCount, firstZ);

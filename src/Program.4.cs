@@ -114,7 +114,7 @@ public static partial class Program
 
     public override FSharpList<IntPtr> Invoke(IGroup g)
     {
-      return g.windows.mqk;
+      return g.windows.listValue;
     }
   }
 
@@ -183,7 +183,7 @@ public static partial class Program
     /// </summary>
     public override VirtualDesktopGroups.GroupState Invoke(int i, IGroup g)
     {
-      FSharpList<IntPtr> shared = g.windows.mqk;
+      FSharpList<IntPtr> shared = g.windows.listValue;
       FSharpOption<Guid> home = g.desktopHome;
       VirtualDesktopGroups.Display display = g.isDesktopShown
         ? VirtualDesktopGroups.Display.Shown
@@ -246,7 +246,7 @@ public static partial class Program
     {
       Qualerel.List2<System.IntPtr> windows = g.windows;
       FSharpFunc<IntPtr, bool> predicate = new HandleMatcher(Handle);
-      return ListModule.TryFind<IntPtr>(predicate, windows.mqk) != null;
+      return ListModule.TryFind<IntPtr>(predicate, windows.listValue) != null;
     }
   }
 
@@ -626,7 +626,7 @@ public static partial class Program
 
     public override FSharpList<IntPtr> Invoke(IGroup g)
     {
-      return g.windows.mqk;
+      return g.windows.listValue;
     }
   }
 
@@ -647,7 +647,7 @@ public static partial class Program
     /// </summary>
     public override Tuple<IntPtr, FSharpList<IntPtr>> Invoke(IGroup g)
     {
-      return new Tuple<IntPtr, FSharpList<IntPtr>>(g.hwnd, ListModule.Filter<IntPtr>(new VisibleWindowFilter(g), Qualerel.SavedSession.mergedOrder(g.visualOrderThreadSafe.mqk, g.visualOrder.mqk)));
+      return new Tuple<IntPtr, FSharpList<IntPtr>>(g.hwnd, ListModule.Filter<IntPtr>(new VisibleWindowFilter(g), Qualerel.SavedSession.mergedOrder(g.visualOrderThreadSafe.listValue, g.visualOrder.listValue)));
     }
   }
 
@@ -666,7 +666,7 @@ public static partial class Program
     {
       Qualerel.List2<System.IntPtr> windows = Group.windows;
       FSharpFunc<IntPtr, bool> predicate = new HandleEqualityMatcher(h);
-      return ListModule.TryFind<IntPtr>(predicate, windows.mqk) != null;
+      return ListModule.TryFind<IntPtr>(predicate, windows.listValue) != null;
     }
   }
 
@@ -808,7 +808,7 @@ public static partial class Program
 
     public override FSharpList<IntPtr> Invoke(IGroup g)
     {
-      return g.windows.mqk;
+      return g.windows.listValue;
     }
   }
 }

@@ -49,7 +49,7 @@ public static partial class Program
     /// </summary>
     public override Tuple<FSharpOption<Guid>, FSharpList<IntPtr>> Invoke(
       IGroup g) =>
-      new Tuple<FSharpOption<Guid>, FSharpList<IntPtr>>(g.desktopHome, g.windows.mqk);
+      new Tuple<FSharpOption<Guid>, FSharpList<IntPtr>>(g.desktopHome, g.windows.listValue);
 
     internal static readonly Program.GroupHomeAndWindows Instance =
       new Program.GroupHomeAndWindows();
@@ -84,7 +84,7 @@ public static partial class Program
       FSharpFunc<IntPtr, bool> matches =
         new Program.MatchesWindow(this.Hwnd);
       // F# represents None as null, so a non-null result means some window matched.
-      return ListModule.TryFind<IntPtr>(matches, windows.mqk) != null;
+      return ListModule.TryFind<IntPtr>(matches, windows.listValue) != null;
     }
   }
   [Serializable]

@@ -603,7 +603,7 @@ public static partial class Program
         /// </summary>
         public override Unit Invoke(IGroup group) {
             List2<IntPtr> windows = group.windows;
-            ListModule.Iterate(new GroupWindowRemover(group), windows.mqk);
+            ListModule.Iterate(new GroupWindowRemover(group), windows.listValue);
             return null;
         }
         internal static readonly GroupWindowsRemover Instance = new GroupWindowsRemover();

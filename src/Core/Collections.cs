@@ -9,13 +9,13 @@ namespace Qualerel
 {
   /// <summary>
   /// An immutable list, built from any sequence (None gives the empty list). The decompiled files
-  /// read its F# list as listValue, mqk, oot or item: one field, the others are aliases.
+  /// read its F# list as listValue or item: one field, the other is an alias.
   /// </summary>
   public sealed class List2<T> : IEnumerable<T>
   {
     public readonly FSharpList<T> listValue;
     public List2(FSharpOption<IEnumerable<T>> items) { listValue = items == null ? FSharpList<T>.Empty : ListModule.OfSeq(items.Value); }
-    public FSharpList<T> mqk => listValue; public FSharpList<T> oot => listValue; public FSharpList<T> item => listValue;
+    public FSharpList<T> item => listValue;
     public FSharpOption<T> tryHead => ListModule.TryHead(listValue);
     public IEnumerator<T> GetEnumerator() => ((IEnumerable<T>)listValue).GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -26,7 +26,7 @@ namespace Qualerel
   public static class List2Module
   {
     /// <summary>The items that satisfy f moved to the front, each part in its order.</summary>
-    public static List2<T> tjs<T>(List2<T> list, FSharpFunc<T, bool> f)
+    public static List2<T> moveToFront<T>(List2<T> list, FSharpFunc<T, bool> f)
     {
       var parts = ListModule.Partition(f, list.listValue);
       return new List2<T>(FSharpOption<IEnumerable<T>>.Some(ListModule.Append(parts.Item1, parts.Item2)));

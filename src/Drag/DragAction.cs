@@ -48,14 +48,14 @@ namespace Qualerel
         {
             this.info = info;
             ptScreenCell = new Cell<Pt>(info.oxi);
-            hoverGroups = ListModule.DistinctBy(DragHelpers.TupleObjectSelector.Instance, ListModule.Choose(DragHelpers.GroupTargetSelector.Instance, info.oxd.values.oot));
+            hoverGroups = ListModule.DistinctBy(DragHelpers.TupleObjectSelector.Instance, ListModule.Choose(DragHelpers.GroupTargetSelector.Instance, info.oxd.values.listValue));
         }
 
         public Window captureWindow => captureWindowCell.value.Value;
         /// <summary>The drag image is the tab and its window at this scale.</summary>
         public double dragScale => TabEdges.dragPreviewScale;
         /// <summary>Some target is a side strip (left or right edge).</summary>
-        public bool hasSideTargets => ListModule.Exists(FuncConvert.FromFunc<IDragDropTarget, bool>(t => t is IGroupDragTarget g && g.runsAcross), info.oxd.values.oot);
+        public bool hasSideTargets => ListModule.Exists(FuncConvert.FromFunc<IDragDropTarget, bool>(t => t is IGroupDragTarget g && g.runsAcross), info.oxd.values.listValue);
         /// <summary>A drag over its own window puts the group back itself when it is cut short.</summary>
         public bool requiresOwnRollback => ownSession != null && !hasEnded;
         public bool isLeftMouseButtonDown() => KeyboardNative.IsKeyPressed(1);

@@ -47,7 +47,7 @@ namespace Qualerel
             Point tabAt = new Point(place.Item2.Item1, place.Item2.Item2), windowAt = new Point(place.Item3.Item1, place.Item3.Item2);
             Pt grip = new Pt(tabAt.X + tw / 2, tabAt.Y + th / 2);
             // What the tabs were, to put a window back that comes back from another strip.
-            FSharpList<Tab> order = ts.visualOrder.oot;
+            FSharpList<Tab> order = ts.visualOrder.listValue;
             var states = ListModule.Map(new DragHandlerClosures.TabStateCapture(this), block);
             TabDragInfo info = null;
             info = new TabDragInfo(tab, others,

@@ -730,7 +730,7 @@ namespace EventBindings
               FSharpRef<global::Qualerel.Rect> pivotBounds = new FSharpRef<global::Qualerel.Rect>(this.@this.os.windowFromHwnd.Invoke(pivot).bounds);
               // The visual order and per-tab state are captured before prepareEdgeDragBlock can
               // rearrange the strip, so the restore works from the pre-drag layout.
-              global::Microsoft.FSharp.Collections.FSharpList<global::Qualerel.Tab> visual = this.@this.ts.visualOrder.oot;
+              global::Microsoft.FSharp.Collections.FSharpList<global::Qualerel.Tab> visual = this.@this.ts.visualOrder.listValue;
               // The dragged tab comes first, then the windows in oqt, with duplicates dropped.
               // Example: tab A with oqt [B; A] gives [A; B].
               FSharpList<global::System.Tuple<IntPtr, int, int, global::Qualerel.OSWindowPlacement, global::Qualerel.Rect>> contributions = ListModule.Map<global::Qualerel.Tab, global::System.Tuple<IntPtr, int, int, global::Qualerel.OSWindowPlacement, global::Qualerel.Rect>>(new global::EventBindings.DragHandlerClosures.PlacementCapture(this.@this), ListModule.Distinct<global::Qualerel.Tab>(global::Microsoft.FSharp.Collections.FSharpList<global::Qualerel.Tab>.Cons(info.oqk, ListModule.Map<IntPtr, global::Qualerel.Tab>(global::EventBindings.DragHandlerClosures.TabFromWindowMapper.Instance, info.oqt))));

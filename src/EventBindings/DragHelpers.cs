@@ -134,14 +134,14 @@ namespace EventBindings
 
     internal static void ForEachDragTarget(Qualerel.DragAction @this, FSharpFunc<string, FSharpFunc<FSharpFunc<Unit, Unit>, Unit>> step, Unit unitVar0)
     {
-      Qualerel.List2<Qualerel.IDragDropTarget> targets = @this.info.oxd.values; Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropTarget>(new DragHelpers.TargetDragEndStep(step), targets.oot);
+      Qualerel.List2<Qualerel.IDragDropTarget> targets = @this.info.oxd.values; Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropTarget>(new DragHelpers.TargetDragEndStep(step), targets.listValue);
     }
 
     internal static void ForEachDragNotification(Qualerel.DragAction @this, FSharpFunc<string, FSharpFunc<FSharpFunc<Unit, Unit>, Unit>> step, Unit unitVar0)
     {
       // The set is copied to a list first, so the callbacks run over that list in the set's
       // enumeration order.
-      Qualerel.List2<Qualerel.IDragDropNotification> notifications; Qualerel.Set2<Qualerel.IDragDropNotification> notificationSet = @this.info.oxe; notifications = new Qualerel.List2<Qualerel.IDragDropNotification>(FSharpOption<IEnumerable<Qualerel.IDragDropNotification>>.Some(notificationSet.@set.ToList())); Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropNotification>(new DragHelpers.NotificationDragEndStep(step), notifications.oot);
+      Qualerel.List2<Qualerel.IDragDropNotification> notifications; Qualerel.Set2<Qualerel.IDragDropNotification> notificationSet = @this.info.oxe; notifications = new Qualerel.List2<Qualerel.IDragDropNotification>(FSharpOption<IEnumerable<Qualerel.IDragDropNotification>>.Some(notificationSet.@set.ToList())); Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropNotification>(new DragHelpers.NotificationDragEndStep(step), notifications.listValue);
     }
 
     /// <summary>
@@ -1003,10 +1003,10 @@ namespace EventBindings
             this.@this.began = true; }
 
           Qualerel.List2<Qualerel.IDragDropTarget> targetList = this.@this.info.oxd.values;
-          Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropTarget>(new DragHelpers.TargetDragBeginAction(this.@this), targetList.oot);
+          Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropTarget>(new DragHelpers.TargetDragBeginAction(this.@this), targetList.listValue);
 
           // Notifications are copied into a list first and the callbacks iterate that copy.
-          Qualerel.List2<Qualerel.IDragDropNotification> notifications; Qualerel.Set2<Qualerel.IDragDropNotification> notificationSet = this.@this.info.oxe; notifications = new Qualerel.List2<Qualerel.IDragDropNotification>(FSharpOption<IEnumerable<Qualerel.IDragDropNotification>>.Some(notificationSet.@set.ToList())); Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropNotification>(new DragHelpers.NotificationDragBeginAction(this.@this), notifications.oot);
+          Qualerel.List2<Qualerel.IDragDropNotification> notifications; Qualerel.Set2<Qualerel.IDragDropNotification> notificationSet = this.@this.info.oxe; notifications = new Qualerel.List2<Qualerel.IDragDropNotification>(FSharpOption<IEnumerable<Qualerel.IDragDropNotification>>.Some(notificationSet.@set.ToList())); Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropNotification>(new DragHelpers.NotificationDragBeginAction(this.@this), notifications.listValue);
 
           if (!this.@this.hasEnded)
           {

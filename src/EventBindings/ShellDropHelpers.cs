@@ -220,7 +220,7 @@ namespace EventBindings
 			public override Unit Invoke(Unit unitVar0)
 			{
 				// Files are passed one at a time, in list order; an empty list does nothing.
-				ListModule.Iterate<string>(new FileOperationAdapter(this.Operation), this.files.oot);
+				ListModule.Iterate<string>(new FileOperationAdapter(this.Operation), this.files.listValue);
 				return null;
 			}
 		}

@@ -94,7 +94,7 @@ namespace EventBindings
 
                 Set2<IntPtr> windows = this.@this.windows;
                 FSharpList<IntPtr> members =
-                    new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(windows.set.ToList())).oot;
+                    new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(windows.set.ToList())).listValue;
 
                 // Queued follower work is dropped before the move so that placements computed for
                 // the source monitor cannot land after it.
@@ -160,7 +160,7 @@ namespace EventBindings
                     this.@this.withoutTransitions(front, new ApplyTargetAreaAction(this.@this, targetArea, targetDisplay, front, window, targetDpi, visible));
                     // Z-order entries accepted by MemberFilter come first, followed by the members
                     // that ZorderNonMemberFilter accepts against that list.
-                    FSharpList<IntPtr> followers = ListModule.Filter<IntPtr>(new MemberFilter(members), this.@this.zorderCell.value.oot);
+                    FSharpList<IntPtr> followers = ListModule.Filter<IntPtr>(new MemberFilter(members), this.@this.zorderCell.value.listValue);
                     FSharpList<IntPtr> orderedWindows = Operators.op_Append<IntPtr>(followers, ListModule.Filter<IntPtr>(new ZorderNonMemberFilter(followers), members));
                     // One ref cell, starting at the front window, is shared by every step in the
                     // loop.
@@ -584,7 +584,7 @@ namespace EventBindings
                     Set2<IntPtr> windows = this.@this.windows;
                     stripWindows = ListModule.Filter<IntPtr>(
                         new IsHiddenWindowPredicate(this.@this),
-                        new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(windows.set.ToList())).oot);
+                        new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(windows.set.ToList())).listValue);
                 }
                 else
                 {

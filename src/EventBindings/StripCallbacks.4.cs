@@ -97,7 +97,7 @@ namespace EventBindings
                     FSharpFunc<IntPtr, Qualerel.Tab> toTab = StripCallbacks.NewTabFromHandle.Instance;
                     // The current z-order and the preview stack are both turned into tabs; this
                     // must run before presentDesktopSwitch below.
-                    strip.prepareDesktopSwitch(tab, new Qualerel.List2<Qualerel.Tab>(FSharpOption<IEnumerable<Qualerel.Tab>>.Some(ListModule.Map<IntPtr, Qualerel.Tab>(toTab, zorder.oot))), ListModule.Map<IntPtr, Qualerel.Tab>(StripCallbacks.PreviewTabCreator.Instance, value.stack), null);
+                    strip.prepareDesktopSwitch(tab, new Qualerel.List2<Qualerel.Tab>(FSharpOption<IEnumerable<Qualerel.Tab>>.Some(ListModule.Map<IntPtr, Qualerel.Tab>(toTab, zorder.listValue))), ListModule.Map<IntPtr, Qualerel.Tab>(StripCallbacks.PreviewTabCreator.Instance, value.stack), null);
                     Qualerel.Set2<IntPtr> selected = this.@this.selectedTabsCell.value;
                     // The activated window is taken out of the selection before the switch is
                     // presented.

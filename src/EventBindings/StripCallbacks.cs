@@ -30,7 +30,7 @@ namespace EventBindings
             FSharpSet<IntPtr> observedMembers = current.Value.Item2;
             FSharpList<IntPtr> windowList;
             Qualerel.Set2<IntPtr> windows = (@this).windows;
-            windowList = new Qualerel.List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(windows.@set.ToList<IntPtr>())).oot;
+            windowList = new Qualerel.List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(windows.@set.ToList<IntPtr>())).listValue;
             // Both sides are compared as F# sets, so order and duplicates don't matter. If the
             // members changed since the observation, control falls through to cancelTaskbarOrder
             // instead of ordering a stale set.
@@ -60,7 +60,7 @@ namespace EventBindings
                   CancellationToken token = cancellationTokenSource.Token;
                   (@this).taskbarOrderCompleted = null;
                   (@this).taskbarOrderWork = FSharpOption<CancellationTokenSource>.Some(cancellationTokenSource);
-                  FSharpList<IntPtr> others = ListModule.Filter<IntPtr>(new StripCallbacks.FrontWindowFilter(front), (@this).zorderCell.value.oot);
+                  FSharpList<IntPtr> others = ListModule.Filter<IntPtr>(new StripCallbacks.FrontWindowFilter(front), (@this).zorderCell.value.listValue);
                   // The order list is front first, then the group z-order filtered by
                   // FrontWindowFilter. For example, front B with z-order [A; B; C] gives [B; A; C]
                   // when the filter drops B.
@@ -680,7 +680,7 @@ namespace EventBindings
       {
         Qualerel.TabStrip tabStrip = (@this).ts;
         Qualerel.List2<IntPtr> zorder = (@this).zorderCell.value;
-        FSharpList<Tab> tabs = ListModule.Map<IntPtr, Tab>(StripCallbacks.TabFactory.Instance, zorder.oot);
+        FSharpList<Tab> tabs = ListModule.Map<IntPtr, Tab>(StripCallbacks.TabFactory.Instance, zorder.listValue);
         tabStrip.zorder = new Qualerel.List2<Tab>(FSharpOption<IEnumerable<Tab>>.Some(tabs));
         (@this).ts.foreground = (@this).foregroundTab;
         return null;

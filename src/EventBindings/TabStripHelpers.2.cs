@@ -339,7 +339,7 @@ namespace EventBindings {
                 // emptied by this path.
                 Set2<IntPtr> windows = @this.nag.windows;
                 List2<IntPtr> windowList = new List2<IntPtr>(FSharpOption<System.Collections.Generic.IEnumerable<System.IntPtr>>.Some(windows.@set.ToList()));
-                if (windowList.mqk.Length > 1) {
+                if (windowList.listValue.Length > 1) {
                     windows = @this.nag.windows;
                     // The handle must still belong to the group, since it may have been removed
                     // between the request and this call.

@@ -33,7 +33,7 @@ namespace EventBindings
 				}
 				// involvesForeground is computed before the switch stores Handle as the new
 				// foreground, so here @this.foreground still holds the previous foreground window.
-				bool involvesForeground = VirtualDesktopGroups.stripForegroundInvolves(new FSharpSet<IntPtr>(new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(@this.windows.set.ToList())).oot), @this.foreground, Handle);
+				bool involvesForeground = VirtualDesktopGroups.stripForegroundInvolves(new FSharpSet<IntPtr>(new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(@this.windows.set.ToList())).listValue), @this.foreground, Handle);
 				if (Event == WinEvent.EVENT_SYSTEM_FOREGROUND && involvesForeground || (Event != WinEvent.EVENT_SYSTEM_FOREGROUND && @this.windows.set.Contains(Handle)))
 				{
 					WindowGroup windowGroup = @this;
@@ -97,14 +97,14 @@ namespace EventBindings
 							// The check runs before minimizeAll, so only the first member's
 							// minimize spreads to the group. The minimize events that minimizeAll
 							// causes find no restored member and do not cascade again.
-							bool anyRestored = ListModule.Exists<IntPtr>(new IsNotMinimizedPredicate(@this), @this.zorderCell.value.oot);
+							bool anyRestored = ListModule.Exists<IntPtr>(new IsNotMinimizedPredicate(@this), @this.zorderCell.value.listValue);
 							// Flashing is suppressed for 3 seconds from now, e.g. until 12:00:03
 							// for an event at 12:00:00.
 							@this.suppressFlashUntil = DateTime.Now.AddSeconds(3.0);
 							if (anyRestored)
 							{
 								@this.minimizeAll();
-								@this.os.setZorder(List2Module.tjs<IntPtr>(@this.zorderCell.value, new HwndPredicate4(Handle)));
+								@this.os.setZorder(List2Module.moveToFront<IntPtr>(@this.zorderCell.value, new HwndPredicate4(Handle)));
 							}
 							if (@this.taskbarOrderEnabled)
 							{
@@ -126,7 +126,7 @@ namespace EventBindings
 							}
 							// The check runs before restoreAll, so restores caused by restoreAll
 							// find nothing minimized and do not spread again.
-							bool anyMinimized = ListModule.Exists<IntPtr>(new IsMinimizedPredicate(@this), @this.zorderCell.value.oot);
+							bool anyMinimized = ListModule.Exists<IntPtr>(new IsMinimizedPredicate(@this), @this.zorderCell.value.listValue);
 							@this.suppressFlashUntil = DateTime.Now.AddSeconds(3.0);
 							if (anyMinimized)
 							{

@@ -14,7 +14,7 @@ namespace EventBindings {
         global::Microsoft.FSharp.Core.FSharpOption<global::Qualerel.TabAlign> alignment;
         // The new window takes the alignment of the last tab in visual order. If the strip has no
         // tabs, alignment is None and the add call receives None.
-        global::Microsoft.FSharp.Core.FSharpOption<global::Qualerel.Tab> lastTab = global::Microsoft.FSharp.Collections.ListModule.TryLast<global::Qualerel.Tab>(targetGroup.ts.visualOrder.mqk);
+        global::Microsoft.FSharp.Core.FSharpOption<global::Qualerel.Tab> lastTab = global::Microsoft.FSharp.Collections.ListModule.TryLast<global::Qualerel.Tab>(targetGroup.ts.visualOrder.listValue);
         global::Qualerel.TabStrip tabStrip = targetGroup.ts;
         // The tab strip is captured by the selector, so the alignment is read from the strip that
         // was current when the move ran.

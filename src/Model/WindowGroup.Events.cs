@@ -55,10 +55,10 @@ namespace Qualerel
     public void minimizeAll()
     {
       stripGroupMinimized = true;
-      ListModule.Iterate(new StripCallbacks.MinimizeStartAction(this), zorderCell.value.oot);
+      ListModule.Iterate(new StripCallbacks.MinimizeStartAction(this), zorderCell.value.listValue);
     }
 
-    public void restoreAll() => ListModule.Iterate(new StripCallbacks.RestoreEchoAction(this), zorderCell.value.oot);
+    public void restoreAll() => ListModule.Iterate(new StripCallbacks.RestoreEchoAction(this), zorderCell.value.listValue);
 
     public void onEnterMoveSize()
     {
@@ -99,7 +99,7 @@ namespace Qualerel
     public void queueChildPlacement()
     {
       if (maximizedScreenMove || inMoveSize.value) return;
-      ListModule.Iterate(new StripCallbacks.AdjustFollowerAction(this), ListModule.Filter(new StripCallbacks.HwndPredicate3(topWindow), zorderCell.value.oot));
+      ListModule.Iterate(new StripCallbacks.AdjustFollowerAction(this), ListModule.Filter(new StripCallbacks.HwndPredicate3(topWindow), zorderCell.value.listValue));
     }
 
     public void adjustWindowPlacement(IntPtr h) => adjustWindowPlacementCore(h, null);

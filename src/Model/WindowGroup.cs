@@ -219,7 +219,7 @@ namespace Qualerel
       hooks[h] = new[] { WinEvent.EVENT_SYSTEM_MOVESIZESTART, WinEvent.EVENT_SYSTEM_MOVESIZEEND, WinEvent.EVENT_SYSTEM_MINIMIZESTART, WinEvent.EVENT_SYSTEM_MINIMIZEEND,
         WinEvent.EVENT_OBJECT_LOCATIONCHANGE, WinEvent.EVENT_OBJECT_NAMECHANGE, WinEvent.EVENT_OBJECT_REORDER, WinEvent.EVENT_OBJECT_SHOW,
         WinEvent.EVENT_OBJECT_CLOAKED, WinEvent.EVENT_OBJECT_UNCLOAKED }.Select(e => factory.Invoke(e)).ToList();
-      var others = ListModule.Filter(new StripCallbacks.HwndPredicate2(h), zorderCell.value.oot);
+      var others = ListModule.Filter(new StripCallbacks.HwndPredicate2(h), zorderCell.value.listValue);
       var one = FSharpList<IntPtr>.Cons(h, FSharpList<IntPtr>.Empty);
       zorderCell.set(new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(front ? ListModule.Append(one, others) : ListModule.Append(others, one))));
     }
@@ -247,7 +247,7 @@ namespace Qualerel
         captionDragRegistered = captionDragRegistered.Remove(h);
         var tab = Tab.NewTab(h);
         if (ts.tabs.set.Contains(tab)) ts.removeTab(tab);
-        zorderCell.set(new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(ListModule.Filter(new StripCallbacks.HwndPredicate2(h), zorderCell.value.oot))));
+        zorderCell.set(new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(ListModule.Filter(new StripCallbacks.HwndPredicate2(h), zorderCell.value.listValue))));
         selectedTabsCell.set(selectedTabsCell.value.Remove(h));
         visualOrderCopy = tabOrder;
         if (windowSet.Count == 0) { destroy(); return; }
@@ -321,7 +321,7 @@ namespace Qualerel
       var read = Live.read(Live.snapshot(), h);
       if (shown && read.presenceValue.Equals(Presence.Away) && read.piz != null && !Live.shared().Contains(h))
         preview = FSharpOption<VirtualDesktopGroups.StripPreview>.Some(new VirtualDesktopGroups.StripPreview(h,
-          FSharpList<IntPtr>.Cons(h, ListModule.Filter(new StripCallbacks.HwndPredicate2(h), zorderCell.value.oot)), read.piz.Value));
+          FSharpList<IntPtr>.Cons(h, ListModule.Filter(new StripCallbacks.HwndPredicate2(h), zorderCell.value.listValue)), read.piz.Value));
       withUpdate<Unit>(new StripCallbacks.ActivateWindowAction(this, force, drag, h, preview));
     }
 
@@ -329,7 +329,7 @@ namespace Qualerel
     public void bringToTop(IntPtr h)
     {
       if (!windowSet.Contains(h)) return;
-      zorderCell.set(List2Module.tjs(zorderCell.value, new StripCallbacks.HwndEqualityPredicate(h)));
+      zorderCell.set(List2Module.moveToFront(zorderCell.value, new StripCallbacks.HwndEqualityPredicate(h)));
       saveTopWindowPlacement();
       new StripCallbacks.ZOrderTabRefresh(this).Invoke(null);
       isMaximizedExport.update();
@@ -340,7 +340,7 @@ namespace Qualerel
     /// <summary>Reads the members' order from the desktop's z-order (front first).</summary>
     public void saveZorder()
     {
-      var members = zorderCell.value.oot;
+      var members = zorderCell.value.listValue;
       var seen = ListModule.Filter(new StripCallbacks.ManagedWindowIsWindow(this), ArrayModule.ToList(KeyboardNative.GetWindowsInZOrder())).ToList();
       var order = seen.Concat(members.Where(h => !seen.Contains(h)));
       zorderCell.set(new List2<IntPtr>(FSharpOption<IEnumerable<IntPtr>>.Some(order.ToList())));
@@ -423,7 +423,7 @@ namespace Qualerel
         Window w = os.windowFromHwnd.Invoke(h);
         return focus.Invoke(new VirtualDesktopGroups.StripMember(h, w.isWindow, visible.Invoke(h), w.isMinimized,
           ListModule.TryFindIndex(new StripCallbacks.HwndEqualityPredicate(h), stack), presence.Invoke(h)));
-      }), zorderCell.value.oot);
+      }), zorderCell.value.listValue);
     }
 
     /// <summary>The strip shows while the group's desktop is shown and a member is a restored, visible window here.</summary>
@@ -459,7 +459,7 @@ namespace Qualerel
     internal void predictDesktopSwitch(Live.PredictionRequest request)
     {
       if (isDestroyed.value || request.strip == ts.hwnd) return;
-      var predicted = ListModule.Map(new StripCallbacks.PresencePrediction(this, request), zorderCell.value.oot);
+      var predicted = ListModule.Map(new StripCallbacks.PresencePrediction(this, request), zorderCell.value.listValue);
       var here = ListModule.Map(FuncConvert.FromFunc<Tuple<IntPtr, Presence>, IntPtr>(p => p.Item1),
         ListModule.Filter(FuncConvert.FromFunc<Tuple<IntPtr, Presence>, bool>(p => p.Item2.Equals(Presence.Here)), predicted));
       predictingOtherGroup = here.IsEmpty;

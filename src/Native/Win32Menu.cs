@@ -62,7 +62,7 @@ namespace Qualerel
         /// <summary>flags: 1 greyed, 8 checked.</summary>
         private static ToolStripMenuItem entry(string text, FSharpOption<Img> image, List2<int> flags, FSharpFunc<Unit, Unit> click)
         {
-            var menuItem = new ToolStripMenuItem(text, image == null ? null : image.Value.mrs);
+            var menuItem = new ToolStripMenuItem(text, image == null ? null : image.Value.bitmap);
             menuItem.Enabled = !flags.Contains(1);
             menuItem.Checked = flags.Contains(8);
             if (click != null)

@@ -27,7 +27,7 @@ namespace Qualerel
                     ch = new Img(SystemIcons.Application.ToBitmap());
                 }
             }
-            return ch.resize(new Size(size, size)).mrs;
+            return ch.resize(new Size(size, size)).bitmap;
         }
     }
 }

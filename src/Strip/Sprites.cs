@@ -24,7 +24,7 @@ namespace Qualerel
     public static class Sprite
     {
         /// <summary>Renders the sprite.</summary>
-        public static SpriteBitmap render(ISprite sprite) => new SpriteBitmap(sprite.render.mrs);
+        public static SpriteBitmap render(ISprite sprite) => new SpriteBitmap(sprite.render.bitmap);
     }
 
     /// <summary>The tab's window icon at size, from the per-thread icon cache.</summary>

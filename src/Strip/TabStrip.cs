@@ -458,7 +458,7 @@ namespace Qualerel
             // The tab on top is drawn last, over the neighbours it overlaps.
             foreach (var p in band.tabs.OrderBy(p => top != null && p.Item1.Equals(top.Value) ? 1 : 0))
                 using (var img = band.rows ? p.Item3.render : renderAlong(p.Item3, tabOpenBelow[edge]))
-                    target.DrawImageUnscaled(img.mrs, p.Item2.Location);
+                    target.DrawImageUnscaled(img.bitmap, p.Item2.Location);
             if (band.across != null && band.across.button > 0)
                 using (var b = new SolidBrush(p0(band).textColor))
                 {

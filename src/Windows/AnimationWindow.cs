@@ -43,8 +43,8 @@ namespace Qualerel
         {
             Img previous = image;
             image = img;
-            BackgroundImage = img.mrs;
-            ClientSize = img.mrs.Size;
+            BackgroundImage = img.bitmap;
+            ClientSize = img.bitmap.Size;
             if (!Visible)
                 Show();
             if (previous != null)
