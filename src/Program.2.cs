@@ -284,7 +284,7 @@ public static partial class Program
         /// A missing or unreadable key falls back to an empty list, so callers never receive null
         /// for a category.
         /// </summary>
-        public override FSharpList<string> Invoke(string k) => Operators.DefaultArg<Qualerel.List2<string>>(Qualerel.JObjectHelper.ogu<string>(this.settingsJson, k), new Qualerel.List2<string>(null)).listValue;
+        public override FSharpList<string> Invoke(string k) => Operators.DefaultArg<Qualerel.List2<string>>(Qualerel.JObjectHelper.getListOption<string>(this.settingsJson, k), new Qualerel.List2<string>(null)).listValue;
     }
 
     [Serializable]

@@ -32,23 +32,21 @@ namespace Qualerel
             return token == null ? null : FSharpOption<int>.Some((int)token.Value<double>());
         }
 
-        public static FSharpOption<int> qsw(JObject obj, string key) => getIntOption(obj, key);
-
-        public static FSharpOption<string> qsu(JObject obj, string key)
+        public static FSharpOption<string> getStringOption(JObject obj, string key)
         {
             JToken token = field(obj, key, JTokenType.String);
             return token == null ? null : FSharpOption<string>.Some(token.Value<string>());
         }
 
         /// <summary>The items of an array value, in file order.</summary>
-        public static FSharpOption<List2<T>> ogu<T>(JObject obj, string key)
+        public static FSharpOption<List2<T>> getListOption<T>(JObject obj, string key)
         {
             JToken token = field(obj, key, JTokenType.Array);
             return token == null ? null : FSharpOption<List2<T>>.Some(new List2<T>(FSharpOption<IEnumerable<T>>.Some(token.Values<T>().ToList())));
         }
 
         /// <summary>Sets the key to the value, replacing what it held; null stores a JSON null.</summary>
-        public static void qti(JObject obj, string key, object value)
+        public static void setValue(JObject obj, string key, object value)
         {
             obj[key] = value as JToken ?? (value == null ? JValue.CreateNull() : JToken.FromObject(value));
         }

@@ -129,14 +129,14 @@ namespace Qualerel
         internal static SavedTab tabOfJson(JObject o)
         {
             FSharpOption<int[]> rect = o["rect"] is JArray r && r.Count == 4 ? FSharpOption<int[]>.Some(r.Values<int>().ToArray()) : null;
-            FSharpOption<string> align = JObjectHelper.qsu(o, "align");
+            FSharpOption<string> align = JObjectHelper.getStringOption(o, "align");
             FSharpOption<int> edge = JObjectHelper.getIntOption(o, "edge");
             JToken seen = JObjectHelper.field(o, "seen", JTokenType.Date);
             return new SavedTab(
-                new IntPtr(o["hwnd"]?.Value<long>() ?? 0L), JObjectHelper.qsu(o, "name"), JObjectHelper.qsu(o, "title"),
+                new IntPtr(o["hwnd"]?.Value<long>() ?? 0L), JObjectHelper.getStringOption(o, "name"), JObjectHelper.getStringOption(o, "title"),
                 rect == null ? null : FSharpOption<Tuple<int, int, int, int>>.Some(Tuple.Create(rect.Value[0], rect.Value[1], rect.Value[2], rect.Value[3])),
-                JObjectHelper.qsu(o, "program"), Operators.DefaultArg(JObjectHelper.bool_(o, "pinned"), false),
-                JObjectHelper.qsu(o, "fillColor"), JObjectHelper.qsu(o, "underlineColor"), JObjectHelper.qsu(o, "borderColor"),
+                JObjectHelper.getStringOption(o, "program"), Operators.DefaultArg(JObjectHelper.bool_(o, "pinned"), false),
+                JObjectHelper.getStringOption(o, "fillColor"), JObjectHelper.getStringOption(o, "underlineColor"), JObjectHelper.getStringOption(o, "borderColor"),
                 align == null ? null : FSharpOption<SavedAlign>.Some(align.Value == "end" ? SavedAlign.AlignEnd : SavedAlign.AlignStart),
                 seen == null ? null : FSharpOption<DateTime>.Some(seen.Value<DateTime>()),
                 edge != null && edge.Value >= 0 && edge.Value < 4 ? SavedEdge.all[edge.Value] : SavedEdge.EdgeTop);
@@ -161,12 +161,12 @@ namespace Qualerel
             if (groups == null) return FSharpList<SavedGroup>.Empty;
             return ListModule.OfSeq(groups.OfType<JObject>().Select(g =>
             {
-                FSharpOption<string> desktop = JObjectHelper.qsu(g, "desktop");
+                FSharpOption<string> desktop = JObjectHelper.getStringOption(g, "desktop");
                 return new SavedGroup(
                     ListModule.OfSeq((g["tabs"] as JArray ?? new JArray()).OfType<JObject>().Select(tabOfJson)),
-                    JObjectHelper.qsu(g, "tabPosition"), JObjectHelper.bool_(g, "snapTabHeightMargin"), JObjectHelper.bool_(g, "lockWindowPosition"),
+                    JObjectHelper.getStringOption(g, "tabPosition"), JObjectHelper.bool_(g, "snapTabHeightMargin"), JObjectHelper.bool_(g, "lockWindowPosition"),
                     new IntPtr(g["hwnd"]?.Value<long>() ?? 0L),
-                    desktop == null ? null : FSharpOption<Guid>.Some(Guid.Parse(desktop.Value)), JObjectHelper.qsu(g, "snapTabMarginMode"));
+                    desktop == null ? null : FSharpOption<Guid>.Some(Guid.Parse(desktop.Value)), JObjectHelper.getStringOption(g, "snapTabMarginMode"));
             }));
         }
     }

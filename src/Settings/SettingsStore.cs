@@ -79,7 +79,7 @@ namespace Qualerel
 
         public void setValue(Tuple<string, object> keyValue)
         {
-            JObjectHelper.qti(json, keyValue.Item1, keyValue.Item2);
+            JObjectHelper.setValue(json, keyValue.Item1, keyValue.Item2);
             save();
             changed.Trigger(keyValue);
         }

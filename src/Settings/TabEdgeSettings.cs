@@ -121,7 +121,7 @@ namespace Qualerel
 
         internal static FSharpOption<int> readInt(JObject root, Edge edge, string key) => read(root, edge, key, JObjectHelper.getIntOption);
 
-        internal static FSharpOption<string> readString(JObject root, Edge edge, string key) => read(root, edge, key, JObjectHelper.qsu);
+        internal static FSharpOption<string> readString(JObject root, Edge edge, string key) => read(root, edge, key, JObjectHelper.getStringOption);
 
         /// <summary>None for no text, ifMatch for the text match, otherwise for any other text.</summary>
         internal static FSharpOption<T> pick<T>(FSharpOption<string> text, string match, T ifMatch, T otherwise)
