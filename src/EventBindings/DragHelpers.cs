@@ -31,7 +31,7 @@ namespace EventBindings
         {
           // Process and thread ids are stored with the bounds so restore can tell whether the
           // handle still belongs to the same window.
-          @this.homes[hwnd] = new Tuple<int, int, Qualerel.Rect>(window.pid.otq, window.tid, bounds);
+          @this.homes[hwnd] = new Tuple<int, int, Qualerel.Rect>(window.pid.value, window.tid, bounds);
         }
         window.hideOffScreen(null);
         return; }
@@ -65,7 +65,7 @@ namespace EventBindings
             // Move back only if the handle is still a window of the same process and thread, not
             // minimized, and still off-screen. A window already back on screen keeps its current
             // position.
-            if (window.isWindow && window.pid.otq == processId && window.tid == threadId && !window.isMinimized && !@this.os.isOnScreen(window.bounds))
+            if (window.isWindow && window.pid.value == processId && window.tid == threadId && !window.isMinimized && !@this.os.isOnScreen(window.bounds))
             {
               window.move(homeBounds);
               continue; }
@@ -158,7 +158,7 @@ namespace EventBindings
         Point screen = cursor.ToPoint(); point = new Qualerel.Pt(screen.X, screen.Y); }
       else
       {
-        Qualerel.Window capture = @this.captureWindow; IntPtr lParam = msg.otu; point = capture.ptToScreen(new Qualerel.Pt((int)Qualerel.MessageCoords.LOWORD(lParam), (int)Qualerel.MessageCoords.HIWORD(lParam))); }
+        Qualerel.Window capture = @this.captureWindow; IntPtr lParam = msg.lParam; point = capture.ptToScreen(new Qualerel.Pt((int)Qualerel.MessageCoords.LOWORD(lParam), (int)Qualerel.MessageCoords.HIWORD(lParam))); }
       @this.ptScreenCell.@set(point); return point;
     }
 

@@ -149,7 +149,7 @@ namespace EventBindings
                 // Only the second of the three mapped bounds is used, and every step receives it
                 // as the visible area.
                 WindowFrameMargin.Bounds visibleBounds = mapped.Item2;
-                Rect visible = new Rect(new Pt(visibleBounds.ryh, visibleBounds.ryi), new Sz(visibleBounds.ryj, visibleBounds.ryk));
+                Rect visible = new Rect(new Pt(visibleBounds.left, visibleBounds.top), new Sz(visibleBounds.width, visibleBounds.height));
 
                 // The flag stays set for the whole move and is cleared in the finally block, so
                 // the placement save and state refreshes run even when a step throws.

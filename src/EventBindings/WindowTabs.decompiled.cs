@@ -257,9 +257,9 @@ namespace EventBindings
 
 			public override Unit Invoke(Unit unitVar0)
 			{
-				// An oti of 3 is the maximized state, as in MaximizedFrameResolver. A refused
+				// A showCmd of 3 is the maximized state, as in MaximizedFrameResolver. A refused
 				// placement throws rather than returning silently.
-				if (!KeyboardNative.PlaceWorkspaceWindowNoActivate(hwnd, placement.otl.RECT, placement.oti == 3))
+				if (!KeyboardNative.PlaceWorkspaceWindowNoActivate(hwnd, placement.normalPosition.RECT, placement.showCmd == 3))
 				{
 					throw new InvalidOperationException("Workspace placement was refused.");
 				}
@@ -320,7 +320,7 @@ namespace EventBindings
 			{
 				Rect rect = tupledArg.Item1;
 				OSWindowPlacement placement = tupledArg.Item2;
-				bool maximized = placement.oti == 3;
+				bool maximized = placement.showCmd == 3;
 				// A maximized placement uses maximizedFrameBounds when it is set; otherwise it
 				// uses the incoming rect.
 				return new Tuple<Rect, bool, OSWindowPlacement>(maximized ? OptionModule.DefaultValue<Rect>(rect, @this.maximizedFrameBounds) : rect, maximized, placement);
@@ -480,7 +480,7 @@ namespace EventBindings
 					FSharpFunc<Unit, Unit> refreshFrames = Helper.conflateWithTrailing(TimeSpan.FromMilliseconds(50.0), new ShowEventDeferral(@this, hwnd));
 					// The show hook spans EVENT_OBJECT_CREATE through EVENT_OBJECT_SHOW for the
 					// whole process of the window. Frame refreshes are conflated to one per 50 ms.
-					return @this.os.setWinEventHook(WinEvent.EVENT_OBJECT_CREATE, WinEvent.EVENT_OBJECT_SHOW, new WinEventHookRegistration(hwnd, handler, refreshFrames), window.pid.otq, 0, null, null);
+					return @this.os.setWinEventHook(WinEvent.EVENT_OBJECT_CREATE, WinEvent.EVENT_OBJECT_SHOW, new WinEventHookRegistration(hwnd, handler, refreshFrames), window.pid.value, 0, null, null);
 				}
 				return window.setWinEventHook(evt, handler);
 			}

@@ -26,10 +26,6 @@ namespace Qualerel
             public int top { get; }
             public int width { get; }
             public int height { get; }
-            public int ryh => left;
-            public int ryi => top;
-            public int ryj => width;
-            public int ryk => height;
 
             public Bounds(int left, int top, int width, int height)
             {
