@@ -272,7 +272,7 @@ internal static partial class FollowerPlacement {
     {
         Qualerel.FollowerLane followerLane = null;
         if (a.lanes.TryGetValue(hwnd, out followerLane))
-            return followerLane.muj == revision;
+            return followerLane.stamp == revision;
         return false;
     }
 
@@ -283,7 +283,7 @@ internal static partial class FollowerPlacement {
     {
         Qualerel.FollowerLane followerLane = null;
         if (a.lanes.TryGetValue(hwnd, out followerLane))
-            return followerLane.mum;
+            return followerLane.draining;
         return false;
     }
 
@@ -297,7 +297,7 @@ internal static partial class FollowerPlacement {
         if (a.lanes.TryGetValue(hwnd, out followerLane))
         {
             long num = a.bump(followerLane);
-            followerLane.muk = null;
+            followerLane.pending = null;
             return;
         }
     }
@@ -316,7 +316,7 @@ internal static partial class FollowerPlacement {
             {
                 Qualerel.FollowerLane followerLane = enumerator.Current;
                 long num = a.bump(followerLane);
-                followerLane.muk = null;
+                followerLane.pending = null;
             }
         }
         finally
@@ -333,7 +333,7 @@ internal static partial class FollowerPlacement {
     {
         Qualerel.FollowerLane followerLane = a.lane(hwnd);
         long num = a.bump(followerLane);
-        followerLane.muk = null;
+        followerLane.pending = null;
         return followerLane;
     }
 
@@ -362,11 +362,11 @@ internal static partial class FollowerPlacement {
         // cancel superseded it.
         FSharpFunc<Unit, Unit> ct = new PlacementContinuation(@this, sourceBounds, source, refused, maximized, hwnd, bounds, dpi, monitor, pid, tid, num);
         var pair = new System.Tuple<long, FSharpFunc<Unit, Unit>>(num, ct);
-        followerLane.muk = FSharpOption<System.Tuple<long, FSharpFunc<Unit, Unit>>>.Some(pair);
+        followerLane.pending = FSharpOption<System.Tuple<long, FSharpFunc<Unit, Unit>>>.Some(pair);
         // True only when the lane was not already marked, telling the caller it must start a
         // drain; a second schedule before draining reuses the running one.
-        bool flag = !followerLane.mum;
-        followerLane.mum = true;
+        bool flag = !followerLane.draining;
+        followerLane.draining = true;
         return new System.Tuple<Qualerel.FollowerLane, bool, long>(followerLane, flag, num);
     }
 
@@ -376,15 +376,15 @@ internal static partial class FollowerPlacement {
     /// </summary>
     internal static FSharpOption<System.Tuple<long, FSharpFunc<Unit, Unit>>> TakePendingAction(Qualerel.FollowerLane item, Unit unitVar0)
     {
-        FSharpOption<System.Tuple<long, FSharpFunc<Unit, Unit>>> fSharpOption = item.muk;
+        FSharpOption<System.Tuple<long, FSharpFunc<Unit, Unit>>> fSharpOption = item.pending;
         if (fSharpOption == null)
         {
-            item.mum = false;
+            item.draining = false;
             return null;
         }
         FSharpOption<System.Tuple<long, FSharpFunc<Unit, Unit>>> fSharpOption2 = fSharpOption;
         System.Tuple<long, FSharpFunc<Unit, Unit>> value = fSharpOption2.Value;
-        item.muk = null;
+        item.pending = null;
         return FSharpOption<System.Tuple<long, FSharpFunc<Unit, Unit>>>.Some(value);
     }
 

@@ -148,7 +148,7 @@ namespace EventBindings
       public FSharpFunc<TabGroupInfo, bool> exclude;
 
       /// <summary>Groups other than this one that exclude leaves in.</summary>
-      public override bool Invoke(TabGroupInfo info) => info.mzw != this.@this.group.hwnd && !exclude.Invoke(info);
+      public override bool Invoke(TabGroupInfo info) => info.groupHwnd != this.@this.group.hwnd && !exclude.Invoke(info);
     }
 
     [Serializable]

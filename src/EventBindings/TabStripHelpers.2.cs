@@ -15,8 +15,8 @@ namespace EventBindings {
 				TabInfo info = tupledArg.Item2;
 				// Both icons are kept as plain objects because they serve only as identity keys
 				// for the cache check.
-				object key = (object)info.mrv;
-				object key1 = (object)info.mrw;
+				object key = (object)info.smallIcon;
+				object key1 = (object)info.bigIcon;
 				Tuple<FSharpOption<Img>,FSharpOption<Img>> resolved;
 				// The cache entry is reused only when both icon objects are the very same
 				// instances as before; a new icon object for the same window forces a rebuild even
@@ -35,7 +35,7 @@ namespace EventBindings {
 						// When the second icon is only the stock application icon, the first icon
 						// is scaled up for the large image instead, so a window without its own
 						// large icon does not show the generic one.
-						System.Drawing.Icon source = object.ReferenceEquals((object)info.mrw, (object)System.Drawing.SystemIcons.Application) ? info.mrv : info.mrw;
+						System.Drawing.Icon source = object.ReferenceEquals((object)info.bigIcon, (object)System.Drawing.SystemIcons.Application) ? info.smallIcon : info.bigIcon;
 						System.Drawing.Icon scaled = ScaledIcon.at(source, 32);
 						large = FSharpOption<Img>.Some(new Img(scaled.ToBitmap()).resize(new Qualerel.Size(32, 32)));
 					}
@@ -46,7 +46,7 @@ namespace EventBindings {
 					// The small image is built independently, so one failing conversion never
 					// prevents the other.
 					try {
-						small = FSharpOption<Img>.Some(new Img(info.mrv.ToBitmap()).resize(new Qualerel.Size(16, 16)));
+						small = FSharpOption<Img>.Some(new Img(info.smallIcon.ToBitmap()).resize(new Qualerel.Size(16, 16)));
 					}
 					catch (Exception) {
 						small = null;
@@ -123,7 +123,7 @@ namespace EventBindings {
             /// Returns None for a handle missing from the group's icon map, so callers can tell "no
             /// entry" apart from an entry whose images failed to load.
             /// </summary>
-            public override FSharpOption<Tuple<Microsoft.FSharp.Core.FSharpOption<Img>,Microsoft.FSharp.Core.FSharpOption<Img>>> Invoke(Tuple<System.IntPtr,System.String> tupledArg) { System.IntPtr hwnd = tupledArg.Item1; return MapModule.TryFind<System.IntPtr,Tuple<FSharpOption<Img>,FSharpOption<Img>>>(hwnd, this.info.nac); }
+            public override FSharpOption<Tuple<Microsoft.FSharp.Core.FSharpOption<Img>,Microsoft.FSharp.Core.FSharpOption<Img>>> Invoke(Tuple<System.IntPtr,System.String> tupledArg) { System.IntPtr hwnd = tupledArg.Item1; return MapModule.TryFind<System.IntPtr,Tuple<FSharpOption<Img>,FSharpOption<Img>>>(hwnd, this.info.icons); }
         }
         [Serializable]
         internal sealed class ExtractHandle : Microsoft.FSharp.Core.FSharpFunc<Tuple<System.IntPtr,System.String>,System.IntPtr> {

@@ -10,7 +10,7 @@ namespace EventBindings {
             public override Qualerel.ContextMenuItem Invoke(Qualerel.TabStripDecorator decorator){
                 // ordered returns the tabs in display order together with their count. The count,
                 // not the length of the truncated list, sets the limit and the noun below.
-                var ordering=Qualerel.LinkGroupTabs.ordered<IntPtr,b,string>(preferred,ListModule.Zip(info.nab,info.mzx));
+                var ordering=Qualerel.LinkGroupTabs.ordered<IntPtr,b,string>(preferred,ListModule.Zip(info.windows,info.titles));
                 var tabs=ordering.Item1;var count=ordering.Item2;
                 // The per-name limit shrinks as more tab names share the label, which keeps the
                 // summary short. One tab allows 22 characters, two tabs allow 9 each, and three or
@@ -26,8 +26,8 @@ namespace EventBindings {
                 var noun=Qualerel.Localization.getString(count==1?"TabSingular":"TabPlural");
                 var label=string.Format(Qualerel.Localization.getString("MoveTabGroupFormat"),count,noun,summary);
                 // The display prefix comes from the bounds stored for this group's key. linkBounds
-                // must hold info.mzw, because a missing key makes the map lookup throw.
-                var prefix=Qualerel.LinkGroupLayout.displayIndex(linkBounds[info.mzw],linkDisplays);
+                // must hold info.groupHwnd, because a missing key makes the map lookup throw.
+                var prefix=Qualerel.LinkGroupLayout.displayIndex(linkBounds[info.groupHwnd],linkDisplays);
                 string title;
                 // A group that is on no display still gets the same format, with "-" standing in
                 // for the screen name, so labels line up with those that do have a screen.
@@ -37,10 +37,10 @@ namespace EventBindings {
                 // The icon pair is looked up by the handle of the first ordered tab. If no entry
                 // exists, both icons are None, so the group image is built without tab icons.
                 // tabs.Head throws when the ordering is empty.
-                var icons=OptionModule.DefaultValue(new Tuple<FSharpOption<Qualerel.Img>,FSharpOption<Qualerel.Img>>(null,null),MapModule.TryFind(tabs.Head.Item1,info.nac));
+                var icons=OptionModule.DefaultValue(new Tuple<FSharpOption<Qualerel.Img>,FSharpOption<Qualerel.Img>>(null,null),MapModule.TryFind(tabs.Head.Item1,info.icons));
                 // The click is bound to the decorator that was passed in, not to this.@this, so
                 // the action runs against the strip the menu was opened for.
-                return Qualerel.ContextMenuItem.NewCmiRegular(new Qualerel.CmiRegular(title,SelectGroupImage(menuScale,new Qualerel.TabGroupInfo(info.mzw,info.mzx,info.mzy,icons.Item1,icons.Item2,info.nab,info.nac)),new DecoratorClickAction(click,decorator),new Qualerel.List2<int>(null)));
+                return Qualerel.ContextMenuItem.NewCmiRegular(new Qualerel.CmiRegular(title,SelectGroupImage(menuScale,new Qualerel.TabGroupInfo(info.groupHwnd,info.titles,info.count,icons.Item1,icons.Item2,info.windows,info.icons)),new DecoratorClickAction(click,decorator),new Qualerel.List2<int>(null)));
             }
         }
         /// <summary>
@@ -53,7 +53,7 @@ namespace EventBindings {
         /// Splits each group's tabs against the snapshot's desktop data. The second element feeds
         /// the non-empty check, and the third lists the tabs per desktop, with an index and a Guid.
         /// </summary>
-        [System.Serializable]internal sealed class TabGroupViewFactory:FSharpFunc<Qualerel.TabGroupInfo,Tuple<Qualerel.TabGroupInfo,FSharpList<Tuple<IntPtr,string>>,FSharpList<Tuple<int,Guid,FSharpList<Tuple<IntPtr,string>>>>>>{[DebuggerNonUserCode]internal TabGroupViewFactory(Qualerel.VirtualDesktopGroups.Live.Snapshot state){this.state=state;}public override Tuple<Qualerel.TabGroupInfo,FSharpList<Tuple<IntPtr,string>>,FSharpList<Tuple<int,Guid,FSharpList<Tuple<IntPtr,string>>>>>Invoke(Qualerel.TabGroupInfo info){var split=Qualerel.VirtualDesktopGroups.menuTabs<string>(state.pmf,state.pmg,state.pmh,ListModule.Zip(info.nab,info.mzx));return Tuple.Create(info,split.Item1,split.Item2);}public Qualerel.VirtualDesktopGroups.Live.Snapshot state;}
+        [System.Serializable]internal sealed class TabGroupViewFactory:FSharpFunc<Qualerel.TabGroupInfo,Tuple<Qualerel.TabGroupInfo,FSharpList<Tuple<IntPtr,string>>,FSharpList<Tuple<int,Guid,FSharpList<Tuple<IntPtr,string>>>>>>{[DebuggerNonUserCode]internal TabGroupViewFactory(Qualerel.VirtualDesktopGroups.Live.Snapshot state){this.state=state;}public override Tuple<Qualerel.TabGroupInfo,FSharpList<Tuple<IntPtr,string>>,FSharpList<Tuple<int,Guid,FSharpList<Tuple<IntPtr,string>>>>>Invoke(Qualerel.TabGroupInfo info){var split=Qualerel.VirtualDesktopGroups.menuTabs<string>(state.pmf,state.pmg,state.pmh,ListModule.Zip(info.windows,info.titles));return Tuple.Create(info,split.Item1,split.Item2);}public Qualerel.VirtualDesktopGroups.Live.Snapshot state;}
         /// <summary>
         /// Only a group with at least two tabs on this desktop gets an entry; a null tail means the
         /// list holds zero or one tab, and null is the F# None, so no item is produced.
@@ -61,10 +61,10 @@ namespace EventBindings {
         [System.Serializable]internal sealed class NonEmptyViewMenuBuilder:FSharpFunc<Tuple<Qualerel.TabGroupInfo,FSharpList<Tuple<IntPtr,string>>,FSharpList<Tuple<int,Guid,FSharpList<Tuple<IntPtr,string>>>>>,FSharpOption<Qualerel.ContextMenuItem>>{public override FSharpOption<Qualerel.ContextMenuItem>Invoke(Tuple<Qualerel.TabGroupInfo,FSharpList<Tuple<IntPtr,string>>,FSharpList<Tuple<int,Guid,FSharpList<Tuple<IntPtr,string>>>>>tupledArg){var info=tupledArg.Item1;var tabs=tupledArg.Item2;return tabs.TailOrNull==null?null:BuildLinkMenuItem<string>(this.@this,menuScale,linkScreens,linkDisplays,linkBounds,click,info,tabs);}
         public Qualerel.TabStripDecorator@this;public double menuScale;public Qualerel.MonitorScreen[]linkScreens;public Microsoft.FSharp.Collections.FSharpList<Qualerel.LinkGroupLayout.Bounds>linkDisplays;public Microsoft.FSharp.Collections.FSharpMap<System.IntPtr,Qualerel.LinkGroupLayout.Bounds>linkBounds;public FSharpFunc<Qualerel.TabStripDecorator,Unit>click;}
         /// <summary>
-        /// A group is skipped when its mzy is zero or when it is not on the current desktop. Both
+        /// A group is skipped when its count is zero or when it is not on the current desktop. Both
         /// checks use the adjusted hereInfo, not the raw info.
         /// </summary>
-        [System.Serializable]internal sealed class UsableGroupMenuBuilder:FSharpFunc<Qualerel.TabGroupInfo,FSharpOption<Qualerel.ContextMenuItem>>{public override FSharpOption<Qualerel.ContextMenuItem>Invoke(Qualerel.TabGroupInfo info){var here=this.@this.hereInfo(state,usable,info);return here.mzy==0||!this.@this.isOnCurrentDesktop(state,usable,here)?null:BuildLinkMenuItem<string>(this.@this,menuScale,linkScreens,linkDisplays,linkBounds,click,info,ListModule.Zip(here.nab,here.mzx));}public Qualerel.TabStripDecorator@this;public double menuScale;public Qualerel.VirtualDesktopGroups.Live.Snapshot state;public bool usable;public Qualerel.MonitorScreen[]linkScreens;public Microsoft.FSharp.Collections.FSharpList<Qualerel.LinkGroupLayout.Bounds>linkDisplays;public Microsoft.FSharp.Collections.FSharpMap<System.IntPtr,Qualerel.LinkGroupLayout.Bounds>linkBounds;public FSharpFunc<Qualerel.TabStripDecorator,Unit>click;}
+        [System.Serializable]internal sealed class UsableGroupMenuBuilder:FSharpFunc<Qualerel.TabGroupInfo,FSharpOption<Qualerel.ContextMenuItem>>{public override FSharpOption<Qualerel.ContextMenuItem>Invoke(Qualerel.TabGroupInfo info){var here=this.@this.hereInfo(state,usable,info);return here.count==0||!this.@this.isOnCurrentDesktop(state,usable,here)?null:BuildLinkMenuItem<string>(this.@this,menuScale,linkScreens,linkDisplays,linkBounds,click,info,ListModule.Zip(here.windows,here.titles));}public Qualerel.TabStripDecorator@this;public double menuScale;public Qualerel.VirtualDesktopGroups.Live.Snapshot state;public bool usable;public Qualerel.MonitorScreen[]linkScreens;public Microsoft.FSharp.Collections.FSharpList<Qualerel.LinkGroupLayout.Bounds>linkDisplays;public Microsoft.FSharp.Collections.FSharpMap<System.IntPtr,Qualerel.LinkGroupLayout.Bounds>linkBounds;public FSharpFunc<Qualerel.TabStripDecorator,Unit>click;}
         /// <summary>
         /// The current desktop, state.pmf, never gets an entry. A desktop with no matching groups
         /// gets a plain item titled with the 1-based index i+1; it carries a no-op action and a

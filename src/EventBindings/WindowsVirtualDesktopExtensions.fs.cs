@@ -444,11 +444,11 @@ namespace EventBindings {
   internal sealed class LinkBoundsSelector : global::Microsoft.FSharp.Core.FSharpFunc<global::Qualerel.TabGroupInfo,Tuple<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>> {
     public global::Qualerel.TabStripDecorator @this;
     public override Tuple<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds> Invoke(global::Qualerel.TabGroupInfo info) {
-      global::System.IntPtr h = info.mzw;
+      global::System.IntPtr h = info.groupHwnd;
       // The handles are sorted in ascending order and the first one that still passes IsWindow is
       // used, so the choice does not depend on list order. If no handle is live, the group gets
       // Bounds(0, 0, 0, 0).
-      return new Tuple<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>(h, global::Microsoft.FSharp.Core.OptionModule.DefaultValue<global::Qualerel.LinkGroupLayout.Bounds>(new global::Qualerel.LinkGroupLayout.Bounds(0, 0, 0, 0), global::Microsoft.FSharp.Core.OptionModule.Map<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>(new global::EventBindings.TabStripHelpers.bgi(this.@this), global::Microsoft.FSharp.Collections.ListModule.TryFind<global::System.IntPtr>(global::EventBindings.TabStripHelpers.IsLiveWindowTest.Instance, global::Microsoft.FSharp.Collections.ListModule.Sort<global::System.IntPtr>(info.nab)))));
+      return new Tuple<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>(h, global::Microsoft.FSharp.Core.OptionModule.DefaultValue<global::Qualerel.LinkGroupLayout.Bounds>(new global::Qualerel.LinkGroupLayout.Bounds(0, 0, 0, 0), global::Microsoft.FSharp.Core.OptionModule.Map<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>(new global::EventBindings.TabStripHelpers.bgi(this.@this), global::Microsoft.FSharp.Collections.ListModule.TryFind<global::System.IntPtr>(global::EventBindings.TabStripHelpers.IsLiveWindowTest.Instance, global::Microsoft.FSharp.Collections.ListModule.Sort<global::System.IntPtr>(info.windows)))));
     }
   }
 
@@ -501,7 +501,7 @@ namespace EventBindings {
     }
     public override global::System.IntPtr Invoke(global::Qualerel.TabGroupInfo info) {
       // The group's handle serves as its identity in linkBounds and in the ordering key.
-      return info.mzw;
+      return info.groupHwnd;
     }
     internal static readonly global::EventBindings.TabStripHelpers.TabGroupHandleSelector Instance = new global::EventBindings.TabStripHelpers.TabGroupHandleSelector();
   }
@@ -515,7 +515,7 @@ namespace EventBindings {
     }
     public override bool Invoke(global::Qualerel.TabGroupInfo info) {
       // This tests the same key that OrderKeySelector reads with the indexer.
-      return global::Microsoft.FSharp.Collections.MapModule.ContainsKey<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>(info.mzw, linkBounds);
+      return global::Microsoft.FSharp.Collections.MapModule.ContainsKey<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>(info.groupHwnd, linkBounds);
     }
   }
 
@@ -531,7 +531,7 @@ namespace EventBindings {
       // is in the map may be passed here. LinkedWindowTest checks exactly that key. The handle
       // value is passed as the last part of the key to order groups whose bounds are otherwise
       // equal.
-      return global::Qualerel.LinkGroupLayout.orderKey<long>(linkBounds[info.mzw], info.mzw.ToInt64());
+      return global::Qualerel.LinkGroupLayout.orderKey<long>(linkBounds[info.groupHwnd], info.groupHwnd.ToInt64());
     }
   }
 

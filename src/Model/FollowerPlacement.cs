@@ -7,14 +7,14 @@ using EventBindings;
 namespace Qualerel
 {
   /// <summary>
-  /// One follower window's lane: its stamp (muj; a scheduled move is current while the stamp it
-  /// got is), the latest pending move (muk) and whether a drain is under way (mum).
+  /// One follower window's lane: its stamp (stamp; a scheduled move is current while the stamp it
+  /// got is), the latest pending move (pending) and whether a drain is under way (draining).
   /// </summary>
   public sealed class FollowerLane
   {
-    public long muj;
-    public FSharpOption<Tuple<long, FSharpFunc<Unit, Unit>>> muk;
-    public bool mum;
+    public long stamp;
+    public FSharpOption<Tuple<long, FSharpFunc<Unit, Unit>>> pending;
+    public bool draining;
   }
 
   /// <summary>
@@ -35,7 +35,7 @@ namespace Qualerel
       return l;
     }
 
-    public long bump(FollowerLane l) => ++l.muj;
+    public long bump(FollowerLane l) => ++l.stamp;
 
     public bool IsCurrent(IntPtr hwnd, long revision) => FollowerPlacement.IsRevisionCurrent(this, revision, hwnd, null);
 

@@ -52,14 +52,14 @@ namespace Qualerel
     public static TabPart TabPin { get; } = new TabPart(3);
   }
 
-  /// <summary>What a tab shows of its window: the title and the small (mrv) and big (mrw) icons.</summary>
+  /// <summary>What a tab shows of its window: the title and the small (smallIcon) and big (bigIcon) icons.</summary>
   [Serializable]
   public sealed class TabInfo
   {
     public string text { get; }
-    public Icon mrv { get; }
-    public Icon mrw { get; }
-    public TabInfo(string text, Icon iconSmall, Icon iconBig) { this.text = text; mrv = iconSmall; mrw = iconBig; }
+    public Icon smallIcon { get; }
+    public Icon bigIcon { get; }
+    public TabInfo(string text, Icon iconSmall, Icon iconBig) { this.text = text; smallIcon = iconSmall; bigIcon = iconBig; }
   }
 
   /// <summary>
@@ -82,12 +82,6 @@ namespace Qualerel
       this.groupHwnd = groupHwnd; this.titles = titles; this.count = count; this.normalImage = normalImage;
       this.scaledImage = scaledImage; this.windows = windows; this.icons = icons;
     }
-    public IntPtr pbf => groupHwnd; public IntPtr mzw => groupHwnd;
-    public FSharpList<string> pbg => titles; public FSharpList<string> mzx => titles;
-    public int pbh => count; public int mzy => count;
-    public FSharpList<IntPtr> pbk => windows; public FSharpList<IntPtr> nab => windows;
-    public FSharpMap<IntPtr, Tuple<FSharpOption<Img>, FSharpOption<Img>>> pbl => icons;
-    public FSharpMap<IntPtr, Tuple<FSharpOption<Img>, FSharpOption<Img>>> nac => icons;
   }
 
   /// <summary>The group a closed tab came from: the strip handle it was saved under.</summary>

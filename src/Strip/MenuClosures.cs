@@ -112,7 +112,7 @@ namespace EventBindings
         {
             public IntPtr hwnd;
             internal HwndGroupFilter(IntPtr hwnd) { this.hwnd = hwnd; }
-            public override bool Invoke(TabGroupInfo info) => !ListModule.Contains(hwnd, info.nab);
+            public override bool Invoke(TabGroupInfo info) => !ListModule.Contains(hwnd, info.windows);
         }
 
         /// <summary>Turns the group's window lock on or off.</summary>

@@ -130,7 +130,7 @@ namespace Qualerel
         }
 
         /// <summary>What the tab shows: its name, when it has one, else its window's title; and its icons.</summary>
-        public TabInfo tabInfo(Tab tab) { lock (gate) { var i = titleInfo(tab); return names.TryGetValue(tab, out var n) ? new TabInfo(n, i.mrv, i.mrw) : i; } }
+        public TabInfo tabInfo(Tab tab) { lock (gate) { var i = titleInfo(tab); return names.TryGetValue(tab, out var n) ? new TabInfo(n, i.smallIcon, i.bigIcon) : i; } }
         /// <summary>The window's title and icons, as the group last set them.</summary>
         public TabInfo titleInfo(Tab tab) { lock (gate) return infos.TryGetValue(tab, out var i) ? i : new TabInfo("", null, null); }
         public void setTabInfo(Tab tab, TabInfo info) { lock (gate) infos[tab] = info; refresh(); }
@@ -286,7 +286,7 @@ namespace Qualerel
             lock (gate)
             {
                 var info = tabInfo(t);
-                return new TabDisplayInfo(tabText(t), info.mrv, getTabColor(t, TabColorType.Fill), getTabColor(t, TabColorType.Underline), getTabColor(t, TabColorType.Border),
+                return new TabDisplayInfo(tabText(t), info.smallIcon, getTabColor(t, TabColorType.Fill), getTabColor(t, TabColorType.Underline), getTabColor(t, TabColorType.Border),
                     dimmed.Contains(t), flashing.Contains(t));
             }
         }

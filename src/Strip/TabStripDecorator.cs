@@ -301,14 +301,14 @@ namespace Qualerel
         public TabGroupInfo hereInfo(VirtualDesktopGroups.Live.Snapshot state, bool usable, TabGroupInfo info)
         {
             if (!usable) return info;
-            var here = ListModule.Filter(new TabStripHelpers.ShouldKeepWindowPair(state), ListModule.Zip(info.nab, info.mzx));
-            return new TabGroupInfo(info.mzw, ListModule.Map(TabStripHelpers.ExtractTitle.Instance, here), here.Length, info.normalImage, info.scaledImage,
-                ListModule.Map(TabStripHelpers.ExtractHandle.Instance, here), info.nac);
+            var here = ListModule.Filter(new TabStripHelpers.ShouldKeepWindowPair(state), ListModule.Zip(info.windows, info.titles));
+            return new TabGroupInfo(info.groupHwnd, ListModule.Map(TabStripHelpers.ExtractTitle.Instance, here), here.Length, info.normalImage, info.scaledImage,
+                ListModule.Map(TabStripHelpers.ExtractHandle.Instance, here), info.icons);
         }
 
         /// <summary>Whether the group is shown on the current desktop: always when desktops cannot be told apart.</summary>
         public bool isOnCurrentDesktop(VirtualDesktopGroups.Live.Snapshot state, bool usable, TabGroupInfo info) =>
-            !usable || (TabStripHelpers.IsGroupDesktopShown(info, null) && ListModule.Exists(new TabStripHelpers.IsWindowHere(state), info.nab));
+            !usable || (TabStripHelpers.IsGroupDesktopShown(info, null) && ListModule.Exists(new TabStripHelpers.IsWindowHere(state), info.windows));
 
         /// <summary>
         /// Detaches the windows that are on another desktop than the group's home (the desktop of
