@@ -23,7 +23,7 @@ public static partial class Program
         /// <summary>
         /// Reads one window into a WindowRead plus the raw values behind it: the (result, Guid)
         /// pair, the desktop flag and the cloaked value. The selectors below key each value by the
-        /// window's pix, so one read can feed several per-window maps.
+        /// window's hwndValue, so one read can feed several per-window maps.
         /// </summary>
         public override System.Tuple<Qualerel.VirtualDesktopGroups.WindowRead, System.Tuple<int, System.Guid>, FSharpOption<bool>, FSharpOption<int>> Invoke(IntPtr hwnd)
         {
@@ -95,7 +95,7 @@ public static partial class Program
         public override System.Tuple<IntPtr, Qualerel.VirtualDesktopGroups.WindowRead> Invoke(System.Tuple<Qualerel.VirtualDesktopGroups.WindowRead, System.Tuple<int, System.Guid>, FSharpOption<bool>, FSharpOption<int>> tupledArg)
         {
             Qualerel.VirtualDesktopGroups.WindowRead windowRead = tupledArg.Item1;
-            return new System.Tuple<IntPtr, Qualerel.VirtualDesktopGroups.WindowRead>(windowRead.pix, windowRead);
+            return new System.Tuple<IntPtr, Qualerel.VirtualDesktopGroups.WindowRead>(windowRead.hwndValue, windowRead);
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ public static partial class Program
         {
             Qualerel.VirtualDesktopGroups.WindowRead windowRead = tupledArg.Item1;
             System.Tuple<int, System.Guid> desktopIdWithHr = tupledArg.Item2;
-            return new System.Tuple<IntPtr, System.Tuple<int, System.Guid>>(windowRead.pix, desktopIdWithHr);
+            return new System.Tuple<IntPtr, System.Tuple<int, System.Guid>>(windowRead.hwndValue, desktopIdWithHr);
         }
 
         internal static readonly WindowToDesktopId DesktopIdSelector = new WindowToDesktopId();
@@ -135,7 +135,7 @@ public static partial class Program
         {
             Qualerel.VirtualDesktopGroups.WindowRead windowRead = tupledArg.Item1;
             FSharpOption<int> cloaked = tupledArg.Item4;
-            return new System.Tuple<IntPtr, FSharpOption<int>>(windowRead.pix, cloaked);
+            return new System.Tuple<IntPtr, FSharpOption<int>>(windowRead.hwndValue, cloaked);
         }
 
         internal static readonly WindowToCloakedValue CloakedValueSelector = new WindowToCloakedValue();
@@ -153,7 +153,7 @@ public static partial class Program
         {
             Qualerel.VirtualDesktopGroups.WindowRead windowRead = tupledArg.Item1;
             FSharpOption<bool> onCurrentDesktop = tupledArg.Item3;
-            return new System.Tuple<IntPtr, FSharpOption<bool>>(windowRead.pix, onCurrentDesktop);
+            return new System.Tuple<IntPtr, FSharpOption<bool>>(windowRead.hwndValue, onCurrentDesktop);
         }
 
         internal static readonly WindowToOnCurrentDesktop OnDesktopSelector = new WindowToOnCurrentDesktop();

@@ -32,7 +32,7 @@ public static partial class Program
       }
       // With zero places, or two or more, the window's live desktop breaks the tie. The shared set
       // decides whether the window counts as shared.
-      FSharpOption<Guid> liveDesktop = Qualerel.VirtualDesktopGroups.Live.read(Qualerel.VirtualDesktopGroups.Live.snapshot(), h).piz;
+      FSharpOption<Guid> liveDesktop = Qualerel.VirtualDesktopGroups.Live.read(Qualerel.VirtualDesktopGroups.Live.snapshot(), h).desktopValue;
       return VirtualDesktopGroups.savedMembership(this.shared.Contains(h), liveDesktop, places);
     }
   }
@@ -162,8 +162,8 @@ public static partial class Program
             ? VirtualDesktopGroups.Presence.Away
             : unsupported
               ? VirtualDesktopGroups.Presence.Here
-              : VirtualDesktopGroups.stripPresence(current, state.pme.Contains(hwnd), r, w.cloakedValue);
-      return new Tuple<IntPtr, VirtualDesktopGroups.WindowRead>(hwnd, new VirtualDesktopGroups.WindowRead(r.pix, presence, r.piz));
+              : VirtualDesktopGroups.stripPresence(current, state.sharedValue.Contains(hwnd), r, w.cloakedValue);
+      return new Tuple<IntPtr, VirtualDesktopGroups.WindowRead>(hwnd, new VirtualDesktopGroups.WindowRead(r.hwndValue, presence, r.desktopValue));
     }
   }
 
@@ -204,7 +204,7 @@ public static partial class Program
 
     public override VirtualDesktopGroups.Presence Invoke(IntPtr _arg43, VirtualDesktopGroups.WindowRead r)
     {
-      return r.piy;
+      return r.presenceValue;
     }
   }
 
@@ -427,7 +427,7 @@ public static partial class Program
           // A member moves only while the snapshot still matches the target desktop and mayMove
           // allows it. The desktop check is repeated per member against one snapshot taken before
           // the loop, so a desktop switch after that point is not seen here.
-          if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<FSharpOption<Guid>>(snap.pmf, FSharpOption<Guid>.Some(desktop)) && Qualerel.VirtualDesktopGroups.Live.mayMove(snap, home, h))
+          if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<FSharpOption<Guid>>(snap.currentValue, FSharpOption<Guid>.Some(desktop)) && Qualerel.VirtualDesktopGroups.Live.mayMove(snap, home, h))
           {
             Set2<IntPtr> @set = info.group.windows;
             // Only handles still in the group are removed and recorded, so a handle listed twice
@@ -586,7 +586,7 @@ public static partial class Program
 
     public override FSharpOption<Guid> Invoke(VirtualDesktopGroups.WindowRead r)
     {
-      return r.piz;
+      return r.desktopValue;
     }
   }
 
@@ -741,7 +741,7 @@ public static partial class Program
     /// </summary>
     public override Tuple<FSharpOption<bool>, FSharpOption<Guid>> Invoke(VirtualDesktopGroups.WindowRead r)
     {
-      return new Tuple<FSharpOption<bool>, FSharpOption<Guid>>(Program.onCurrentDesktopOrNone(r), r.piz);
+      return new Tuple<FSharpOption<bool>, FSharpOption<Guid>>(Program.onCurrentDesktopOrNone(r), r.desktopValue);
     }
   }
 

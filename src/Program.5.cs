@@ -148,12 +148,12 @@ public static partial class Program
     internal RemoveLeaving(FSharpList<Tuple<int, IntPtr>> leaving) => this.leaving = leaving;
 
     /// <summary>
-    /// Builds a new state with only the window list filtered; pjp, pjr and pjs are carried over
+    /// Builds a new state with only the window list filtered; indexValue, homeValue and displayValue are carried over
     /// unchanged.
     /// </summary>
     public override VirtualDesktopGroups.GroupState Invoke(
       VirtualDesktopGroups.GroupState s) =>
-      new VirtualDesktopGroups.GroupState(s.pjp, ListModule.Filter<IntPtr>(new Program.NotLeaving(this.leaving, s), s.pjq), s.pjr, s.pjs);
+      new VirtualDesktopGroups.GroupState(s.indexValue, ListModule.Filter<IntPtr>(new Program.NotLeaving(this.leaving, s), s.windowsValue), s.homeValue, s.displayValue);
   }
   [Serializable]
   internal sealed class NotLeaving :
@@ -171,7 +171,7 @@ public static partial class Program
     public override bool Invoke(IntPtr h)
     {
       int index =
-        this.State.pjp;
+        this.State.indexValue;
       Tuple<int, IntPtr> entry =
         new Tuple<int, IntPtr>(index, h);
       // The key is the (state index, handle) pair, so the same handle in another group state is
@@ -192,7 +192,7 @@ public static partial class Program
     /// </summary>
     public override VirtualDesktopGroups.GroupState Invoke(
       VirtualDesktopGroups.GroupState s) =>
-      new VirtualDesktopGroups.GroupState(s.pjp, ListModule.Filter<IntPtr>(new Program.NotSurplus(this.surplus, s), s.pjq), s.pjr, s.pjs);
+      new VirtualDesktopGroups.GroupState(s.indexValue, ListModule.Filter<IntPtr>(new Program.NotSurplus(this.surplus, s), s.windowsValue), s.homeValue, s.displayValue);
   }
   [Serializable]
   internal sealed class NotSurplus :
@@ -210,7 +210,7 @@ public static partial class Program
     public override bool Invoke(IntPtr h)
     {
       int index =
-        this.State.pjp;
+        this.State.indexValue;
       Tuple<int, IntPtr> entry =
         new Tuple<int, IntPtr>(index, h);
       // Same pairing as NotLeaving: a handle is checked only together with this state's index.
@@ -248,7 +248,7 @@ public static partial class Program
     /// Decisions are matched to groups only by index, never by handle.
     /// </summary>
     public override bool Invoke(VirtualDesktopGroups.GroupDecision dec) =>
-      dec.pjt == this.Index;
+      dec.indexValue == this.Index;
   }
   [Serializable]
   internal sealed class ApplyDecisions :
@@ -264,7 +264,7 @@ public static partial class Program
     /// </summary>
     public override Tuple<VirtualDesktopGroups.GroupState, VirtualDesktopGroups.Display> Invoke(
       VirtualDesktopGroups.GroupState s) =>
-      new Tuple<VirtualDesktopGroups.GroupState, VirtualDesktopGroups.Display>(s, Program.decidedDisplay(this.decisions, s.pjp));
+      new Tuple<VirtualDesktopGroups.GroupState, VirtualDesktopGroups.Display>(s, Program.decidedDisplay(this.decisions, s.indexValue));
   }
   [Serializable]
   internal sealed class IsTabbableUngrouped :
@@ -305,7 +305,7 @@ public static partial class Program
     {
       // Every visit index must be a key in keyed; a missing key makes the map indexer throw, and
       // that is not caught here.
-      this.@this.moveDesktopGroup(this.keyed[move.pjx], move.pjy, this.TargetGuid);
+      this.@this.moveDesktopGroup(this.keyed[move.groupValue], move.windowsValue, this.TargetGuid);
       return null;
     }
   }
@@ -401,7 +401,7 @@ public static partial class Program
       {
         // A group index with no entry in keyed makes the map indexer throw; that is caught so the
         // line is still written, with handle 0.
-        IntPtr hwnd = this.keyed[dec.pjt].hwnd;
+        IntPtr hwnd = this.keyed[dec.indexValue].hwnd;
         h = hwnd.ToInt64();
       }
       catch (Exception)
@@ -410,10 +410,10 @@ public static partial class Program
       }
       // Only Shown prints as "shown"; every other Display value prints as "hidden".
       string display =
-        dec.pju.Equals(VirtualDesktopGroups.Display.Shown, GenericEqualityComparer) ? "shown" : "hidden";
+        dec.displayValue.Equals(VirtualDesktopGroups.Display.Shown, GenericEqualityComparer) ? "shown" : "hidden";
       string desktop;
       FSharpOption<Guid> desktopId =
-        dec.pjv;
+        dec.desktopValue;
       if (desktopId != null)
       {
         object value = desktopId.Value;

@@ -14,10 +14,10 @@ namespace EventBindings
       {
         // Only presence entries for windows that belong to this group are kept. Entries for other
         // groups' handles never enter the compared view.
-        Qualerel.VirtualDesktopGroups.StripView stripView = new Qualerel.VirtualDesktopGroups.StripView(this.view.snl, Microsoft.FSharp.Collections.MapModule.Filter<global::System.IntPtr, Qualerel.VirtualDesktopGroups.Presence>(new StripCallbacks.WindowMembershipFilter(this.@this), this.view.snm), this.view.snn);
+        Qualerel.VirtualDesktopGroups.StripView stripView = new Qualerel.VirtualDesktopGroups.StripView(this.view.desktopValue, Microsoft.FSharp.Collections.MapModule.Filter<global::System.IntPtr, Qualerel.VirtualDesktopGroups.Presence>(new StripCallbacks.WindowMembershipFilter(this.@this), this.view.presenceValue), this.view.tickValue);
         bool alreadyApplied = Microsoft.FSharp.Core.OptionModule.Exists<global::System.Tuple<bool, Qualerel.VirtualDesktopGroups.StripView>>(new StripCallbacks.SameStripViewPredicate(this.shown, stripView), this.@this.appliedStripView);
         this.@this.appliedStripView = FSharpOption<global::System.Tuple<bool, Qualerel.VirtualDesktopGroups.StripView>>.Some(new global::System.Tuple<bool, Qualerel.VirtualDesktopGroups.StripView>(this.shown, stripView));
-        bool stripChanged = !Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<FSharpOption<global::System.Guid>>(this.@this.stripView.snl, stripView.snl);
+        bool stripChanged = !Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<FSharpOption<global::System.Guid>>(this.@this.stripView.desktopValue, stripView.desktopValue);
         bool becameShown = this.shown && !this.@this.desktopShown;
         if (stripChanged)
         {
@@ -63,7 +63,7 @@ namespace EventBindings
 
         // This is stored before the early return, so the tick advances even when the rest of the
         // refresh is skipped.
-        this.@this.ts.desktopNoticeTick = stripView.snn;
+        this.@this.ts.desktopNoticeTick = stripView.tickValue;
         bool previewFinished = this.@this.finishStripPreview();
         // The early return runs only when the same shown/view pair was already applied, no preview
         // ended, and no strip switch is in progress. finishStripPreview and the tick update above
@@ -184,7 +184,7 @@ namespace EventBindings
       /// </summary>
       public override Qualerel.VirtualDesktopGroups.Presence Invoke(global::System.IntPtr _arg7, Qualerel.VirtualDesktopGroups.WindowRead r)
       {
-        return r.smi;
+        return r.presenceValue;
       }
 
       internal static readonly StripCallbacks.PresenceSelector Instance = new StripCallbacks.PresenceSelector();

@@ -497,10 +497,10 @@ namespace EventBindings
       }
       public override VirtualDesktopGroups.StripMember Invoke(VirtualDesktopGroups.StripMember w)
       {
-        // While a strip switch is active, a member whose sns is Some 0 is reported as Here; all
+        // While a strip switch is active, a member whose stackIndexValue is Some 0 is reported as Here; all
         // other fields are copied unchanged. Any other member is returned as is.
-        if ((@this).stripSwitchActive && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<FSharpOption<int>>(w.sns, FSharpOption<int>.Some(0)))
-          return new VirtualDesktopGroups.StripMember(w.sno, w.snp, w.snq, w.snr, w.sns, VirtualDesktopGroups.Presence.Here);
+        if ((@this).stripSwitchActive && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<FSharpOption<int>>(w.stackIndexValue, FSharpOption<int>.Some(0)))
+          return new VirtualDesktopGroups.StripMember(w.hwndValue, w.isWindowValue, w.isVisibleValue, w.isMinimizedValue, w.stackIndexValue, VirtualDesktopGroups.Presence.Here);
         return w;
       }
     }
@@ -516,7 +516,7 @@ namespace EventBindings
       }
       public override int Invoke(VirtualDesktopGroups.StripMember w)
       {
-        return position.Invoke(w.sno);
+        return position.Invoke(w.hwndValue);
       }
     }
 
@@ -529,7 +529,7 @@ namespace EventBindings
       }
       public override IntPtr Invoke(VirtualDesktopGroups.StripPreview p)
       {
-        return p.soj;
+        return p.hwndValue;
       }
       internal static readonly StripCallbacks.StripPreviewWindowSelector Instance = new StripCallbacks.StripPreviewWindowSelector();
     }
@@ -725,8 +725,8 @@ namespace EventBindings
       public override VirtualDesktopGroups.Presence Invoke(IntPtr h)
       {
         if (stable)
-          return (VirtualDesktopGroups.Live.read(state, h)).smi;
-        return OptionModule.DefaultValue<VirtualDesktopGroups.Presence>(VirtualDesktopGroups.Presence.Unsure, MapModule.TryFind<IntPtr, VirtualDesktopGroups.Presence>(h, (@this).stripView.snm));
+          return (VirtualDesktopGroups.Live.read(state, h)).presenceValue;
+        return OptionModule.DefaultValue<VirtualDesktopGroups.Presence>(VirtualDesktopGroups.Presence.Unsure, MapModule.TryFind<IntPtr, VirtualDesktopGroups.Presence>(h, (@this).stripView.presenceValue));
       }
     }
 
@@ -773,7 +773,7 @@ namespace EventBindings
       /// </summary>
       public override bool Invoke(VirtualDesktopGroups.StripMember w)
       {
-        return VirtualDesktopGroups.stripMemberVisible(new VirtualDesktopGroups.StripMember(w.sno, w.snp, w.snq, w.snr, w.sns, VirtualDesktopGroups.Presence.Here));
+        return VirtualDesktopGroups.stripMemberVisible(new VirtualDesktopGroups.StripMember(w.hwndValue, w.isWindowValue, w.isVisibleValue, w.isMinimizedValue, w.stackIndexValue, VirtualDesktopGroups.Presence.Here));
       }
       internal static readonly StripCallbacks.StripMemberVisibility Instance = new StripCallbacks.StripMemberVisibility();
     }
@@ -787,7 +787,7 @@ namespace EventBindings
       }
       public override IntPtr Invoke(VirtualDesktopGroups.StripMember w)
       {
-        return w.sno;
+        return w.hwndValue;
       }
       internal static readonly StripCallbacks.StripMemberWindowSelector Instance = new StripCallbacks.StripMemberWindowSelector();
     }
@@ -807,11 +807,11 @@ namespace EventBindings
       public override Tuple<IntPtr, VirtualDesktopGroups.Presence> Invoke(IntPtr h)
       {
         IntPtr window = h;
-        FSharpOption<VirtualDesktopGroups.Presence> known = (@this).stripView.snm.TryFind(h);
-        // The cached presence from stripView.snm wins, and the live read is only the fallback.
+        FSharpOption<VirtualDesktopGroups.Presence> known = (@this).stripView.presenceValue.TryFind(h);
+        // The cached presence from stripView.presenceValue wins, and the live read is only the fallback.
         // Live.read is still called for every handle, because the argument is evaluated before
         // DefaultValue runs.
-        VirtualDesktopGroups.Presence presence = OptionModule.DefaultValue<VirtualDesktopGroups.Presence>((VirtualDesktopGroups.Live.read(request.sqa, h)).smi, known);
+        VirtualDesktopGroups.Presence presence = OptionModule.DefaultValue<VirtualDesktopGroups.Presence>((VirtualDesktopGroups.Live.read(request.predictedValue, h)).presenceValue, known);
         return new Tuple<IntPtr, VirtualDesktopGroups.Presence>(window, presence);
       }
     }
@@ -831,15 +831,15 @@ namespace EventBindings
         this.front = front;
       }
       /// <summary>
-      /// This hands the strip the front tab, the predicted tabs from plan.soc and the planned order
-      /// from plan.soa, tagged "prediction", ahead of the desktop switch.
+      /// This hands the strip the front tab, the predicted tabs from plan.zorderValue and the planned order
+      /// from plan.stackValue, tagged "prediction", ahead of the desktop switch.
       /// </summary>
       public override Unit Invoke(Unit unitVar0)
       {
         Qualerel.TabStrip tabStrip = (@this).ts;
         Tab frontTab = Tab.NewTab(front);
-        Qualerel.List2<Tab> predicted = new Qualerel.List2<Tab>(FSharpOption<IEnumerable<Tab>>.Some(ListModule.Map<IntPtr, Tab>(StripCallbacks.PredictedTabFactory.Instance, plan.soc)));
-        FSharpList<Tab> planned = ListModule.Map<IntPtr, Tab>(StripCallbacks.PlannedOrderTabFactory.Instance, plan.soa);
+        Qualerel.List2<Tab> predicted = new Qualerel.List2<Tab>(FSharpOption<IEnumerable<Tab>>.Some(ListModule.Map<IntPtr, Tab>(StripCallbacks.PredictedTabFactory.Instance, plan.zorderValue)));
+        FSharpList<Tab> planned = ListModule.Map<IntPtr, Tab>(StripCallbacks.PlannedOrderTabFactory.Instance, plan.stackValue);
         tabStrip.prepareDesktopSwitch(frontTab, predicted, planned, FSharpOption<string>.Some("prediction"));
         return null;
       }
@@ -882,7 +882,7 @@ namespace EventBindings
       }
       public override VirtualDesktopGroups.Presence Invoke(IntPtr _arg5, VirtualDesktopGroups.WindowRead r)
       {
-        return r.smi;
+        return r.presenceValue;
       }
       internal static readonly StripCallbacks.PresenceReader Instance = new StripCallbacks.PresenceReader();
     }

@@ -84,7 +84,7 @@ namespace EventBindings {
             /// Away window with no desktop id is still kept, because its location cannot be
             /// confirmed.
             /// </summary>
-            public override Boolean Invoke(System.IntPtr hwnd) { VirtualDesktopGroups.WindowRead read = VirtualDesktopGroups.Live.read(state, hwnd); VirtualDesktopGroups.Presence presence = read.piy; VirtualDesktopGroups.Presence away = VirtualDesktopGroups.Presence.Away; if (!presence.Equals(away, LanguagePrimitives.GenericEqualityComparer)) return true; return read.piz == null; }
+            public override Boolean Invoke(System.IntPtr hwnd) { VirtualDesktopGroups.WindowRead read = VirtualDesktopGroups.Live.read(state, hwnd); VirtualDesktopGroups.Presence presence = read.presenceValue; VirtualDesktopGroups.Presence away = VirtualDesktopGroups.Presence.Away; if (!presence.Equals(away, LanguagePrimitives.GenericEqualityComparer)) return true; return read.desktopValue == null; }
         }
         [Serializable]
         internal sealed class IsWindowHere : Microsoft.FSharp.Core.FSharpFunc<System.IntPtr,Boolean> {
@@ -97,7 +97,7 @@ namespace EventBindings {
             /// True only for windows reported Here; Away and any other presence value count as not
             /// here.
             /// </summary>
-            public override Boolean Invoke(System.IntPtr hwnd) { VirtualDesktopGroups.Presence presence = VirtualDesktopGroups.Live.read(this.state, hwnd).piy; VirtualDesktopGroups.Presence here = VirtualDesktopGroups.Presence.Here; return presence.Equals(here, LanguagePrimitives.GenericEqualityComparer); }
+            public override Boolean Invoke(System.IntPtr hwnd) { VirtualDesktopGroups.Presence presence = VirtualDesktopGroups.Live.read(this.state, hwnd).presenceValue; VirtualDesktopGroups.Presence here = VirtualDesktopGroups.Presence.Here; return presence.Equals(here, LanguagePrimitives.GenericEqualityComparer); }
         }
         [Serializable]
         internal sealed class ShouldKeepWindowPair : Microsoft.FSharp.Core.FSharpFunc<Tuple<System.IntPtr,System.String>,Boolean> {
@@ -110,7 +110,7 @@ namespace EventBindings {
             /// Same rule as ShouldKeepWindow, applied to a handle and title pair; the title plays
             /// no part in the decision.
             /// </summary>
-            public override Boolean Invoke(Tuple<System.IntPtr,System.String> tupledArg) { System.IntPtr hwnd = tupledArg.Item1; VirtualDesktopGroups.WindowRead read = VirtualDesktopGroups.Live.read(this.state, hwnd); VirtualDesktopGroups.Presence presence = read.piy; VirtualDesktopGroups.Presence away = VirtualDesktopGroups.Presence.Away; if (!presence.Equals(away, LanguagePrimitives.GenericEqualityComparer)) return true; return read.piz == null; }
+            public override Boolean Invoke(Tuple<System.IntPtr,System.String> tupledArg) { System.IntPtr hwnd = tupledArg.Item1; VirtualDesktopGroups.WindowRead read = VirtualDesktopGroups.Live.read(this.state, hwnd); VirtualDesktopGroups.Presence presence = read.presenceValue; VirtualDesktopGroups.Presence away = VirtualDesktopGroups.Presence.Away; if (!presence.Equals(away, LanguagePrimitives.GenericEqualityComparer)) return true; return read.desktopValue == null; }
         }
         [Serializable]
         internal sealed class LookupTabIcons : Microsoft.FSharp.Core.FSharpFunc<Tuple<System.IntPtr,System.String>,Microsoft.FSharp.Core.FSharpOption<Tuple<Microsoft.FSharp.Core.FSharpOption<Img>,Microsoft.FSharp.Core.FSharpOption<Img>>>> {
@@ -149,7 +149,7 @@ namespace EventBindings {
             public override System.String Invoke(System.IntPtr hwnd) {
                 string tag;
                 // A handle with no entry in the read map is labelled "unread".
-                FSharpOption<Tuple<System.Int32,System.Guid>> read = MapModule.TryFind<System.IntPtr,Tuple<System.Int32,System.Guid>>(hwnd, state.pmi);
+                FSharpOption<Tuple<System.Int32,System.Guid>> read = MapModule.TryFind<System.IntPtr,Tuple<System.Int32,System.Guid>>(hwnd, state.resultsValue);
                 if (read == null) {
                     tag = "unread";
                 }
@@ -207,7 +207,7 @@ namespace EventBindings {
             /// A window whose desktop is unknown maps to Guid.Empty, so it never matches a real
             /// desktop id.
             /// </summary>
-            public override System.Guid Invoke(System.IntPtr hwnd) { FSharpOption<System.Guid> desktop = VirtualDesktopGroups.Live.read(this.state, hwnd).piz; return OptionModule.DefaultValue<System.Guid>(Guid.Empty, desktop); }
+            public override System.Guid Invoke(System.IntPtr hwnd) { FSharpOption<System.Guid> desktop = VirtualDesktopGroups.Live.read(this.state, hwnd).desktopValue; return OptionModule.DefaultValue<System.Guid>(Guid.Empty, desktop); }
         }
         [Serializable]
         internal sealed class WindowDesktopMatcher : Microsoft.FSharp.Core.FSharpFunc<Qualerel.VirtualDesktopIntegrity.WindowDesktop,Boolean> {
@@ -270,7 +270,7 @@ namespace EventBindings {
             /// </summary>
             public override Boolean Invoke(System.IntPtr hwnd) {
                 if (TabStripHelpers.ContainsWindowOnDesktop(fresh, new DesktopIdDiffers(baseDesktop), hwnd))
-                    return VirtualDesktopGroups.mayLeave(shared.Contains(hwnd), VirtualDesktopGroups.Live.read(state, hwnd).piy);
+                    return VirtualDesktopGroups.mayLeave(shared.Contains(hwnd), VirtualDesktopGroups.Live.read(state, hwnd).presenceValue);
                 return false;
             }
         }

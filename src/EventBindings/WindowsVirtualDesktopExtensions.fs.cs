@@ -473,9 +473,9 @@ namespace EventBindings {
     }
     public override bool Invoke(global::Microsoft.FSharp.Collections.FSharpList<global::System.Guid> ds) {
       // A list of zero or one desktops is never treated as spanning several. Otherwise the result
-      // is true only when state.pmf holds a value and that value is in the list; None gives false.
+      // is true only when state.currentValue holds a value and that value is in the list; None gives false.
       if (ds.Length > 1) {
-      return global::Microsoft.FSharp.Core.OptionModule.Exists<global::System.Guid>(new global::EventBindings.TabStripHelpers.ContainsGuidTest(ds), state.pmf);
+      return global::Microsoft.FSharp.Core.OptionModule.Exists<global::System.Guid>(new global::EventBindings.TabStripHelpers.ContainsGuidTest(ds), state.currentValue);
       } else {
       return false;
       }

@@ -40,24 +40,24 @@ namespace Qualerel
     [Serializable]
     public sealed class WindowRead
     {
-      public IntPtr pix { get; }
+      public IntPtr hwndValue { get; }
       public Presence presenceValue { get; }
-      public FSharpOption<Guid> piz { get; }
-      public WindowRead(IntPtr hwnd, Presence presence, FSharpOption<Guid> desktop) { pix = hwnd; presenceValue = presence; piz = desktop; }
-      public IntPtr identity => pix;
-      public Presence piy => presenceValue; public Presence smi => presenceValue; public Presence presence => presenceValue;
-      public FSharpOption<Guid> responding => piz;
+      public FSharpOption<Guid> desktopValue { get; }
+      public WindowRead(IntPtr hwnd, Presence presence, FSharpOption<Guid> desktop) { hwndValue = hwnd; presenceValue = presence; desktopValue = desktop; }
+      public IntPtr identity => hwndValue;
+      public Presence presence => presenceValue;
+      public FSharpOption<Guid> responding => desktopValue;
     }
 
     /// <summary>A group as decide sees it: its index, windows, home desktop and current display.</summary>
     [Serializable]
     public sealed class GroupState
     {
-      public int pjp { get; }
-      public FSharpList<IntPtr> pjq { get; }
-      public FSharpOption<Guid> pjr { get; }
-      public Display pjs { get; }
-      public GroupState(int index, FSharpList<IntPtr> windows, FSharpOption<Guid> home, Display display) { pjp = index; pjq = windows; pjr = home; pjs = display; }
+      public int indexValue { get; }
+      public FSharpList<IntPtr> windowsValue { get; }
+      public FSharpOption<Guid> homeValue { get; }
+      public Display displayValue { get; }
+      public GroupState(int index, FSharpList<IntPtr> windows, FSharpOption<Guid> home, Display display) { indexValue = index; windowsValue = windows; homeValue = home; displayValue = display; }
     }
 
     /// <summary>What decide says of a group: shown or hidden, and the desktop it is on.</summary>
@@ -66,9 +66,8 @@ namespace Qualerel
     {
       public int indexValue { get; }
       public Display displayValue { get; }
-      public FSharpOption<Guid> pjv { get; }
-      public GroupDecision(int index, Display display, FSharpOption<Guid> desktop) { indexValue = index; displayValue = display; pjv = desktop; }
-      public int pjt => indexValue; public Display pju => displayValue;
+      public FSharpOption<Guid> desktopValue { get; }
+      public GroupDecision(int index, Display display, FSharpOption<Guid> desktop) { indexValue = index; displayValue = display; desktopValue = desktop; }
     }
 
     /// <summary>The current desktop and the desktops that exist, when known.</summary>
@@ -80,57 +79,57 @@ namespace Qualerel
       public Desktops(FSharpOption<Guid> current, FSharpOption<FSharpList<Guid>> listed) { this.current = current; this.listed = listed; }
     }
 
-    /// <summary>Windows of group pjx to take to another desktop.</summary>
+    /// <summary>Windows of group groupValue to take to another desktop.</summary>
     [Serializable]
     public sealed class Visit
     {
-      public int pjx { get; }
-      public FSharpList<IntPtr> pjy { get; }
-      public Visit(int group, FSharpList<IntPtr> windows) { pjx = group; pjy = windows; }
+      public int groupValue { get; }
+      public FSharpList<IntPtr> windowsValue { get; }
+      public Visit(int group, FSharpList<IntPtr> windows) { groupValue = group; windowsValue = windows; }
     }
 
     /// <summary>What a strip last knew of its desktop: the desktop, its windows' presence, the notice tick.</summary>
     [Serializable]
     public sealed class StripView
     {
-      public FSharpOption<Guid> snl { get; }
-      public FSharpMap<IntPtr, Presence> snm { get; }
-      public FSharpOption<uint> snn { get; }
-      public StripView(FSharpOption<Guid> desktop, FSharpMap<IntPtr, Presence> presence, FSharpOption<uint> tick) { snl = desktop; snm = presence; snn = tick; }
-      public FSharpMap<IntPtr, Presence> presence => snm;
+      public FSharpOption<Guid> desktopValue { get; }
+      public FSharpMap<IntPtr, Presence> presenceValue { get; }
+      public FSharpOption<uint> tickValue { get; }
+      public StripView(FSharpOption<Guid> desktop, FSharpMap<IntPtr, Presence> presence, FSharpOption<uint> tick) { desktopValue = desktop; presenceValue = presence; tickValue = tick; }
+      public FSharpMap<IntPtr, Presence> presence => presenceValue;
     }
 
     /// <summary>A member as the strip shows it: window, alive, visible, minimized, place in a switch stack, presence.</summary>
     [Serializable]
     public sealed class StripMember
     {
-      public IntPtr sno { get; }
-      public bool snp { get; }
-      public bool snq { get; }
-      public bool snr { get; }
-      public FSharpOption<int> sns { get; }
+      public IntPtr hwndValue { get; }
+      public bool isWindowValue { get; }
+      public bool isVisibleValue { get; }
+      public bool isMinimizedValue { get; }
+      public FSharpOption<int> stackIndexValue { get; }
       public Presence presence { get; }
       public StripMember(IntPtr hwnd, bool isWindow, bool isVisible, bool isMinimized, FSharpOption<int> stackIndex, Presence presence)
-      { sno = hwnd; snp = isWindow; snq = isVisible; snr = isMinimized; sns = stackIndex; this.presence = presence; }
+      { hwndValue = hwnd; isWindowValue = isWindow; isVisibleValue = isVisible; isMinimizedValue = isMinimized; stackIndexValue = stackIndex; this.presence = presence; }
     }
 
     /// <summary>A clicked tab whose window is on another desktop (owner): the window and the stack to show.</summary>
     [Serializable]
     public sealed class StripPreview
     {
-      public IntPtr soj { get; }
+      public IntPtr hwndValue { get; }
       public FSharpList<IntPtr> stack { get; }
       public Guid owner { get; }
-      public StripPreview(IntPtr hwnd, FSharpList<IntPtr> stack, Guid owner) { soj = hwnd; this.stack = stack; this.owner = owner; }
+      public StripPreview(IntPtr hwnd, FSharpList<IntPtr> stack, Guid owner) { hwndValue = hwnd; this.stack = stack; this.owner = owner; }
     }
 
     /// <summary>The strip's content after a predicted desktop switch: the stack and the tabs in z-order.</summary>
     [Serializable]
     public sealed class StripPrediction
     {
-      public FSharpList<IntPtr> soa { get; }
-      public FSharpList<IntPtr> soc { get; }
-      public StripPrediction(FSharpList<IntPtr> stack, FSharpList<IntPtr> zorder) { soa = stack; soc = zorder; }
+      public FSharpList<IntPtr> stackValue { get; }
+      public FSharpList<IntPtr> zorderValue { get; }
+      public StripPrediction(FSharpList<IntPtr> stack, FSharpList<IntPtr> zorder) { stackValue = stack; zorderValue = zorder; }
     }
 
     /// <summary>Windows on other desktops are kept out of the groups of this one.</summary>
@@ -152,17 +151,17 @@ namespace Qualerel
     public static Presence stripPresence(FSharpOption<Guid> current, bool shared, WindowRead read, FSharpOption<int> cloak)
     {
       if (shared) return Presence.Here;
-      if (current != null && read.piz != null) return read.piz.Value == current.Value ? Presence.Here : Presence.Away;
+      if (current != null && read.desktopValue != null) return read.desktopValue.Value == current.Value ? Presence.Here : Presence.Away;
       return isCloaked(cloak) ? Presence.Away : read.presenceValue;
     }
 
     /// <summary>A strip member counts when it is a live, visible, restored window not known to be away.</summary>
-    public static bool stripMemberVisible(StripMember m) => m.snp && m.snq && !m.snr && !m.presence.Equals(Presence.Away);
+    public static bool stripMemberVisible(StripMember m) => m.isWindowValue && m.isVisibleValue && !m.isMinimizedValue && !m.presence.Equals(Presence.Away);
 
     public static bool sameStripView<T>(T shown, T otherShown, StripView view, StripView other) =>
       EqualityComparer<T>.Default.Equals(shown, otherShown)
-      && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(view.snl, other.snl)
-      && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(view.snm, other.snm);
+      && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(view.desktopValue, other.desktopValue)
+      && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(view.presenceValue, other.presenceValue);
 
     /// <summary>True when the foreground change touches the group: the old or the new foreground is a member.</summary>
     public static bool stripForegroundInvolves(FSharpSet<IntPtr> members, IntPtr previous, IntPtr foreground) =>
@@ -220,7 +219,7 @@ namespace Qualerel
     public static FSharpList<int> restoreTargets(Desktops desktops, FSharpOption<WindowRead> read, FSharpList<Tuple<int, FSharpOption<Guid>>> places)
     {
       if (desktops.current == null) return indices(places);
-      var desktop = read != null && read.Value.piz != null ? read.Value.piz : desktops.current;
+      var desktop = read != null && read.Value.desktopValue != null ? read.Value.desktopValue : desktops.current;
       var here = on(desktop, places);
       return indices(here.IsEmpty ? places : here);
     }
@@ -237,7 +236,7 @@ namespace Qualerel
       foreach (var tab in tabs)
       {
         var read = reads.TryFind(tab.Item1);
-        var desktop = read == null ? null : read.Value.piz;
+        var desktop = read == null ? null : read.Value.desktopValue;
         if (desktop == null || current == null || desktop.Value == current.Value || read.Value.presenceValue.Equals(Presence.Here)) here.Add(tab);
         else away.Add(Tuple.Create(desktop.Value, tab));
       }
@@ -260,23 +259,23 @@ namespace Qualerel
       var decisions = new List<GroupDecision>();
       foreach (var g in groups)
       {
-        var own = g.pjq.Where(h => !shared.Contains(h)).ToList();
+        var own = g.windowsValue.Where(h => !shared.Contains(h)).ToList();
         var seen = own.Select(h => reads.TryFind(h)).Where(r => r != null).Select(r => r.Value).ToList();
         Display display; FSharpOption<Guid> desktop;
-        if (desktops.current == null) { display = Display.Shown; desktop = g.pjr; }
+        if (desktops.current == null) { display = Display.Shown; desktop = g.homeValue; }
         else if (own.Count == 0)
         {
-          display = g.pjr == null || g.pjr.Value == desktops.current.Value ? Display.Shown : Display.Hidden;
-          desktop = g.pjr ?? desktops.current;
+          display = g.homeValue == null || g.homeValue.Value == desktops.current.Value ? Display.Shown : Display.Hidden;
+          desktop = g.homeValue ?? desktops.current;
         }
         else if (seen.Any(r => r.presenceValue.Equals(Presence.Here))) { display = Display.Shown; desktop = desktops.current; }
         else if (seen.Count == own.Count && seen.All(r => r.presenceValue.Equals(Presence.Away)))
         {
           display = Display.Hidden;
-          desktop = seen.Select(r => r.piz).FirstOrDefault(d => d != null) ?? g.pjr;
+          desktop = seen.Select(r => r.desktopValue).FirstOrDefault(d => d != null) ?? g.homeValue;
         }
-        else { display = g.pjs; desktop = g.pjr; }
-        decisions.Add(new GroupDecision(g.pjp, display, desktop));
+        else { display = g.displayValue; desktop = g.homeValue; }
+        decisions.Add(new GroupDecision(g.indexValue, display, desktop));
       }
       return ListModule.OfSeq(decisions);
     }
@@ -303,22 +302,17 @@ namespace Qualerel
         public Snapshot(FSharpSet<IntPtr> shared, FSharpOption<Guid> current, FSharpOption<FSharpList<Guid>> desktops,
           FSharpMap<IntPtr, WindowRead> reads, FSharpMap<IntPtr, Tuple<int, Guid>> results, DateTime readAt)
         { sharedValue = shared; currentValue = current; desktopsValue = desktops; readsValue = reads; resultsValue = results; readAtValue = readAt; }
-        public FSharpSet<IntPtr> pme => sharedValue;
-        public FSharpOption<Guid> pmf => currentValue; public FSharpOption<Guid> spu => currentValue;
-        public FSharpOption<FSharpList<Guid>> pmg => desktopsValue; public FSharpOption<FSharpList<Guid>> spv => desktopsValue;
-        public FSharpMap<IntPtr, WindowRead> pmh => readsValue; public FSharpMap<IntPtr, WindowRead> spw => readsValue;
-        public FSharpMap<IntPtr, Tuple<int, Guid>> pmi => resultsValue;
       }
 
       /// <summary>A desktop switch about to happen (to target, for reason, asked by strip) and the snapshot it will give.</summary>
       [Serializable]
       public sealed class PredictionRequest
       {
-        public Snapshot sqa { get; }
+        public Snapshot predictedValue { get; }
         public Guid target { get; }
         public string reason { get; }
         public IntPtr strip { get; }
-        public PredictionRequest(Snapshot predicted, Guid target, string reason, IntPtr strip) { sqa = predicted; this.target = target; this.reason = reason; this.strip = strip; }
+        public PredictionRequest(Snapshot predicted, Guid target, string reason, IntPtr strip) { predictedValue = predicted; this.target = target; this.reason = reason; this.strip = strip; }
       }
 
       /// <summary>How long a reading is trusted to say a window is away.</summary>
@@ -364,7 +358,7 @@ namespace Qualerel
       /// <summary>A window may follow its group to another desktop when it is not shared and is known to be off home.</summary>
       public static bool mayMove(Snapshot s, FSharpOption<Guid> home, IntPtr hwnd)
       {
-        var desktop = read(s, hwnd).piz;
+        var desktop = read(s, hwnd).desktopValue;
         return !s.sharedValue.Contains(hwnd) && desktop != null && (home == null || desktop.Value != home.Value);
       }
 
@@ -377,7 +371,7 @@ namespace Qualerel
         var s = latest;
         if (s.readsValue.IsEmpty || LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(s.currentValue, FSharpOption<Guid>.Some(target))) return null;
         var reads = MapModule.Map(FuncConvert.FromFunc<IntPtr, WindowRead, WindowRead>((h, r) =>
-          new WindowRead(h, s.sharedValue.Contains(h) ? Presence.Here : r.piz == null ? Presence.Unsure : r.piz.Value == target ? Presence.Here : Presence.Away, r.piz)), s.readsValue);
+          new WindowRead(h, s.sharedValue.Contains(h) ? Presence.Here : r.desktopValue == null ? Presence.Unsure : r.desktopValue.Value == target ? Presence.Here : Presence.Away, r.desktopValue)), s.readsValue);
         var request = new PredictionRequest(new Snapshot(s.sharedValue, FSharpOption<Guid>.Some(target), s.desktopsValue, reads, s.resultsValue, s.readAtValue), target, reason, strip);
         predictedEvent.Trigger(request);
         return FSharpOption<PredictionRequest>.Some(request);

@@ -319,9 +319,9 @@ namespace Qualerel
       if (!windowSet.Contains(h)) return;
       FSharpOption<VirtualDesktopGroups.StripPreview> preview = null;
       var read = Live.read(Live.snapshot(), h);
-      if (shown && read.presenceValue.Equals(Presence.Away) && read.piz != null && !Live.shared().Contains(h))
+      if (shown && read.presenceValue.Equals(Presence.Away) && read.desktopValue != null && !Live.shared().Contains(h))
         preview = FSharpOption<VirtualDesktopGroups.StripPreview>.Some(new VirtualDesktopGroups.StripPreview(h,
-          FSharpList<IntPtr>.Cons(h, ListModule.Filter(new StripCallbacks.HwndPredicate2(h), zorderCell.value.listValue)), read.piz.Value));
+          FSharpList<IntPtr>.Cons(h, ListModule.Filter(new StripCallbacks.HwndPredicate2(h), zorderCell.value.listValue)), read.desktopValue.Value));
       withUpdate<Unit>(new StripCallbacks.ActivateWindowAction(this, force, drag, h, preview));
     }
 
@@ -437,7 +437,7 @@ namespace Qualerel
     public void updateDimmedTabs(bool shownNow)
     {
       var away = shownNow
-        ? windowSet.Where(h => stripView.snm.TryFind(h) is FSharpOption<Presence> p && p.Value.Equals(Presence.Away)).Select(Tab.NewTab)
+        ? windowSet.Where(h => stripView.presenceValue.TryFind(h) is FSharpOption<Presence> p && p.Value.Equals(Presence.Away)).Select(Tab.NewTab)
         : Enumerable.Empty<Tab>();
       ts.setDimmed(new FSharpSet<Tab>(away));
     }
@@ -448,8 +448,8 @@ namespace Qualerel
     public bool finishStripPreview()
     {
       if (stripPreview == null) return false;
-      IntPtr h = stripPreview.Value.soj;
-      if (stripSwitchActive && !Live.isHere(Live.snapshot(), h) && !LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(stripView.snm.TryFind(h), FSharpOption<Presence>.Some(Presence.Here))) return false;
+      IntPtr h = stripPreview.Value.hwndValue;
+      if (stripSwitchActive && !Live.isHere(Live.snapshot(), h) && !LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(stripView.presenceValue.TryFind(h), FSharpOption<Presence>.Some(Presence.Here))) return false;
       stripPreview = null;
       predictedContent = null;
       return true;

@@ -163,10 +163,10 @@ namespace EventBindings
             var infos = ListModule.Filter(filter, TabStripHelpers.GetAllGroupInfos(null));
             var here = ListModule.Choose(new CurrentDesktopGroupMenu { @this = owner, menuScale = menuScale, state = state, usable = usable, linkScreens = linkScreens, linkDisplays = linkDisplays, linkBounds = linkBounds, click = click },
                 ListModule.SortBy(new GroupOrderKey(linkBounds), ListModule.Filter(new HasLinkBoundsCheck(linkBounds), infos)));
-            if (!usable || state.pmg == null) return here;
+            if (!usable || state.desktopsValue == null) return here;
             var others = new OtherDesktopGroupMenu { @this = owner, menuScale = menuScale, state = state, linkScreens = linkScreens, linkDisplays = linkDisplays, linkBounds = linkBounds, click = click,
                 views = ListModule.Map(new GroupInfoWithTabs(state), infos) };
-            return ListModule.Append(here, ListModule.Choose(OptionIdentity.Instance, ListModule.MapIndexed(others, state.pmg.Value)));
+            return ListModule.Append(here, ListModule.Choose(OptionIdentity.Instance, ListModule.MapIndexed(others, state.desktopsValue.Value)));
         }
 
         // The strip's helpers that the menus and group closures call.

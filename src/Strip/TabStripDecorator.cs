@@ -167,7 +167,7 @@ namespace Qualerel
             if (targetGroup.isDesktopShownThreadSafe) return;
             var state = VirtualDesktopGroups.Live.snapshot();
             var there = targetGroup.desktopHome ?? targetGroup.windows.Where(h => !state.sharedValue.Contains(h))
-                .Select(h => VirtualDesktopGroups.Live.read(state, h).piz).FirstOrDefault(d => d != null);
+                .Select(h => VirtualDesktopGroups.Live.read(state, h).desktopValue).FirstOrDefault(d => d != null);
             if (there != null) foreach (var h in hwnds) DesktopProbe.TryMoveWindowToDesktop(h, there.Value);
         }
 
@@ -319,12 +319,12 @@ namespace Qualerel
             var state = VirtualDesktopGroups.Live.snapshot();
             var top = group.tryTopWindow;
             if (top == null || !VirtualDesktopGroups.Live.isFresh(state)) return;
-            var baseDesktop = VirtualDesktopGroups.Live.read(state, top.Value).piz;
+            var baseDesktop = VirtualDesktopGroups.Live.read(state, top.Value).desktopValue;
             if (baseDesktop == null) return;
             var hwnds = ListModule.Map(TabStripHelpers.ExtractTabHandle.Instance, ts.visualOrder.listValue);
             var fresh = ListModule.Choose(FuncConvert.FromFunc<IntPtr, FSharpOption<VirtualDesktopIntegrity.WindowDesktop>>(h =>
             {
-                var d = VirtualDesktopGroups.Live.read(state, h).piz;
+                var d = VirtualDesktopGroups.Live.read(state, h).desktopValue;
                 return d == null ? null : FSharpOption<VirtualDesktopIntegrity.WindowDesktop>.Some(new VirtualDesktopIntegrity.WindowDesktop(h, d.Value));
             }), hwnds);
             var leaving = ListModule.Filter(new TabStripHelpers.MayLeaveFilter(baseDesktop.Value, state, state.sharedValue, fresh), hwnds);
