@@ -775,9 +775,9 @@ namespace EventBindings
 
       public override bool Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
-        // No other condition is checked unless qhj accepts this handle and ticket. Otherwise the
+        // No other condition is checked unless isLatestBackgroundMove accepts this handle and ticket. Otherwise the
         // result is false.
-        if (StripCallbacks.qhj(this.@this, this.hwnd, this.ticket, null))
+        if (StripCallbacks.isLatestBackgroundMove(this.@this, this.hwnd, this.ticket, null))
         {
           Qualerel.Set2<global::System.IntPtr> windows = this.@this.windows;
           // The window must still be in this group and be the same window. The desktop must be
@@ -813,9 +813,9 @@ namespace EventBindings
 
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
-        // The pending entry is removed only when qhj accepts the ticket. Otherwise it stays in
+        // The pending entry is removed only when isLatestBackgroundMove accepts the ticket. Otherwise it stays in
         // pendingBackgroundMoves.
-        if (StripCallbacks.qhj(this.@this, this.hwnd, this.ticket, null))
+        if (StripCallbacks.isLatestBackgroundMove(this.@this, this.hwnd, this.ticket, null))
         {
           bool removed = this.@this.pendingBackgroundMoves.Remove(this.hwnd);
         }

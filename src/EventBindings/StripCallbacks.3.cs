@@ -121,12 +121,12 @@ namespace EventBindings
                 int targetDpi = Math.Max(96, (int)Math.Round(Dpi.scaleForRect(targetArea) * 96d));
 
                 // Each side is how far the maximized window reaches past the source work area. A
-                // window at left -8 on a work area at left 0 gives 8. qhk is given both dpis along
+                // window at left -8 on a work area at left 0 gives 8. scaleToDpi is given both dpis along
                 // with that amount.
-                int left = qhk(sourceDpi, targetDpi, sourceArea.pos.x - bounds.pos.x);
-                int top = qhk(sourceDpi, targetDpi, sourceArea.pos.opt - bounds.pos.opt);
-                int right = qhk(sourceDpi, targetDpi, bounds.pos.x + bounds.size.width - (sourceArea.pos.x + sourceArea.size.width));
-                int bottom = qhk(sourceDpi, targetDpi, bounds.pos.opt + bounds.size.height - (sourceArea.pos.opt + sourceArea.size.height));
+                int left = scaleToDpi(sourceDpi, targetDpi, sourceArea.pos.x - bounds.pos.x);
+                int top = scaleToDpi(sourceDpi, targetDpi, sourceArea.pos.opt - bounds.pos.opt);
+                int right = scaleToDpi(sourceDpi, targetDpi, bounds.pos.x + bounds.size.width - (sourceArea.pos.x + sourceArea.size.width));
+                int bottom = scaleToDpi(sourceDpi, targetDpi, bounds.pos.opt + bounds.size.height - (sourceArea.pos.opt + sourceArea.size.height));
                 // The target work area is grown by the four amounts. With 8 on every side, the
                 // window starts 8 left of and 8 above the target area and is 16 wider and 16
                 // taller.
@@ -134,8 +134,8 @@ namespace EventBindings
                     new Pt(targetArea.pos.x - left, targetArea.pos.opt - top),
                     new Sz(targetArea.size.width + left + right, targetArea.size.height + top + bottom));
 
-                Tuple<int, int, int, int> source = qhl(sourceArea);
-                Tuple<int, int, int, int> target = qhl(targetArea);
+                Tuple<int, int, int, int> source = rectTuple(sourceArea);
+                Tuple<int, int, int, int> target = rectTuple(targetArea);
                 // The margin is taken at the source dpi because the restored placement being
                 // mapped is measured on the source monitor.
                 Tuple<int, int, int, int> margin = topMargin.Invoke(sourceDpi);
@@ -216,7 +216,7 @@ namespace EventBindings
 
             public override bool Invoke(IntPtr hwnd)
             {
-                return qho<IntPtr>(hwnd, members);
+                return isMember<IntPtr>(hwnd, members);
             }
         }
 
@@ -232,7 +232,7 @@ namespace EventBindings
 
             public override bool Invoke(IntPtr hwnd)
             {
-                return !qhp<IntPtr>(hwnd, zorder);
+                return !isInZorder<IntPtr>(hwnd, zorder);
             }
         }
 

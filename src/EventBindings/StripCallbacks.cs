@@ -546,7 +546,7 @@ namespace EventBindings
       }
       public override bool Invoke(IntPtr h)
       {
-        return StripCallbacks.qhh((@this), h);
+        return StripCallbacks.isGroupHandle((@this), h);
       }
     }
 
@@ -600,9 +600,9 @@ namespace EventBindings
       public override bool Invoke(Unit unitVar0)
       {
         // These checks short-circuit left to right. tryInsertAfter is attempted only when strip
-        // and front pass qhh, every guard is normal and boundary passes qhi; otherwise the result
+        // and front pass isGroupHandle, every guard is normal and boundary passes isUsableBoundary; otherwise the result
         // is false with no z-order change.
-        if (StripCallbacks.qhh((@this), strip.hwnd) && StripCallbacks.qhh((@this), front) && ListModule.ForAll<IntPtr>(normal, guards) && StripCallbacks.qhi((@this), boundary))
+        if (StripCallbacks.isGroupHandle((@this), strip.hwnd) && StripCallbacks.isGroupHandle((@this), front) && ListModule.ForAll<IntPtr>(normal, guards) && StripCallbacks.isUsableBoundary((@this), boundary))
           return strip.tryInsertAfter(front);
         return false;
       }

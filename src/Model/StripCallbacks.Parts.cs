@@ -13,24 +13,24 @@ namespace EventBindings
     const int SW_SHOWNOACTIVATE = 4, SW_MAXIMIZE = 3, SW_RESTORE = 9;
 
     /// <summary>The handle is one of the group's: a member, its strip or an edge window of the strip.</summary>
-    internal static bool qhh(WindowGroup group, IntPtr h) =>
+    internal static bool isGroupHandle(WindowGroup group, IntPtr h) =>
       NativeWindowApi.IsWindow(h) && (h == group.ts.hwnd || ListModule.Contains(h, group.ts.edgeHwnds) || group.windows.Contains(h));
 
     /// <summary>A boundary window to stack under: none, or one that still exists.</summary>
-    internal static bool qhi(WindowGroup group, IntPtr boundary) => boundary == IntPtr.Zero || NativeWindowApi.IsWindow(boundary);
+    internal static bool isUsableBoundary(WindowGroup group, IntPtr boundary) => boundary == IntPtr.Zero || NativeWindowApi.IsWindow(boundary);
 
     /// <summary>The background move of h with this ticket is still the latest one.</summary>
-    internal static bool qhj(WindowGroup group, IntPtr h, long ticket, Unit unitVar) =>
+    internal static bool isLatestBackgroundMove(WindowGroup group, IntPtr h, long ticket, Unit unitVar) =>
       group.pendingBackgroundMoves.TryGetValue(h, out long latest) && latest == ticket;
 
     /// <summary>An amount measured at one DPI, at another: 8 at 96 is 12 at 144.</summary>
-    internal static int qhk(int fromDpi, int toDpi, int amount) => (int)Math.Round(amount * (double)toDpi / fromDpi);
+    internal static int scaleToDpi(int fromDpi, int toDpi, int amount) => (int)Math.Round(amount * (double)toDpi / fromDpi);
 
     /// <summary>A rectangle as left, top, width, height.</summary>
-    internal static Tuple<int, int, int, int> qhl(Rect r) => Tuple.Create(r.pos.x, r.pos.y, r.size.w, r.size.h);
+    internal static Tuple<int, int, int, int> rectTuple(Rect r) => Tuple.Create(r.pos.x, r.pos.y, r.size.w, r.size.h);
 
-    internal static bool qho<T>(T item, FSharpList<T> list) => ListModule.Contains(item, list);
-    internal static bool qhp<T>(T item, FSharpList<T> list) => ListModule.Contains(item, list);
+    internal static bool isMember<T>(T item, FSharpList<T> list) => ListModule.Contains(item, list);
+    internal static bool isInZorder<T>(T item, FSharpList<T> list) => ListModule.Contains(item, list);
 
     internal sealed partial class TaskbarOrderTimerCallback
     {
@@ -179,7 +179,7 @@ namespace EventBindings
     /// <summary>A window above front that a restack must keep above it: visible, not excluded, not the group's.</summary>
     internal sealed partial class IsSelectableWindowPredicate
     {
-      public override bool Invoke(IntPtr h) => h != front && !ListModule.Contains(h, excluded) && NativeWindowApi.IsWindowVisible(h) && !qhh(@this, h);
+      public override bool Invoke(IntPtr h) => h != front && !ListModule.Contains(h, excluded) && NativeWindowApi.IsWindowVisible(h) && !isGroupHandle(@this, h);
     }
 
     internal sealed partial class RepaintStripAction
@@ -284,7 +284,7 @@ namespace EventBindings
     internal sealed partial class GuardedFrontCheck
     {
       public override bool Invoke(Unit unitVar0) =>
-        qhh(@this, strip.hwnd) && qhh(@this, front) && ListModule.ForAll(normal, guards) && qhi(@this, boundary) && strip.tryInsertAfter(front);
+        isGroupHandle(@this, strip.hwnd) && isGroupHandle(@this, front) && ListModule.ForAll(normal, guards) && isUsableBoundary(@this, boundary) && strip.tryInsertAfter(front);
     }
 
     /// <summary>The window is here by the (stable or cached) state, or in the preview's stack.</summary>
