@@ -456,8 +456,8 @@ public static partial class Program
         }
         /// <summary>An entry for the same tab: the same title of the same program.</summary>
         public override bool Invoke(ClosedTabInfo info) {
-            return string.Equals(info.nej, OptionModule.DefaultValue("", this.Tab.pub))
-                && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(info.nek, this.Tab.pud);
+            return string.Equals(info.title, OptionModule.DefaultValue("", this.Tab.pub))
+                && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(info.program, this.Tab.pud);
         }
     }
     [System.Serializable]

@@ -7,46 +7,46 @@ using Qualerel;
 public static partial class Program
 {
     /// <summary>
-    /// A closed tab that can be opened again: nei its name, nej its title, nek its program, nel
-    /// pinned, nem / nen / neo its fill, underline and border colours, nep its own alignment, neq
-    /// the group it was in, ner its index there, nes the window that stood for the group, net
-    /// when it was closed, neu whether it came from the saved session, nev whether its window may
-    /// still be on the taskbar, new its window's rectangle, nex its group's desktop, ney the index
-    /// of the saved group it was restored from, nez when its window was last seen, nfa the
-    /// identities of its group's tabs, nfb its index in its saved group.
+    /// A closed tab that can be opened again: name its name, title its title, program its program, pinned
+    /// pinned, fillColor / underlineColor / borderColor its fill, underline and border colours, align its own alignment, group
+    /// the group it was in, indexInGroup its index there, groupHwnd the window that stood for the group, net
+    /// when it was closed, fromSavedSession whether it came from the saved session, mayBeOnTaskbar whether its window may
+    /// still be on the taskbar, new its window's rectangle, desktop its group's desktop, savedGroupIndex the index
+    /// of the saved group it was restored from, lastSeen when its window was last seen, groupTabIdentities the
+    /// identities of its group's tabs, indexInSavedGroup its index in its saved group.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ClosedTabInfo
     {
-        public string nei { get; }
-        public string nej { get; }
-        public FSharpOption<string> nek { get; }
-        public bool nel { get; }
-        public FSharpOption<Color> nem { get; }
-        public FSharpOption<Color> nen { get; }
-        public FSharpOption<Color> neo { get; }
-        public FSharpOption<TabAlign> nep { get; }
-        public GroupRef neq { get; }
-        public int ner { get; }
-        public IntPtr nes { get; }
+        public string name { get; }
+        public string title { get; }
+        public FSharpOption<string> program { get; }
+        public bool pinned { get; }
+        public FSharpOption<Color> fillColor { get; }
+        public FSharpOption<Color> underlineColor { get; }
+        public FSharpOption<Color> borderColor { get; }
+        public FSharpOption<TabAlign> align { get; }
+        public GroupRef group { get; }
+        public int indexInGroup { get; }
+        public IntPtr groupHwnd { get; }
         public DateTime net { get; }
-        public bool neu { get; }
-        public bool nev { get; }
+        public bool fromSavedSession { get; }
+        public bool mayBeOnTaskbar { get; }
         public FSharpOption<Tuple<int, int, int, int>> @new { get; }
-        public FSharpOption<Guid> nex { get; }
-        public FSharpOption<int> ney { get; }
-        public FSharpOption<DateTime> nez { get; }
-        public FSharpList<string> nfa { get; }
-        public int nfb { get; }
+        public FSharpOption<Guid> desktop { get; }
+        public FSharpOption<int> savedGroupIndex { get; }
+        public FSharpOption<DateTime> lastSeen { get; }
+        public FSharpList<string> groupTabIdentities { get; }
+        public int indexInSavedGroup { get; }
 
-        public ClosedTabInfo(string nei, string nej, FSharpOption<string> nek, bool nel, FSharpOption<Color> nem, FSharpOption<Color> nen, FSharpOption<Color> neo,
-            FSharpOption<TabAlign> nep, GroupRef neq, int ner, IntPtr nes, DateTime net, bool neu, bool nev, FSharpOption<Tuple<int, int, int, int>> @new,
-            FSharpOption<Guid> nex, FSharpOption<int> ney, FSharpOption<DateTime> nez, FSharpList<string> nfa, int nfb)
+        public ClosedTabInfo(string name, string title, FSharpOption<string> program, bool pinned, FSharpOption<Color> fillColor, FSharpOption<Color> underlineColor, FSharpOption<Color> borderColor,
+            FSharpOption<TabAlign> align, GroupRef group, int indexInGroup, IntPtr groupHwnd, DateTime net, bool fromSavedSession, bool mayBeOnTaskbar, FSharpOption<Tuple<int, int, int, int>> @new,
+            FSharpOption<Guid> desktop, FSharpOption<int> savedGroupIndex, FSharpOption<DateTime> lastSeen, FSharpList<string> groupTabIdentities, int indexInSavedGroup)
         {
-            this.nei = nei; this.nej = nej; this.nek = nek; this.nel = nel; this.nem = nem; this.nen = nen; this.neo = neo; this.nep = nep;
-            this.neq = neq; this.ner = ner; this.nes = nes; this.net = net; this.neu = neu; this.nev = nev; this.@new = @new;
-            this.nex = nex; this.ney = ney; this.nez = nez; this.nfa = nfa; this.nfb = nfb;
+            this.name = name; this.title = title; this.program = program; this.pinned = pinned; this.fillColor = fillColor; this.underlineColor = underlineColor; this.borderColor = borderColor; this.align = align;
+            this.group = group; this.indexInGroup = indexInGroup; this.groupHwnd = groupHwnd; this.net = net; this.fromSavedSession = fromSavedSession; this.mayBeOnTaskbar = mayBeOnTaskbar; this.@new = @new;
+            this.desktop = desktop; this.savedGroupIndex = savedGroupIndex; this.lastSeen = lastSeen; this.groupTabIdentities = groupTabIdentities; this.indexInSavedGroup = indexInSavedGroup;
         }
     }
 }

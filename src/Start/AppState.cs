@@ -542,23 +542,23 @@ public static partial class Program
             FSharpOption<string> program = FSharpOption<string>.Some(new WindowProcessPathLookup(this).Invoke(hwnd));
             string title = Win.text(hwnd);
             FSharpOption<ClosedTabInfo> found = ListModule.TryFind(FuncConvert.FromFunc<ClosedTabInfo, bool>(c =>
-                c.nej == title && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(c.nek, program)), new FilterClosedTabs(ClosedTabIsTabbed.Instance).Invoke(closedTabCache.value));
+                c.title == title && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(c.program, program)), new FilterClosedTabs(ClosedTabIsTabbed.Instance).Invoke(closedTabCache.value));
             FSharpOption<IGroup> g = found == null ? null : closedInfoGroupForReturn(hwnd, found.Value);
             if (g == null) return false;
             ClosedTabInfo info = found.Value;
             closedTabCache.set(ListModule.Filter(FuncConvert.FromFunc<ClosedTabInfo, bool>(c => !ReferenceEquals(c, info)), closedTabCache.value));
             WindowGroup wg = ((GroupInfo)g.Value).group;
             FSharpList<IntPtr> order = g.Value.visualOrder.listValue;
-            wg.addWindow(hwnd, false, info.nep, FSharpOption<bool>.Some(info.nel), info.ner > 0 && info.ner <= order.Length ? FSharpOption<IntPtr>.Some(order[info.ner - 1]) : null, null);
-            if (info.nei != "") wg.setTabName(hwnd, FSharpOption<string>.Some(info.nei));
-            foreach (Tuple<TabColorType, FSharpOption<Color>> color in new[] { Tuple.Create(TabColorType.Fill, info.nem), Tuple.Create(TabColorType.Underline, info.nen), Tuple.Create(TabColorType.Border, info.neo) })
+            wg.addWindow(hwnd, false, info.align, FSharpOption<bool>.Some(info.pinned), info.indexInGroup > 0 && info.indexInGroup <= order.Length ? FSharpOption<IntPtr>.Some(order[info.indexInGroup - 1]) : null, null);
+            if (info.name != "") wg.setTabName(hwnd, FSharpOption<string>.Some(info.name));
+            foreach (Tuple<TabColorType, FSharpOption<Color>> color in new[] { Tuple.Create(TabColorType.Fill, info.fillColor), Tuple.Create(TabColorType.Underline, info.underlineColor), Tuple.Create(TabColorType.Border, info.borderColor) })
                 if (color.Item2 != null) wg.ts.setTabColor(Tab.NewTab(hwnd), color.Item1, color.Item2);
             publishTabState(g.Value, hwnd);
             return true;
         }
 
         /// <summary>The group a closed tab goes back to: the group of the window that stood for its group, if it is still tabbed.</summary>
-        internal FSharpOption<IGroup> findGroupForClosedInfo(ClosedTabInfo info) => groupOfWindow(info.nes);
+        internal FSharpOption<IGroup> findGroupForClosedInfo(ClosedTabInfo info) => groupOfWindow(info.groupHwnd);
 
         /// <summary>The pass put off while tab monitoring was suspended.</summary>
         internal void refresh() => updateAppWindows();

@@ -82,9 +82,9 @@ public static partial class Program
         return d == null ? Display.Shown : d.Value.displayValue;
     }
 
-    /// <summary>True while the group the closed tab was in (its standing window nes) is still tabbed.</summary>
+    /// <summary>True while the group the closed tab was in (its standing window groupHwnd) is still tabbed.</summary>
     internal static bool closedTabIsTabbed(ClosedTabInfo info) =>
-        GlobalServices.Services.get<IProgram>().groupOfWindow(info.nes) != null;
+        GlobalServices.Services.get<IProgram>().groupOfWindow(info.groupHwnd) != null;
 
     /// <summary>
     /// Whether the window planned for a saved tab goes back to the group at index: it does when its
