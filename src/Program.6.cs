@@ -251,13 +251,13 @@ public static partial class Program
             this.Tab = tab;
         }
         /// <summary>
-        /// Adds the window using its saved alignment, if there is one, and its saved pue flag. An
+        /// Adds the window using its saved alignment, if there is one, and its saved pinned flag. An
         /// exception is passed on to the caller.
         /// </summary>
         public override Unit Invoke(WindowGroup wg) {
             try {
-                wg.addWindow(this.hwnd, false, OptionModule.Map(SavedAlignConverter.Instance, this.Tab.pui),
-                    FSharpOption<bool>.Some(this.Tab.pue), null, null);
+                wg.addWindow(this.hwnd, false, OptionModule.Map(SavedAlignConverter.Instance, this.Tab.align),
+                    FSharpOption<bool>.Some(this.Tab.pinned), null, null);
             } 
             catch (Exception) {
                 throw;
@@ -387,8 +387,8 @@ public static partial class Program
         /// </summary>
         public override Unit Invoke(SavedSession.PlannedTab t) {
             SavedTabState.SavedTab sav = t.prj;
-            // A missing pub value becomes the empty string, so the record always has text.
-            string text = Microsoft.FSharp.Core.OptionModule.DefaultValue("", sav.pub);
+            // A missing title value becomes the empty string, so the record always has text.
+            string text = Microsoft.FSharp.Core.OptionModule.DefaultValue("", sav.title);
             switch (t.prp.Tag) {
                 case 1:
                 case 3:
@@ -412,18 +412,18 @@ public static partial class Program
             // keeps repeated restores from filling the cache with duplicates.
             if (!ListModule.Exists(new ClosedTabMatcher(sav), this.@this.closedTabCache.value)) {
                 SavedSession.PendingTab pending = SavedSession.pendingOfPlanned(t);
-                string name = OptionModule.DefaultValue("", pending.pqj.pua);
-                FSharpOption<string> pubLink = pending.pqj.pud;
-                bool write = pending.pqj.pue;
-                FSharpOption<Color> fillTabColor = OptionModule.Bind(SavedFillColorParser.Instance, pending.pqj.puf);
-                FSharpOption<Color> underlineTabColor = OptionModule.Bind(SavedUnderlineColorParser.Instance, pending.pqj.pug);
-                FSharpOption<Color> colorTabBorder = OptionModule.Bind(SavedBorderColorParser.Instance, pending.pqj.puh);
-                FSharpOption<TabAlign> align = OptionModule.Map(SavedAlignMapper.Instance, pending.pqj.pui);
+                string name = OptionModule.DefaultValue("", pending.pqj.name);
+                FSharpOption<string> pubLink = pending.pqj.program;
+                bool write = pending.pqj.pinned;
+                FSharpOption<Color> fillTabColor = OptionModule.Bind(SavedFillColorParser.Instance, pending.pqj.fillColor);
+                FSharpOption<Color> underlineTabColor = OptionModule.Bind(SavedUnderlineColorParser.Instance, pending.pqj.underlineColor);
+                FSharpOption<Color> colorTabBorder = OptionModule.Bind(SavedBorderColorParser.Instance, pending.pqj.borderColor);
+                FSharpOption<TabAlign> align = OptionModule.Map(SavedAlignMapper.Instance, pending.pqj.align);
                 // The original group is stored as a saved token built from prv rather than as a
                 // live group, so the record still makes sense if that group no longer exists.
                 GroupRef originalGroup = GroupRef.NewSavedToken(Group.prv);
                 int originalIndex = pending.pqk;
-                IntPtr groupRepresentationHwnd = pending.pqj.ptz;
+                IntPtr groupRepresentationHwnd = pending.pqj.hwnd;
                 DateTime time = System.DateTime.Now;
                 bool populatedFromSession = pending.pql;
                 val = t.prp;
@@ -431,13 +431,13 @@ public static partial class Program
                 // The record is flagged as a taskbar suspect exactly when the planned outcome was
                 // Ambiguous.
                 bool closingTabTaskbarSuspect = val.Equals(other, LanguagePrimitives.GenericEqualityComparer);
-                Microsoft.FSharp.Core.FSharpOption<Tuple<int, int, int, int>> originalRect = pending.pqj.puc;
+                Microsoft.FSharp.Core.FSharpOption<Tuple<int, int, int, int>> originalRect = pending.pqj.rect;
                 // The index of the group that was being restored is kept as the terminal index, so
                 // the tab can be traced back to it.
                 Microsoft.FSharp.Core.FSharpOption<int> terminalIdx = FSharpOption<int>.Some(GroupIndex);
                 ClosedTabInfo entry = new ClosedTabInfo(name, text, pubLink, write, fillTabColor, underlineTabColor, colorTabBorder, align,
                     originalGroup, originalIndex, groupRepresentationHwnd, time, populatedFromSession, closingTabTaskbarSuspect, originalRect,
-                    RestorePosition.desktop(Group.prw), terminalIdx, pending.pqj.puj, Group.pru, t.prn);
+                    RestorePosition.desktop(Group.prw), terminalIdx, pending.pqj.lastSeen, Group.pru, t.prn);
                 // The new record goes through the truncator, so the cache never grows past its
                 // limit.
                 this.@this.closedTabCache.map(new ClosedTabCacheTruncator(this.@this, entry));
@@ -456,8 +456,8 @@ public static partial class Program
         }
         /// <summary>An entry for the same tab: the same title of the same program.</summary>
         public override bool Invoke(ClosedTabInfo info) {
-            return string.Equals(info.title, OptionModule.DefaultValue("", this.Tab.pub))
-                && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(info.program, this.Tab.pud);
+            return string.Equals(info.title, OptionModule.DefaultValue("", this.Tab.title))
+                && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(info.program, this.Tab.program);
         }
     }
     [System.Serializable]

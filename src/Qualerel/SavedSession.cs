@@ -18,8 +18,8 @@ namespace Qualerel {
       // Inclusive range, so no groups or an empty group yields nothing.
       foreach (var groupIndex in Operators.OperatorIntrinsics.RangeInt32(0, 1, groups.Length - 1)) {
         var group = groups[groupIndex];
-        foreach (var i in Operators.OperatorIntrinsics.RangeInt32(0, 1, group.stu.Length - 1)) {
-          var st = group.stu[i];
+        foreach (var i in Operators.OperatorIntrinsics.RangeInt32(0, 1, group.tabs.Length - 1)) {
+          var st = group.tabs[i];
           // Tabs without an identity are skipped.
           var id = identityOf(st);
           // The key is the same (group index, tab index) pair that is yielded. sts is only called

@@ -89,7 +89,7 @@ public static partial class TabEdges
   public static TabEdges.Edge restoredEdge(TabEdges.Allowed allowed, SavedTabState.SavedTab t) {
     // The result is whatever fallback returns for allowed and the saved edge, not the saved edge
     // directly.
-    return TabEdges.fallback(allowed, TabEdges.edgeOfSaved(t.tfe));
+    return TabEdges.fallback(allowed, TabEdges.edgeOfSaved(t.edge));
   }
 
   public static double dragPreviewScale

@@ -93,7 +93,7 @@ namespace Qualerel
         public static PendingTab pendingOfPlanned(PlannedTab t) => new PendingTab(t.prj, t.prn, true);
 
         /// <summary>The program a saved tab shows; a tab without one cannot be matched to a window.</summary>
-        public static FSharpOption<string> identityOf(SavedTabState.SavedTab t) => t.pud;
+        public static FSharpOption<string> identityOf(SavedTabState.SavedTab t) => t.program;
 
         /// <summary>The first order, then what only the second has, each window once.</summary>
         public static FSharpList<IntPtr> mergedOrder(FSharpList<IntPtr> first, FSharpList<IntPtr> second)
@@ -108,8 +108,8 @@ namespace Qualerel
         /// </summary>
         internal static bool sts(DateTime now, double seedMaxAgeDays, double closedTabMaxAgeDays, FSharpList<SavedGroup> groups, int groupIndex, string id, SavedTabState.SavedTab st)
         {
-            if (st.puj != null && (now - st.puj.Value).TotalDays > Math.Max(seedMaxAgeDays, closedTabMaxAgeDays)) return true;
-            return groups.Take(groupIndex).Any(g => g.stu.Any(t => identityOf(t)?.Value == id));
+            if (st.lastSeen != null && (now - st.lastSeen.Value).TotalDays > Math.Max(seedMaxAgeDays, closedTabMaxAgeDays)) return true;
+            return groups.Take(groupIndex).Any(g => g.tabs.Any(t => identityOf(t)?.Value == id));
         }
     }
 }

@@ -69,33 +69,33 @@ namespace Qualerel
         }
 
         /// <summary>
-        /// One tab: ptz its window when saved, pua its name given by the user, pub its title, puc its
-        /// window's rectangle (x, y, width, height), pud the program it shows (its identity), pue
-        /// pinned, puf / pug / puh its fill, underline and border colours (RRGGBBAA), pui its own
-        /// alignment, puj when its window was last seen, tfe its edge.
+        /// One tab: hwnd its window when saved, name its name given by the user, title its title, rect its
+        /// window's rectangle (x, y, width, height), program the program it shows (its identity), pinned
+        /// pinned, fillColor / underlineColor / borderColor its fill, underline and border colours (RRGGBBAA), align its own
+        /// alignment, lastSeen when its window was last seen, edge its edge.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class SavedTab
         {
-            public IntPtr ptz { get; }
-            public FSharpOption<string> pua { get; }
-            public FSharpOption<string> pub { get; }
-            public FSharpOption<Tuple<int, int, int, int>> puc { get; }
-            public FSharpOption<string> pud { get; }
-            public bool pue { get; }
-            public FSharpOption<string> puf { get; }
-            public FSharpOption<string> pug { get; }
-            public FSharpOption<string> puh { get; }
-            public FSharpOption<SavedAlign> pui { get; }
-            public FSharpOption<DateTime> puj { get; }
-            public SavedEdge tfe { get; }
+            public IntPtr hwnd { get; }
+            public FSharpOption<string> name { get; }
+            public FSharpOption<string> title { get; }
+            public FSharpOption<Tuple<int, int, int, int>> rect { get; }
+            public FSharpOption<string> program { get; }
+            public bool pinned { get; }
+            public FSharpOption<string> fillColor { get; }
+            public FSharpOption<string> underlineColor { get; }
+            public FSharpOption<string> borderColor { get; }
+            public FSharpOption<SavedAlign> align { get; }
+            public FSharpOption<DateTime> lastSeen { get; }
+            public SavedEdge edge { get; }
 
-            public SavedTab(IntPtr ptz, FSharpOption<string> pua, FSharpOption<string> pub, FSharpOption<Tuple<int, int, int, int>> puc, FSharpOption<string> pud, bool pue,
-                FSharpOption<string> puf, FSharpOption<string> pug, FSharpOption<string> puh, FSharpOption<SavedAlign> pui, FSharpOption<DateTime> puj, SavedEdge tfe)
+            public SavedTab(IntPtr hwnd, FSharpOption<string> name, FSharpOption<string> title, FSharpOption<Tuple<int, int, int, int>> rect, FSharpOption<string> program, bool pinned,
+                FSharpOption<string> fillColor, FSharpOption<string> underlineColor, FSharpOption<string> borderColor, FSharpOption<SavedAlign> align, FSharpOption<DateTime> lastSeen, SavedEdge edge)
             {
-                this.ptz = ptz; this.pua = pua; this.pub = pub; this.puc = puc; this.pud = pud; this.pue = pue;
-                this.puf = puf; this.pug = pug; this.puh = puh; this.pui = pui; this.puj = puj; this.tfe = tfe;
+                this.hwnd = hwnd; this.name = name; this.title = title; this.rect = rect; this.program = program; this.pinned = pinned;
+                this.fillColor = fillColor; this.underlineColor = underlineColor; this.borderColor = borderColor; this.align = align; this.lastSeen = lastSeen; this.edge = edge;
             }
         }
 
@@ -112,18 +112,18 @@ namespace Qualerel
         internal static JObject tabToJson(SavedTab t)
         {
             return props(
-                Tuple.Create("hwnd", (JToken)t.ptz.ToInt64()),
-                Tuple.Create("name", some(t.pua, v => v)),
-                Tuple.Create("title", some(t.pub, v => v)),
-                Tuple.Create("rect", some(t.puc, r => (JToken)new JArray(r.Item1, r.Item2, r.Item3, r.Item4))),
-                Tuple.Create("program", some(t.pud, v => v)),
-                Tuple.Create("pinned", (JToken)t.pue),
-                Tuple.Create("fillColor", some(t.puf, v => v)),
-                Tuple.Create("underlineColor", some(t.pug, v => v)),
-                Tuple.Create("borderColor", some(t.puh, v => v)),
-                Tuple.Create("align", some(t.pui, a => (JToken)(a.Tag == SavedAlign.Tags.AlignEnd ? "end" : "start"))),
-                Tuple.Create("seen", some(t.puj, v => v)),
-                Tuple.Create("edge", (JToken)t.tfe.Tag));
+                Tuple.Create("hwnd", (JToken)t.hwnd.ToInt64()),
+                Tuple.Create("name", some(t.name, v => v)),
+                Tuple.Create("title", some(t.title, v => v)),
+                Tuple.Create("rect", some(t.rect, r => (JToken)new JArray(r.Item1, r.Item2, r.Item3, r.Item4))),
+                Tuple.Create("program", some(t.program, v => v)),
+                Tuple.Create("pinned", (JToken)t.pinned),
+                Tuple.Create("fillColor", some(t.fillColor, v => v)),
+                Tuple.Create("underlineColor", some(t.underlineColor, v => v)),
+                Tuple.Create("borderColor", some(t.borderColor, v => v)),
+                Tuple.Create("align", some(t.align, a => (JToken)(a.Tag == SavedAlign.Tags.AlignEnd ? "end" : "start"))),
+                Tuple.Create("seen", some(t.lastSeen, v => v)),
+                Tuple.Create("edge", (JToken)t.edge.Tag));
         }
 
         internal static SavedTab tabOfJson(JObject o)
@@ -145,7 +145,7 @@ namespace Qualerel
         public static JArray toJson(FSharpList<SavedGroup> groups)
         {
             return new JArray(groups.Select(g => props(
-                Tuple.Create("tabs", (JToken)new JArray(g.stu.Select(tabToJson))),
+                Tuple.Create("tabs", (JToken)new JArray(g.tabs.Select(tabToJson))),
                 Tuple.Create("tabPosition", some(g.tabPosition, v => v)),
                 Tuple.Create("snapTabHeightMargin", some(g.snapTabHeightMargin, v => v)),
                 Tuple.Create("lockWindowPosition", some(g.lockWindowPosition, v => v)),
@@ -172,14 +172,14 @@ namespace Qualerel
     }
 
     /// <summary>
-    /// One saved group: stu its tabs in order, then the group's own tab position, snap margin and
+    /// One saved group: tabs its tabs in order, then the group's own tab position, snap margin and
     /// position lock (None where it had none of its own), its window when saved and its desktop.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class SavedGroup
     {
-        public FSharpList<SavedTabState.SavedTab> stu { get; }
+        public FSharpList<SavedTabState.SavedTab> tabs { get; }
         public FSharpOption<string> tabPosition { get; }
         public FSharpOption<bool> snapTabHeightMargin { get; }
         public FSharpOption<bool> lockWindowPosition { get; }
@@ -188,10 +188,10 @@ namespace Qualerel
         /// <summary>The group's tab room when snapping or moving (its snapTabMarginMode).</summary>
         public FSharpOption<string> snapTabMarginMode { get; }
 
-        public SavedGroup(FSharpList<SavedTabState.SavedTab> stu, FSharpOption<string> tabPosition, FSharpOption<bool> snapTabHeightMargin,
+        public SavedGroup(FSharpList<SavedTabState.SavedTab> tabs, FSharpOption<string> tabPosition, FSharpOption<bool> snapTabHeightMargin,
             FSharpOption<bool> lockWindowPosition, IntPtr hwnd, FSharpOption<Guid> desktop, FSharpOption<string> snapTabMarginMode = null)
         {
-            this.stu = stu; this.tabPosition = tabPosition; this.snapTabHeightMargin = snapTabHeightMargin;
+            this.tabs = tabs; this.tabPosition = tabPosition; this.snapTabHeightMargin = snapTabHeightMargin;
             this.lockWindowPosition = lockWindowPosition; this.hwnd = hwnd; this.desktop = desktop; this.snapTabMarginMode = snapTabMarginMode;
         }
     }

@@ -421,7 +421,7 @@ public static partial class Program
                 new SavedGroup(ListModule.Map(FuncConvert.FromFunc<IntPtr, SavedTabState.SavedTab>(h => savedTabOf(g, h)), GroupOrderTuple.Instance.Invoke(g).Item2),
                     g.perGroupTabPositionValue == null ? null : FSharpOption<string>.Some(g.perGroupTabPositionValue), FSharpOption<bool>.Some(g.snapTabHeightMargin),
                     FSharpOption<bool>.Some(g.lockWindowPosition), g.hwnd, g.desktopHome, OptionModule.OfObj(((GroupInfo)g).group.snapTabMarginMode))), groups);
-            JArray json = SavedTabState.toJson(ListModule.Filter(FuncConvert.FromFunc<SavedGroup, bool>(g => !g.stu.IsEmpty), saved));
+            JArray json = SavedTabState.toJson(ListModule.Filter(FuncConvert.FromFunc<SavedGroup, bool>(g => !g.tabs.IsEmpty), saved));
             if (!JToken.DeepEquals(json, settings.getValue(TabGroupsKey) as JToken)) settings.setValue(Tuple.Create(TabGroupsKey, (object)json));
         }
 
@@ -444,11 +444,11 @@ public static partial class Program
                 var identity = free.ToDictionary(h => h, h => pathOf.Invoke(h));
                 var resolved = new Dictionary<Tuple<int, int>, IntPtr>();
                 for (int gi = 0; gi < saved.Length; gi++)
-                    for (int ti = 0; ti < saved[gi].stu.Length; ti++)
+                    for (int ti = 0; ti < saved[gi].tabs.Length; ti++)
                     {
-                        SavedTabState.SavedTab st = saved[gi].stu[ti];
-                        if (identity.ContainsKey(st.ptz) && !resolved.ContainsValue(st.ptz) && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(SavedSession.identityOf(st), FSharpOption<string>.Some(identity[st.ptz])))
-                            resolved[Tuple.Create(gi, ti)] = st.ptz;
+                        SavedTabState.SavedTab st = saved[gi].tabs[ti];
+                        if (identity.ContainsKey(st.hwnd) && !resolved.ContainsValue(st.hwnd) && LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(SavedSession.identityOf(st), FSharpOption<string>.Some(identity[st.hwnd])))
+                            resolved[Tuple.Create(gi, ti)] = st.hwnd;
                     }
                 var open = new HashSet<Tuple<int, int>>();
                 foreach (Tuple<string, Tuple<int, int, SavedTabState.SavedTab>> entry in SavedSession.SavedTabSequence(DateTime.Now, SessionMaxAgeDays, SessionMaxAgeDays, saved, resolved).ToList())
@@ -466,9 +466,9 @@ public static partial class Program
                 {
                     SavedGroup sg = saved[gi];
                     var pg = new SavedSession.PlannedGroup(sg.tabPosition, sg.snapTabHeightMargin, sg.lockWindowPosition,
-                        ListModule.Choose(FuncConvert.FromFunc<SavedTabState.SavedTab, FSharpOption<string>>(SavedSession.identityOf), sg.stu), sg.hwnd, sg.desktop);
+                        ListModule.Choose(FuncConvert.FromFunc<SavedTabState.SavedTab, FSharpOption<string>>(SavedSession.identityOf), sg.tabs), sg.hwnd, sg.desktop);
                     int index = gi;
-                    FSharpList<SavedSession.PlannedTab> planned = ListModule.OfSeq(sg.stu.Select((st, ti) =>
+                    FSharpList<SavedSession.PlannedTab> planned = ListModule.OfSeq(sg.tabs.Select((st, ti) =>
                     {
                         IntPtr h;
                         var key = Tuple.Create(index, ti);
@@ -499,15 +499,15 @@ public static partial class Program
         /// <summary>A restored tab: what the program keeps for it is taken from the saved tab, then its window joins the group.</summary>
         void restoreTab(IGroup g, IntPtr hwnd, SavedTabState.SavedTab st)
         {
-            OptionModule.Iterate(new WindowNameSetter(this, hwnd), st.pua);
-            OptionModule.Iterate(new WindowFillColorSetter(this, hwnd), OptionModule.Bind(FillColorParser.Instance, st.puf));
-            OptionModule.Iterate(new WindowUnderlineColorSetter(this, hwnd), OptionModule.Bind(UnderlineColorParser.Instance, st.pug));
-            OptionModule.Iterate(new WindowBorderColorSetter(this, hwnd), OptionModule.Bind(BorderColorParser.Instance, st.puh));
-            OptionModule.Iterate(new WindowAlignmentSetter(this, hwnd), st.pui);
-            if (st.pue) windowPinned.set(windowPinned.value.Add(hwnd));
+            OptionModule.Iterate(new WindowNameSetter(this, hwnd), st.name);
+            OptionModule.Iterate(new WindowFillColorSetter(this, hwnd), OptionModule.Bind(FillColorParser.Instance, st.fillColor));
+            OptionModule.Iterate(new WindowUnderlineColorSetter(this, hwnd), OptionModule.Bind(UnderlineColorParser.Instance, st.underlineColor));
+            OptionModule.Iterate(new WindowBorderColorSetter(this, hwnd), OptionModule.Bind(BorderColorParser.Instance, st.borderColor));
+            OptionModule.Iterate(new WindowAlignmentSetter(this, hwnd), st.align);
+            if (st.pinned) windowPinned.set(windowPinned.value.Add(hwnd));
             WindowGroup wg = ((GroupInfo)g).group;
             new WindowAdder(hwnd, st).Invoke(wg);
-            if (st.pua != null) wg.setTabName(hwnd, st.pua);
+            if (st.name != null) wg.setTabName(hwnd, st.name);
             foreach (Tuple<TabColorType, Cell<Map2<IntPtr, Color>>> color in new[] { Tuple.Create(TabColorType.Fill, windowFillColor),
                 Tuple.Create(TabColorType.Underline, windowUnderlineColor), Tuple.Create(TabColorType.Border, windowBorderColor) })
                 if (color.Item2.value.map.ContainsKey(hwnd)) wg.ts.setTabColor(Tab.NewTab(hwnd), color.Item1, color.Item2.value.map.TryFind(hwnd));

@@ -19,15 +19,15 @@ public class SettingsTests : WithProgramServices
         new SettingsStore().setValue(Tuple.Create("tabGroups", (object)SavedTabState.toJson(ListModule.OfArray(new[] { group }))));
 
         var restored = SavedTabState.ofJson((JToken)new SettingsStore().getValue("tabGroups")).Head;
-        var back = restored.stu.Head;
-        Assert.Equal("Mail", back.pua.Value);
-        Assert.Equal("Inbox", back.pub.Value);
-        Assert.True(back.pue);
-        Assert.Equal("FF000080", back.puf.Value);
-        Assert.Null(back.pug);
-        Assert.Equal("00FF00FF", back.puh.Value);
-        Assert.Equal(SavedTabState.SavedAlign.AlignEnd, back.pui.Value);
-        Assert.Equal(SavedTabState.SavedEdge.EdgeLeft, back.tfe);
+        var back = restored.tabs.Head;
+        Assert.Equal("Mail", back.name.Value);
+        Assert.Equal("Inbox", back.title.Value);
+        Assert.True(back.pinned);
+        Assert.Equal("FF000080", back.fillColor.Value);
+        Assert.Null(back.underlineColor);
+        Assert.Equal("00FF00FF", back.borderColor.Value);
+        Assert.Equal(SavedTabState.SavedAlign.AlignEnd, back.align.Value);
+        Assert.Equal(SavedTabState.SavedEdge.EdgeLeft, back.edge);
         Assert.Equal(@"C:\apps\mail.exe", SavedSession.identityOf(back).Value);
         Assert.Equal("TopRight", restored.tabPosition.Value);
         Assert.True(restored.lockWindowPosition.Value);
