@@ -82,11 +82,11 @@ public static partial class Program
         public FSharpMap<IntPtr, Tuple<FSharpList<int>, DateTime>> restoreTargets;
         public int GroupIndex;
         /// <summary>
-        /// A planned tab with no prl value never matches, so it is not counted against this group.
+        /// A planned tab with no matchedHwnd value never matches, so it is not counted against this group.
         /// </summary>
         public override bool Invoke(SavedSession.PlannedTab t) {
-            if (t.prl != null) {
-                return ndx(this.@this, restoreTargets, GroupIndex, t.prl.Value);
+            if (t.matchedHwnd != null) {
+                return ndx(this.@this, restoreTargets, GroupIndex, t.matchedHwnd.Value);
             }
             return false;
         }
@@ -311,14 +311,14 @@ public static partial class Program
             this.Group = group;
         }
         /// <summary>
-        /// Records the group's prr, prs and prt options under the group's prv handle. A second call
+        /// Records the group's tabPosition, snapTabHeightMargin and lockWindowPosition options under the group's prv handle. A second call
         /// for the same handle replaces the first entry.
         /// </summary>
         public override Map2<IntPtr, Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>>> Invoke(Map2<IntPtr, Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>>> m) {
             IntPtr prv = this.Group.prv;
-            FSharpOption<string> item = this.Group.prr;
-            FSharpOption<bool> rows = this.Group.prs;
-            FSharpOption<bool> col = this.Group.prt;
+            FSharpOption<string> item = this.Group.tabPosition;
+            FSharpOption<bool> rows = this.Group.snapTabHeightMargin;
+            FSharpOption<bool> col = this.Group.lockWindowPosition;
             Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>> value = new Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>>(item, rows, col);
             return new Map2<IntPtr, Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>>>(m.map.Add(prv, value));
         }
@@ -386,10 +386,10 @@ public static partial class Program
         /// and 3 get past the switch. Every other tag returns without touching the cache.
         /// </summary>
         public override Unit Invoke(SavedSession.PlannedTab t) {
-            SavedTabState.SavedTab sav = t.prj;
+            SavedTabState.SavedTab sav = t.tab;
             // A missing title value becomes the empty string, so the record always has text.
             string text = Microsoft.FSharp.Core.OptionModule.DefaultValue("", sav.title);
-            switch (t.prp.Tag) {
+            switch (t.outcome.Tag) {
                 case 1:
                 case 3:
                     break;
@@ -401,7 +401,7 @@ public static partial class Program
                 default:
                     return null;
             }
-            SavedSession.Outcome val = t.prp;
+            SavedSession.Outcome val = t.outcome;
             SavedSession.Outcome other = SavedSession.Outcome.Ambiguous;
             if (val.Equals(other, LanguagePrimitives.GenericEqualityComparer)) {
                 if (this.@this.initState < 1) {
@@ -412,32 +412,32 @@ public static partial class Program
             // keeps repeated restores from filling the cache with duplicates.
             if (!ListModule.Exists(new ClosedTabMatcher(sav), this.@this.closedTabCache.value)) {
                 SavedSession.PendingTab pending = SavedSession.pendingOfPlanned(t);
-                string name = OptionModule.DefaultValue("", pending.pqj.name);
-                FSharpOption<string> pubLink = pending.pqj.program;
-                bool write = pending.pqj.pinned;
-                FSharpOption<Color> fillTabColor = OptionModule.Bind(SavedFillColorParser.Instance, pending.pqj.fillColor);
-                FSharpOption<Color> underlineTabColor = OptionModule.Bind(SavedUnderlineColorParser.Instance, pending.pqj.underlineColor);
-                FSharpOption<Color> colorTabBorder = OptionModule.Bind(SavedBorderColorParser.Instance, pending.pqj.borderColor);
-                FSharpOption<TabAlign> align = OptionModule.Map(SavedAlignMapper.Instance, pending.pqj.align);
+                string name = OptionModule.DefaultValue("", pending.tab.name);
+                FSharpOption<string> pubLink = pending.tab.program;
+                bool write = pending.tab.pinned;
+                FSharpOption<Color> fillTabColor = OptionModule.Bind(SavedFillColorParser.Instance, pending.tab.fillColor);
+                FSharpOption<Color> underlineTabColor = OptionModule.Bind(SavedUnderlineColorParser.Instance, pending.tab.underlineColor);
+                FSharpOption<Color> colorTabBorder = OptionModule.Bind(SavedBorderColorParser.Instance, pending.tab.borderColor);
+                FSharpOption<TabAlign> align = OptionModule.Map(SavedAlignMapper.Instance, pending.tab.align);
                 // The original group is stored as a saved token built from prv rather than as a
                 // live group, so the record still makes sense if that group no longer exists.
                 GroupRef originalGroup = GroupRef.NewSavedToken(Group.prv);
-                int originalIndex = pending.pqk;
-                IntPtr groupRepresentationHwnd = pending.pqj.hwnd;
+                int originalIndex = pending.indexInSavedGroup;
+                IntPtr groupRepresentationHwnd = pending.tab.hwnd;
                 DateTime time = System.DateTime.Now;
-                bool populatedFromSession = pending.pql;
-                val = t.prp;
+                bool populatedFromSession = pending.fromSavedSession;
+                val = t.outcome;
                 other = SavedSession.Outcome.Ambiguous;
                 // The record is flagged as a taskbar suspect exactly when the planned outcome was
                 // Ambiguous.
                 bool closingTabTaskbarSuspect = val.Equals(other, LanguagePrimitives.GenericEqualityComparer);
-                Microsoft.FSharp.Core.FSharpOption<Tuple<int, int, int, int>> originalRect = pending.pqj.rect;
+                Microsoft.FSharp.Core.FSharpOption<Tuple<int, int, int, int>> originalRect = pending.tab.rect;
                 // The index of the group that was being restored is kept as the terminal index, so
                 // the tab can be traced back to it.
                 Microsoft.FSharp.Core.FSharpOption<int> terminalIdx = FSharpOption<int>.Some(GroupIndex);
                 ClosedTabInfo entry = new ClosedTabInfo(name, text, pubLink, write, fillTabColor, underlineTabColor, colorTabBorder, align,
                     originalGroup, originalIndex, groupRepresentationHwnd, time, populatedFromSession, closingTabTaskbarSuspect, originalRect,
-                    RestorePosition.desktop(Group.prw), terminalIdx, pending.pqj.lastSeen, Group.pru, t.prn);
+                    RestorePosition.desktop(Group.desktop), terminalIdx, pending.tab.lastSeen, Group.tabIdentities, t.indexInSavedGroup);
                 // The new record goes through the truncator, so the cache never grows past its
                 // limit.
                 this.@this.closedTabCache.map(new ClosedTabCacheTruncator(this.@this, entry));

@@ -38,59 +38,59 @@ namespace Qualerel
             public static Outcome Expired { get; } = new Outcome(Tags.Expired);
         }
 
-        /// <summary>A saved group as planned: prr / prs / prt its own tab position, snap margin and
-        /// position lock, pru the identities of its tabs, prv its window when saved, prw its desktop.</summary>
+        /// <summary>A saved group as planned: tabPosition / snapTabHeightMargin / lockWindowPosition its own tab position, snap margin and
+        /// position lock, tabIdentities the identities of its tabs, prv its window when saved, desktop its desktop.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class PlannedGroup
         {
-            public FSharpOption<string> prr { get; }
-            public FSharpOption<bool> prs { get; }
-            public FSharpOption<bool> prt { get; }
-            public FSharpList<string> pru { get; }
+            public FSharpOption<string> tabPosition { get; }
+            public FSharpOption<bool> snapTabHeightMargin { get; }
+            public FSharpOption<bool> lockWindowPosition { get; }
+            public FSharpList<string> tabIdentities { get; }
             public IntPtr prv { get; }
-            public FSharpOption<Guid> prw { get; }
+            public FSharpOption<Guid> desktop { get; }
 
-            public PlannedGroup(FSharpOption<string> prr, FSharpOption<bool> prs, FSharpOption<bool> prt, FSharpList<string> pru, IntPtr prv, FSharpOption<Guid> prw)
+            public PlannedGroup(FSharpOption<string> tabPosition, FSharpOption<bool> snapTabHeightMargin, FSharpOption<bool> lockWindowPosition, FSharpList<string> tabIdentities, IntPtr prv, FSharpOption<Guid> desktop)
             {
-                this.prr = prr; this.prs = prs; this.prt = prt; this.pru = pru; this.prv = prv; this.prw = prw;
+                this.tabPosition = tabPosition; this.snapTabHeightMargin = snapTabHeightMargin; this.lockWindowPosition = lockWindowPosition; this.tabIdentities = tabIdentities; this.prv = prv; this.desktop = desktop;
             }
         }
 
-        /// <summary>A saved tab as planned: prj the tab, prl the window it was matched to, prn its
-        /// index in its saved group, prp what became of it.</summary>
+        /// <summary>A saved tab as planned: tab the tab, matchedHwnd the window it was matched to, indexInSavedGroup its
+        /// index in its saved group, outcome what became of it.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class PlannedTab
         {
-            public SavedTabState.SavedTab prj { get; }
-            public FSharpOption<IntPtr> prl { get; }
-            public int prn { get; }
-            public Outcome prp { get; }
+            public SavedTabState.SavedTab tab { get; }
+            public FSharpOption<IntPtr> matchedHwnd { get; }
+            public int indexInSavedGroup { get; }
+            public Outcome outcome { get; }
 
-            public PlannedTab(SavedTabState.SavedTab prj, FSharpOption<IntPtr> prl, int prn, Outcome prp)
+            public PlannedTab(SavedTabState.SavedTab tab, FSharpOption<IntPtr> matchedHwnd, int indexInSavedGroup, Outcome outcome)
             {
-                this.prj = prj; this.prl = prl; this.prn = prn; this.prp = prp;
+                this.tab = tab; this.matchedHwnd = matchedHwnd; this.indexInSavedGroup = indexInSavedGroup; this.outcome = outcome;
             }
         }
 
-        /// <summary>A saved tab waiting for its window: pqj the tab, pqk its index in its saved
-        /// group, pql whether it came from the saved session.</summary>
+        /// <summary>A saved tab waiting for its window: tab the tab, indexInSavedGroup its index in its saved
+        /// group, fromSavedSession whether it came from the saved session.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class PendingTab
         {
-            public SavedTabState.SavedTab pqj { get; }
-            public int pqk { get; }
-            public bool pql { get; }
+            public SavedTabState.SavedTab tab { get; }
+            public int indexInSavedGroup { get; }
+            public bool fromSavedSession { get; }
 
-            public PendingTab(SavedTabState.SavedTab pqj, int pqk, bool pql)
+            public PendingTab(SavedTabState.SavedTab tab, int indexInSavedGroup, bool fromSavedSession)
             {
-                this.pqj = pqj; this.pqk = pqk; this.pql = pql;
+                this.tab = tab; this.indexInSavedGroup = indexInSavedGroup; this.fromSavedSession = fromSavedSession;
             }
         }
 
-        public static PendingTab pendingOfPlanned(PlannedTab t) => new PendingTab(t.prj, t.prn, true);
+        public static PendingTab pendingOfPlanned(PlannedTab t) => new PendingTab(t.tab, t.indexInSavedGroup, true);
 
         /// <summary>The program a saved tab shows; a tab without one cannot be matched to a window.</summary>
         public static FSharpOption<string> identityOf(SavedTabState.SavedTab t) => t.program;

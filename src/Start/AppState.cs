@@ -479,13 +479,13 @@ public static partial class Program
                     if (!here.IsEmpty)
                     {
                         IGroup g = desktop.createGroup();
-                        OptionModule.Iterate(new GroupPositionSetter(g), pg.prr);
-                        OptionModule.Iterate(new SnapTabHeightMarginSetter(g), pg.prs);
-                        OptionModule.Iterate(new LockWindowPositionSetter(g), pg.prt);
-                        g.desktopHome = pg.prw;
+                        OptionModule.Iterate(new GroupPositionSetter(g), pg.tabPosition);
+                        OptionModule.Iterate(new SnapTabHeightMarginSetter(g), pg.snapTabHeightMargin);
+                        OptionModule.Iterate(new LockWindowPositionSetter(g), pg.lockWindowPosition);
+                        g.desktopHome = pg.desktop;
                         ((GroupInfo)g).group.snapTabMarginMode = OptionModule.ToObj(sg.snapTabMarginMode);
-                        OptionModule.Iterate(new SeedGroupDesktopSetter(this, pg), pg.prw);
-                        foreach (SavedSession.PlannedTab t in here) restoreTab(g, t.prl.Value, t.prj);
+                        OptionModule.Iterate(new SeedGroupDesktopSetter(this, pg), pg.desktop);
+                        foreach (SavedSession.PlannedTab t in here) restoreTab(g, t.matchedHwnd.Value, t.tab);
                     }
                     ListModule.Iterate(new PlannedTabApplier(this, gi, pg), planned);
                 }
