@@ -47,20 +47,20 @@ namespace Qualerel
         public DragAction(DragActionInfo info, int dragId)
         {
             this.info = info;
-            ptScreenCell = new Cell<Pt>(info.oxi);
-            hoverGroups = ListModule.DistinctBy(DragHelpers.TupleObjectSelector.Instance, ListModule.Choose(DragHelpers.GroupTargetSelector.Instance, info.oxd.values.listValue));
+            ptScreenCell = new Cell<Pt>(info.initialPt);
+            hoverGroups = ListModule.DistinctBy(DragHelpers.TupleObjectSelector.Instance, ListModule.Choose(DragHelpers.GroupTargetSelector.Instance, info.targets.values.listValue));
         }
 
         public Window captureWindow => captureWindowCell.value.Value;
         /// <summary>The drag image is the tab and its window at this scale.</summary>
         public double dragScale => TabEdges.dragPreviewScale;
         /// <summary>Some target is a side strip (left or right edge).</summary>
-        public bool hasSideTargets => ListModule.Exists(FuncConvert.FromFunc<IDragDropTarget, bool>(t => t is IGroupDragTarget g && g.runsAcross), info.oxd.values.listValue);
+        public bool hasSideTargets => ListModule.Exists(FuncConvert.FromFunc<IDragDropTarget, bool>(t => t is IGroupDragTarget g && g.runsAcross), info.targets.values.listValue);
         /// <summary>A drag over its own window puts the group back itself when it is cut short.</summary>
         public bool requiresOwnRollback => ownSession != null && !hasEnded;
         public bool isLeftMouseButtonDown() => KeyboardNative.IsKeyPressed(1);
 
-        FSharpOption<IDragDropTarget> targetOf(IntPtr hwnd) => new DragHelpers.TargetLookup(info.oxd).Invoke(hwnd);
+        FSharpOption<IDragDropTarget> targetOf(IntPtr hwnd) => new DragHelpers.TargetLookup(info.targets).Invoke(hwnd);
         object groupOf(IntPtr hwnd) => targetOf(hwnd)?.Value is IGroupDragTarget g ? g.group : null;
 
         public bool isOwnTarget(IntPtr hwnd) => ownGroup != null && ReferenceEquals(groupOf(hwnd), ownGroup.Value);
@@ -78,13 +78,13 @@ namespace Qualerel
             timer.Tick += new DragHelpers.EventForwarder(FuncConvert.FromFunc<object, FSharpFunc<EventArgs, Unit>>(sender => tracking)).Invoke;
             new DragHelpers.BeginDragAction { @this = this }.Invoke(null);
             if (hasEnded) return;
-            dragStateCell.value.Value.mouseMove(info.oxi);
+            dragStateCell.value.Value.mouseMove(info.initialPt);
             timer.Start();
         }
 
         /// <summary>Puts the drag image where the pointer holds it.</summary>
         public void placeImage(Pt pt) =>
-            OptionModule.Iterate(FuncConvert.FromAction<AnimationWindow>(w => w.Location = new Point(pt.x - (int)(info.oxh.x * dragScale), pt.y - (int)(info.oxh.y * dragScale))), animationWindowCell.value);
+            OptionModule.Iterate(FuncConvert.FromAction<AnimationWindow>(w => w.Location = new Point(pt.x - (int)(info.imageOffset.x * dragScale), pt.y - (int)(info.imageOffset.y * dragScale))), animationWindowCell.value);
 
         /// <summary>The topmost window under the point; the program's own windows count only when they are targets.</summary>
         IntPtr windowAt(Pt pt)
@@ -127,13 +127,13 @@ namespace Qualerel
                 if (target != null) dragEnter(target.Value, pt, false);
             }
             else targetOf(target.Value).Value.dragMove(pt);
-            info.oxm.Invoke(Tuple.Create(target == null ? FSharpOption<Pt>.Some(pt) : null, visible));
+            info.onPreview.Invoke(Tuple.Create(target == null ? FSharpOption<Pt>.Some(pt) : null, visible));
         }
 
         public void dragEnter(IntPtr hwnd, Pt pt, bool initial)
         {
             FSharpOption<IDragDropTarget> target = targetOf(hwnd);
-            activeTarget = target != null && target.Value.dragEnter(info.oxj, pt) ? FSharpOption<IntPtr>.Some(hwnd) : null;
+            activeTarget = target != null && target.Value.dragEnter(info.data, pt) ? FSharpOption<IntPtr>.Some(hwnd) : null;
             if (initial) overOwn = OptionModule.Exists(new DragHelpers.OwnTargetSkip { @this = this }, activeTarget);
         }
 
@@ -186,7 +186,7 @@ namespace Qualerel
                 if (drop)
                 {
                     if (activeTarget != null) new DragHelpers.TargetPointDropAction { @this = this, targetHwnd = activeTarget.Value, target = targetOf(activeTarget.Value).Value }.Invoke(pt);
-                    else info.oxn.Invoke(pt);
+                    else info.onDrop.Invoke(pt);
                     OptionModule.Iterate(DragHelpers.CompleteSessionAction.Instance, ownSession);
                 }
                 else if (ownSession != null)
@@ -206,7 +206,7 @@ namespace Qualerel
                 DragHelpers.ForEachDragNotification(this, DragHelpers.SafeInvokeStep.Instance, null);
                 DragHelpers.InvokeTabDragCallback(this, null);
                 // A drag that never began (a click) clears itself; one that did ends through the parent.
-                (began ? info.oxo : info.oxk).Invoke(null);
+                (began ? info.onEnd : info.onClear).Invoke(null);
             }
         }
 

@@ -83,7 +83,7 @@ namespace EventBindings
         /// <summary>The group's windows other than the dragged ones (the pivot aside) are not dragged.</summary>
         internal sealed partial class OtherWindowsPredicate
         {
-            public override bool Invoke(IntPtr hwnd) => hwnd == pivot || !isMember(hwnd, dragInfo.oqt);
+            public override bool Invoke(IntPtr hwnd) => hwnd == pivot || !isMember(hwnd, dragInfo.otherHwnds);
         }
 
         internal sealed partial class InsertBehindAnchor

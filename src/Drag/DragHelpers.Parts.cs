@@ -32,7 +32,7 @@ namespace EventBindings
         {
             public override Unit Invoke(Pt pt)
             {
-                if (!target.dragDrop(this.@this.info.oxj, pt)) this.@this.info.oxn.Invoke(pt);
+                if (!target.dragDrop(this.@this.info.data, pt)) this.@this.info.onDrop.Invoke(pt);
                 return null;
             }
         }

@@ -116,7 +116,7 @@ namespace Qualerel
         public void mouseMove(Pt pt)
         {
             action.placeImage(pt);
-            Pt start = action.info.oxi;
+            Pt start = action.info.initialPt;
             if (action.began || Math.Abs(pt.x - start.x) > SystemInformation.DragSize.Width || Math.Abs(pt.y - start.y) > SystemInformation.DragSize.Height)
             {
                 action.began = true;
@@ -138,19 +138,19 @@ namespace Qualerel
     }
 
     /// <summary>
-    /// A drag of tabs: the tab (oqk) and the other selected tabs' windows dragged with it (oqt),
+    /// A drag of tabs: the tab (tab) and the other selected tabs' windows dragged with it (otherHwnds),
     /// and what the source group does as the drag goes on.
     /// </summary>
     public sealed class TabDragInfo
     {
-        public readonly Tab oqk;
+        public readonly Tab tabValue;
         /// <summary>A window left the strip it had entered during the drag: its source takes it back.</summary>
-        public readonly FSharpFunc<IntPtr, Unit> oqp;
+        public readonly FSharpFunc<IntPtr, Unit> takeBack;
         /// <summary>Runs when the drag has ended.</summary>
-        public readonly FSharpFunc<Unit, Unit> oqq;
+        public readonly FSharpFunc<Unit, Unit> onEnd;
         /// <summary>Taken when the drag starts, released when it ends.</summary>
-        public readonly FSharpFunc<Unit, IDisposable> oqr;
-        public readonly FSharpList<IntPtr> oqt;
+        public readonly FSharpFunc<Unit, IDisposable> takeLease;
+        public readonly FSharpList<IntPtr> otherHwnds;
         /// <summary>The drag came back onto its own window.</summary>
         public readonly FSharpFunc<Unit, Unit> onReturn;
         /// <summary>Where the dragged window's corner goes for a drop at a screen point in free space.</summary>
@@ -159,12 +159,12 @@ namespace Qualerel
         public TabDragInfo(Tab tab, FSharpList<IntPtr> others, FSharpFunc<IntPtr, Unit> returned, FSharpFunc<Unit, Unit> ended,
             FSharpFunc<Unit, IDisposable> lease, FSharpFunc<Unit, Unit> onReturn, FSharpFunc<Pt, Pt> dropOrigin)
         {
-            oqk = tab; oqt = others; oqp = returned; oqq = ended; oqr = lease; this.onReturn = onReturn; this.dropOrigin = dropOrigin;
+            tabValue = tab; otherHwnds = others; takeBack = returned; onEnd = ended; takeLease = lease; this.onReturn = onReturn; this.dropOrigin = dropOrigin;
         }
 
-        public Tab tab => oqk;
+        public Tab tab => tabValue;
         /// <summary>Every dragged window: the tab's first.</summary>
-        public FSharpList<IntPtr> hwnds => FSharpList<IntPtr>.Cons(oqk.item, oqt);
+        public FSharpList<IntPtr> hwnds => FSharpList<IntPtr>.Cons(tabValue.item, otherHwnds);
     }
 
     /// <summary>
@@ -173,23 +173,23 @@ namespace Qualerel
     /// </summary>
     public sealed class DragActionInfo
     {
-        public readonly Map2<IntPtr, IDragDropTarget> oxd;
-        public readonly Set2<IDragDropNotification> oxe;
-        public readonly IntPtr oxf;
-        public readonly FSharpFunc<Unit, Img> oxg;
-        public readonly Pt oxh, oxi;
-        public readonly object oxj;
-        public readonly FSharpFunc<Unit, Unit> oxk, oxl;
-        public readonly FSharpFunc<Tuple<FSharpOption<Pt>, IntPtr>, Unit> oxm;
-        public readonly FSharpFunc<Pt, Unit> oxn;
-        public readonly FSharpFunc<Unit, Unit> oxo;
+        public readonly Map2<IntPtr, IDragDropTarget> targets;
+        public readonly Set2<IDragDropNotification> notifications;
+        public readonly IntPtr initialHwnd;
+        public readonly FSharpFunc<Unit, Img> image;
+        public readonly Pt imageOffset, initialPt;
+        public readonly object data;
+        public readonly FSharpFunc<Unit, Unit> onClear, onBegin;
+        public readonly FSharpFunc<Tuple<FSharpOption<Pt>, IntPtr>, Unit> onPreview;
+        public readonly FSharpFunc<Pt, Unit> onDrop;
+        public readonly FSharpFunc<Unit, Unit> onEnd;
 
         public DragActionInfo(Map2<IntPtr, IDragDropTarget> targets, Set2<IDragDropNotification> notifications, IntPtr initialHwnd,
             FSharpFunc<Unit, Img> image, Pt imageOffset, Pt initialPt, object data, FSharpFunc<Unit, Unit> clear, FSharpFunc<Unit, Unit> begin,
             FSharpFunc<Tuple<FSharpOption<Pt>, IntPtr>, Unit> preview, FSharpFunc<Pt, Unit> drop, FSharpFunc<Unit, Unit> end)
         {
-            oxd = targets; oxe = notifications; oxf = initialHwnd; oxg = image; oxh = imageOffset; oxi = initialPt; oxj = data;
-            oxk = clear; oxl = begin; oxm = preview; oxn = drop; oxo = end;
+            this.targets = targets; this.notifications = notifications; this.initialHwnd = initialHwnd; this.image = image; this.imageOffset = imageOffset; this.initialPt = initialPt; this.data = data;
+            onClear = clear; onBegin = begin; onPreview = preview; onDrop = drop; onEnd = end;
         }
     }
 

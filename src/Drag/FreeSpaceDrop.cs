@@ -40,9 +40,9 @@ namespace Qualerel
         public void dragDrop(Tuple<Pt, object> drop)
         {
             if (!(drop.Item2 is TabDragInfo info)) return;
-            Window window = new Window(info.oqk.item);
+            Window window = new Window(info.tab.item);
             Rect target = snapAt(drop.Item1)?.Value ?? new Rect(info.dropOrigin.Invoke(drop.Item1), window.bounds.size);
-            TabStripDecorator holder = TabStripHelpers.FindOtherDecorator(null, info.oqk.item, null)?.Value;
+            TabStripDecorator holder = TabStripHelpers.FindOtherDecorator(null, info.tab.item, null)?.Value;
             if (holder != null)
             {
                 holder.detachTabsCommon(ListModule.Filter(FuncConvert.FromFunc<IntPtr, bool>(holder.group.windows.Contains), info.hwnds), new PlaceAt(target));

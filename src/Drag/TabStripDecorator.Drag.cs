@@ -97,7 +97,7 @@ namespace Qualerel
         void dragEnded(TabDragInfo info)
         {
             dragSource = false;
-            TabStripDecorator holder = ts.tabs.Contains(info.oqk) ? this : TabStripHelpers.FindOtherDecorator(this, info.oqk.item, null)?.Value;
+            TabStripDecorator holder = ts.tabs.Contains(info.tab) ? this : TabStripHelpers.FindOtherDecorator(this, info.tab.item, null)?.Value;
             if (holder != null) holder.group.invokeAsync(new DragHandlerClosures.TabActivateDragGroup(holder, info));
         }
 
@@ -115,20 +115,20 @@ namespace Qualerel
         bool dragEnterStrip(Edge edge, TabDragInfo info, Pt pt)
         {
             if (info == null) return false;
-            if (!ts.tabs.Contains(info.oqk))
+            if (!ts.tabs.Contains(info.tab))
             {
-                TabStripHelpers.FindOtherDecorator(this, info.oqk.item, null)?.Value?.releaseDragged(info);
+                TabStripHelpers.FindOtherDecorator(this, info.tab.item, null)?.Value?.releaseDragged(info);
                 if (!enterFromOutside(edge, info, pt))
                 {
-                    ListModule.Iterate(info.oqp, info.hwnds);
+                    ListModule.Iterate(info.takeBack, info.hwnds);
                     return false;
                 }
-                foreach (IntPtr h in info.oqt) group.addWindow(h, false, null, null, null, FSharpOption<Edge>.Some(edge));
+                foreach (IntPtr h in info.otherHwnds) group.addWindow(h, false, null, null, null, FSharpOption<Edge>.Some(edge));
                 dragInfoCell.set(FSharpOption<TabDragInfo>.Some(info));
                 ts.dragGroup = ListModule.Map(DragHandlerClosures.TabFromHwndMapper.Instance, info.hwnds);
             }
-            FSharpList<Tab> moving = ts.dragGroup.IsEmpty ? FSharpList<Tab>.Cons(info.oqk, FSharpList<Tab>.Empty) : ts.dragGroup;
-            if (!ts.edgeOf(info.oqk).Equals(edge)) ts.setTabsEdge(moving, edge);
+            FSharpList<Tab> moving = ts.dragGroup.IsEmpty ? FSharpList<Tab>.Cons(info.tab, FSharpList<Tab>.Empty) : ts.dragGroup;
+            if (!ts.edgeOf(info.tab).Equals(edge)) ts.setTabsEdge(moving, edge);
             new DragHandlerClosures.DragPointUpdater { @this = this, pt = pt }.Invoke(null);
             return true;
         }
@@ -140,7 +140,7 @@ namespace Qualerel
         bool dropOnStrip(Edge edge, object data, Pt pt)
         {
             if (!(data is TabDragInfo info)) return false;
-            if (!ts.tabs.Contains(info.oqk)) TabStripHelpers.FindOtherDecorator(this, info.oqk.item, null)?.Value?.releaseDragged(info);
+            if (!ts.tabs.Contains(info.tab)) TabStripHelpers.FindOtherDecorator(this, info.tab.item, null)?.Value?.releaseDragged(info);
             if (!new DragHandlerClosures.TabDropHandler { @this = this, data = data, edge = edge, pt = pt }.Invoke(null)) return false;
             ListModule.Iterate(new DragHandlerClosures.ApplyWindowAlignment(this), ListModule.Filter(FuncConvert.FromFunc<IntPtr, bool>(group.windows.Contains), info.hwnds));
             return true;

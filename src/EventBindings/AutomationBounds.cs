@@ -42,10 +42,10 @@ namespace EventBindings {
             }
 
             /// <summary>
-            /// Projects the ouk field, used as a key when sorting or grouping caption rectangles.
+            /// Projects the left edge, used as a key when sorting or grouping caption rectangles.
             /// </summary>
             public override int Invoke(CaptionDragPolicy.CaptionRect r) {
-                return r.ouk;
+                return r.left;
             }
 
             internal static readonly AutomationBounds.CaptionRectSelector Instance = new AutomationBounds.CaptionRectSelector();

@@ -23,10 +23,10 @@ namespace EventBindings
         // goes through enterFromOutside below.
         if ((object)(this.@this.dragInfoCell.value) != null)
         {
-          if (this.@this.ts.tabs.set.Contains(dragInfo.oqk))
+          if (this.@this.ts.tabs.set.Contains(dragInfo.tab))
           {
-            global::Qualerel.Tab head = dragInfo.oqk;
-            global::Qualerel.Tab dragged = dragInfo.oqk;
+            global::Qualerel.Tab head = dragInfo.tab;
+            global::Qualerel.Tab dragged = dragInfo.tab;
             // The dragged tab always leads the group and is removed from the rest of dragGroup, so
             // it never appears twice. Example: dragGroup [B; A; C] with A dragged gives [A; B; C].
             global::Microsoft.FSharp.Collections.FSharpList<global::Qualerel.Tab> @group = global::Microsoft.FSharp.Collections.FSharpList<global::Qualerel.Tab>.Cons(head, global::Microsoft.FSharp.Collections.ListModule.Filter<global::Qualerel.Tab>(new global::EventBindings.DragHandlerClosures.NotEqualTabFilter(dragged), this.@this.ts.dragGroup));
@@ -38,7 +38,7 @@ namespace EventBindings
           }
         }
         // Read before enterFromOutside runs, so it records membership as it was before entry.
-        bool wasOutsideAny = !this.@this.ts.tabs.set.Contains(dragInfo.oqk);
+        bool wasOutsideAny = !this.@this.ts.tabs.set.Contains(dragInfo.tab);
         bool entered = this.@this.enterFromOutside(edge, dragInfo, pt);
         if (entered)
         {
@@ -248,7 +248,7 @@ namespace EventBindings
       /// </summary>
       public override global::Qualerel.TabAlign Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
-        return this.@this.ts.getTabAlign(this.dragInfo.oqk);
+        return this.@this.ts.getTabAlign(this.dragInfo.tab);
       }
     }
 
@@ -325,25 +325,25 @@ namespace EventBindings
         {
           FSharpOption<global::Qualerel.TabDragInfo> someInfo = opt;
           global::Qualerel.TabDragInfo info = someInfo.Value;
-          global::Qualerel.Tab tab = info.oqk;
+          global::Qualerel.Tab tab = info.tab;
           if (this.@this.ts.tabs.set.Contains(tab))
           {
             this.@this.ts.removeTab(tab);
             // The drag state is cleared right after the dragged tab leaves the strip and before
-            // any window is removed or reported through oqp.
+            // any window is removed or reported through takeBack.
             this.@this.dragInfoCell.set(null);
             IntPtr hwnd = tab.item;
             // Every removal here passes Some(false).
             this.@this.pbp.removeWindow(hwnd, FSharpOption<bool>.Some(false));
-            info.oqp.Invoke(hwnd);
-            global::Microsoft.FSharp.Collections.FSharpList<IntPtr> xs = info.oqt;
-            // Visits every handle in oqt; an empty list runs no iterations.
+            info.takeBack.Invoke(hwnd);
+            global::Microsoft.FSharp.Collections.FSharpList<IntPtr> xs = info.otherHwnds;
+            // Visits every handle in otherHwnds; an empty list runs no iterations.
             for (global::Microsoft.FSharp.Collections.FSharpList<IntPtr> tmp = xs.TailOrNull; tmp != null; xs = tmp, tmp = xs.TailOrNull)
             {
               IntPtr obj = xs.HeadOrDefault;
               global::Qualerel.Tab other = global::Qualerel.Tab.NewTab(obj);
               // Each handle is removed from the strip and from pbp independently, only where
-              // present. oqp is invoked for every handle either way.
+              // present. takeBack is invoked for every handle either way.
               if (this.@this.ts.tabs.set.Contains(other))
               {
                 this.@this.ts.removeTab(other);
@@ -352,7 +352,7 @@ namespace EventBindings
               {
                 this.@this.pbp.removeWindow(obj, FSharpOption<bool>.Some(false));
               }
-              info.oqp.Invoke(obj);
+              info.takeBack.Invoke(obj);
             }
             // Raising the remainder applies only to a drag that started from this window's own
             // strip.
@@ -381,7 +381,7 @@ namespace EventBindings
 
       public override FSharpOption<IntPtr> Invoke(global::Qualerel.TabDragInfo info)
       {
-        global::Qualerel.Tab tab = info.oqk;
+        global::Qualerel.Tab tab = info.tab;
         IntPtr pivot = tab.item;
         return OptionModule.Filter<IntPtr>(new global::EventBindings.DragHandlerClosures.PivotWindowFilter(info, pivot), this.@this.pbp.tryTopWindow);
       }
@@ -404,7 +404,7 @@ namespace EventBindings
       /// <summary>The top window is one of the dragged windows.</summary>
       public override bool Invoke(IntPtr top)
       {
-        return top == this.pivot || DragHandlerClosures.isMember<IntPtr>(top, this.info.oqt);
+        return top == this.pivot || DragHandlerClosures.isMember<IntPtr>(top, this.info.otherHwnds);
       }
     }
 
@@ -581,14 +581,14 @@ namespace EventBindings
             global::Qualerel.TabDragInfo info;
             if ((info = (someData.Value as global::Qualerel.TabDragInfo)) != null)
             {
-              if (this.x.@this.contents.ts.tabs.set.Contains(info.oqk))
+              if (this.x.@this.contents.ts.tabs.set.Contains(info.tab))
               {
                 global::Qualerel.TabDragInfo dragInfo = info;
-                global::Qualerel.Tab tab = dragInfo.oqk;
+                global::Qualerel.Tab tab = dragInfo.tab;
                 IntPtr hwnd = tab.item;
-                // The other dragged windows are handed over as Some(oqt) so they are raised along
+                // The other dragged windows are handed over as Some(otherHwnds) so they are raised along
                 // with the tab's own window.
-                this.x.pbp.raiseDragWindow(hwnd, null, FSharpOption<FSharpList<IntPtr>>.Some(dragInfo.oqt), null);
+                this.x.pbp.raiseDragWindow(hwnd, null, FSharpOption<FSharpList<IntPtr>>.Some(dragInfo.otherHwnds), null);
                 return null;
               }
             }
@@ -661,12 +661,12 @@ namespace EventBindings
         global::Qualerel.TabDragInfo info;
         if ((info = (this.data as global::Qualerel.TabDragInfo)) != null)
         {
-          if (this.x.@this.contents.ts.tabs.set.Contains(info.oqk))
+          if (this.x.@this.contents.ts.tabs.set.Contains(info.tab))
           {
             global::Qualerel.TabDragInfo dragInfo = info;
             global::Microsoft.FSharp.Core.FSharpFunc<IntPtr, Microsoft.FSharp.Core.Unit> raiseWindowOf = new global::EventBindings.DragHandlerClosures.SelectWindowIfPresent(this.x);
-            global::Qualerel.Tab tab = dragInfo.oqk;
-            global::Microsoft.FSharp.Collections.FSharpList<IntPtr> others = dragInfo.oqt;
+            global::Qualerel.Tab tab = dragInfo.tab;
+            global::Microsoft.FSharp.Collections.FSharpList<IntPtr> others = dragInfo.otherHwnds;
             // The dragged tab is activated before the other windows are selected.
             this.x.pbp.tabActivate(tab, false, FSharpOption<bool>.Some(true));
             // Handles no longer registered in pbp are skipped.
@@ -731,16 +731,16 @@ namespace EventBindings
               // The visual order and per-tab state are captured before prepareEdgeDragBlock can
               // rearrange the strip, so the restore works from the pre-drag layout.
               global::Microsoft.FSharp.Collections.FSharpList<global::Qualerel.Tab> visual = this.@this.ts.visualOrder.listValue;
-              // The dragged tab comes first, then the windows in oqt, with duplicates dropped.
-              // Example: tab A with oqt [B; A] gives [A; B].
-              FSharpList<global::System.Tuple<IntPtr, int, int, global::Qualerel.OSWindowPlacement, global::Qualerel.Rect>> contributions = ListModule.Map<global::Qualerel.Tab, global::System.Tuple<IntPtr, int, int, global::Qualerel.OSWindowPlacement, global::Qualerel.Rect>>(new global::EventBindings.DragHandlerClosures.PlacementCapture(this.@this), ListModule.Distinct<global::Qualerel.Tab>(global::Microsoft.FSharp.Collections.FSharpList<global::Qualerel.Tab>.Cons(info.oqk, ListModule.Map<IntPtr, global::Qualerel.Tab>(global::EventBindings.DragHandlerClosures.TabFromWindowMapper.Instance, info.oqt))));
+              // The dragged tab comes first, then the windows in otherHwnds, with duplicates dropped.
+              // Example: tab A with otherHwnds [B; A] gives [A; B].
+              FSharpList<global::System.Tuple<IntPtr, int, int, global::Qualerel.OSWindowPlacement, global::Qualerel.Rect>> contributions = ListModule.Map<global::Qualerel.Tab, global::System.Tuple<IntPtr, int, int, global::Qualerel.OSWindowPlacement, global::Qualerel.Rect>>(new global::EventBindings.DragHandlerClosures.PlacementCapture(this.@this), ListModule.Distinct<global::Qualerel.Tab>(global::Microsoft.FSharp.Collections.FSharpList<global::Qualerel.Tab>.Cons(info.tabValue, ListModule.Map<IntPtr, global::Qualerel.Tab>(global::EventBindings.DragHandlerClosures.TabFromWindowMapper.Instance, info.otherHwnds))));
               // Both flags start false and are shared by reference with the session and the
               // closures built below.
               FSharpRef<bool> groupShown = new FSharpRef<bool>(false);
               FSharpRef<bool> reentered = new FSharpRef<bool>(false);
               FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> drop = new global::EventBindings.DragHandlerClosures.MarkReturnedAndRun(info, groupShown);
               FSharpList<global::System.Tuple<global::Qualerel.Tab, global::Qualerel.TabEdges.Edge, FSharpOption<global::Qualerel.TabAlign>, bool, FSharpOption<global::Qualerel.TabEdges.Edge>>> visualSet = ListModule.Map<global::Qualerel.Tab, global::System.Tuple<global::Qualerel.Tab, global::Qualerel.TabEdges.Edge, FSharpOption<global::Qualerel.TabAlign>, bool, FSharpOption<global::Qualerel.TabEdges.Edge>>>(new global::EventBindings.DragHandlerClosures.TabStateCapture(this.@this), visual);
-              FSharpList<global::Qualerel.Tab> block = this.@this.contiguousSelectedFromTab(info.oqk);
+              FSharpList<global::Qualerel.Tab> block = this.@this.contiguousSelectedFromTab(info.tab);
               // Set before restoreOwnRemainder is built; the drop handler reads it to decide
               // whether to restore.
               this.@this.ownDragBlock = FSharpOption<FSharpList<global::Qualerel.Tab>>.Some(block);

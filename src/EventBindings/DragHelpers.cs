@@ -119,10 +119,10 @@ namespace EventBindings
     {
       // Only tab drags carry this callback. Any other data does nothing, and exceptions from the
       // callback are dropped.
-      object data = @this.info.oxj; Qualerel.TabDragInfo tabInfo = data as Qualerel.TabDragInfo;
+      object data = @this.info.data; Qualerel.TabDragInfo tabInfo = data as Qualerel.TabDragInfo;
       if (tabInfo != null)
       {
-        FSharpFunc<Unit, Unit> callback = tabInfo.oqq;
+        FSharpFunc<Unit, Unit> callback = tabInfo.onEnd;
         try
         {
           callback.Invoke(null); }
@@ -134,14 +134,14 @@ namespace EventBindings
 
     internal static void ForEachDragTarget(Qualerel.DragAction @this, FSharpFunc<string, FSharpFunc<FSharpFunc<Unit, Unit>, Unit>> step, Unit unitVar0)
     {
-      Qualerel.List2<Qualerel.IDragDropTarget> targets = @this.info.oxd.values; Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropTarget>(new DragHelpers.TargetDragEndStep(step), targets.listValue);
+      Qualerel.List2<Qualerel.IDragDropTarget> targets = @this.info.targets.values; Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropTarget>(new DragHelpers.TargetDragEndStep(step), targets.listValue);
     }
 
     internal static void ForEachDragNotification(Qualerel.DragAction @this, FSharpFunc<string, FSharpFunc<FSharpFunc<Unit, Unit>, Unit>> step, Unit unitVar0)
     {
       // The set is copied to a list first, so the callbacks run over that list in the set's
       // enumeration order.
-      Qualerel.List2<Qualerel.IDragDropNotification> notifications; Qualerel.Set2<Qualerel.IDragDropNotification> notificationSet = @this.info.oxe; notifications = new Qualerel.List2<Qualerel.IDragDropNotification>(FSharpOption<IEnumerable<Qualerel.IDragDropNotification>>.Some(notificationSet.@set.ToList())); Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropNotification>(new DragHelpers.NotificationDragEndStep(step), notifications.listValue);
+      Qualerel.List2<Qualerel.IDragDropNotification> notifications; Qualerel.Set2<Qualerel.IDragDropNotification> notificationSet = @this.info.notifications; notifications = new Qualerel.List2<Qualerel.IDragDropNotification>(FSharpOption<IEnumerable<Qualerel.IDragDropNotification>>.Some(notificationSet.@set.ToList())); Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropNotification>(new DragHelpers.NotificationDragEndStep(step), notifications.listValue);
     }
 
     /// <summary>
@@ -293,7 +293,7 @@ namespace EventBindings
       public override bool Invoke(IntPtr h)
       {
         // A window counts only while it is a key in the drag's target map.
-        Qualerel.Map2<IntPtr, Qualerel.IDragDropTarget> targets = this.@this.info.oxd; return targets.map.TryFind(h) != null;
+        Qualerel.Map2<IntPtr, Qualerel.IDragDropTarget> targets = this.@this.info.targets; return targets.map.TryFind(h) != null;
       }
     }
     [global::System.Serializable]
@@ -320,7 +320,7 @@ namespace EventBindings
         Qualerel.IDragHoverGroup hoverGroup = tupledArg.Item2;
         if (hoverGroup.ownsHoverWindow(hoverWindow))
         {
-          return FSharpOption<Tuple<Qualerel.IDragHoverGroup, FSharpOption<object>>>.Some(new Tuple<Qualerel.IDragHoverGroup, FSharpOption<object>>(hoverGroup, FSharpOption<object>.Some(this.@this.info.oxj))); }
+          return FSharpOption<Tuple<Qualerel.IDragHoverGroup, FSharpOption<object>>>.Some(new Tuple<Qualerel.IDragHoverGroup, FSharpOption<object>>(hoverGroup, FSharpOption<object>.Some(this.@this.info.data))); }
         else
         {
           return null; }
@@ -947,7 +947,7 @@ namespace EventBindings
     }
     /// <summary>
     /// Starts a drag in this order: optional own-window session, preview window, scaled image,
-    /// begin callbacks for targets, notifications and info.oxl, then entering the initial window.
+    /// begin callbacks for targets, notifications and info.onBegin, then entering the initial window.
     /// hasEnded is rechecked between steps because any callback may end the drag, and once it has,
     /// the remaining steps are skipped.
     /// </summary>
@@ -959,7 +959,7 @@ namespace EventBindings
       {
         // The own-window session is tried only when the starting window is registered and its
         // target is a group target whose group is an IOwnWindowDragSource.
-        FSharpOption<Qualerel.IDragDropTarget> initialTarget; Qualerel.Map2<IntPtr, Qualerel.IDragDropTarget> targets = this.@this.info.oxd; initialTarget = targets.map.TryFind(this.@this.info.oxf);
+        FSharpOption<Qualerel.IDragDropTarget> initialTarget; Qualerel.Map2<IntPtr, Qualerel.IDragDropTarget> targets = this.@this.info.targets; initialTarget = targets.map.TryFind(this.@this.info.initialHwnd);
         if (initialTarget != null)
         {
           Qualerel.IGroupDragTarget groupTarget = (object)initialTarget.Value as Qualerel.IGroupDragTarget;
@@ -971,7 +971,7 @@ namespace EventBindings
               // The session gets a predicate limited to registered target windows. ownGroup is set
               // only when a session was actually returned, which keeps ownGroup and ownSession in
               // step.
-              this.@this.ownSession = source.beginOwnWindowDrag(this.@this.info.oxj, new DragHelpers.RegisteredTargetTest(this.@this)); if (this.@this.ownSession != null)
+              this.@this.ownSession = source.beginOwnWindowDrag(this.@this.info.data, new DragHelpers.RegisteredTargetTest(this.@this)); if (this.@this.ownSession != null)
               {
                 this.@this.ownGroup = FSharpOption<object>.Some(groupTarget.group); }
             }
@@ -986,7 +986,7 @@ namespace EventBindings
         {
           // The image is scaled by dragScale on both axes; a 200x40 image at 0.5 becomes 100x20.
           // If producing or resizing it fails, the drag continues without a preview image.
-          Qualerel.Img source = this.@this.info.oxg.Invoke(null); double scale = this.@this.dragScale; image = FSharpOption<Qualerel.Img>.Some(source.resize(source.size.mulf(scale, scale))); }
+          Qualerel.Img source = this.@this.info.image.Invoke(null); double scale = this.@this.dragScale; image = FSharpOption<Qualerel.Img>.Some(source.resize(source.size.mulf(scale, scale))); }
         catch (Exception)
         {
           image = null;
@@ -1002,20 +1002,20 @@ namespace EventBindings
           {
             this.@this.began = true; }
 
-          Qualerel.List2<Qualerel.IDragDropTarget> targetList = this.@this.info.oxd.values;
+          Qualerel.List2<Qualerel.IDragDropTarget> targetList = this.@this.info.targets.values;
           Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropTarget>(new DragHelpers.TargetDragBeginAction(this.@this), targetList.listValue);
 
           // Notifications are copied into a list first and the callbacks iterate that copy.
-          Qualerel.List2<Qualerel.IDragDropNotification> notifications; Qualerel.Set2<Qualerel.IDragDropNotification> notificationSet = this.@this.info.oxe; notifications = new Qualerel.List2<Qualerel.IDragDropNotification>(FSharpOption<IEnumerable<Qualerel.IDragDropNotification>>.Some(notificationSet.@set.ToList())); Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropNotification>(new DragHelpers.NotificationDragBeginAction(this.@this), notifications.listValue);
+          Qualerel.List2<Qualerel.IDragDropNotification> notifications; Qualerel.Set2<Qualerel.IDragDropNotification> notificationSet = this.@this.info.notifications; notifications = new Qualerel.List2<Qualerel.IDragDropNotification>(FSharpOption<IEnumerable<Qualerel.IDragDropNotification>>.Some(notificationSet.@set.ToList())); Microsoft.FSharp.Collections.ListModule.Iterate<Qualerel.IDragDropNotification>(new DragHelpers.NotificationDragBeginAction(this.@this), notifications.listValue);
 
           if (!this.@this.hasEnded)
           {
-            this.@this.info.oxl.Invoke(null); }
+            this.@this.info.onBegin.Invoke(null); }
 
           if (!this.@this.hasEnded)
           {
             // The initial entry passes true here, while DragEnterAction passes false.
-            this.@this.dragEnter(this.@this.info.oxf, this.@this.info.oxi, true); return null; }
+            this.@this.dragEnter(this.@this.info.initialHwnd, this.@this.info.initialPt, true); return null; }
           else
           {
             return null; } }
@@ -1030,7 +1030,7 @@ namespace EventBindings
       public Qualerel.DragAction @this;
       public override bool Invoke(IntPtr h)
       {
-        Qualerel.Map2<IntPtr, Qualerel.IDragDropTarget> targets = this.@this.info.oxd; return targets.map.TryFind(h) != null;
+        Qualerel.Map2<IntPtr, Qualerel.IDragDropTarget> targets = this.@this.info.targets; return targets.map.TryFind(h) != null;
       }
     }
     [global::System.Serializable]
@@ -1370,7 +1370,7 @@ namespace EventBindings
           FSharpOption<IDisposable> sourceLease; Qualerel.TabDragInfo tabInfo = data as Qualerel.TabDragInfo;
           if (tabInfo != null)
           {
-            sourceLease = FSharpOption<IDisposable>.Some(tabInfo.oqr.Invoke(null)); }
+            sourceLease = FSharpOption<IDisposable>.Some(tabInfo.takeLease.Invoke(null)); }
           else
           {
             sourceLease = null; }

@@ -11,22 +11,22 @@ namespace Qualerel
   /// <summary>Rules for a caption drag: the caption buttons a drag may not start on.</summary>
   public static class CaptionDragPolicy
   {
-    /// <summary>A rectangle by its edges (left ouk, top, right, bottom), as UI Automation and GetWindowRect give them.</summary>
+    /// <summary>A rectangle by its edges (left, top, right, bottom), as UI Automation and GetWindowRect give them.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class CaptionRect : IEquatable<CaptionRect>, IStructuralEquatable
     {
-      public int ouk { get; }
-      public int oul { get; }
-      public int oum { get; }
-      public int oun { get; }
-      public CaptionRect(int left, int top, int right, int bottom) { ouk = left; oul = top; oum = right; oun = bottom; }
-      public int left => ouk; public int top => oul; public int right => oum; public int bottom => oun;
-      public bool Equals(CaptionRect obj) => obj != null && ouk == obj.ouk && oul == obj.oul && oum == obj.oum && oun == obj.oun;
+      public int leftValue { get; }
+      public int topValue { get; }
+      public int rightValue { get; }
+      public int bottomValue { get; }
+      public CaptionRect(int left, int top, int right, int bottom) { leftValue = left; topValue = top; rightValue = right; bottomValue = bottom; }
+      public int left => leftValue; public int top => topValue; public int right => rightValue; public int bottom => bottomValue;
+      public bool Equals(CaptionRect obj) => obj != null && leftValue == obj.leftValue && topValue == obj.topValue && rightValue == obj.rightValue && bottomValue == obj.bottomValue;
       public bool Equals(CaptionRect obj, IEqualityComparer comp) => Equals(obj);
       public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as CaptionRect);
       public override bool Equals(object obj) => Equals(obj as CaptionRect);
-      public int GetHashCode(IEqualityComparer comp) => Hash.Combine(Hash.Combine(Hash.Combine(Hash.Combine(0, oun), oum), oul), ouk);
+      public int GetHashCode(IEqualityComparer comp) => Hash.Combine(Hash.Combine(Hash.Combine(Hash.Combine(0, bottomValue), rightValue), topValue), leftValue);
       public override int GetHashCode() => GetHashCode(null);
     }
 
@@ -41,8 +41,8 @@ namespace Qualerel
 
     /// <summary>A caption button is a non-empty rectangle inside the window.</summary>
     public static bool validCaptionButton(CaptionRect window, CaptionRect button) =>
-      button.oum > button.ouk && button.oun > button.oul && button.ouk >= window.ouk && button.oul >= window.oul
-        && button.oum <= window.oum && button.oun <= window.oun;
+      button.right > button.left && button.bottom > button.top && button.left >= window.left && button.top >= window.top
+        && button.right <= window.right && button.bottom <= window.bottom;
   }
 
   /// <summary>

@@ -346,7 +346,7 @@ namespace Qualerel
         {
             ts.dragScrollAt(dragPtCell.value);
             var info = dragInfoCell.value;
-            var moving = !ts.dragGroup.IsEmpty ? ts.dragGroup : info != null ? FSharpList<Tab>.Cons(info.Value.oqk, FSharpList<Tab>.Empty) : FSharpList<Tab>.Empty;
+            var moving = !ts.dragGroup.IsEmpty ? ts.dragGroup : info != null ? FSharpList<Tab>.Cons(info.Value.tab, FSharpList<Tab>.Empty) : FSharpList<Tab>.Empty;
             if (!moving.IsEmpty && ts.tabs.Contains(moving.Head)) ts.slide(moving, moving.Head, dragPtCell.value);
             else ts.refresh();
         }
@@ -358,14 +358,14 @@ namespace Qualerel
         /// </summary>
         public bool enterFromOutside(Edge edge, TabDragInfo info, Pt pt)
         {
-            var hwnd = info.oqk.item;
-            if (ts.tabs.Contains(info.oqk)) return true;
+            var hwnd = info.tab.item;
+            if (ts.tabs.Contains(info.tab)) return true;
             try
             {
                 group.addWindow(hwnd, false, null, null, null, FSharpOption<Edge>.Some(edge));
                 dragPtCell.set(pt);
                 ts.isReceiving = true;
-                return ts.tabs.Contains(info.oqk);
+                return ts.tabs.Contains(info.tab);
             }
             catch (Exception) { return false; }
         }
