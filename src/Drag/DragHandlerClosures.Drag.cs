@@ -12,7 +12,6 @@ namespace EventBindings
     {
         internal static bool isMember<T>(T x, FSharpList<T> xs) => ListModule.Contains(x, xs);
         internal static bool contains<T>(T x, FSharpList<T> xs) => isMember(x, xs);
-        internal static bool qch<T>(T x, FSharpList<T> xs) => isMember(x, xs);
 
         /// <summary>The strip window of the edge, when the drag may drop on it.</summary>
         internal static FSharpOption<IntPtr> targetOnEdge(TabStripDecorator @this, FSharpFunc<IntPtr, bool> registered, Edge edge) =>

@@ -43,7 +43,7 @@ namespace Qualerel
             Rect bounds = os.windowFromHwnd.Invoke(tab.item).bounds;
             TabAppearanceInfo look = group.tabAppearanceAt(menuScale);
             int tw = look.tabMaxWidth, th = look.tabHeight;
-            var place = TabEdges.dragPreviewPlacement(edge, qat(ts.getTabAlign(tab)), Math.Max(1, bounds.size.w), Math.Max(1, bounds.size.h), tw, th);
+            var place = TabEdges.dragPreviewPlacement(edge, toEdgesAlign(ts.getTabAlign(tab)), Math.Max(1, bounds.size.w), Math.Max(1, bounds.size.h), tw, th);
             Point tabAt = new Point(place.Item2.Item1, place.Item2.Item2), windowAt = new Point(place.Item3.Item1, place.Item3.Item2);
             Pt grip = new Pt(tabAt.X + tw / 2, tabAt.Y + th / 2);
             // What the tabs were, to put a window back that comes back from another strip.

@@ -129,7 +129,7 @@ namespace EventBindings
       {
         if ((object)(this.@this.foreignDragFront) != null)
         {
-          this.@this.pbp.repairStripZorder("group-preview-presented");
+          this.@this.group.repairStripZorder("group-preview-presented");
           return null;
         }
         return null;
@@ -198,7 +198,7 @@ namespace EventBindings
 
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
-        this.@this.pbp.restoreDragGroupFront(this.front, this.predecessors);
+        this.@this.group.restoreDragGroupFront(this.front, this.predecessors);
         return null;
       }
     }
@@ -209,11 +209,11 @@ namespace EventBindings
       public global::Qualerel.TabStripDecorator @this;
 
       /// <summary>
-      /// True for handles not registered in pbp.windows.
+      /// True for handles not registered in group.windows.
       /// </summary>
       public override bool Invoke(IntPtr h)
       {
-        return !this.@this.pbp.windows.set.Contains(h);
+        return !this.@this.group.windows.set.Contains(h);
       }
     }
 
@@ -265,7 +265,7 @@ namespace EventBindings
 
       public override bool Invoke(global::Qualerel.Tab t)
       {
-        return DragHandlerClosures.qch<global::Qualerel.Tab>(t, this.arriving);
+        return DragHandlerClosures.isMember<global::Qualerel.Tab>(t, this.arriving);
       }
     }
 
@@ -283,7 +283,7 @@ namespace EventBindings
       {
         IntPtr front = tupledArg.Item1;
         FSharpList<IntPtr> predecessors = tupledArg.Item2;
-        this.@this.pbp.previewDragGroupFront(this.hwnd, front);
+        this.@this.group.previewDragGroupFront(this.hwnd, front);
         return null;
       }
     }
@@ -312,7 +312,7 @@ namespace EventBindings
       public global::Qualerel.TabStripDecorator @this;
 
       /// <summary>
-      /// Cancels a drag. The strip and pbp are cleaned up only if the dragged tab is still in this
+      /// Cancels a drag. The strip and group are cleaned up only if the dragged tab is still in this
       /// strip; hover is always finished and the slide refreshed.
       /// </summary>
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
@@ -334,7 +334,7 @@ namespace EventBindings
             this.@this.dragInfoCell.set(null);
             IntPtr hwnd = tab.item;
             // Every removal here passes Some(false).
-            this.@this.pbp.removeWindow(hwnd, FSharpOption<bool>.Some(false));
+            this.@this.group.removeWindow(hwnd, FSharpOption<bool>.Some(false));
             info.takeBack.Invoke(hwnd);
             global::Microsoft.FSharp.Collections.FSharpList<IntPtr> xs = info.otherHwnds;
             // Visits every handle in otherHwnds; an empty list runs no iterations.
@@ -342,15 +342,15 @@ namespace EventBindings
             {
               IntPtr obj = xs.HeadOrDefault;
               global::Qualerel.Tab other = global::Qualerel.Tab.NewTab(obj);
-              // Each handle is removed from the strip and from pbp independently, only where
+              // Each handle is removed from the strip and from group independently, only where
               // present. takeBack is invoked for every handle either way.
               if (this.@this.ts.tabs.set.Contains(other))
               {
                 this.@this.ts.removeTab(other);
               }
-              if (this.@this.pbp.windows.set.Contains(obj))
+              if (this.@this.group.windows.set.Contains(obj))
               {
-                this.@this.pbp.removeWindow(obj, FSharpOption<bool>.Some(false));
+                this.@this.group.removeWindow(obj, FSharpOption<bool>.Some(false));
               }
               info.takeBack.Invoke(obj);
             }
@@ -383,7 +383,7 @@ namespace EventBindings
       {
         global::Qualerel.Tab tab = info.tab;
         IntPtr pivot = tab.item;
-        return OptionModule.Filter<IntPtr>(new global::EventBindings.DragHandlerClosures.PivotWindowFilter(info, pivot), this.@this.pbp.tryTopWindow);
+        return OptionModule.Filter<IntPtr>(new global::EventBindings.DragHandlerClosures.PivotWindowFilter(info, pivot), this.@this.group.tryTopWindow);
       }
     }
 
@@ -423,7 +423,7 @@ namespace EventBindings
       {
         // The top window is looked up now, after the removals, so it is the top of what remains.
         // Nothing is raised if there is none.
-        OptionModule.Iterate<IntPtr>(new global::EventBindings.DragHandlerClosures.RaiseRemainderWindow(@this, departed), this.@this.pbp.tryTopWindow);
+        OptionModule.Iterate<IntPtr>(new global::EventBindings.DragHandlerClosures.RaiseRemainderWindow(@this, departed), this.@this.group.tryTopWindow);
         return null;
       }
     }
@@ -446,7 +446,7 @@ namespace EventBindings
       {
         // The current top is raised with the departed handle supplied, under the reason
         // "source-remainder".
-        this.@this.pbp.raiseDragWindow(front, FSharpOption<IntPtr>.Some(@departed), null, FSharpOption<string>.Some("source-remainder"));
+        this.@this.group.raiseDragWindow(front, FSharpOption<IntPtr>.Some(@departed), null, FSharpOption<string>.Some("source-remainder"));
         return null;
       }
     }
@@ -470,8 +470,8 @@ namespace EventBindings
 
       public override FSharpOption<IntPtr> Invoke(Microsoft.FSharp.Core.Unit unitVar0)
       {
-        // None when pbp has no top window.
-        return OptionModule.Bind<IntPtr, IntPtr>(new global::EventBindings.DragHandlerClosures.EdgeHitTester(this.x, this.pt, this.current), this.x.pbp.tryTopWindow);
+        // None when group has no top window.
+        return OptionModule.Bind<IntPtr, IntPtr>(new global::EventBindings.DragHandlerClosures.EdgeHitTester(this.x, this.pt, this.current), this.x.group.tryTopWindow);
       }
     }
 
@@ -588,7 +588,7 @@ namespace EventBindings
                 IntPtr hwnd = tab.item;
                 // The other dragged windows are handed over as Some(otherHwnds) so they are raised along
                 // with the tab's own window.
-                this.x.pbp.raiseDragWindow(hwnd, null, FSharpOption<FSharpList<IntPtr>>.Some(dragInfo.otherHwnds), null);
+                this.x.group.raiseDragWindow(hwnd, null, FSharpOption<FSharpList<IntPtr>>.Some(dragInfo.otherHwnds), null);
                 return null;
               }
             }
@@ -668,8 +668,8 @@ namespace EventBindings
             global::Qualerel.Tab tab = dragInfo.tab;
             global::Microsoft.FSharp.Collections.FSharpList<IntPtr> others = dragInfo.otherHwnds;
             // The dragged tab is activated before the other windows are selected.
-            this.x.pbp.tabActivate(tab, false, FSharpOption<bool>.Some(true));
-            // Handles no longer registered in pbp are skipped.
+            this.x.group.tabActivate(tab, false, FSharpOption<bool>.Some(true));
+            // Handles no longer registered in group are skipped.
             global::Microsoft.FSharp.Collections.ListModule.Iterate<IntPtr>(raiseWindowOf, others);
             return null;
           }
@@ -691,9 +691,9 @@ namespace EventBindings
 
       public override Microsoft.FSharp.Core.Unit Invoke(IntPtr hwnd)
       {
-        if (this.x.pbp.windows.set.Contains(hwnd))
+        if (this.x.group.windows.set.Contains(hwnd))
         {
-          this.x.pbp.setSelected(hwnd, true);
+          this.x.group.setSelected(hwnd, true);
           return null;
         }
         return null;
@@ -710,7 +710,7 @@ namespace EventBindings
       public FSharpFunc<IntPtr, bool> registered;
 
       /// <summary>
-      /// Returns None when exactly one edge is allowed, when data is not a TabDragInfo, or when pbp
+      /// Returns None when exactly one edge is allowed, when data is not a TabDragInfo, or when group
       /// has no top window.
       /// </summary>
       public override FSharpOption<global::Qualerel.IOwnWindowDragSession> Invoke(Microsoft.FSharp.Core.Unit unitVar0)
@@ -720,11 +720,11 @@ namespace EventBindings
         {
           if (this.data is global::Qualerel.TabDragInfo)
           {
-            if ((object)(this.@this.pbp.tryTopWindow) != null)
+            if ((object)(this.@this.group.tryTopWindow) != null)
             {
               global::Qualerel.TabDragInfo info = ((global::Qualerel.TabDragInfo)data);
               // Safe to read directly, because tryTopWindow was just checked as present.
-              IntPtr pivot = this.@this.pbp.topWindow;
+              IntPtr pivot = this.@this.group.topWindow;
               // Held in a ref cell so the session and prepareSourceDrop share one value that
               // either may replace.
               FSharpRef<global::Qualerel.Rect> pivotBounds = new FSharpRef<global::Qualerel.Rect>(this.@this.os.windowFromHwnd.Invoke(pivot).bounds);

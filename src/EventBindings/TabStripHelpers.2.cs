@@ -337,17 +337,17 @@ namespace EventBindings {
             public override Unit Invoke(IntPtr hwnd) {
                 // Removal is refused when the group holds one window or none, so a group is never
                 // emptied by this path.
-                Set2<IntPtr> windows = @this.nag.windows;
+                Set2<IntPtr> windows = @this.group.windows;
                 List2<IntPtr> windowList = new List2<IntPtr>(FSharpOption<System.Collections.Generic.IEnumerable<System.IntPtr>>.Some(windows.@set.ToList()));
                 if (windowList.listValue.Length > 1) {
-                    windows = @this.nag.windows;
+                    windows = @this.group.windows;
                     // The handle must still belong to the group, since it may have been removed
                     // between the request and this call.
                     if (windows.@set.Contains(hwnd)) {
                         // The tab is taken off the strip before the window leaves the group so the
                         // strip never shows a tab for a window no longer in it.
                         @this.ts.removeTab(Tab.NewTab(hwnd));
-                        @this.nag.removeWindow(hwnd, null);
+                        @this.group.removeWindow(hwnd, null);
                     }
                 }
                 return null;
@@ -438,12 +438,12 @@ namespace EventBindings {
             /// </summary>
             public override Unit Invoke(EventArgs args) {
                 @this.updateGroupInfo();
-                @this.nag.refreshWindowMargins();
+                @this.group.refreshWindowMargins();
                 TabStripHelpers.CheckTopEdgeGuard(@this, null);
                 // Desktop reconciliation runs after the edge check and before titles are
                 // refreshed, so titles reflect any windows it detached.
                 @this.reconcileVirtualDesktop();
-                @this.nag.refreshTitles();
+                @this.group.refreshTitles();
                 return null;
             }
         }

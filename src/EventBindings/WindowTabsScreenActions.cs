@@ -27,11 +27,11 @@ FSharpOption<ContextMenuItem>> {public TabStripDecorator @this;public double men
 /// <summary>
 /// Builds the item from the matched desktop entry's own tab list (Item3). The int and Guid in the
 /// tuple are ignored, and so is the tabs list that DesktopMenuItemSelector received. Returns
-/// whatever qbc gives back, including None.
+/// whatever groupMenuItem gives back, including None.
 /// </summary>
 public FSharpMap<IntPtr,LinkGroupLayout.Bounds> linkBounds;public FSharpFunc<TabStripDecorator,Unit> click;public TabGroupInfo info;public override FSharpOption<
 ContextMenuItem> Invoke(Tuple<int,Guid,FSharpList<Tuple<IntPtr,string>>> tupledArg) {FSharpList<Tuple<IntPtr,string>> tabs=tupledArg.
-Item3;return DragHandlerClosures.qbc<string>(@this,menuScale,linkScreens,linkDisplays,linkBounds,click,info,tabs);}}[Serializable]internal sealed class NullUnitFunction:FSharpFunc<Unit,
+Item3;return DragHandlerClosures.groupMenuItem<string>(@this,menuScale,linkScreens,linkDisplays,linkBounds,click,info,tabs);}}[Serializable]internal sealed class NullUnitFunction:FSharpFunc<Unit,
 Unit> {[DebuggerNonUserCode]internal NullUnitFunction(){}public override Unit Invoke(Unit unitVar0){return null;}internal static readonly DragHandlerClosures.NullUnitFunction Instance=new DragHandlerClosures.NullUnitFunction();}[Serializable]
 internal sealed class OptionIdentity:FSharpFunc<FSharpOption<ContextMenuItem>,FSharpOption<ContextMenuItem>> {[DebuggerNonUserCode]internal OptionIdentity(){}public override FSharpOption<
 ContextMenuItem> Invoke(FSharpOption<ContextMenuItem> x){return x;}internal static readonly DragHandlerClosures.OptionIdentity Instance=new DragHandlerClosures.OptionIdentity();}[Serializable]internal sealed class MenuItemPreviewMapper:
@@ -45,7 +45,7 @@ string> direction,FSharpOption<int> percent){return new DragHandlerClosures.Menu
 FSharpFunc<Unit,FSharpOption<Rect>> {public TabStripDecorator @this;public IntPtr hwnd;[DebuggerBrowsable(DebuggerBrowsableState.Never)]public DragHandlerClosures.MenuPlacementPreviewFactory Factory;
 public bool detached;public FSharpOption<MonitorScreen> target;public FSharpOption<string> position;public FSharpOption<string> direction;public FSharpOption<
 int> percent;public override FSharpOption<Rect> Invoke(Unit unitVar5){DragHandlerClosures.MenuPlacementPreviewFactory factory=Factory;bool detachedArg=detached;FSharpOption<MonitorScreen> targetArg=target;FSharpOption<string> positionArg=
-position;FSharpOption<string> directionArg=direction;FSharpOption<int> percentArg=percent;return DragHandlerClosures.qbf(factory.@this,factory.hwnd,detachedArg,targetArg,positionArg,directionArg,percentArg).Invoke(unitVar5);}}[Serializable]internal sealed class MenuPlacementPreviewCompute:
+position;FSharpOption<string> directionArg=direction;FSharpOption<int> percentArg=percent;return DragHandlerClosures.menuPlacementPreviewFunc(factory.@this,factory.hwnd,detachedArg,targetArg,positionArg,directionArg,percentArg).Invoke(unitVar5);}}[Serializable]internal sealed class MenuPlacementPreviewCompute:
 FSharpFunc<Unit,FSharpOption<Rect>> {public TabStripDecorator @this;public IntPtr hwnd;public bool detached;public FSharpOption<MonitorScreen> target;
 /// <summary>
 /// Always wraps the result in Some, so this closure never yields None. Any failure inside
@@ -72,10 +72,10 @@ return new DragHandlerClosures.TypeFuncInvoker<T1,T2,T3,T4,T5>(RootFunc,Level1Fu
 T5>>{[DebuggerBrowsable(DebuggerBrowsableState.Never)]public DragHandlerClosures.TypeFuncRoot RootFunc;[DebuggerBrowsable(DebuggerBrowsableState.Never)]public DragHandlerClosures.TypeFuncLevel1<T1> Level1Func;[DebuggerBrowsable(
 DebuggerBrowsableState.Never)]public DragHandlerClosures.TypeFuncLevel2<T1,T2> Level2Func;[DebuggerBrowsable(DebuggerBrowsableState.Never)]public DragHandlerClosures.TypeFuncLevel3<T1,T2,T3> Level3Func;[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 public DragHandlerClosures.TypeFuncLevel4<T1,T2,T3,T4> Level4Func;[DebuggerNonUserCode]internal TypeFuncInvoker(DragHandlerClosures.TypeFuncRoot rootFunc,DragHandlerClosures.TypeFuncLevel1<T1> level1Func,DragHandlerClosures.TypeFuncLevel2<T1,T2> level2Func,DragHandlerClosures.TypeFuncLevel3<T1,T2,T3> level3Func,DragHandlerClosures.TypeFuncLevel4<T1,T2,T3,T4> level4Func){RootFunc=rootFunc;Level1Func=level1Func;Level2Func=level2Func;Level3Func=level3Func;Level4Func=level4Func;}public override FSharpOption<T5> Invoke(T1 _arg12,T2 _arg11,T3 _arg10,T4 _arg9,Unit unitVar4){
-// qbg is applied to the first argument alone. The remaining three arguments and the unit then go
-// through one InvokeFast call, which takes the multi-argument path when qbg's result supports it
+// noPlacementPreview is applied to the first argument alone. The remaining three arguments and the unit then go
+// through one InvokeFast call, which takes the multi-argument path when noPlacementPreview's result supports it
 // and otherwise applies one argument at a time. The argument order must stay as given.
-return FSharpFunc<T2,T3>.InvokeFast(DragHandlerClosures.qbg<T1,T2,T3,T4,T5>(_arg12),
+return FSharpFunc<T2,T3>.InvokeFast(DragHandlerClosures.noPlacementPreview<T1,T2,T3,T4,T5>(_arg12),
 _arg11,_arg10,_arg9,unitVar4);}}[Serializable]internal sealed class NoneClosure<T1,T2,T3,T4>:OptimizedClosures.FSharpFunc<T1,T2,T3,Unit,FSharpOption<T4>>{[DebuggerNonUserCode]internal NoneClosure(
 ){}public override FSharpOption<T4> Invoke(T1 _arg11,T2 _arg10,T3 _arg9,Unit unitVar4){return null;}internal static readonly DragHandlerClosures.NoneClosure<T1,T2,T3,T4> Instance=new DragHandlerClosures.NoneClosure<T1,T2,T3,T4>();}[Serializable]
 internal sealed class PercentSnapLeft:FSharpFunc<Unit,Unit>{public FSharpFunc<string,FSharpFunc<int,Unit>> snapPercentFn;public int pct;[DebuggerNonUserCode]internal PercentSnapLeft(FSharpFunc<

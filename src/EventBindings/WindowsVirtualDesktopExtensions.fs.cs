@@ -75,7 +75,7 @@ namespace EventBindings {
     public override Tuple<global::System.IntPtr,global::Microsoft.FSharp.Core.FSharpFunc<int,Tuple<int,int,int,int>>> Invoke(global::System.IntPtr h) {
       // The margin function is taken from the source group while the handle still belongs to it,
       // paired with that handle. The detach step can then look it up after the window has left.
-      return new Tuple<global::System.IntPtr,global::Microsoft.FSharp.Core.FSharpFunc<int,Tuple<int,int,int,int>>>(h, this.@this.nag.capturePlacementMargin(h));
+      return new Tuple<global::System.IntPtr,global::Microsoft.FSharp.Core.FSharpFunc<int,Tuple<int,int,int,int>>>(h, this.@this.group.capturePlacementMargin(h));
     }
   }
 
@@ -109,9 +109,9 @@ namespace EventBindings {
       this.@this.ts.removeTab(tab);
       } else {
       }
-      global::Qualerel.Set2<global::System.IntPtr> windows = this.@this.nag.windows;
+      global::Qualerel.Set2<global::System.IntPtr> windows = this.@this.group.windows;
       if (windows.set.Contains(tabHwnd)) {
-      this.@this.nag.removeWindow(tabHwnd, null);
+      this.@this.group.removeWindow(tabHwnd, null);
       } else {
       }
       // The order matters here. The tab is first taken out of this strip and this group, then
@@ -435,7 +435,7 @@ namespace EventBindings {
     public override global::Microsoft.FSharp.Core.Unit Invoke(global::Microsoft.FSharp.Collections.FSharpList<global::System.IntPtr> hs, global::Qualerel.TabAlign alignment) {
       // The whole list is handed to the group in one call, unlike the variants that set alignment
       // per handle through the program service.
-      @this.nag.setTabsAlign(hs, alignment);
+      @this.group.setTabsAlign(hs, alignment);
       return null;
     }
   }
@@ -448,7 +448,7 @@ namespace EventBindings {
       // The handles are sorted in ascending order and the first one that still passes IsWindow is
       // used, so the choice does not depend on list order. If no handle is live, the group gets
       // Bounds(0, 0, 0, 0).
-      return new Tuple<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>(h, global::Microsoft.FSharp.Core.OptionModule.DefaultValue<global::Qualerel.LinkGroupLayout.Bounds>(new global::Qualerel.LinkGroupLayout.Bounds(0, 0, 0, 0), global::Microsoft.FSharp.Core.OptionModule.Map<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>(new global::EventBindings.TabStripHelpers.bgi(this.@this), global::Microsoft.FSharp.Collections.ListModule.TryFind<global::System.IntPtr>(global::EventBindings.TabStripHelpers.IsLiveWindowTest.Instance, global::Microsoft.FSharp.Collections.ListModule.Sort<global::System.IntPtr>(info.windows)))));
+      return new Tuple<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>(h, global::Microsoft.FSharp.Core.OptionModule.DefaultValue<global::Qualerel.LinkGroupLayout.Bounds>(new global::Qualerel.LinkGroupLayout.Bounds(0, 0, 0, 0), global::Microsoft.FSharp.Core.OptionModule.Map<global::System.IntPtr,global::Qualerel.LinkGroupLayout.Bounds>(new global::EventBindings.TabStripHelpers.WindowBoundsSelector(this.@this), global::Microsoft.FSharp.Collections.ListModule.TryFind<global::System.IntPtr>(global::EventBindings.TabStripHelpers.IsLiveWindowTest.Instance, global::Microsoft.FSharp.Collections.ListModule.Sort<global::System.IntPtr>(info.windows)))));
     }
   }
 

@@ -176,13 +176,13 @@ namespace EventBindings
             public FSharpFunc<IntPtr, TabEdges.Edge> edgeOf;
         }
 
-        internal static TabEdges.Align qat(TabAlign align) => TabStripDecorator.qat(align);
-        internal static TabEdges.Edge qau(TabStripDecorator decorator, IntPtr hwnd) => decorator.ts.edgeOf(Tab.NewTab(hwnd));
-        internal static FSharpOption<Img> qaw(double menuScale, TabGroupInfo info) => TabStripHelpers.SelectGroupImage(menuScale, info);
-        internal static bool qaz(Guid desktop, FSharpList<Guid> desktops) => ListModule.Contains(desktop, desktops);
+        internal static TabEdges.Align toEdgesAlign(TabAlign align) => TabStripDecorator.toEdgesAlign(align);
+        internal static TabEdges.Edge edgeOfWindow(TabStripDecorator decorator, IntPtr hwnd) => decorator.ts.edgeOf(Tab.NewTab(hwnd));
+        internal static FSharpOption<Img> groupImage(double menuScale, TabGroupInfo info) => TabStripHelpers.SelectGroupImage(menuScale, info);
+        internal static bool isDesktopInList(Guid desktop, FSharpList<Guid> desktops) => ListModule.Contains(desktop, desktops);
 
         /// <summary>The menu item for the group info names, bound to that group's live decorator; None when it has none.</summary>
-        internal static FSharpOption<Qualerel.ContextMenuItem> qbc<T>(TabStripDecorator @this, double menuScale, MonitorScreen[] linkScreens, FSharpList<LinkGroupLayout.Bounds> linkDisplays,
+        internal static FSharpOption<Qualerel.ContextMenuItem> groupMenuItem<T>(TabStripDecorator @this, double menuScale, MonitorScreen[] linkScreens, FSharpList<LinkGroupLayout.Bounds> linkDisplays,
             FSharpMap<IntPtr, LinkGroupLayout.Bounds> linkBounds, FSharpFunc<TabStripDecorator, Unit> click, TabGroupInfo info, FSharpList<Tuple<IntPtr, T>> preferred)
         {
             var target = TabStripHelpers.FindValidDecorator(info, null);
@@ -191,12 +191,12 @@ namespace EventBindings
                 linkBounds = linkBounds, click = click, info = info, preferred = preferred }.Invoke(target.Value));
         }
 
-        internal static FSharpFunc<Unit, FSharpOption<Rect>> qbf(TabStripDecorator @this, IntPtr hwnd, bool detached, FSharpOption<MonitorScreen> target, FSharpOption<string> position,
+        internal static FSharpFunc<Unit, FSharpOption<Rect>> menuPlacementPreviewFunc(TabStripDecorator @this, IntPtr hwnd, bool detached, FSharpOption<MonitorScreen> target, FSharpOption<string> position,
             FSharpOption<string> direction, FSharpOption<int> percent) =>
             new MenuPlacementPreviewCompute { @this = @this, hwnd = hwnd, detached = detached, target = target, position = position, direction = direction, percent = percent };
 
         /// <summary>A placement preview that shows nothing, whatever it is asked.</summary>
-        internal static FSharpFunc<T2, FSharpFunc<T3, FSharpFunc<T4, FSharpFunc<Unit, FSharpOption<T5>>>>> qbg<T1, T2, T3, T4, T5>(T1 _) => NoneClosure<T2, T3, T4, T5>.Instance;
+        internal static FSharpFunc<T2, FSharpFunc<T3, FSharpFunc<T4, FSharpFunc<Unit, FSharpOption<T5>>>>> noPlacementPreview<T1, T2, T3, T4, T5>(T1 _) => NoneClosure<T2, T3, T4, T5>.Instance;
 
         internal sealed partial class LinkMenuItemFactory
         {
@@ -248,10 +248,10 @@ namespace EventBindings
 
         /// <summary>A window's bounds as a link layout's bounds.</summary>
         [Serializable]
-        internal sealed class bgi : FSharpFunc<IntPtr, LinkGroupLayout.Bounds>
+        internal sealed class WindowBoundsSelector : FSharpFunc<IntPtr, LinkGroupLayout.Bounds>
         {
             public TabStripDecorator @this;
-            internal bgi(TabStripDecorator @this) { this.@this = @this; }
+            internal WindowBoundsSelector(TabStripDecorator @this) { this.@this = @this; }
             public override LinkGroupLayout.Bounds Invoke(IntPtr hwnd) => ToBounds(@this.os.windowFromHwnd.Invoke(hwnd).bounds.Rectangle);
         }
 
@@ -328,7 +328,7 @@ namespace EventBindings
             public override Unit Invoke(Unit unitVar0) => snapPercentFn.Invoke("snapcentervertical").Invoke(pct);
         }
 
-        /// <summary>As DragHandlerClosures.qbc, through this module's closures.</summary>
+        /// <summary>As DragHandlerClosures.groupMenuItem, through this module's closures.</summary>
         internal static FSharpOption<Qualerel.ContextMenuItem> BuildLinkMenuItem<T>(TabStripDecorator @this, double menuScale, MonitorScreen[] linkScreens, FSharpList<LinkGroupLayout.Bounds> linkDisplays,
             FSharpMap<IntPtr, LinkGroupLayout.Bounds> linkBounds, FSharpFunc<TabStripDecorator, Unit> click, TabGroupInfo info, FSharpList<Tuple<IntPtr, T>> preferred)
         {

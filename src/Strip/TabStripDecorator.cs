@@ -32,8 +32,6 @@ namespace Qualerel
 
         public readonly WindowGroup group;
         public WindowGroup windowGroup => group;
-        public WindowGroup pbp => group;
-        public WindowGroup nag => group;
         /// <summary>The group, as the tab menu reads its lock and z-order.</summary>
         public WindowGroup groupProperties => group;
         /// <summary>F#'s self reference ("as this").</summary>
@@ -102,9 +100,9 @@ namespace Qualerel
         }
 
         FSharpList<TabEdges.Placed<Tab>> placedTabs() =>
-            ListModule.Map(FuncConvert.FromFunc<Tab, TabEdges.Placed<Tab>>(t => new TabEdges.Placed<Tab>(t, ts.edgeOf(t), qat(ts.getTabAlign(t)), ts.isPinned(t))), ts.visualOrder.listValue);
+            ListModule.Map(FuncConvert.FromFunc<Tab, TabEdges.Placed<Tab>>(t => new TabEdges.Placed<Tab>(t, ts.edgeOf(t), toEdgesAlign(ts.getTabAlign(t)), ts.isPinned(t))), ts.visualOrder.listValue);
 
-        internal static TabEdges.Align qat(TabAlign align) => align.IsRight ? TabEdges.Align.AlignEnd : TabEdges.Align.AlignStart;
+        internal static TabEdges.Align toEdgesAlign(TabAlign align) => align.IsRight ? TabEdges.Align.AlignEnd : TabEdges.Align.AlignStart;
 
         /// <summary>Closes the tab's window (the window may ask first, as on its own close button).</summary>
         internal void closeTab(Tab tab) => os.windowFromHwnd.Invoke(tab.item).close();
