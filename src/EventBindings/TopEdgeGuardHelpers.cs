@@ -27,7 +27,7 @@ namespace EventBindings
     }
 
     /// <summary>The hit-test code the window gives the screen point (x, y.contents), within 50 ms.</summary>
-    internal static Microsoft.FSharp.Core.FSharpOption<int> qgh(IntPtr ownerHwnd, Microsoft.FSharp.Core.FSharpRef<int> y, int x)
+    internal static Microsoft.FSharp.Core.FSharpOption<int> HitTestCodeAt(IntPtr ownerHwnd, Microsoft.FSharp.Core.FSharpRef<int> y, int x)
     {
       return Qualerel.TopEdgeChildHit.sendHit(ownerHwnd, ((y.contents & 0xFFFF) << 16) | (x & 0xFFFF), 50);
     }
@@ -38,7 +38,7 @@ namespace EventBindings
     }
 
     /// <summary>
-    /// Sets y before probing because qgh receives the same ref cell. Scans leftwards from right in
+    /// Sets y before probing because HitTestCodeAt receives the same ref cell. Scans leftwards from right in
     /// 6-pixel steps while x &gt; right - reach. For right 100 and reach 20 it probes 100, 94, 88
     /// and 82. Later hits overwrite earlier ones, so the leftmost match wins. A reach of zero or
     /// less probes nothing and returns None.
@@ -50,7 +50,7 @@ namespace EventBindings
       int x;
       for (x = right; x > right - reach; x = x - 6)
       {
-        Microsoft.FSharp.Core.FSharpOption<int> hit = qgh(ownerHwnd, y, x);
+        Microsoft.FSharp.Core.FSharpOption<int> hit = HitTestCodeAt(ownerHwnd, y, x);
         if (hit != null && IsBorderHitCode(hit.Value))
           result = Microsoft.FSharp.Core.FSharpOption<int>.Some(x);
       }

@@ -36,18 +36,18 @@ namespace EventBindings
         internal static Invoker invoker;
         internal static IntPtr controller, compositor, desktopInterop, brush, capabilities, uiSettings, powerManager;
         /// <summary>HWND_TOPMOST, HWND_NOTOPMOST.</summary>
-        internal static readonly IntPtr rvw = new IntPtr(-1), rvx = new IntPtr(-2);
+        internal static readonly IntPtr hwndTopmost = new IntPtr(-1), hwndNoTopmost = new IntPtr(-2);
         /// <summary>IIDs: ICompositor, ICompositor3, ICompositorDesktopInterop, ICompositionTarget, ICompositionBrush, IContainerVisual, IVisual, IClosable.</summary>
-        internal static readonly Guid rvy = new Guid("B403CA50-7F8C-4E83-985F-CC45060036D8"), rvz = new Guid("C9DD8EF0-6EB1-4E3C-A658-675D9C64D4AB"),
-            rwa = new Guid("29E691FA-4567-4DCA-B319-D0F207EB6807"), rwb = new Guid("A1BEA8BA-D726-4663-8129-6B5E7927FFA6"),
-            rwc = new Guid("AB0D7608-30C0-40E9-B568-B60A6BD1FB46"), rwd = new Guid("02F6BC74-ED20-4773-AFE6-D49B4A93DB32"),
-            rwe = new Guid("117E202D-A859-4C89-873B-C2AA566788E3"), rwf = new Guid("30D5A829-7FA4-4026-83BB-D75BAE4EA99E");
+        internal static readonly Guid iidCompositor = new Guid("B403CA50-7F8C-4E83-985F-CC45060036D8"), iidCompositor3 = new Guid("C9DD8EF0-6EB1-4E3C-A658-675D9C64D4AB"),
+            iidCompositorDesktopInterop = new Guid("29E691FA-4567-4DCA-B319-D0F207EB6807"), iidCompositionTarget = new Guid("A1BEA8BA-D726-4663-8129-6B5E7927FFA6"),
+            iidCompositionBrush = new Guid("AB0D7608-30C0-40E9-B568-B60A6BD1FB46"), iidContainerVisual = new Guid("02F6BC74-ED20-4773-AFE6-D49B4A93DB32"),
+            iidVisual = new Guid("117E202D-A859-4C89-873B-C2AA566788E3"), iidClosable = new Guid("30D5A829-7FA4-4026-83BB-D75BAE4EA99E");
         /// <summary>IIDs: ICompositionCapabilitiesStatics, IDispatcherQueueController, IAsyncInfo, IUISettings4, IPowerManagerStatics.</summary>
-        internal static readonly Guid rwg = new Guid("F7B7A86E-6416-49E5-8DDF-AFE949E20562"), rwi = new Guid("22F34E66-50DB-4E36-A98D-61C01B384D20"),
-            rwj = new Guid("00000036-0000-0000-C000-000000000046"), rwk = new Guid("52BB3002-919B-4D6B-9B78-8DD66FF4B93B"),
-            rwl = new Guid("1394825D-62CE-4364-98D5-AA28C7FBD15B");
+        internal static readonly Guid iidCompositionCapabilitiesStatics = new Guid("F7B7A86E-6416-49E5-8DDF-AFE949E20562"), iidDispatcherQueueController = new Guid("22F34E66-50DB-4E36-A98D-61C01B384D20"),
+            iidAsyncInfo = new Guid("00000036-0000-0000-C000-000000000046"), iidUISettings4 = new Guid("52BB3002-919B-4D6B-9B78-8DD66FF4B93B"),
+            iidPowerManagerStatics = new Guid("1394825D-62CE-4364-98D5-AA28C7FBD15B");
         /// <summary>The vtable delegates made so far (TabGlassHostNative.method).</summary>
-        internal static readonly Dictionary<Tuple<IntPtr, Type>, Delegate> rwm = new Dictionary<Tuple<IntPtr, Type>, Delegate>();
+        internal static readonly Dictionary<Tuple<IntPtr, Type>, Delegate> calls = new Dictionary<Tuple<IntPtr, Type>, Delegate>();
     }
 
     internal static class WallpaperInterop

@@ -41,10 +41,10 @@ namespace Qualerel
         }
 
         /// <summary>The first free shortcut path in the folder: "name.lnk", then "name (1).lnk", "name (2).lnk" ...</summary>
-        internal static string sxf(string folder, int n)
+        internal static string freeShortcutPath(string folder, int n)
         {
             string path = Path.Combine(folder, n == 0 ? entryName + ".lnk" : entryName + " (" + n + ").lnk");
-            return File.Exists(path) ? sxf(folder, n + 1) : path;
+            return File.Exists(path) ? freeShortcutPath(folder, n + 1) : path;
         }
 
         internal sealed partial class LegacyEntryRemover

@@ -80,6 +80,6 @@ namespace Qualerel
   public static class ThreadJoin
   {
     /// <summary>Waits for a thread to end, at most two seconds (a background thread stuck in a call is left behind).</summary>
-    public static readonly FSharpFunc<Thread, Unit> nlp = FuncConvert.FromAction<Thread>(t => t.Join(2000));
+    public static readonly FSharpFunc<Thread, Unit> joinWithTimeout = FuncConvert.FromAction<Thread>(t => t.Join(2000));
   }
 }

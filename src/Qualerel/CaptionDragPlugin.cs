@@ -51,7 +51,7 @@ namespace Qualerel
             plugin.wake();
             var worker = plugin.worker;
             // Iterate does nothing on None, so a Dispose without init waits on no thread.
-            OptionModule.Iterate<Thread>(ThreadJoin.nlp, worker);
+            OptionModule.Iterate<Thread>(ThreadJoin.joinWithTimeout, worker);
         }
     }
 

@@ -220,7 +220,7 @@ return enabled ? new Change(shortcuts.TailOrNull == null, FSharpList<string>.Emp
 public static void addShortcut(string folder, string exe)
 {
 Directory.CreateDirectory(folder);
-var shortcutPath = sxf(folder, 0);
+var shortcutPath = freeShortcutPath(folder, 0);
 try
 {
 createShortcut(shortcutPath, exe);

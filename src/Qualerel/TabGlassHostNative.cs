@@ -754,14 +754,14 @@ namespace Qualerel {
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static IntPtr HWND_TOPMOST {
             get {
-                return EventBindings.SharedState.rvw;
+                return EventBindings.SharedState.hwndTopmost;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static IntPtr HWND_NOTOPMOST {
             get {
-                return EventBindings.SharedState.rvx;
+                return EventBindings.SharedState.hwndNoTopmost;
             }
         }
 
@@ -834,91 +834,91 @@ namespace Qualerel {
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_ICompositor {
             get {
-                return EventBindings.SharedState.rvy;
+                return EventBindings.SharedState.iidCompositor;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_ICompositor3 {
             get {
-                return EventBindings.SharedState.rvz;
+                return EventBindings.SharedState.iidCompositor3;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_ICompositorDesktopInterop {
             get {
-                return EventBindings.SharedState.rwa;
+                return EventBindings.SharedState.iidCompositorDesktopInterop;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_ICompositionTarget {
             get {
-                return EventBindings.SharedState.rwb;
+                return EventBindings.SharedState.iidCompositionTarget;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_ICompositionBrush {
             get {
-                return EventBindings.SharedState.rwc;
+                return EventBindings.SharedState.iidCompositionBrush;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_IContainerVisual {
             get {
-                return EventBindings.SharedState.rwd;
+                return EventBindings.SharedState.iidContainerVisual;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_IVisual {
             get {
-                return EventBindings.SharedState.rwe;
+                return EventBindings.SharedState.iidVisual;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_IClosable {
             get {
-                return EventBindings.SharedState.rwf;
+                return EventBindings.SharedState.iidClosable;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_ICompositionCapabilitiesStatics {
             get {
-                return EventBindings.SharedState.rwg;
+                return EventBindings.SharedState.iidCompositionCapabilitiesStatics;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_IDispatcherQueueController {
             get {
-                return EventBindings.SharedState.rwi;
+                return EventBindings.SharedState.iidDispatcherQueueController;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_IAsyncInfo {
             get {
-                return EventBindings.SharedState.rwj;
+                return EventBindings.SharedState.iidAsyncInfo;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_IUISettings4 {
             get {
-                return EventBindings.SharedState.rwk;
+                return EventBindings.SharedState.iidUISettings4;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Guid IID_IPowerManagerStatics {
             get {
-                return EventBindings.SharedState.rwl;
+                return EventBindings.SharedState.iidPowerManagerStatics;
             }
         }
 
@@ -1094,7 +1094,7 @@ namespace Qualerel {
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static Dictionary<Tuple<IntPtr, Type>, Delegate> calls {
             get {
-                return EventBindings.SharedState.rwm;
+                return EventBindings.SharedState.calls;
             }
         }
 

@@ -177,14 +177,14 @@ namespace Qualerel
             /// <summary>
             /// Yields a write only for Apply steps whose window is not already held and still
             /// passes IsWindow. Held or destroyed windows give None, and so do all other step
-            /// kinds. The full step list goes to pbn along with the handle.
+            /// kinds. The full step list goes to prepareApply along with the handle.
             /// </summary>
             public override FSharpOption<Tuple<IntPtr, Tuple<Qualerel.TaskbarAppIdPolicy.Written, FSharpOption<string>>>> Invoke(Qualerel.TaskbarAppIdPolicy.Step _arg2)
             {
                 if (_arg2 is Qualerel.TaskbarAppIdPolicy.Step.Apply apply && !held.ContainsKey(apply.item1) && IsWindow(apply.item1))
                 {
                     IntPtr item2 = apply.item1;
-                    return pbn(steps, item2, null);
+                    return prepareApply(steps, item2, null);
                 }
                 return null;
             }
