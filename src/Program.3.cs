@@ -328,7 +328,7 @@ public static partial class Program {
         public override Tuple<string, string, DateTime> Invoke(ClosedTabInfo e) {
             // The closed-tab record is flattened into a tuple of two strings and a timestamp,
             // keeping field order.
-            return new Tuple<string, string, DateTime>(e.name, e.title, e.net);
+            return new Tuple<string, string, DateTime>(e.name, e.title, e.closedAt);
         }
 
         internal static readonly ClosedTabInfoToTuple Instance = new ClosedTabInfoToTuple();

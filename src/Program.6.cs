@@ -311,16 +311,16 @@ public static partial class Program
             this.Group = group;
         }
         /// <summary>
-        /// Records the group's tabPosition, snapTabHeightMargin and lockWindowPosition options under the group's prv handle. A second call
+        /// Records the group's tabPosition, snapTabHeightMargin and lockWindowPosition options under the group's savedHwnd handle. A second call
         /// for the same handle replaces the first entry.
         /// </summary>
         public override Map2<IntPtr, Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>>> Invoke(Map2<IntPtr, Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>>> m) {
-            IntPtr prv = this.Group.prv;
+            IntPtr savedHwnd = this.Group.savedHwnd;
             FSharpOption<string> item = this.Group.tabPosition;
             FSharpOption<bool> rows = this.Group.snapTabHeightMargin;
             FSharpOption<bool> col = this.Group.lockWindowPosition;
             Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>> value = new Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>>(item, rows, col);
-            return new Map2<IntPtr, Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>>>(m.map.Add(prv, value));
+            return new Map2<IntPtr, Tuple<FSharpOption<string>, FSharpOption<bool>, FSharpOption<bool>>>(m.map.Add(savedHwnd, value));
         }
     }
     [System.Serializable]
@@ -347,12 +347,12 @@ public static partial class Program
         }
         /// <summary>
         /// The desktop id is stored as text in the hyphenated "D" form, 32 hex digits in 8-4-4-4-12
-        /// groups, 36 characters in all, keyed by the group's prv handle.
+        /// groups, 36 characters in all, keyed by the group's savedHwnd handle.
         /// </summary>
         public override Map2<IntPtr, string> Invoke(Map2<IntPtr, string> m) {
-            IntPtr prv = this.Group.prv;
+            IntPtr savedHwnd = this.Group.savedHwnd;
             string value = (this.DesktopId).ToString("D");
-            return new Map2<IntPtr, string>(m.map.Add(prv, value));
+            return new Map2<IntPtr, string>(m.map.Add(savedHwnd, value));
         }
     }
     [System.Serializable]
@@ -366,12 +366,12 @@ public static partial class Program
             this.grp = grp;
         }
         /// <summary>
-        /// Registers the live group under its saved prv handle, replacing any group already stored
+        /// Registers the live group under its saved savedHwnd handle, replacing any group already stored
         /// for that handle.
         /// </summary>
         public override Map2<IntPtr, IGroup> Invoke(Map2<IntPtr, IGroup> m) {
-            IntPtr prv = this.Group.prv;
-            return new Map2<IntPtr, IGroup>(m.map.Add(prv, this.grp));
+            IntPtr savedHwnd = this.Group.savedHwnd;
+            return new Map2<IntPtr, IGroup>(m.map.Add(savedHwnd, this.grp));
         }
     }
     [System.Serializable]
@@ -419,9 +419,9 @@ public static partial class Program
                 FSharpOption<Color> underlineTabColor = OptionModule.Bind(SavedUnderlineColorParser.Instance, pending.tab.underlineColor);
                 FSharpOption<Color> colorTabBorder = OptionModule.Bind(SavedBorderColorParser.Instance, pending.tab.borderColor);
                 FSharpOption<TabAlign> align = OptionModule.Map(SavedAlignMapper.Instance, pending.tab.align);
-                // The original group is stored as a saved token built from prv rather than as a
+                // The original group is stored as a saved token built from savedHwnd rather than as a
                 // live group, so the record still makes sense if that group no longer exists.
-                GroupRef originalGroup = GroupRef.NewSavedToken(Group.prv);
+                GroupRef originalGroup = GroupRef.NewSavedToken(Group.savedHwnd);
                 int originalIndex = pending.indexInSavedGroup;
                 IntPtr groupRepresentationHwnd = pending.tab.hwnd;
                 DateTime time = System.DateTime.Now;

@@ -13,7 +13,6 @@ namespace Qualerel
   {
     public readonly int x, y;
     public Pt(int x, int y) { this.x = x; this.y = y; }
-    public int opt => y;
     public int X => x; public int Y => y;
   }
 
@@ -22,7 +21,6 @@ namespace Qualerel
   {
     public readonly int x, y;
     public PixelPoint(int x, int y) { this.x = x; this.y = y; }
-    public int opt => y;
     public static implicit operator Pt(PixelPoint p) => new Pt(p.x, p.y);
   }
 

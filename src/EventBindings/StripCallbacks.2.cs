@@ -928,7 +928,7 @@ namespace EventBindings
         // The pending-write entry is removed before the move is issued, so it is gone even if the
         // move call throws. Only the position from bounds is applied.
         bool removed = this.@this.sharedPlacementWrites.Remove(this.hwnd);
-        this.window.setPositionOnlyAsync(this.bounds.pos.x, this.bounds.pos.opt);
+        this.window.setPositionOnlyAsync(this.bounds.pos.x, this.bounds.pos.y);
         return null;
       }
     }

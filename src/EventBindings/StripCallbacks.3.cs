@@ -124,14 +124,14 @@ namespace EventBindings
                 // window at left -8 on a work area at left 0 gives 8. scaleToDpi is given both dpis along
                 // with that amount.
                 int left = scaleToDpi(sourceDpi, targetDpi, sourceArea.pos.x - bounds.pos.x);
-                int top = scaleToDpi(sourceDpi, targetDpi, sourceArea.pos.opt - bounds.pos.opt);
+                int top = scaleToDpi(sourceDpi, targetDpi, sourceArea.pos.y - bounds.pos.y);
                 int right = scaleToDpi(sourceDpi, targetDpi, bounds.pos.x + bounds.size.width - (sourceArea.pos.x + sourceArea.size.width));
-                int bottom = scaleToDpi(sourceDpi, targetDpi, bounds.pos.opt + bounds.size.height - (sourceArea.pos.opt + sourceArea.size.height));
+                int bottom = scaleToDpi(sourceDpi, targetDpi, bounds.pos.y + bounds.size.height - (sourceArea.pos.y + sourceArea.size.height));
                 // The target work area is grown by the four amounts. With 8 on every side, the
                 // window starts 8 left of and 8 above the target area and is 16 wider and 16
                 // taller.
                 Rect finalMaximized = new Rect(
-                    new Pt(targetArea.pos.x - left, targetArea.pos.opt - top),
+                    new Pt(targetArea.pos.x - left, targetArea.pos.y - top),
                     new Sz(targetArea.size.width + left + right, targetArea.size.height + top + bottom));
 
                 Tuple<int, int, int, int> source = rectTuple(sourceArea);
@@ -145,7 +145,7 @@ namespace EventBindings
                         target.Item1, target.Item2, target.Item3, target.Item4,
                         margin.Item1, margin.Item2, margin.Item3, margin.Item4,
                         0, 0, 0, 0,
-                        new WindowFrameMargin.Bounds(restoredBounds.pos.x, restoredBounds.pos.opt, restoredBounds.size.width, restoredBounds.size.height));
+                        new WindowFrameMargin.Bounds(restoredBounds.pos.x, restoredBounds.pos.y, restoredBounds.size.width, restoredBounds.size.height));
                 // Only the second of the three mapped bounds is used, and every step receives it
                 // as the visible area.
                 WindowFrameMargin.Bounds visibleBounds = mapped.Item2;

@@ -9,9 +9,9 @@ public static partial class Program
     /// <summary>
     /// A closed tab that can be opened again: name its name, title its title, program its program, pinned
     /// pinned, fillColor / underlineColor / borderColor its fill, underline and border colours, align its own alignment, group
-    /// the group it was in, indexInGroup its index there, groupHwnd the window that stood for the group, net
+    /// the group it was in, indexInGroup its index there, groupHwnd the window that stood for the group, closedAt
     /// when it was closed, fromSavedSession whether it came from the saved session, mayBeOnTaskbar whether its window may
-    /// still be on the taskbar, new its window's rectangle, desktop its group's desktop, savedGroupIndex the index
+    /// still be on the taskbar, rect its window's rectangle, desktop its group's desktop, savedGroupIndex the index
     /// of the saved group it was restored from, lastSeen when its window was last seen, groupTabIdentities the
     /// identities of its group's tabs, indexInSavedGroup its index in its saved group.
     /// </summary>
@@ -30,10 +30,10 @@ public static partial class Program
         public GroupRef group { get; }
         public int indexInGroup { get; }
         public IntPtr groupHwnd { get; }
-        public DateTime net { get; }
+        public DateTime closedAt { get; }
         public bool fromSavedSession { get; }
         public bool mayBeOnTaskbar { get; }
-        public FSharpOption<Tuple<int, int, int, int>> @new { get; }
+        public FSharpOption<Tuple<int, int, int, int>> rect { get; }
         public FSharpOption<Guid> desktop { get; }
         public FSharpOption<int> savedGroupIndex { get; }
         public FSharpOption<DateTime> lastSeen { get; }
@@ -41,11 +41,11 @@ public static partial class Program
         public int indexInSavedGroup { get; }
 
         public ClosedTabInfo(string name, string title, FSharpOption<string> program, bool pinned, FSharpOption<Color> fillColor, FSharpOption<Color> underlineColor, FSharpOption<Color> borderColor,
-            FSharpOption<TabAlign> align, GroupRef group, int indexInGroup, IntPtr groupHwnd, DateTime net, bool fromSavedSession, bool mayBeOnTaskbar, FSharpOption<Tuple<int, int, int, int>> @new,
+            FSharpOption<TabAlign> align, GroupRef group, int indexInGroup, IntPtr groupHwnd, DateTime closedAt, bool fromSavedSession, bool mayBeOnTaskbar, FSharpOption<Tuple<int, int, int, int>> rect,
             FSharpOption<Guid> desktop, FSharpOption<int> savedGroupIndex, FSharpOption<DateTime> lastSeen, FSharpList<string> groupTabIdentities, int indexInSavedGroup)
         {
             this.name = name; this.title = title; this.program = program; this.pinned = pinned; this.fillColor = fillColor; this.underlineColor = underlineColor; this.borderColor = borderColor; this.align = align;
-            this.group = group; this.indexInGroup = indexInGroup; this.groupHwnd = groupHwnd; this.net = net; this.fromSavedSession = fromSavedSession; this.mayBeOnTaskbar = mayBeOnTaskbar; this.@new = @new;
+            this.group = group; this.indexInGroup = indexInGroup; this.groupHwnd = groupHwnd; this.closedAt = closedAt; this.fromSavedSession = fromSavedSession; this.mayBeOnTaskbar = mayBeOnTaskbar; this.rect = rect;
             this.desktop = desktop; this.savedGroupIndex = savedGroupIndex; this.lastSeen = lastSeen; this.groupTabIdentities = groupTabIdentities; this.indexInSavedGroup = indexInSavedGroup;
         }
     }

@@ -39,7 +39,7 @@ namespace Qualerel
         }
 
         /// <summary>A saved group as planned: tabPosition / snapTabHeightMargin / lockWindowPosition its own tab position, snap margin and
-        /// position lock, tabIdentities the identities of its tabs, prv its window when saved, desktop its desktop.</summary>
+        /// position lock, tabIdentities the identities of its tabs, savedHwnd its window when saved, desktop its desktop.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class PlannedGroup
@@ -48,12 +48,12 @@ namespace Qualerel
             public FSharpOption<bool> snapTabHeightMargin { get; }
             public FSharpOption<bool> lockWindowPosition { get; }
             public FSharpList<string> tabIdentities { get; }
-            public IntPtr prv { get; }
+            public IntPtr savedHwnd { get; }
             public FSharpOption<Guid> desktop { get; }
 
-            public PlannedGroup(FSharpOption<string> tabPosition, FSharpOption<bool> snapTabHeightMargin, FSharpOption<bool> lockWindowPosition, FSharpList<string> tabIdentities, IntPtr prv, FSharpOption<Guid> desktop)
+            public PlannedGroup(FSharpOption<string> tabPosition, FSharpOption<bool> snapTabHeightMargin, FSharpOption<bool> lockWindowPosition, FSharpList<string> tabIdentities, IntPtr savedHwnd, FSharpOption<Guid> desktop)
             {
-                this.tabPosition = tabPosition; this.snapTabHeightMargin = snapTabHeightMargin; this.lockWindowPosition = lockWindowPosition; this.tabIdentities = tabIdentities; this.prv = prv; this.desktop = desktop;
+                this.tabPosition = tabPosition; this.snapTabHeightMargin = snapTabHeightMargin; this.lockWindowPosition = lockWindowPosition; this.tabIdentities = tabIdentities; this.savedHwnd = savedHwnd; this.desktop = desktop;
             }
         }
 
