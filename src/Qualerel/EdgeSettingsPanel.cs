@@ -155,7 +155,6 @@ namespace Qualerel {
     /// read from the controls.
     /// </summary>
     internal void copyToOpposite() {
-      var self = this;
       if (initCount < 1)
         global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.FailInit();
       TabEdgeSettings.EdgeValues edgeValues;
@@ -173,9 +172,9 @@ namespace Qualerel {
       var iconOnlyOption = global::Microsoft.FSharp.Core.FSharpOption<bool>.Some(iconOnly);
       var overlap = (int)overlapInput.Value;
       var overlapOption = global::Microsoft.FSharp.Core.FSharpOption<int>.Some(overlap);
-      var shape = self.shownShape();
+      var shape = shownShape();
       var shapeOption = global::Microsoft.FSharp.Core.FSharpOption<string>.Some(shape);
-      var orientation = self.sideText();
+      var orientation = sideText();
       global::Microsoft.FSharp.Core.FSharpOption<bool> textBottomInside;
       // Only sideways edges have this choice; index 1 means the text bottom faces outward, so it
       // is stored as false. Other edges store no value.
@@ -222,7 +221,6 @@ namespace Qualerel {
       }
     }
     public void refresh() {
-      var self = this;
       if (initCount < 1)
         global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.FailInit();
       // Saved and restored rather than cleared, so that when showShapes runs inside refresh the
@@ -231,18 +229,18 @@ namespace Qualerel {
       refreshing = true;
       try {
         refreshHideTabs.Invoke(null);
-        var edgeValues = self.values();
+        var edgeValues = values();
         // A missing value counts as true and shows index 0, matching how copyToOpposite reads the
         // combo back.
         if (global::Microsoft.FSharp.Core.Operators.DefaultArg<bool>(edgeValues.textBottomInsideValue, true))
           textBottomCombo.SelectedIndex = 0;
         else
           textBottomCombo.SelectedIndex = 1;
-        var defaultInfo = self.defaults();
+        var defaultInfo = defaults();
         var layout = TabEdgeSettings.layoutOf(edgeValues, TabEdges.newEdgeLayout(targetEdge));
         // Shapes are listed first because the choice of text orientation decides which shapes
         // exist and whether the pinned row is shown.
-        self.showShapes(layout.Label, TabEdgeSettings.edgeShape(targetEdge, edgeValues, defaultInfo.tabShape));
+        showShapes(layout.Label, TabEdgeSettings.edgeShape(targetEdge, edgeValues, defaultInfo.tabShape));
         EdgeRows.setNumber(heightInput, global::Microsoft.FSharp.Core.Operators.DefaultArg<int>(edgeValues.tabHeightValue, defaultInfo.tabHeight));
         EdgeRows.setNumber(widthInput, global::Microsoft.FSharp.Core.Operators.DefaultArg<int>(edgeValues.tabMaxWidthValue, defaultInfo.tabMaxWidth));
         EdgeRows.setNumber(overlapInput, global::Microsoft.FSharp.Core.Operators.DefaultArg<int>(edgeValues.tabOverlapValue, defaultInfo.tabOverlap));
@@ -306,40 +304,33 @@ namespace Qualerel {
     /// when it hides the pinned row.
     /// </summary>
     internal int row(string captionKey, Control input) {
-      var self = this;
       var rowIndex = nextRow;
       nextRow = nextRow + 1;
-      EdgeRows.place(table, EdgeRows.caption(self.text(captionKey)), 0, rowIndex);
+      EdgeRows.place(table, EdgeRows.caption(text(captionKey)), 0, rowIndex);
       EdgeRows.place(table, input, 1, rowIndex);
       return rowIndex;
     }
     internal string defaultShape() {
-      var self = this;
-      return TabEdgeSettings.edgeShape(targetEdge, TabEdgeSettings.noValues, self.defaults().tabShape);
+      return TabEdgeSettings.edgeShape(targetEdge, TabEdgeSettings.noValues, defaults().tabShape);
     }
     internal global::System.Tuple<global::Microsoft.FSharp.Core.FSharpOption<TabEdges.SideText>, string> selectedStyle() {
-      var self = this;
       int index = shapeCombo.SelectedIndex;
       // An index of -1 (no selection) or one past the list falls back to the default orientation
       // and the default shape of this edge.
       if (index >= 0 && index < listedShapes.Length)
         return listedShapes[index];
-      else return new global::System.Tuple<global::Microsoft.FSharp.Core.FSharpOption<TabEdges.SideText>, string>(defaultText, self.defaultShape());
+      else return new global::System.Tuple<global::Microsoft.FSharp.Core.FSharpOption<TabEdges.SideText>, string>(defaultText, defaultShape());
     }
     internal global::Microsoft.FSharp.Core.FSharpOption<TabEdges.SideText> sideText() {
-      var self = this;
-      return self.selectedStyle().Item1;
+      return selectedStyle().Item1;
     }
     internal string shownShape() {
-      var self = this;
-      return self.selectedStyle().Item2;
+      return selectedStyle().Item2;
     }
     internal void saveShape() {
-      var self = this;
-      self.write(new global::EventBindings.ControlEventBindings.ShapeSettingsWriter(this));
+      write(new global::EventBindings.ControlEventBindings.ShapeSettingsWriter(this));
     }
     internal void showShapes(global::Microsoft.FSharp.Core.FSharpOption<TabEdges.SideText> orientation, string shape) {
-      var self = this;
       // Filling the list and setting selections below would otherwise reach the change handlers
       // and save values while they are still being loaded.
       var wasRefreshing = refreshing;
@@ -354,7 +345,7 @@ namespace Qualerel {
         listedShapes = global::Microsoft.FSharp.Collections.ListModule.Map<string, global::System.Tuple<global::Microsoft.FSharp.Core.FSharpOption<TabEdges.SideText>, string>>(new global::EventBindings.ControlEventBindings.OrientationPairer(orientation), TabEdgeSettings.shapesFor(orientation));
         shapeCombo.Items.Clear();
         foreach (var style in listedShapes) {
-          shapeCombo.Items.Add(self.text(EdgeRows.shapeCaption(style.Item2)));
+          shapeCombo.Items.Add(text(EdgeRows.shapeCaption(style.Item2)));
         }
         bool horizontal;
         if (sideways)

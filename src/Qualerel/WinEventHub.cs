@@ -190,21 +190,19 @@ namespace Qualerel
 
         public IDisposable Subscribe(HubSubscription entry)
         {
-            var this1 = this;
             // Ids start at 1 and only grow; the token uses this key to remove the subscription
             // later.
             nextId = nextId + 1;
             var key = nextId;
             subscriptions.Add(key, entry);
-            this1.rebuild();
+            rebuild();
             return new EventHubHelpers.HubSubscriptionToken(this, key);
         }
 
         public void SetEnabled(bool value)
         {
-            var this1 = this;
             enabled = value;
-            this1.rebuild();
+            rebuild();
         }
 
         public int SubscriptionCount => subscriptions.Count;
