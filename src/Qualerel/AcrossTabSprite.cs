@@ -280,7 +280,7 @@ namespace Qualerel
                     var p = child.Item1;
                     var sprite = child.Item2;
                     // Each child is drawn at its native pixel size at its own location.
-                    graphics.DrawImageUnscaled((Image)Sprite.render(sprite).image, new Point(p.x, p.y));
+                    graphics.DrawImageUnscaled(Sprite.render(sprite).image, new Point(p.x, p.y));
                 }
                 return result;
             }

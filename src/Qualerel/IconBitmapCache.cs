@@ -15,7 +15,7 @@ public static class IconBitmapCache {
   internal static System.Threading.ThreadLocal<System.Collections.Generic.Dictionary<Tuple<IntPtr, int, int, double>, Img>> images { get; } = new System.Threading.ThreadLocal<System.Collections.Generic.Dictionary<Tuple<IntPtr, int, int, double>, Img>>(()=>new System.Collections.Generic.Dictionary<Tuple<IntPtr, int, int, double>, Img>());
   public static void clear() {
     var r = images.Value;
-    foreach (var v in r.Values) ((Image)v.bitmap).Dispose();
+    foreach (var v in r.Values) v.bitmap.Dispose();
     r.Clear();
   }
   public static Img GetOrRender(Icon icon, Size size, double scale, FSharpFunc<Unit, Img> render) {
