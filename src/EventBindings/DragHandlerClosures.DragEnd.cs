@@ -115,7 +115,7 @@ namespace EventBindings
         }
         if (!uncovered || !OptionModule.Exists(new DragHandlerClosures.StripContainsWindow { @this = this.@this, Point = pt, currentEdge = currentEdge }, this.@this.group.tryTopWindow)) return null;
         Rect home = homeBounds.contents;
-        double scale = DpiHelper.GetDpiForPoint(pt.x, pt.y) / 96.0;
+        double scale = DpiHelper.GetDpiForPoint(pt.x, pt.y) / Dpi.BaseDpi;
         FSharpOption<TabEdges.Edge> bodyEdge = new DragHandlerClosures.EdgeAtPointFn(pt, currentEdge, home.pos.x, home.pos.y, home.size.w, home.size.h, scale).Invoke(this.@this.ts.allowedEdges);
         return new DragHandlerClosures.RealStripFallback(new DragHandlerClosures.EdgeRegisteredTarget { @this = this.@this, registered = registered }, bodyEdge).Invoke(null);
       }

@@ -498,7 +498,7 @@ namespace EventBindings
         global::Qualerel.Rect bounds = this.x.os.windowFromHwnd.Invoke(hwnd).bounds;
         FSharpFunc<IntPtr, FSharpOption<global::Qualerel.TabEdges.Edge>> edgeOfHwnd = new global::EventBindings.DragHandlerClosures.TabStripEdgeLookup(this.x.@this.contents.ts);
         // Scale relative to 96 DPI. Example: 144 DPI gives 1.5 and 120 gives 1.25.
-        double dpiScale = global::Qualerel.DpiHelper.GetDpiForPoint(this.pt.x, this.pt.y) / 96.0;
+        double dpiScale = global::Qualerel.DpiHelper.GetDpiForPoint(this.pt.x, this.pt.y) / global::Qualerel.Dpi.BaseDpi;
         global::Qualerel.TabEdges.Allowed allowed = this.x.@this.contents.ts.allowedEdges;
         int left = bounds.pos.x;
         int top = bounds.pos.y;

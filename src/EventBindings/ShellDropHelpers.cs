@@ -191,7 +191,7 @@ namespace EventBindings
 						darkMode = false;
 					}
 					// Menu scale is the point's DPI over 96, so 144 DPI gives 1.5.
-					Win32Menu.show(this.Target.window.hwnd, this.ptScreen, DpiHelper.GetDpiForPoint(this.ptScreen.x, this.ptScreen.y) / 96.0, new List2<ContextMenuItem>(FSharpOption<IEnumerable<ContextMenuItem>>.Some(FSharpList<ContextMenuItem>.Cons(ContextMenuItem.NewCmiRegular(new CmiRegular("Copy", null, copyToShellFolder, new List2<int>(null))), FSharpList<ContextMenuItem>.Cons(ContextMenuItem.NewCmiRegular(new CmiRegular("Move", null, moveToShellFolder, new List2<int>(null))), FSharpList<ContextMenuItem>.Cons(ContextMenuItem.CmiSeparator, FSharpList<ContextMenuItem>.Cons(ContextMenuItem.NewCmiRegular(new CmiRegular("Cancel", null, ShellDropHelpers.NoOpAction.Instance, new List2<int>(null))), FSharpList<ContextMenuItem>.Empty)))))), darkMode);
+					Win32Menu.show(this.Target.window.hwnd, this.ptScreen, DpiHelper.GetDpiForPoint(this.ptScreen.x, this.ptScreen.y) / Dpi.BaseDpi, new List2<ContextMenuItem>(FSharpOption<IEnumerable<ContextMenuItem>>.Some(FSharpList<ContextMenuItem>.Cons(ContextMenuItem.NewCmiRegular(new CmiRegular("Copy", null, copyToShellFolder, new List2<int>(null))), FSharpList<ContextMenuItem>.Cons(ContextMenuItem.NewCmiRegular(new CmiRegular("Move", null, moveToShellFolder, new List2<int>(null))), FSharpList<ContextMenuItem>.Cons(ContextMenuItem.CmiSeparator, FSharpList<ContextMenuItem>.Cons(ContextMenuItem.NewCmiRegular(new CmiRegular("Cancel", null, ShellDropHelpers.NoOpAction.Instance, new List2<int>(null))), FSharpList<ContextMenuItem>.Empty)))))), darkMode);
 					return null;
 				}
 				// Same flag 8 test as ShellFolderDropEffect: copy when set, move otherwise.

@@ -45,7 +45,7 @@ namespace Qualerel {
     protected override void WndProc(ref Message m) {
       if (m.Msg == 0x02E0) {
         NativeRect2 r = System.Runtime.InteropServices.Marshal.PtrToStructure<NativeRect2>(m.LParam);
-        ApplyDpi((m.WParam.ToInt64() & 0xFFFF) / 96.0, Rectangle.FromLTRB(r.Left, r.Top, r.Right, r.Bottom));
+        ApplyDpi((m.WParam.ToInt64() & 0xFFFF) / Dpi.BaseDpi, Rectangle.FromLTRB(r.Left, r.Top, r.Right, r.Bottom));
         m.Result = IntPtr.Zero;
       }
       else base.WndProc(ref m);

@@ -52,7 +52,7 @@ namespace Qualerel
                 System.Drawing.Point c = Control.MousePosition;
                 WindowPoint pt = new WindowPoint(c.X, c.Y);
                 // 96 DPI is the Windows 100% baseline, so 144 DPI gives 1.5.
-                return (double)DpiNative.GetDpiForPoint(pt.x, pt.y) / 96.0;
+                return DpiNative.GetDpiForPoint(pt.x, pt.y) / Dpi.BaseDpi;
             }
             catch { return 1; }
         }

@@ -65,7 +65,7 @@ namespace Qualerel {
       // this.thumbnail.
       this2.Dismiss();
       // At 144 DPI the scale is 1.5.
-      double scale = DpiHelper.GetDpiForPoint(anchor.x, anchor.y) / 96.0;
+      double scale = DpiHelper.GetDpiForPoint(anchor.x, anchor.y) / Dpi.BaseDpi;
       this.padding = Dpi.px(scale, 4);
       // A missing setting counts as light mode.
       bool dark = Operators.DefaultArg<bool>(JObjectHelper.tryGetBool(
