@@ -7,8 +7,8 @@ using Qualerel;
 public static partial class Program
 {
     /// <summary>
-    /// A closed tab that can be opened again: name its name, title its title, program its program, pinned
-    /// pinned, fillColor / underlineColor / borderColor its fill, underline and border colours, align its own alignment, group
+    /// A closed tab that can be opened again: its name, title and program, whether it was pinned,
+    /// fillColor / underlineColor / borderColor its fill, underline and border colours, align its own alignment, group
     /// the group it was in, indexInGroup its index there, groupHwnd the window that stood for the group, closedAt
     /// when it was closed, fromSavedSession whether it came from the saved session, mayBeOnTaskbar whether its window may
     /// still be on the taskbar, rect its window's rectangle, desktop its group's desktop, savedGroupIndex the index

@@ -69,9 +69,9 @@ namespace Qualerel
         }
 
         /// <summary>
-        /// One tab: hwnd its window when saved, name its name given by the user, title its title, rect its
+        /// One tab: hwnd its window when saved, name the name the user gave it, title its title, rect its
         /// window's rectangle (x, y, width, height), program the program it shows (its identity), pinned
-        /// pinned, fillColor / underlineColor / borderColor its fill, underline and border colours (RRGGBBAA), align its own
+        /// whether it was pinned, fillColor / underlineColor / borderColor its fill, underline and border colours (RRGGBBAA), align its own
         /// alignment, lastSeen when its window was last seen, edge its edge.
         /// </summary>
         [Serializable]
