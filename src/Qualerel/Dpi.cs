@@ -78,7 +78,8 @@ namespace Qualerel {
     /// 
     /// Scaled fonts are cached per thread by family/pixel size/style and reused on
     /// later paints instead of being disposed at the call site. When the cache is
-    /// full its fonts are moved to the retired list and the cache starts over.
+    /// full its fonts are moved to the retired list, whose fonts from the fill before
+    /// are disposed, and the cache starts over.
     /// </summary>
     internal static readonly ThreadLocal<Dictionary<Tuple<string, float, FontStyle>, Font>> fontCache =
       new ThreadLocal<Dictionary<Tuple<string, float, FontStyle>, Font>>(() => new Dictionary<Tuple<string, float, FontStyle>, Font>());
@@ -93,8 +94,11 @@ namespace Qualerel {
 
       // Once the cache holds fontCacheLimit (32) fonts, all of them move to the retired list
       // instead of being disposed, so fonts already handed to callers stay valid; the cache then
-      // refills from empty.
+      // refills from empty. Callers use a font within one paint, so the fonts retired at the
+      // fill before are disposed now.
       if (1 <= c.Count && c.Count >= fontCacheLimit) {
+        foreach (Font old in retiredFonts.Value) old.Dispose();
+        retiredFonts.Value.Clear();
         foreach (KeyValuePair<Tuple<string, float, FontStyle>, Font> kvp in c) {
           retiredFonts.Value.Add(kvp.Value);
         }

@@ -81,10 +81,11 @@ namespace Qualerel
         {
             var font = PinIcon.font(size.height * 0.7 / PinIcon.basePixelSize);
             if (font != null)
-                using (var b = new SolidBrush(pen.Color)) using (var f = font.Value)
+                using (var b = new SolidBrush(pen.Color))
                 {
                     var sf = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
-                    g.DrawString("\uE718", f, b, new RectangleF(0, 0, size.width, size.height), sf);
+                    // The font is Dpi's cached one, reused by later paints, so it is not disposed here.
+                    g.DrawString("\uE718", font.Value, b, new RectangleF(0, 0, size.width, size.height), sf);
                     return;
                 }
             g.DrawEllipse(pen, r.Left + r.Width / 4, r.Top, r.Width / 2, r.Height / 2);

@@ -205,4 +205,13 @@ public class StripTests : WithProgramServices, IDisposable
         Assert.False(TabGlassHost.slots.ContainsKey(TestUi.OnUi(() => d.ts.hwnd)));
         Assert.Empty(TabGlassBackdrops.windows);
     }
+
+    /// <summary>Pin buttons painted at many sizes: the fonts that fill the font cache again and again do not pile up.</summary>
+    [Fact]
+    public void PinButtonsPaintedAtManySizesKeepTheRetiredFontsBounded()
+    {
+        for (int side = 2; side < 2 + 3 * Dpi.fontCacheLimit; side++)
+            Sprite.render(new PinButtonSprite(false, false, new PixelSize(side, side), 1.0));
+        Assert.InRange(Dpi.retiredFonts.Value.Count, 0, Dpi.fontCacheLimit);
+    }
 }
